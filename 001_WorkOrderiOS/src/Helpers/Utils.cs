@@ -1,0 +1,26 @@
+using CoreGraphics;
+using LiteDB;
+using Microsoft.AppCenter.Analytics;
+using Microsoft.AppCenter.Crashes;
+using Newtonsoft.Json;
+using System;
+using UIKit;
+using WorkOrder.Constants;
+using WorkOrder.Models.ServerResponses;
+using WorkOrder.Services.Workorder;
+using static WorkOrder.Constants.AppConstants;
+
+namespace WorkOrder.iOS.Helpers
+{
+    public static class Utils
+    {
+        /// <summary>
+        /// Setter-only from outside; the values can be read only inside Utils.
+        /// </summary>
+        public static nfloat Width { private get; set; }
+        public static nfloat Height { private get; set; }
+        static bool clicked;
+
+        
+    }
+}

@@ -1,0 +1,382 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Linq;
+using Foundation;
+using Microsoft.AppCenter.Analytics;
+using UIKit;
+using WorkOrder.iOS.Constants;
+using WorkOrder.iOS.Custom;
+using WorkOrder.iOS.Extensions;
+using WorkOrder.iOS.Helpers;
+using WorkOrder.iOS.Models;
+using WorkOrder.iOS.ViewControllers;
+using WorkOrder.iOS.Views;
+using WorkOrder.Models;
+using WorkOrder.Services.WorkOrder;
+using WorkOrder.ViewModel;
+
+namespace WorkOrder.iOS {
+    [Register("SendEmailViewController")]
+    public class SendEmailViewController : BaseViewController {
+
+        #region private variable
+
+        private ComapanyUserModel comapanyUserModel;
+        private FacilityUserModel facilityUserModel;
+        UIView noInternetView, somethingWentWrongView, backGroundView;
+        private ReportIssueEmailsListView reportIssueEmailsListView;
+        private List<AssignedUserModel> assignedUserList = null;
+        private List<string> selectedUsersList = null;
+        #endregion
+
+        #region public variable
+        /// <summary>
+        /// Sets the work order identifier.
+        /// </summary>
+        /// <value>The work order identifier.</value>
+        public int WorkOrderId { private get; set; }
+        public int  FacilityId { private get; set; }
+
+        /// <summary>
+        ///Display the subject textview text.
+        /// </summary>
+        public string SubjectText { private get; set; }
+        public string EmailText { private get; set; }
+        public bool CheckGetWorkOrderSummaryCall { private get; set; } = false;
+
+        #endregion
+        #region Override Methods
+        /// <summary>
+        /// Views the did load.
+        /// </summary>
+        public override async void ViewDidLoad()
+        {
+            base.ViewDidLoad();
+            View.BackgroundColor = UIColor.FromRGBA(0, 0, 0, 80);
+            reportIssueEmailFieldDropdownImageWidthConstraint.Constant = 0;
+            toLabel.Hidden = reportIssueEmailFieldDropdownImageWidthConstraint.Active = emailFieldDropdownImage.Hidden = true;
+            EmailLabel.TouchUpInside += EmailLabel_TouchUpInside;
+            DescriptionTextField.Font = UIFont.BoldSystemFontOfSize(DescriptionTextField.Font.PointSize);
+            using (var _workOrderViewModal = new WorkOrderModel(null))
+            {
+                var companyId = string.IsNullOrWhiteSpace(PreferenceUtility.Get(LocalConstants.KeyCompanyId)) ? "0" : PreferenceUtility.Get(LocalConstants.KeyCompanyId);
+                var isNetConnected = Methods.CheckNetworkConnection();
+                if (isNetConnected)
+                {
+                    var request = new AssignDropDownRequest()
+                    {
+                        FacilityId = FacilityId
+                    };
+
+                    if (CheckGetWorkOrderSummaryCall)
+                    {
+                        var workOrderSummaryResult = await _workOrderViewModal.GetWorkOrderSummaryAsync(Convert.ToInt32(companyId), WorkOrderId, Settings.LangId);
+                        if (workOrderSummaryResult != null)
+                        {
+                            if (workOrderSummaryResult.IsSuccess)
+                            {
+                                WorkOrderTitle.Text = workOrderSummaryResult.Data.Title;
+                                SubjectTextField.Text = SubjectText;
+                                DescriptionTextField.Text = EmailText;
+                            }
+                            else
+                                AddSomethingWentWrongView();
+                        }
+                        else
+                            AddSomethingWentWrongView();
+                    }
+
+                    var AssignedUserResult = await _workOrderViewModal.GetDropDownListAsync(Convert.ToInt32(companyId), LocalConstants.PanelType, request);
+                    if (AssignedUserResult != null)
+                    {
+                        if (AssignedUserResult.IsSuccess)
+                        {
+                            assignedUserList = AssignedUserResult.Data;
+                        }
+                        else
+                            AddSomethingWentWrongView();
+                    }
+                    else
+                        AddSomethingWentWrongView();
+
+                    var isTechnicianResult = await _workOrderViewModal.GetIsTechnicianOrHasPermissionAsync(Convert.ToInt32(companyId), Settings.UserId, Settings.LangId, FacilityId);
+                    if (isTechnicianResult != null)
+                    {
+                        if (isTechnicianResult.IsSuccess)
+                        {
+                            comapanyUserModel = isTechnicianResult.Data.ComapanyUserModel;
+                            facilityUserModel = isTechnicianResult.Data.FacilityUserModel;
+                        }
+                        else
+                            AddSomethingWentWrongView();
+
+                    }
+                    else
+                        AddSomethingWentWrongView();
+
+                    if (comapanyUserModel != null)
+                    {
+                        var _adminResult = await _workOrderViewModal.IsAdminAsync(comapanyUserModel.CompanyId, comapanyUserModel.FacilityId, comapanyUserModel.UserId);
+                        if (_adminResult != null)
+                        {
+                            if (_adminResult.IsSuccess)
+                            {
+                                if (_adminResult.Data || (!(comapanyUserModel.IsTechnician)))
+                                {
+                                    reportIssueEmailFieldDropdownImageWidthConstraint.Constant = 20;
+                                    toLabel.Hidden = reportIssueEmailFieldDropdownImageWidthConstraint.Active = emailFieldDropdownImage.Hidden = false;
+                                }
+                            }
+                        }
+                        else
+                            AddSomethingWentWrongView();
+                    }
+                    else
+                        AddSomethingWentWrongView();
+
+                    if (facilityUserModel != null)
+                    {
+                        if ((facilityUserModel.CanChangeTaskStatus == FacilityUserModelExtension.FacilityUserModelHasPermission) ||
+                            (facilityUserModel.CanCreateTask == FacilityUserModelExtension.FacilityUserModelHasPermission) ||
+                            (facilityUserModel.CanEditTask == FacilityUserModelExtension.FacilityUserModelHasPermission))
+                        {
+                            reportIssueEmailFieldDropdownImageWidthConstraint.Constant = 20;
+                            toLabel.Hidden = reportIssueEmailFieldDropdownImageWidthConstraint.Active = emailFieldDropdownImage.Hidden = false;
+                        }
+                    }
+                    else
+                        AddSomethingWentWrongView();
+
+                    RemoveLoader();
+                }
+                else
+                    AddNoInternetView();
+            }
+        }
+
+        private void EmailLabel_TouchUpInside()
+        {
+            backGroundView = new UIView()
+            {
+                BackgroundColor = UIColor.Black,
+                Alpha = 0.6f
+            };
+            backGroundView.Hidden = reportIssueEmailsListView.Hidden = toLabel.Hidden;
+        }
+
+        /// <summary>
+        /// Handles the close button touch up inside.event
+        /// </summary>
+        /// <param name="sender">Sender.</param>
+        /// <param name="e">The e.</param>
+        private void EmailListView_CloseButtonTouchUpInside(object sender, EventArgs e)
+        {
+            backGroundView.Hidden = reportIssueEmailsListView.Hidden = true;
+        }
+        private void LoaderCancelButtonClick(object sender, EventArgs e)
+        {
+            RemoveLoaderViews();
+        }
+        private void AddNoInternetView()
+        {
+            noInternetView = new View.NoInternetView(View.Frame, TryAgainButtonClicked);
+            View.AddSubview(noInternetView);
+        }
+        private async void TryAgainButtonClicked(object sender, EventArgs e)
+        {
+            RemoveNoInternetView();
+            ShowLoader();
+            ViewDidLoad();
+        }
+        private void AddSomethingWentWrongView()
+        {
+            somethingWentWrongView = new View.SomethingWentWrongView(View.Frame, SomethingWentWrongTryAgainButtonClicked);
+            View.AddSubview(somethingWentWrongView);
+        }
+        private async void SomethingWentWrongTryAgainButtonClicked(object sender, EventArgs e)
+        {
+            RemoveSomethingWentWrongView();
+            ShowLoader();
+            ViewDidLoad();
+        }
+
+
+        /// <summary>
+        /// Views the did appear.
+        /// </summary>
+        public override void ViewDidAppear(bool animated)
+        {
+            base.ViewDidAppear(animated);
+            SubjectTextField.BecomeFirstResponder();
+            Analytics.TrackEvent("Send Email View Appeared");
+        }
+
+        /// <summary>
+        /// Views the will disappear.
+        /// </summary>
+        public override void ViewWillDisappear(bool animated)
+        {
+            if (emailFieldDropdownImage != null)
+                EmailLabel.TouchUpInside -= EmailLabel_TouchUpInside;
+            base.ViewWillDisappear(animated);
+        }
+
+        private void ReleaseDesignerOutlets()
+        {
+            CancelBtn?.Dispose();
+            CancelBtn = null;
+
+            DescriptionTextField?.Dispose();
+            DescriptionTextField = null;
+
+            emailFieldDropdownImage?.Dispose();
+            emailFieldDropdownImage = null;
+
+            reportIssueEmailFieldDropdownImageWidthConstraint?.Dispose();
+            reportIssueEmailFieldDropdownImageWidthConstraint = null;
+
+            SubjectTextField?.Dispose();
+            SubjectTextField = null;
+
+            toLabel?.Dispose();
+            toLabel = null;
+
+            WorkOrderTitle?.Dispose();
+            WorkOrderTitle = null;
+
+        }
+        #endregion
+        [Outlet]
+        [GeneratedCode ("iOS Designer", "1.0")]
+        UIButton CancelBtn { get; set; }
+
+        [Outlet]
+        [GeneratedCode ("iOS Designer", "1.0")]
+        UIKit.UITextView DescriptionTextField { get; set; }
+
+        [Outlet]
+        [GeneratedCode ("iOS Designer", "1.0")]
+        UIKit.UIImageView emailFieldDropdownImage { get; set; }
+
+        [Outlet]
+        [GeneratedCode ("iOS Designer", "1.0")]
+        UIKit.NSLayoutConstraint reportIssueEmailFieldDropdownImageWidthConstraint { get; set; }
+
+        [Outlet]
+        [GeneratedCode ("iOS Designer", "1.0")]
+        WorkOrder.iOS.Controls.FloatLabeledTextField SubjectTextField { get; set; }
+
+        [Outlet]
+        [GeneratedCode ("iOS Designer", "1.0")]
+        UIKit.UILabel toLabel { get; set; }
+
+        [Outlet]
+        [GeneratedCode ("iOS Designer", "1.0")]
+        UIKit.UILabel WorkOrderTitle { get; set; }
+
+        [Action ("CancelBtn_TouchedUp:")]
+        [GeneratedCode ("iOS Designer", "1.0")]
+        void CancelBtn_TouchedUp (UIButton sender)
+        {
+
+            DismissViewController(true, null);
+        }
+
+        [Action ("SendEmailBtn_TouchedUp:")]
+        [GeneratedCode ("iOS Designer", "1.0")]
+        async void SendEmailBtn_TouchedUp (UIButton sender)
+        {
+            if (Methods.CheckNetwork())
+            {
+
+                ShowLoader();
+
+                var selectedReceiver = new List<RecieverModel>();
+                if (assignedUserList.Count == 1)
+                {
+                    selectedReceiver.Add(assignedUserList.Select(x => new RecieverModel()
+                    {
+                        Id = Convert.ToString(x.Id),
+                        Email = x.Email
+                    }).FirstOrDefault());
+                }
+                else
+                {
+                    if (!toLabel.Hidden)
+                    {
+                        if (selectedUsersList != null)
+                        {
+                            selectedReceiver = assignedUserList.Where(x => selectedUsersList.Contains(x.Id.ToString()))
+                                                        .Select(x => new RecieverModel() { Id = Convert.ToString(x.Id), Email = x.Email }).ToList();
+                        }
+                    }
+                    else
+                    {
+                        selectedReceiver = assignedUserList.Select(x => new RecieverModel()
+                        {
+                            Id = Convert.ToString(x.Id),
+                            Email = x.Email
+                        })?.ToList();
+                    }
+                }
+                string reportIssueResult;
+                try
+                {
+                    reportIssueResult = await ApiServices.PostWebServicesDataAsync(Settings.ReportIssueEmail, new SendEmailModel()
+                    {
+                        Receivers = selectedReceiver,
+
+                        Subject = SubjectTextField.Text,
+
+                        Body = DescriptionTextField.Text,
+
+                        WorkOrderId = ((WorkOrderId == 0) ? null : WorkOrderId.ToString())
+
+                    });
+                }
+                catch (Exception ex)
+                {
+                    #region catch
+                    reportIssueResult = null;
+                    #endregion
+                }
+
+                RemoveLoader();
+                if (!string.IsNullOrEmpty(reportIssueResult))
+                {
+                    string emailTime;
+
+                    if (selectedReceiver.Count > 1)
+                    {
+                        emailTime = "Emails sent";
+                    }
+                    else
+                    {
+                        emailTime = "Email sent";
+                    }
+
+                    SettingsChange(string.Empty, emailTime);
+                }
+                else
+                {
+                    SettingsChange(string.Empty, "Send Email failed");
+                }
+                DismissViewController(true, null);
+            }
+        }
+
+        private void RemoveNoInternetView()
+        {
+            if (noInternetView != null)
+                noInternetView.RemoveFromSuperview();
+        }
+
+        private void RemoveSomethingWentWrongView()
+        {
+            if (somethingWentWrongView != null)
+                somethingWentWrongView.RemoveFromSuperview();
+        }
+
+    }
+}

@@ -1,0 +1,543 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CoreGraphics;
+using UIKit;
+using Foundation;
+using WorkOrder.Constants;
+using WorkOrder.Models.ServerResponses;
+using WorkOrder.Services;
+using WorkOrder.iOS.Helpers;
+using WorkOrder.Services.Category;
+using WorkOrder.Services.Unit;
+using WorkOrder.Services.Status;
+using WorkOrder.Services.Priority;
+using WorkOrder.Services.CreatedBy;
+using WorkOrder.Services.Assignee;
+using WorkOrder.Services.Facility;
+using WorkOrder.Models;
+using WorkOrder.iOS.ViewControllers;
+
+namespace WorkOrder.iOS.TableSource
+{
+    /// <summary>
+    /// Table source for the work order filter list. Sections follow the order of _filterList: 0
+    /// priority, 1 status, 2 category, 3 facility, 4 unit, 5 assignee, 6 creator, so every
+    /// hard-coded section index below depends on that order.
+    /// </summary>
+    public class FilterTableViewSource : UITableViewSource
+    {
+        readonly List<AddWorkOrderCategoriesList> filterCategoryList;
+        readonly List<AddWorkOrderFacilitiesList> filterFacilityList;
+        readonly List<AddWorkOrderAssigneesList> filterAssigneesList;
+        readonly List<CreatedByUserModel> filterCreatedByUsersList;
+        /// <summary>
+        /// Static, so every instance shares one filter list and a new instance replaces the lists
+        /// of the previous one.
+        /// </summary>
+        static List<FilterViewSubModel> _filterList;
+        private readonly UITableView table;
+        /// <summary>
+        /// One open flag per section; its length must match the seven sections or the reset loop
+        /// and SectionOpenClose go out of range.
+        /// </summary>
+        bool[] _isSectionOpen = new bool[] { false, false, false, false, false, false, false };
+        UIButton dropDownBtn;
+        static string[] idList;
+        UIImageView checkBtn;
+        WorkOrderViewController workOrderViewController;
+        List<WorkOrderFilterListModel> workOrderFilterAssigneesLists;
+        List<WorkOrderFilterListModel> workOrderFilterCreatedByUsersList;
+        public FilterTableViewSource(List<AddWorkOrderCategoriesList> filterCategoryList,
+                                                    List<AddWorkOrderFacilitiesList> filterFacilityList,
+                                                    List<AddWorkOrderAssigneesList> filterAssigneesList,
+                                                    List<CreatedByUserModel> filterCreatedByUsersList,
+                                                    UITableView tableview,
+                                                    WorkOrderViewController workOrderViewController)
+        {
+            this.filterCategoryList = filterCategoryList;
+            this.filterFacilityList = filterFacilityList;
+            this.filterAssigneesList = filterAssigneesList;
+            this.filterCreatedByUsersList = filterCreatedByUsersList;
+            this.workOrderViewController = workOrderViewController;
+            this.table = tableview;
+            // Order matters: CreateStatusAndPriorityList creates _filterList with sections 0 and
+            // 1, and the other two methods append to it.
+            CreateStatusAndPriorityList();
+            CreateAssigneeFilterList();
+            CreateCreatorIdFilterList();
+        }
+
+        /// <summary>
+        /// Restores check marks from previously applied filters. It only ever sets marks to true
+        /// and never clears them, so stale marks remain unless a reset runs first.
+        /// </summary>
+        public async void UpdateValuesInViewAsync(List<AppConstants.WorkOrderStatus> workOrderListStatusFilter,
+                                                List<AppConstants.WorkOrderPriority> workOrderListPriorityFilter,
+                                                List<int?> workOrderCategoryIdFilter,
+                                                List<int?> workOrderFacilityIdFilter,
+                                                List<int?> workOrderUnitIdFilter,
+                                                List<string> workOrderAssigneeIdFilter,
+                                                List<string> workOrderCreatedByIdFilter)
+        {
+            // Status rows map by fixed position: InProgress 0, OnHold 1, Completed 2, Pending 3,
+            // Delayed 4. Adding or reordering status rows must keep these indices in step.
+            if (workOrderListStatusFilter.Count > 0)
+            {
+                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.InProgress))
+                    _filterList[1].workOrderFilterListModels[0].IsCheckMarkVisible = true;
+                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.OnHold))
+                    _filterList[1].workOrderFilterListModels[1].IsCheckMarkVisible = true;
+                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.Completed))
+                    _filterList[1].workOrderFilterListModels[2].IsCheckMarkVisible = true;
+                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.Pending))
+                    _filterList[1].workOrderFilterListModels[3].IsCheckMarkVisible = true;
+                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.Delayed))
+                    _filterList[1].workOrderFilterListModels[4].IsCheckMarkVisible = true;
+            }
+            if (workOrderListPriorityFilter.Count > 0)
+            {
+                if (workOrderListPriorityFilter.Contains(AppConstants.WorkOrderPriority.Low))
+                    _filterList[0].workOrderFilterListModels[0].IsCheckMarkVisible = true;
+                if (workOrderListPriorityFilter.Contains(AppConstants.WorkOrderPriority.Medium))
+                    _filterList[0].workOrderFilterListModels[1].IsCheckMarkVisible = true;
+                if (workOrderListPriorityFilter.Contains(AppConstants.WorkOrderPriority.High))
+                    _filterList[0].workOrderFilterListModels[2].IsCheckMarkVisible = true;
+            }
+
+            // Each section is skipped when either its rows or the stored filter are empty, which
+            // leaves existing marks unchanged.
+            if (_filterList[2].workOrderFilterListModels.Count > 0 && workOrderCategoryIdFilter.Count > 0)
+            {
+                for (int i = 0; i < _filterList[2].workOrderFilterListModels.Count; i++)
+                {
+                    if (workOrderCategoryIdFilter.Contains(_filterList[2].workOrderFilterListModels[i].Id))
+                         _filterList[2].workOrderFilterListModels[i].IsCheckMarkVisible = true;
+                }
+            }
+
+            if (_filterList[3].workOrderFilterListModels.Count > 0 && workOrderFacilityIdFilter.Count > 0)
+            {
+                for (int i = 0; i < _filterList[3].workOrderFilterListModels.Count; i++)
+                {
+                    if (workOrderFacilityIdFilter.Contains(_filterList[3].workOrderFilterListModels[i].Id))
+                    {
+                        _filterList[3].workOrderFilterListModels[i].IsCheckMarkVisible = true;
+                        // One request per checked facility, awaited in turn. Id.Value throws if a
+                        // facility row has a null Id.
+                        var getCompanyUnitsByFacilityIdResult = await ServiceContainer.Resolve<IWorkOrderService>().GetCompanyUnitsByFacilityId
+                                                                                   (new List<string> { _filterList[3].workOrderFilterListModels[i].Id.Value.ToString() });
+                        // This reuses the assignee list field as a scratch list for units, so the
+                        // field no longer holds the assignee rows after this point.
+                        workOrderFilterAssigneesLists = new List<WorkOrderFilterListModel>();
+                        if (getCompanyUnitsByFacilityIdResult.StatusCode == 200 && getCompanyUnitsByFacilityIdResult.ResultData.Count > 0)
+                        {
+                            foreach (var units in getCompanyUnitsByFacilityIdResult.ResultData)
+                            {
+                                workOrderFilterAssigneesLists.Add(new WorkOrderFilterListModel
+                                {
+                                    Id = units.WorkOrderUnitId,
+                                    FilterListName = units.Unit,
+                                    IsCheckMarkVisible = workOrderUnitIdFilter.Contains(units.WorkOrderUnitId) ? true : false
+                                });
+                            }
+                        }
+                        // The unit section is replaced for each matching facility, so with several
+                        // facilities checked only the last one's units remain. Checked units are
+                        // sorted to the top.
+                        _filterList[4].workOrderFilterListModels = new List<WorkOrderFilterListModel>();
+                        _filterList[4].workOrderFilterListModels =
+                            workOrderFilterAssigneesLists.OrderByDescending(x => x.IsCheckMarkVisible).ToList();
+                    }
+                }
+            }
+
+            if (_filterList[5].workOrderFilterListModels.Count > 0 && workOrderAssigneeIdFilter.Count > 0)
+            {
+                for (int i = 0; i < _filterList[5].workOrderFilterListModels.Count; i++)
+                {
+                    if (workOrderAssigneeIdFilter.Contains(_filterList[5].workOrderFilterListModels[i].UserId))
+                        _filterList[5].workOrderFilterListModels[i].IsCheckMarkVisible = true;
+                }
+            }
+
+            if (_filterList[6].workOrderFilterListModels.Count > 0 && workOrderCreatedByIdFilter.Count > 0)
+            {
+                for (int i = 0; i < _filterList[6].workOrderFilterListModels.Count; i++)
+                {
+                    if (workOrderCreatedByIdFilter.Contains(_filterList[6].workOrderFilterListModels[i].UserId))
+                        _filterList[6].workOrderFilterListModels[i].IsCheckMarkVisible = true;
+                }
+            }
+        }
+        /// <summary>
+        /// Closes every section and clears all check marks in every section.
+        /// </summary>
+        private void ResetButtonTouchUp(object sender, EventArgs e)
+        {
+            for (int i = 0; i < _isSectionOpen.Length; i++)
+            {
+                _isSectionOpen[i] = false;
+
+                NSIndexSet indexSet = new NSIndexSet(i);
+                this.table.ReloadSections(indexSet, UITableViewRowAnimation.Fade);
+            }
+
+			var checkMarkElements = _filterList.SelectMany(x => x.workOrderFilterListModels).
+                                                Where(x => x.IsCheckMarkVisible == true)
+                                                .Select(x => x).ToList();
+			var checkMarkElementsCount = checkMarkElements.Count();
+			foreach (WorkOrderFilterListModel element in checkMarkElements)
+			{
+				element.IsCheckMarkVisible = false;
+                // Only the last cleared element gets IsResettingElement true. For example, with 3
+                // checked rows the counter runs 2, 1, 0, so only the third is flagged.
+                element.IsResettingElement = --checkMarkElementsCount == 0 ? true : false;
+			}
+        }
+
+        public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
+        {
+            // Reads the section from the view controller's filterList, not from _filterList, so
+            // the two must share the same section order.
+            var workOrderfilterList = workOrderViewController.filterList[indexPath.Section];
+            var workOrderFilterViewSubModel = workOrderfilterList.workOrderFilterListModels;
+            int selectedRow = indexPath.Row;
+            // Row 0 is the "All ..." entry. Tapping it unchecks only the element flagged by the
+            // last reset and then reloads that section.
+            if (selectedRow == 0) // This is a section header
+            {
+                workOrderfilterList.workOrderFilterListModels.Where(x => x.IsCheckMarkVisible == false).ToList().
+                                                                ForEach(x => x.IsCheckMarkVisible = false);
+                workOrderfilterList.workOrderFilterListModels.Where(x => x.IsResettingElement == true).ToList().
+                                                                ForEach(x => x.IsCheckMarkVisible = false);
+                table.ReloadSections(new NSIndexSet((nuint)indexPath.Section), UITableViewRowAnimation.Fade);
+                return;
+            }
+
+            // A facility row clears the unit, assignee and creator marks, because those choices
+            // depend on the facility. The facility row itself is not checked here.
+            if (indexPath.Section == 3)
+            {
+                ResetFacilityDependentFields();
+            }
+            else if (workOrderFilterViewSubModel.Count > 0 && selectedRow < workOrderFilterViewSubModel.Count
+                && indexPath.Section < _filterList.Count)
+            {
+                workOrderFilterViewSubModel[selectedRow].IsCheckMarkVisible = true;
+            }
+        }
+
+        /// <summary>
+        /// Uses the same last-element IsResettingElement flag as ResetButtonTouchUp, applied only
+        /// to the unit, assignee and creator sections.
+        /// </summary>
+        private void ResetFacilityDependentFields()
+        {
+            for (int i = 0; i < _filterList.Count(); i++)
+            {
+                if ((int)EnumControllersType.Unit == i || (int)EnumControllersType.Assignees == i ||
+                    (int)EnumControllersType.CreatedBy == i)
+                {
+                    var checkMarkElements = _filterList[i].workOrderFilterListModels.Where(x => x.IsCheckMarkVisible == true)
+                                                .Select(x => x).ToList();
+                    var checkMarkElementsCount = checkMarkElements.Count();
+                    foreach (WorkOrderFilterListModel element in checkMarkElements)
+                    {
+                        element.IsCheckMarkVisible = false;
+                        element.IsResettingElement = --checkMarkElementsCount == 0 ? true : false;
+                    }
+                }
+            }
+        }
+
+        public override void RowDeselected(UITableView tableView, NSIndexPath indexPath)
+        {
+            var workOrderfilterList = workOrderViewController.filterList[indexPath.Section];
+            var workOrderFilterViewSubModel = workOrderfilterList.workOrderFilterListModels;
+            int selectedRow = indexPath.Row;
+            // Row 0 is the "All ..." entry and is never unchecked here.
+            if (selectedRow == 0) // This is a section header
+            {
+                return;
+            }
+            if (workOrderFilterViewSubModel.Count > 0 && selectedRow < workOrderFilterViewSubModel.Count
+                && indexPath.Section < _filterList.Count)
+            {
+                workOrderFilterViewSubModel[selectedRow].IsCheckMarkVisible = false;
+            }
+        }
+
+        void tap(UITapGestureRecognizer tap)
+        {
+            UIView view = tap.View;
+            SectionOpenClose(view.Tag);
+        }
+
+        /// <summary>
+        /// Closing a section clears its marks and deselects its rows. Priority and status are
+        /// exclusive, so opening one closes the other.
+        /// </summary>
+        void SectionOpenClose(nint section)
+        {
+            // The section comes from the tapped view's Tag and must be in the range 0 to 6.
+            _isSectionOpen[section] = !_isSectionOpen[section];
+
+            if (!_isSectionOpen[(nint)section])
+            {
+                for (int i = 0; i < _filterList[(int)section].workOrderFilterListModels.Count; i++)
+                {
+                    _filterList[(int)section].workOrderFilterListModels[i].IsCheckMarkVisible = false;
+                    this.table.DeselectRow(NSIndexPath.FromRowSection(i, section), false);
+                }
+            }
+            if (_isSectionOpen[section] && section == 0)
+                _isSectionOpen[1] = false;
+            else if (_isSectionOpen[section] && section == 1)
+                _isSectionOpen[0] = false;
+            this.table.ReloadData();
+        }
+
+        /// <summary>
+        /// Every call adds one more recognizer, so calling it repeatedly for the same view stacks
+        /// up tap handlers.
+        /// </summary>
+        void DropDownListOpen(object sender, EventArgs e)
+        {
+            var tap = new UITapGestureRecognizer(this.tap);
+            if (sender is UIButton)
+            {
+                UIButton dropDownBtn = (UIButton)sender;
+                tap.NumberOfTapsRequired = 1;
+                tap.NumberOfTouchesRequired = 1;
+                dropDownBtn.AddGestureRecognizer(tap);
+            }
+            else if (sender is UIView)
+            {
+                UIView viewToTap = (UIView)sender;
+                tap.NumberOfTapsRequired = 1;
+                tap.NumberOfTouchesRequired = 1;
+                viewToTap.AddGestureRecognizer(tap);
+            }
+            else
+                return;
+        }
+
+        /// <summary>
+        /// Creates _filterList fresh with only the priority and status sections. Row 0 of each is
+        /// the "All" reset entry, and the colours are hex strings.
+        /// </summary>
+        private void CreateStatusAndPriorityList()
+        {
+            _filterList = new List<FilterViewSubModel>
+            {
+                new FilterViewSubModel
+                {
+                    workOrderFilterListModels = new List<WorkOrderFilterListModel>
+                        {
+                            new WorkOrderFilterListModel
+                            {
+                                FilterListName = "All Priorities",
+                                Color = "#252525",
+                                IsResetButtonClicked = false,
+                                OnClick = (x) =>
+                                {
+                                    ResetButtonTouchUp(null, null);
+                                }
+                            },
+                            new WorkOrderFilterListModel
+                            {
+                                FilterListName = Resources.Strings.LowPriority,
+                                Color = "#1D9F60",
+                                OnClick = (x) =>
+                                {
+                                    // The row index passed here is one less than the item's
+                                    // position in its list, because the list starts with the "All"
+                                    // entry.
+                                    RowSelected(table,
+                                                             NSIndexPath.FromRowSection(0, (int)EnumControllersType.Priority));
+                                }
+                            },
+                            new WorkOrderFilterListModel
+                            {
+                                FilterListName = Resources.Strings.MediumPriority,
+                                Color = "#EFB414",
+                                OnClick = (x) =>
+                                {
+                                    RowSelected(table,
+                                                             NSIndexPath.FromRowSection(1, (int)EnumControllersType.Priority));
+                                }
+                            },
+                            new WorkOrderFilterListModel
+                            {
+                                FilterListName = Resources.Strings.HighPriority,
+                                Color = "#C90C34",
+                                OnClick = (x) =>
+                                {
+                                    RowSelected(table,
+                                                             NSIndexPath.FromRowSection(2, (int)EnumControllersType.Priority));
+                                }
+                            }
+                        }
+                },
+                new FilterViewSubModel
+                {
+                    workOrderFilterListModels = new List<WorkOrderFilterListModel>
+                        {
+                            new WorkOrderFilterListModel
+                            {
+                                FilterListName = "All Status",
+                                Color = "#252525",
+                                IsResetButtonClicked = false,
+                                OnClick = (x) =>
+                                {
+                                    ResetButtonTouchUp(null, null);
+                                }
+                            },
+                            new WorkOrderFilterListModel
+                            {
+                                FilterListName = Resources.Strings.Open,
+                                Color = "#5D7C98",
+                                OnClick = (x) =>
+                                {
+                                    RowSelected(table,
+                                                             NSIndexPath.FromRowSection(0, (int)EnumControllersType.Status));
+                                }
+                            },
+                            new WorkOrderFilterListModel
+                            {
+                                FilterListName = Resources.Strings.OnHold,
+                                Color = "#AA999A",
+                                OnClick = (x) =>
+                                {
+                                    RowSelected(table,
+                                                             NSIndexPath.FromRowSection(1, (int)EnumControllersType.Status));
+                                }
+                            },
+                            new WorkOrderFilterListModel
+                            {
+                                FilterListName = Resources.Strings.Completed,
+                                Color = "#1D9F60",
+                                OnClick = (x) =>
+                                {
+                                    RowSelected(table,
+                                                             NSIndexPath.FromRowSection(2, (int)EnumControllersType.Status));
+                                }
+                            },
+                            new WorkOrderFilterListModel
+                            {
+                                FilterListName = Resources.Strings.Pending,
+                                Color = "#175CAC",
+                                OnClick = (x) =>
+                                {
+                                    RowSelected(table,
+                                                             NSIndexPath.FromRowSection(3, (int)EnumControllersType.Status));
+                                }
+                            },
+                            new WorkOrderFilterListModel
+                            {
+                                FilterListName = Resources.Strings.Delayed,
+                                Color = "#F94747",
+                                OnClick = (x) =>
+                                {
+                                    RowSelected(table,
+                                                             NSIndexPath.FromRowSection(4, (int)EnumControllersType.Status));
+                                }
+                            }
+                        }
+                }
+            };
+        }
+
+        /// <summary>
+        /// Appends the assignee section at index 4, inserts its "All" entry at the front, then
+        /// appends an empty section at index 5 and assigns an empty list to the Unit index.
+        /// </summary>
+        private void CreateAssigneeFilterList()
+        {
+            workOrderFilterAssigneesLists = new List<WorkOrderFilterListModel>();
+            if (filterAssigneesList.Count > 0)
+            {
+                foreach (var assginee in filterAssigneesList)
+                {
+                    workOrderFilterAssigneesLists.Add(new WorkOrderFilterListModel
+                    {
+                        FilterListName = assginee.Name,
+                        UserId = assginee.UserId
+                    });
+                }
+            }
+
+            // Adds the same list instance that is modified below, so the Insert after this also
+            // shows up in the section.
+            _filterList.Add(new FilterViewSubModel()
+            {
+                workOrderFilterListModels = workOrderFilterAssigneesLists,
+            });
+
+            workOrderFilterAssigneesLists.Insert(0, new WorkOrderFilterListModel
+            {
+                FilterListName = "All Assignees",
+                Color = "#252525",
+                IsResetButtonClicked = false,
+                OnClick = (x) =>
+                {
+                    ResetButtonTouchUp(null, null);
+                }
+            });
+
+            _filterList.Add(new FilterViewSubModel());
+            _filterList[(int)EnumControllersType.Unit].workOrderFilterListModels = new List<WorkOrderFilterListModel>();
+        }
+
+        /// <summary>
+        /// Appends the creator section as the last one, with "All Creators" inserted at row 0 after
+        /// the list is added.
+        /// </summary>
+        private void CreateCreatorIdFilterList()
+        {
+            workOrderFilterCreatedByUsersList = new List<WorkOrderFilterListModel>();
+            if (filterCreatedByUsersList.Count > 0)
+            {
+                foreach (var creator in filterCreatedByUsersList)
+                {
+                    workOrderFilterCreatedByUsersList.Add(new WorkOrderFilterListModel
+                    {
+                        FilterListName = creator.Name,
+                        UserId = creator.Id
+                    });
+                }
+            }
+            _filterList.Add(new FilterViewSubModel
+            {
+                workOrderFilterListModels = workOrderFilterCreatedByUsersList,
+            });
+
+            workOrderFilterCreatedByUsersList.Insert(0, new WorkOrderFilterListModel
+            {
+                FilterListName = "All Creators",
+                Color = "#252525",
+                IsResetButtonClicked = false,
+                OnClick = (x) =>
+                {
+                    ResetButtonTouchUp(null, null);
+                }
+            });
+        }
+    }
+
+    /// <summary>
+    /// Wrapper holding one section's rows. The property has only a setter.
+    /// </summary>
+    class FilterViewSubModel : AddWorkOrderCategoriesList
+    {
+        List<WorkOrderFilterListModel> wr;
+        public List<WorkOrderFilterListModel> workOrderFilterListModels
+        {
+            set
+            {
+                wr = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using WorkOrder.iOS.Cells;
+using WorkOrder.Models;
+using Foundation;
+using UIKit;
+
+namespace WorkOrder.iOS.TableSource
+{
+    /// <summary>
+    /// Lets the user toggle report recipients, adding and removing user ids in the caller's list.
+    /// </summary>
+    public class ReportIssueEmailsTableSource : UITableViewSource
+    {
+        List<AssignedUserModel> reportIssueEmailsList = new List<AssignedUserModel>();
+        List<string> selectedEmailsList = new List<string>();
+        public ReportIssueEmailsTableSource(List<AssignedUserModel> reportIssueEmailsList, List<string> selectedEmailsList)
+        {
+            this.reportIssueEmailsList = reportIssueEmailsList;
+            this.selectedEmailsList = selectedEmailsList;
+        }
+
+        public void UpdateData(List<AssignedUserModel> emailsLists)
+        {
+            this.reportIssueEmailsList = emailsLists;
+        }
+
+        public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
+        {
+            tableView.DeselectRow(indexPath, true);
+
+            // CellAt returns null for cells that are not visible. Selection state is read from
+            // whether SelectImg is hidden.
+            var selectedCell = (ReportEmailsTableViewCell)tableView.CellAt(indexPath);
+            if (selectedCell.SelectImg.Hidden)
+            {
+                selectedCell.SelectImg.Hidden = false;
+                // No duplicate check is made before adding the id.
+                this.selectedEmailsList.Add(reportIssueEmailsList[indexPath.Row].UserId);
+            }
+            else
+            {
+                selectedCell.SelectImg.Hidden = true;
+                if(this.selectedEmailsList.Contains(reportIssueEmailsList[indexPath.Row].UserId))
+                {
+                    this.selectedEmailsList.Remove(reportIssueEmailsList[indexPath.Row].UserId);
+                }
+            }
+        }
+    }
+}

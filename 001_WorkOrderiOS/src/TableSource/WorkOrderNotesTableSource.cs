@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using CoreGraphics;
+using CustomControl;
+using Foundation;
+using Helpers;
+using UIKit;
+using Utils;
+using WorkOrder.Constants;
+using WorkOrder.Extensions;
+using WorkOrder.iOS.Extensions;
+using WorkOrder.iOS.TableCell;
+using WorkOrder.iOS.ViewControllers;
+using WorkOrder.Models;
+
+namespace WorkOrder.iOS.TableSource
+{
+    /// <summary>
+    /// Serves either ticket notes or vendor notes, depending on the list type passed in.
+    /// </summary>
+    public class WorkOrderNotesTableSource : UITableViewSource
+    {
+        private List<NoteApiModel> workOrderNotesList;
+        private List<DirectoryGetNotesModel> vendorNotesList;
+        private readonly WorkOrderNotesViewController workOrderNotesViewController;
+
+        /// <summary>
+        /// Notes longer than 60 characters are cut and followed by the view-more text.
+        /// </summary>
+        private const int MaxCharacterToShowInitially = 60;
+        private const int LengthOfViewMoreOrLess = 9;
+        private const string ViewMoreString = "... View More";
+        private const string ViewLessString = " View Less";
+
+        /// <summary>
+        /// The list is matched by type; any other type, or null, leaves both lists unset.
+        /// </summary>
+        public WorkOrderNotesTableSource(object notesList, WorkOrderNotesViewController workOrderNotesViewController)
+        {
+            if (notesList is List<NoteApiModel>)
+            {
+                workOrderNotesList = (List<NoteApiModel>)notesList;
+            }
+            else if (notesList is List<DirectoryGetNotesModel>)
+            {
+                vendorNotesList = (List<DirectoryGetNotesModel>)notesList;
+            }
+
+            this.workOrderNotesViewController = workOrderNotesViewController;
+        }
+
+        /// <summary>
+        /// Only the list matching the given type is replaced; the other keeps its previous
+        /// contents, and the table must be reloaded by the caller.
+        /// </summary>
+        public void UpdateData(object notesList)
+        {
+            if (notesList is List<NoteApiModel>)
+            {
+                workOrderNotesList = (List<NoteApiModel>)notesList;
+            }
+            else if (notesList is List<DirectoryGetNotesModel>)
+            {
+                vendorNotesList = (List<DirectoryGetNotesModel>)notesList;
+            }
+        }
+
+        public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
+        {
+            tableView.DeselectRow(indexPath, true);
+        }
+
+        void Cell_EditButtonTouchedUpInside(object sender, EventArgs e)
+        {
+        }
+    }
+}

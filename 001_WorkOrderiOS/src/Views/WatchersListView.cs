@@ -1,0 +1,103 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using Foundation;
+using UIKit;
+using WorkOrder.iOS.TableSource;
+using WorkOrder.iOS.Utilities;
+using WorkOrder.Models;
+
+namespace WorkOrder.iOS.Views
+{
+    [Register("WatchersListView")]
+    public class WatchersListView : UIView
+    {
+        #region Private Properties
+        WorkOrderWatchersTableSource workOrderWatchersTableSource;
+        #endregion
+
+        #region Public Properties
+        public event EventHandler CloseButtonTouchUpInside;
+        #endregion
+
+        #region Constructors
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public WatchersListView() : base()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public WatchersListView(IntPtr handle) : base(handle)
+        {
+        }
+        #endregion
+
+        #region Override Methods
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void AwakeFromNib()
+        {
+            base.AwakeFromNib();
+            Layer.Bounds = new CoreGraphics.CGRect(0, 0, UIScreen.MainScreen.Bounds.Width - 40, UIScreen.MainScreen.Bounds.Height - 72);
+        }
+        #endregion
+
+        #region Private Properties
+        [Outlet]
+        [GeneratedCode("iOS Designer", "1.0")]
+        UIButton closeButton
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        [Outlet]
+        [GeneratedCode("iOS Designer", "1.0")]
+        UITableView watchersTableView
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+        #endregion
+
+        #region Public Methods
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UpdateWatchersList(List<AddWorkOrderAssigneesList> watchersList, List<string> selectedWatchersList)
+        {
+            workOrderWatchersTableSource = watchersList != null ? new WorkOrderWatchersTableSource(watchersList, selectedWatchersList) : new WorkOrderWatchersTableSource(new List<AddWorkOrderAssigneesList>(), null);
+            watchersTableView.RegisterNibForCellReuse(WorkOrderWatchersTableViewCell.Nib, WorkOrderWatchersTableViewCell.Key);
+            watchersTableView.Source = workOrderWatchersTableSource;
+            watchersTableView.ReloadData();
+        }
+        #endregion
+
+        #region Private Helpers
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Action("CloseButton_TouchUpInside:")]
+        [GeneratedCode("iOS Designer", "1.0")]
+        void CloseButton_TouchUpInside(UIButton sender)
+        {
+            CloseButtonTouchUpInside?.Invoke(this, EventArgs.Empty);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ReleaseDesignerOutlets()
+        {
+            if (closeButton != null)
+            {
+                closeButton.Dispose();
+                closeButton = null;
+            }
+
+            if (watchersTableView != null)
+            {
+                watchersTableView.Dispose();
+                watchersTableView = null;
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,382 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using CoreAnimation;
+using Foundation;
+using UIKit;
+using WorkOrder.iOS.Utilities;
+using WorkOrder.iOS.ViewControllers;
+
+namespace WorkOrder.iOS.Views
+{
+    [Register("WorkOrderDetailNotificationsView")]
+    public class WorkOrderDetailNotificationsView : UIView
+    {
+        #region Private Variables
+        bool presentReadReceiptView;
+        WorkOrderDetailViewController workOrderDetailViewController;
+        UIView somethingWentWrongView;
+        #endregion
+
+        #region Public Properties
+        public bool IsReadReceiptSendEmailNotification
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        public bool IsReadReceiptSendInAppNotification
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        public bool IsEditSendEmailNotification
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        public bool IsEditSendInAppNotification
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        public event EventHandler CloseNotificationView;
+        #endregion
+
+        #region Constructors
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public WorkOrderDetailNotificationsView(IntPtr handle) : base(handle)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public WorkOrderDetailNotificationsView() : base()
+        {
+        }
+        #endregion
+
+        #region Private Properties
+        [Outlet]
+        [GeneratedCode("iOS Designer", "1.0")]
+        UIButton closeButton
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        [Outlet]
+        [GeneratedCode("iOS Designer", "1.0")]
+        UIButton editSendEmailNotificationButton
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        [Outlet]
+        [GeneratedCode("iOS Designer", "1.0")]
+        UILabel editSendEmailNotificationLabel
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        [Outlet]
+        [GeneratedCode("iOS Designer", "1.0")]
+        UIButton editSendInAppNotificationButton
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        [Outlet]
+        [GeneratedCode("iOS Designer", "1.0")]
+        UILabel editSendInAppNotificationLabel
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        [Outlet]
+        [GeneratedCode("iOS Designer", "1.0")]
+        UIButton readReceiptSendEmailNotificationButton
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        [Outlet]
+        [GeneratedCode("iOS Designer", "1.0")]
+        UILabel readReceiptSendEmailNotificationLabel
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        [Outlet]
+        [GeneratedCode("iOS Designer", "1.0")]
+        UIButton readReceiptSendInAppNotificationButton
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        [Outlet]
+        [GeneratedCode("iOS Designer", "1.0")]
+        UILabel readReceiptSendInAppNotificationLabel
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        [Outlet]
+        [GeneratedCode("iOS Designer", "1.0")]
+        UIView readReceiptView
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        [Outlet]
+        [GeneratedCode("iOS Designer", "1.0")]
+        UIScrollView scrollView
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        [Outlet]
+        [GeneratedCode("iOS Designer", "1.0")]
+        UIView scrollViewSubView
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+        #endregion
+
+        #region Public Methods
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void AwakeFromNib()
+        {
+            base.AwakeFromNib();
+            IsReadReceiptSendEmailNotification = true;
+            IsReadReceiptSendInAppNotification = false;
+            IsEditSendEmailNotification = false;
+            IsEditSendInAppNotification = false;
+            somethingWentWrongView = new SomethingWentWrongView();
+            somethingWentWrongView.Frame = new CoreGraphics.CGRect(0, 0, UIScreen.MainScreen.Bounds.Width, UIScreen.MainScreen.Bounds.Height);
+            (somethingWentWrongView as SomethingWentWrongView).TryAgainButtonTouchUp += SomethingWentWrongTryAgainButtonClicked;
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UpdateView(bool presentReadReceiptView, WorkOrderDetailViewController workOrderDetailViewController)
+        {
+            this.presentReadReceiptView = presentReadReceiptView;
+            this.workOrderDetailViewController = workOrderDetailViewController;
+            if (presentReadReceiptView)
+            {
+                readReceiptView.Hidden = false;
+                if (scrollView.Subviews != null && scrollView.Subviews.Length > 0)
+                {
+                    var lastView = scrollView.Subviews.LastOrDefault(x => !x.Hidden);
+                    scrollView.ContentSize = new CoreGraphics.CGSize(UIScreen.MainScreen.Bounds.Size.Width, lastView.Frame.Y + lastView.Frame.Size.Height + 18);
+                }
+            }
+            else
+            {
+                readReceiptView.Hidden = true;
+                if (scrollView.Subviews != null && scrollView.Subviews.Length > 0)
+                {
+                    var lastView = scrollView.Subviews.LastOrDefault(x => !x.Hidden);
+                    scrollView.ContentSize = new CoreGraphics.CGSize(UIScreen.MainScreen.Bounds.Size.Width, lastView.Frame.Y + lastView.Frame.Size.Height + 18);
+                }
+            }
+        }
+        #endregion
+
+        #region Private Helpers
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Action("CloseButton_TouchUpInside:")]
+        [GeneratedCode("iOS Designer", "1.0")]
+        void CloseButton_TouchUpInside(UIButton sender)
+        {
+            CloseNotificationView?.Invoke(this, EventArgs.Empty);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Action("NotificationButton_TouchUpInside:")]
+        [GeneratedCode("iOS Designer", "1.0")]
+        void NotificationButton_TouchUpInside(UIButton sender)
+        {
+            PerformButtonOperation(sender);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void PerformButtonOperation(UIButton sender, bool buttonClicked = false)
+        {
+            var selected = sender?.Selected == true ? false : true;
+            if (sender != null)
+                sender.Selected = selected;
+
+            if (sender == readReceiptSendEmailNotificationButton)
+                IsReadReceiptSendEmailNotification = selected;
+            else if (sender == readReceiptSendInAppNotificationButton)
+                IsReadReceiptSendInAppNotification = selected;
+            else if (sender == editSendEmailNotificationButton)
+                IsEditSendEmailNotification = selected;
+            else if (sender == editSendInAppNotificationButton)
+                IsEditSendInAppNotification = selected;
+
+            if (buttonClicked)
+            {
+                CloseNotificationView?.Invoke(this, EventArgs.Empty);
+                AddSomethingWentWrongView();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void AddSomethingWentWrongView()
+        {
+            workOrderDetailViewController.DisplaySomethingWentWrongView(somethingWentWrongView);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        async void SomethingWentWrongTryAgainButtonClicked(object sender, EventArgs e)
+        {
+            try
+            {
+                var workOrderNotificationModel = new WorkOrderNotificationModel()
+                {
+                    WorkOrderId = workOrderDetailViewController?.workOrder?.WorkOrderId,
+                    ReadReceiptsEnabled = true,
+                    SendEmailNotification = IsReadReceiptSendEmailNotification,
+                    SendInAppNotification = IsReadReceiptSendInAppNotification,
+                    Template = Core.Constants.ForwardTemplate
+                };
+                if (workOrderDetailViewController.targetedUserSelected != null)
+                {
+                    workOrderNotificationModel.IsMessageForTargetUser = workOrderDetailViewController.targetedUserSelected.IsMarkAsTargetForEveryone;
+                    workOrderNotificationModel.UserIdList = workOrderDetailViewController.targetedUserSelected.SelectedMarkAsTargetUserlist;
+                }
+                var notificationModel = workOrderNotificationModel;
+                var messageResult = await Core.ServiceCaller.WorkOrderService.SendWorkOrderNotificationAsync(notificationModel);
+                if (messageResult.IsSuccess)
+                {
+                    Super.EnqueueUpdateWorkordersListForMarkingUnread = false;
+                    Super.AutoRefreshHomePageValueEnqueue = false;
+                    workOrderDetailViewController.NotificationDelivered();
+                }
+                else
+                {
+                    AddSomethingWentWrongView();
+                }
+            }
+            catch
+            {
+                AddSomethingWentWrongView();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ReleaseDesignerOutlets()
+        {
+            if (closeButton != null)
+            {
+                closeButton.Dispose();
+                closeButton = null;
+            }
+
+            if (editSendEmailNotificationButton != null)
+            {
+                editSendEmailNotificationButton.Dispose();
+                editSendEmailNotificationButton = null;
+            }
+
+            if (editSendEmailNotificationLabel != null)
+            {
+                editSendEmailNotificationLabel.Dispose();
+                editSendEmailNotificationLabel = null;
+            }
+
+            if (editSendInAppNotificationButton != null)
+            {
+                editSendInAppNotificationButton.Dispose();
+                editSendInAppNotificationButton = null;
+            }
+
+            if (editSendInAppNotificationLabel != null)
+            {
+                editSendInAppNotificationLabel.Dispose();
+                editSendInAppNotificationLabel = null;
+            }
+
+            if (readReceiptSendEmailNotificationButton != null)
+            {
+                readReceiptSendEmailNotificationButton.Dispose();
+                readReceiptSendEmailNotificationButton = null;
+            }
+
+            if (readReceiptSendEmailNotificationLabel != null)
+            {
+                readReceiptSendEmailNotificationLabel.Dispose();
+                readReceiptSendEmailNotificationLabel = null;
+            }
+
+            if (readReceiptSendInAppNotificationButton != null)
+            {
+                readReceiptSendInAppNotificationButton.Dispose();
+                readReceiptSendInAppNotificationButton = null;
+            }
+
+            if (readReceiptSendInAppNotificationLabel != null)
+            {
+                readReceiptSendInAppNotificationLabel.Dispose();
+                readReceiptSendInAppNotificationLabel = null;
+            }
+
+            if (readReceiptView != null)
+            {
+                readReceiptView.Dispose();
+                readReceiptView = null;
+            }
+
+            if (scrollView != null)
+            {
+                scrollView.Dispose();
+                scrollView = null;
+            }
+
+            if (scrollViewSubView != null)
+            {
+                scrollViewSubView.Dispose();
+                scrollViewSubView = null;
+            }
+        }
+        #endregion
+    }
+}

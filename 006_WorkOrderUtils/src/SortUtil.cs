@@ -1,0 +1,5 @@
+namespace WorkOrder.Utils;
+
+public class SortUtil
+{
+}
