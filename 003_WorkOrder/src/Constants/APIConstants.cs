@@ -5,9 +5,10 @@ namespace WorkOrder.Constants
         /// <summary>
         /// Every path below is relative and carries no leading slash, so it must be appended to
         /// this value, which ends in a slash; changing either side's slash produces a doubled or
-        /// missing separator.
+        /// missing separator. The environment variable WORKORDER_BASE_URL, when set, takes its
+        /// place (for example http://127.0.0.1:5080/).
         /// </summary>
-        public const string BaseURL = "https://workorder-api.example/";
+        public static readonly string BaseURL = System.Environment.GetEnvironmentVariable("WORKORDER_BASE_URL") ?? "https://workorder-api.example/";
         public const string LoginURL = "api/Account/token";
         public const string GetUpdatedTokenURL = "api/Account/get-updated-token";
         public const string ForgotPasswordURL = "api/Account/recover";

@@ -72,4 +72,34 @@ namespace WorkOrder.Models
         public bool IsUnitImported { get; set; }
         public string StoredgeUnitDetailURL { get; set; }
     }
+
+    /// <summary>
+    /// One page of work orders, in the same paged shape as DirectoryApiModel.
+    /// </summary>
+    public class WorkOrderApiModel
+    {
+        public string Draw { get; set; }
+        public int RecordsTotal { get; set; }
+        public int recordsFiltered { get; set; }
+        public List<WorkOrderList> Data { get; set; }
+        public string Error { get; set; }
+    }
+
+    /// <summary>
+    /// One work order row. WorkOrderStatus and WorkOrderPriority index AppConstants.StatusList
+    /// and PriorityList; ClosedOn is UTC.
+    /// </summary>
+    public class WorkOrderList
+    {
+        public int Id { get; set; }
+        public string Title { get; set; }
+        public string Description { get; set; }
+        public string FacilityName { get; set; }
+        public string UnitName { get; set; }
+        public string AssignedToName { get; set; }
+        public string CreatedBy { get; set; }
+        public int WorkOrderStatus { get; set; }
+        public int WorkOrderPriority { get; set; }
+        public DateTime? ClosedOn { get; set; }
+    }
 }

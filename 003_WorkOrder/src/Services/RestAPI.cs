@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Net.Http;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
+using WorkOrder.Constants;
 using WorkOrder.Helpers;
 
 namespace WorkOrder.Services
@@ -112,18 +113,18 @@ namespace WorkOrder.Services
         /// The token source is stored in a static field shared by every call, so a later call
         /// replaces the one an earlier call is still using.
         /// </summary>
-        public static async Task<IRestResult<T>> PostAsync<T>(string uri, object postData, System.Threading.CancellationTokenSource cancellationToken = null)
+        public static async Task<IRestResult<T>> PostAsync<T>(string url, object postData = null, System.Threading.CancellationTokenSource cancellationTokenSource = null)
         {
-            if (cancellationToken == null)
-                cancellationTokenSource = new System.Threading.CancellationTokenSource();
+            if (cancellationTokenSource == null)
+                RestAPI.cancellationTokenSource = new System.Threading.CancellationTokenSource();
             else
-                cancellationTokenSource = cancellationToken;
+                RestAPI.cancellationTokenSource = cancellationTokenSource;
             try
             {
                 StringContent content = GetStringContent(postData);
                 using (var httpClient = CreateHttpClient())
                 {
-                    return await HandleResponse<T>(await httpClient.PostAsync("https://workorder-api.example/" + uri, content, cancellationTokenSource.Token));
+                    return await HandleResponse<T>(await httpClient.PostAsync(APIConstants.BaseURL + url, content, RestAPI.cancellationTokenSource.Token));
                 }
             }
             catch (Exception ex)
@@ -155,7 +156,7 @@ namespace WorkOrder.Services
                 }
                 using (var httpClient = CreateHttpClient())
                 {
-                    return await HandleResponse<T>(await httpClient.GetAsync("https://workorder-api.example/" + uri, cancellationTokenSource.Token));
+                    return await HandleResponse<T>(await httpClient.GetAsync(APIConstants.BaseURL + uri, cancellationTokenSource.Token));
                 }
             }
             catch (InvalidCastException ex)
@@ -193,7 +194,7 @@ namespace WorkOrder.Services
                 }
                 using (var httpClient = CreateHttpClient())
                 {
-                    return await HandleResponse<T>(await httpClient.GetAsync("https://workorder-api.example/" + uri, cancellationTokenSource.Token));
+                    return await HandleResponse<T>(await httpClient.GetAsync(APIConstants.BaseURL + uri, cancellationTokenSource.Token));
                 }
             }
             catch (InvalidCastException ex)
@@ -229,7 +230,7 @@ namespace WorkOrder.Services
                 HttpRequestMessage request = new HttpRequestMessage
                 {
                     Method = HttpMethod.Get,
-                    RequestUri = new Uri("https://workorder-api.example/" + uri),
+                    RequestUri = new Uri(APIConstants.BaseURL + uri),
                     Content =  GetStringContent(parameters)
                 };
 
@@ -273,7 +274,7 @@ namespace WorkOrder.Services
                         // and is always named image.png whatever its format.
                         imageContent.Headers.ContentType = new MediaTypeHeaderValue("multipart/form-data");
                         content.Add(imageContent, "file", "image.png");
-                        return await HandleResponse<T>(await httpClient.PostAsync("https://workorder-api.example/" + uri, content, cancellationTokenSource.Token));
+                        return await HandleResponse<T>(await httpClient.PostAsync(APIConstants.BaseURL + uri, content, cancellationTokenSource.Token));
                     }
                 }
             }
@@ -305,7 +306,7 @@ namespace WorkOrder.Services
                         var imageContent = new ByteArrayContent(image);
                         imageContent.Headers.ContentType = new MediaTypeHeaderValue("multipart/form-data");
                         content.Add(imageContent, "file", "image.png");
-                        return await HandleResponse<T>(await httpClient.PostAsync("https://workorder-api.example/" + uri, content, cancellationTokenSource.Token));
+                        return await HandleResponse<T>(await httpClient.PostAsync(APIConstants.BaseURL + uri, content, cancellationTokenSource.Token));
                     }
                 }
             }
@@ -329,7 +330,7 @@ namespace WorkOrder.Services
                 var content = GetStringContent(putData);
                 using (var httpClient = CreateHttpClient())
                 {
-                    return await HandleResponse<T>(await httpClient.PutAsync("https://workorder-api.example/" + uri, content, cancellationTokenSource.Token));
+                    return await HandleResponse<T>(await httpClient.PutAsync(APIConstants.BaseURL + uri, content, cancellationTokenSource.Token));
                 }
             }
             catch (Exception ex)
@@ -349,7 +350,7 @@ namespace WorkOrder.Services
             {
                 using (var httpClient = CreateHttpClient())
                 {
-                    return await HandleResponse<T>(await httpClient.DeleteAsync("https://workorder-api.example/" + uri, cancellationTokenSource.Token));
+                    return await HandleResponse<T>(await httpClient.DeleteAsync(APIConstants.BaseURL + uri, cancellationTokenSource.Token));
                 }
             }
             catch (Exception ex)
@@ -357,13 +358,6 @@ namespace WorkOrder.Services
                 timer?.Change(-1, -1);
                 return ErrorResult<T>(ex.Message, 500);
             }
-        }
-    }
-
-    public class UIImage
-    {
-        public UIImage()
-        {
         }
     }
 }
