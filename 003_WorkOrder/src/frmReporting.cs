@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
-using WorkOrder.Properties;
+using System.IO;
 
 using static alvalinClassLibrary.alvalinClsMiscellaneous;
 using static alvalinClassLibrary.alvalinClsDataGridViewMethods;
@@ -42,13 +42,13 @@ namespace WorkOrder
                 switch (Text)
                 {
                     case "Ledger - All":
-                        Icon = Icon.ExtractAssociatedIcon("Content\\table-select-all-icon.ico");
+                        Icon = Icon.ExtractAssociatedIcon(Path.Combine("Content", "table-select-all-icon.ico"));
                         objView = (DataView)m_frmMain.dgvWOs.DataSource;
                         strReportFilename = "WorkOrder.Ledger.rdlc";
                         break;
 
                     case "Ledger - Selection":
-                        Icon = Icon.ExtractAssociatedIcon("Content\\table-select-row-icon.ico");
+                        Icon = Icon.ExtractAssociatedIcon(Path.Combine("Content", "table-select-row-icon.ico"));
                         arrSelRows = GetSelectedCellValues(m_frmMain.dgvWOs, "ID", enSelRowOrder.Ascending);
                         // Builds a RowFilter from the selected IDs. For IDs 3, 7 and 9 this gives
                         // "ID=3 OR ID=7 OR ID=9". With no selection the result is just "ID=",
@@ -63,13 +63,13 @@ namespace WorkOrder
                         break;
 
                     case "WorkOrder - All":
-                        Icon = Icon.ExtractAssociatedIcon("Content\\Doc-single-icon.ico");
+                        Icon = Icon.ExtractAssociatedIcon(Path.Combine("Content", "Doc-single-icon.ico"));
                         objView = m_objDB.GetSQLiteReportWorkOrderAllDS();
                         strReportFilename = "WorkOrder.WorkOrder.rdlc";
                         break;
 
                     case "WorkOrder - Selection":
-                        Icon = Icon.ExtractAssociatedIcon("Content\\Documents-icon.ico");
+                        Icon = Icon.ExtractAssociatedIcon(Path.Combine("Content", "Documents-icon.ico"));
                         arrSelRows = GetSelectedCellValues(m_frmMain.dgvWOs, "ID", enSelRowOrder.Ascending);
                         objView = m_objDB.GetSQLiteReportWorkOrderSelectionDS(arrSelRows);
                         strReportFilename = "WorkOrder.WorkOrder.rdlc";
