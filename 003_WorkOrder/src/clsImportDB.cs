@@ -112,6 +112,8 @@ namespace WorkOrder
 				// Needs the ACE OLE DB 12.0 provider installed, with the same bitness as the
 				// running process.
 				string strConn = "Provider = Microsoft.ACE.OLEDB.12.0; Data Source = '" + tDBPath + "';Persist Security Info=True;Jet OLEDB:Database Password=YOUR_DB_PASSWORD";
+				// Mono has no OLE DB: its OleDbConnection throws when constructed, and again in its finalizer, which ends the process.
+				if (Type.GetType("Mono.Runtime") != null) throw new NotSupportedException("OLE DB, which reads Access databases, is not available under Mono.");
 				oCnn = new OleDbConnection(strConn);
 				return oCnn;
 			}
