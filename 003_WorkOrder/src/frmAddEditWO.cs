@@ -66,6 +66,8 @@ namespace WorkOrder
       }
       else
       {
+        if (cbCustomers.SelectedIndex < 0 && cbCustomers.Items.Count > 0)
+          cbCustomers.SelectedIndex = cbCustomers.FindStringExact(cbCustomers.Text);
         m_tOrigWONo = tbWONo.Text.Trim();
         m_objNetPrice.FormatText();
         m_bInvoiced = tbInvoiceNo.Text.Trim().Length > 0;
@@ -109,8 +111,15 @@ namespace WorkOrder
 
       // Commit a cell or new row still being edited into the items table.
       dgvWOItems.EndEdit();
-      if (dgvWOItems.DataSource != null)
-        BindingContext[dgvWOItems.DataSource].EndCurrentEdit();
+      DataTable dtItems = dgvWOItems.DataSource as DataTable;
+      if (dtItems != null)
+      {
+        BindingContext[dtItems].EndCurrentEdit();
+        // The grid's empty new-item row is not an item.
+        foreach (DataRow dr in dtItems.Select("", "", DataViewRowState.Added))
+          if (dr["Item"].ToString().Trim().Length == 0 && dr["NetPrice"] == DBNull.Value)
+            dtItems.Rows.Remove(dr);
+      }
 
       int nRows;
       if (m_lID == 0)
@@ -126,7 +135,10 @@ namespace WorkOrder
     private void InitializeComponent()
     {
       tbWONo = NewTextBox("tbWONo");
-      dtEntryDate = new DateTimePicker { Name = "dtEntryDate", Format = DateTimePickerFormat.Short };
+      // GetWorkOrder sets Text from DateTime.ToString(), which Mono parses with the picker's own
+      // format only, so the picker shows that same general date/time pattern.
+      System.Globalization.DateTimeFormatInfo dtfi = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat;
+      dtEntryDate = new DateTimePicker { Name = "dtEntryDate", Format = DateTimePickerFormat.Custom, CustomFormat = dtfi.ShortDatePattern + " " + dtfi.LongTimePattern };
       cbCustomers = new ComboBox { Name = "cbCustomers", DropDownStyle = ComboBoxStyle.DropDown };
       cbWOStatus = new ComboBox { Name = "cbWOStatus", DropDownStyle = ComboBoxStyle.DropDown };
       cbWOStatus.Items.AddRange(WOStatuses);

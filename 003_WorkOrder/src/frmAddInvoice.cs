@@ -90,14 +90,8 @@ namespace WorkOrder
       }
       else
       {
-        // Misc items are typed in; NetPrice must hold doubles for CalculateInvoice.
-        DataTable dtMisc = new DataTable();
-        dtMisc.Columns.Add("Desc", typeof(string));
-        dtMisc.Columns.Add("ListPrice", typeof(double));
-        dtMisc.Columns.Add("NetPrice", typeof(double));
-        dtMisc.Columns.Add("Amount", typeof(double));
-        dgvMiscItems.DataSource = dtMisc;
-
+        // Misc items are typed into the unbound grid; its price columns hold doubles, as
+        // CalculateInvoice reads them, and its last row is the new row InvoiceWorkOrders skips.
         tbInvoiceNo.Text = m_objDB.GetNextInvNo();
         dtInvoiceDate.Value = DateTime.Today;
         dtDateShipped.Value = DateTime.Today;

@@ -1,20 +1,21 @@
+using Microsoft.Reporting.WinForms;
 using System;
 using System.Data;
 using System.Drawing;
-using System.Text;
 using System.Windows.Forms;
 
 namespace WorkOrder
 {
   /// <summary>
   /// Shows an invoice, or the same invoice as a proforma when the caption says "Performa"
-  /// (frmMain.ViewInvoice). The data comes from clsSQLiteDB.GetSQLiteReportDS (the invoice, its
-  /// work orders and their items) and GetSQLiteReportDS2 (its misc items).
+  /// (frmMain.ViewInvoice), in a ReportViewer with the embedded report WorkOrder.Invoice.rdlc.
+  /// The data comes from clsSQLiteDB.GetSQLiteReportDS (the invoice, its work orders and their
+  /// items) and GetSQLiteReportDS2 (its misc items), laid out as the report's three data sets:
+  /// HeaderDS and TotalsDS (label and value lines) and LinesDS (work orders, results, items).
   /// </summary>
   public partial class frmInvoice : Form
   {
-    public TextBox tbHeader, tbTotals;
-    public DataGridView dgvLines;
+    public ReportViewer rvInvoice;
 
     private clsSQLiteDB m_objDB;
     private long m_lInvoiceID;
@@ -30,75 +31,95 @@ namespace WorkOrder
 
     private void frmInvoice_Load(object sender, EventArgs e)
     {
-      ShowInvoice(m_objDB.GetSQLiteReportDS(m_lInvoiceID), m_objDB.GetSQLiteReportDS2(m_lInvoiceID));
+      bool bPerforma = Text.IndexOf("Performa", StringComparison.OrdinalIgnoreCase) >= 0;
+      DataTable dt = m_objDB.GetSQLiteReportDS(m_lInvoiceID);
+      DataTable dtMisc = m_objDB.GetSQLiteReportDS2(m_lInvoiceID);
+
+      DataTable dtHeader = NewTable("Label", "Value");
+      DataTable dtLines = NewTable("WONo", "Description", "PartNo", "SerialNo", "ListPrice", "Amount");
+      DataTable dtTotals = NewTable("Label", "Value");
+
+      if (dt.Rows.Count > 0)
+      {
+        DataRow inv = dt.Rows[0];
+        dtHeader.Rows.Add("", bPerforma ? "PROFORMA INVOICE" : "INVOICE");
+        dtHeader.Rows.Add("Invoice No", inv["tblInvoices_No"]);
+        dtHeader.Rows.Add("Invoice Date", DateText(inv["InvoiceDate"]));
+        if (inv["InvoiceStatus"].ToString().Length > 0)
+          dtHeader.Rows.Add("Status", inv["InvoiceStatus"]);
+        AddLines(dtHeader, "Sold To", inv["SoldTo"].ToString());
+        AddLines(dtHeader, "Ship To", inv["ShipTo"].ToString());
+        dtHeader.Rows.Add("Shipped Via", inv["ShippedVia"]);
+        dtHeader.Rows.Add("Date Shipped", DateText(inv["DateShipped"]));
+        dtHeader.Rows.Add("Our Order No", inv["OurOrderNo"]);
+        dtHeader.Rows.Add("Salesman", inv["Salesman"]);
+        dtHeader.Rows.Add("GST No", inv["GSTNo"]);
+        dtHeader.Rows.Add("PST No", inv["PSTNo"]);
+
+        // The query gives one row per item of each work order (one row for a work order
+        // without items): a work order is listed at its first row, then its results, then its items.
+        object oLastWOID = null;
+        foreach (DataRow dr in dt.Rows)
+        {
+          if (dr["tblWOs_ID"] == DBNull.Value)
+            continue;
+          if (!dr["tblWOs_ID"].Equals(oLastWOID))
+          {
+            oLastWOID = dr["tblWOs_ID"];
+            dtLines.Rows.Add(dr["WONo"], dr["Desc"], dr["PartNo"], dr["SerialNo"], MoneyText(dr["tblWOs_ListPrice"]), MoneyText(dr["tblWOs_Amount"]));
+            if (dr["Results"].ToString().Length > 0)
+              dtLines.Rows.Add("", dr["Results"], "", "", "", "");
+          }
+          if (dr["ID"] != DBNull.Value)
+            dtLines.Rows.Add("", dr["Item"], "", "", MoneyText(dr["ListPrice"]), MoneyText(dr["Amount"]));
+        }
+        foreach (DataRow dr in dtMisc.Rows)
+          dtLines.Rows.Add("", dr["Item"], "", "", MoneyText(dr["ListPrice"]), MoneyText(dr["Amount"]));
+
+        // The sub total is backed out of the stored total, as PopulateInvoice does.
+        double xTotal = Money(inv["Total"]), xGST = Money(inv["GSTAmount"]), xPST = Money(inv["PSTAmount"]), xDel = Money(inv["DeliveryCharge"]);
+        dtTotals.Rows.Add("Sub Total", (xTotal - xGST - xPST - xDel).ToString("N2"));
+        dtTotals.Rows.Add("Delivery Charge", xDel.ToString("N2"));
+        dtTotals.Rows.Add("GST", xGST.ToString("N2"));
+        dtTotals.Rows.Add("PST", xPST.ToString("N2"));
+        dtTotals.Rows.Add("Total", xTotal.ToString("N2"));
+        dtTotals.Rows.Add("Currency", inv["CurrencyType"] != DBNull.Value && Convert.ToBoolean(inv["CurrencyType"]) ? "US Funds" : "CDN Funds");
+      }
+
+      rvInvoice.LocalReport.ReportEmbeddedResource = "WorkOrder.Invoice.rdlc";
+      rvInvoice.LocalReport.DataSources.Clear();
+      rvInvoice.LocalReport.DataSources.Add(new ReportDataSource("HeaderDS", dtHeader));
+      rvInvoice.LocalReport.DataSources.Add(new ReportDataSource("LinesDS", dtLines));
+      rvInvoice.LocalReport.DataSources.Add(new ReportDataSource("TotalsDS", dtTotals));
+      rvInvoice.SetDisplayMode(DisplayMode.PrintLayout);
+      rvInvoice.RefreshReport();
     }
 
-    private void ShowInvoice(DataTable dt, DataTable dtMisc)
+    private static DataTable NewTable(params string[] aColumns)
     {
-      DataTable dtLines = new DataTable();
-      dtLines.Columns.Add("WONo", typeof(string));
-      dtLines.Columns.Add("Description", typeof(string));
-      dtLines.Columns.Add("PartNo", typeof(string));
-      dtLines.Columns.Add("SerialNo", typeof(string));
-      dtLines.Columns.Add("ListPrice", typeof(object));
-      dtLines.Columns.Add("Amount", typeof(object));
+      DataTable dt = new DataTable();
+      foreach (string szCol in aColumns)
+        dt.Columns.Add(szCol, typeof(string));
+      return dt;
+    }
 
-      if (dt.Rows.Count == 0)
+    private static void AddLines(DataTable dt, string szLabel, string szText)
+    {
+      foreach (string szLine in szText.Replace("\r", "").Split('\n'))
       {
-        tbHeader.Text = "Invoice not found.";
-        dgvLines.DataSource = dtLines;
-        return;
+        dt.Rows.Add(szLabel, szLine);
+        szLabel = "";
       }
-
-      // One row per work order item (or per work order without items), so a work order is
-      // listed at its first row, then its results, then its items.
-      DataRow inv = dt.Rows[0];
-      object oLastWOID = null;
-      foreach (DataRow dr in dt.Rows)
-      {
-        if (dr["tblWOs_ID"] == DBNull.Value)
-          continue;
-        if (!dr["tblWOs_ID"].Equals(oLastWOID))
-        {
-          oLastWOID = dr["tblWOs_ID"];
-          dtLines.Rows.Add(dr["WONo"], dr["Desc"], dr["PartNo"], dr["SerialNo"], dr["tblWOs_ListPrice"], dr["tblWOs_Amount"]);
-          if (dr["Results"].ToString().Length > 0)
-            dtLines.Rows.Add(null, dr["Results"], null, null, null, null);
-        }
-        if (dr["ID"] != DBNull.Value)
-          dtLines.Rows.Add(null, dr["Item"], null, null, dr["ListPrice"], dr["Amount"]);
-      }
-      foreach (DataRow dr in dtMisc.Rows)
-        dtLines.Rows.Add(null, dr["Item"], null, null, dr["ListPrice"], dr["Amount"]);
-      dgvLines.DataSource = dtLines;
-
-      bool bPerforma = Text.IndexOf("Performa", StringComparison.OrdinalIgnoreCase) >= 0;
-      StringBuilder sb = new StringBuilder();
-      sb.AppendLine(bPerforma ? "PROFORMA INVOICE" : "INVOICE");
-      sb.AppendLine("Invoice No: " + inv["tblInvoices_No"] + "    Date: " + DateText(inv["InvoiceDate"]) +
-                    (inv["InvoiceStatus"].ToString().Length > 0 ? "    Status: " + inv["InvoiceStatus"] : ""));
-      sb.AppendLine("Sold To:");
-      sb.AppendLine(inv["SoldTo"].ToString());
-      sb.AppendLine("Ship To:");
-      sb.AppendLine(inv["ShipTo"].ToString());
-      sb.AppendLine("Shipped Via: " + inv["ShippedVia"] + "    Date Shipped: " + DateText(inv["DateShipped"]));
-      sb.AppendLine("Our Order No: " + inv["OurOrderNo"] + "    Salesman: " + inv["Salesman"]);
-      sb.AppendLine("GST No: " + inv["GSTNo"] + "    PST No: " + inv["PSTNo"]);
-      tbHeader.Text = sb.ToString();
-
-      double xTotal = Money(inv["Total"]), xGST = Money(inv["GSTAmount"]), xPST = Money(inv["PSTAmount"]), xDel = Money(inv["DeliveryCharge"]);
-      sb.Clear();
-      sb.AppendLine("Sub Total: " + (xTotal - xGST - xPST - xDel).ToString("N2"));
-      sb.AppendLine("Delivery Charge: " + xDel.ToString("N2"));
-      sb.AppendLine("GST: " + xGST.ToString("N2"));
-      sb.AppendLine("PST: " + xPST.ToString("N2"));
-      sb.AppendLine("Total: " + xTotal.ToString("N2") + " " + (inv["CurrencyType"] != DBNull.Value && Convert.ToBoolean(inv["CurrencyType"]) ? "US Funds" : "CDN Funds"));
-      tbTotals.Text = sb.ToString();
     }
 
     private static double Money(object o)
     {
       return o == DBNull.Value ? 0 : Math.Round(Convert.ToDouble(o), 2);
+    }
+
+    private static string MoneyText(object o)
+    {
+      return o == DBNull.Value ? "" : Money(o).ToString("N2");
     }
 
     private static string DateText(object o)
@@ -108,34 +129,8 @@ namespace WorkOrder
 
     private void InitializeComponent()
     {
-      tbHeader = new TextBox { Name = "tbHeader", Multiline = true, ReadOnly = true, Dock = DockStyle.Top, Height = 200, ScrollBars = ScrollBars.Vertical, BackColor = Color.White };
-      tbTotals = new TextBox { Name = "tbTotals", Multiline = true, ReadOnly = true, Dock = DockStyle.Bottom, Height = 100, BackColor = Color.White };
-      dgvLines = new DataGridView
-      {
-        Name = "dgvLines",
-        Dock = DockStyle.Fill,
-        ReadOnly = true,
-        AllowUserToAddRows = false,
-        AllowUserToDeleteRows = false,
-        AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill,
-        RowHeadersVisible = false
-      };
-      dgvLines.DataBindingComplete += (s, e) =>
-      {
-        foreach (string szCol in new[] { "ListPrice", "Amount" })
-          if (dgvLines.Columns.Contains(szCol))
-          {
-            dgvLines.Columns[szCol].DefaultCellStyle.Format = "N2";
-            dgvLines.Columns[szCol].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
-          }
-      };
-      Button bnClose = new Button { Name = "bnClose", Text = "Close", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
-
-      Controls.Add(dgvLines);
-      Controls.Add(tbHeader);
-      Controls.Add(tbTotals);
-      Controls.Add(bnClose);
-      CancelButton = bnClose;
+      rvInvoice = new ReportViewer { Name = "rvInvoice", Dock = DockStyle.Fill };
+      Controls.Add(rvInvoice);
       ClientSize = new Size(760, 600);
       MinimizeBox = false;
       ShowInTaskbar = false;
