@@ -215,7 +215,7 @@ namespace WorkOrder.Services
             return true;
         }
 
-        //把【执行进展】为进行中的任务设置为：中断
+        //把【执行进展】为下发中的任务设置为：中断
         public bool OnDisposeData3()
         {
             try
@@ -223,7 +223,7 @@ namespace WorkOrder.Services
                 // The matches are copied with ToList before updating, so the loop does not
                 // enumerate the sequence it changes. A failure part-way leaves earlier tasks
                 // interrupted and is swallowed.
-                foreach (var taskEntity in taskMgtRepository.Select().Where(it => it.TaskProjgress == TaskProgressEnum.进行中)?.ToList())
+                foreach (var taskEntity in taskMgtRepository.Select().Where(it => it.TaskProjgress == TaskProgressEnum.下发中)?.ToList())
                 {
                    
                     taskEntity.TaskProjgress = TaskProgressEnum.中断;
@@ -236,12 +236,12 @@ namespace WorkOrder.Services
             return true;
         }
 
-        //把【执行进展】为进行中的任务设置为：中断，并逐条记录系统日志
+        //把【执行进展】为下发中的任务设置为：中断，并逐条记录系统日志
         public bool OnDisposeData3(string sysLogTitle,string sysLogDescription)
         {
             try
             {
-                foreach (var taskEntity in taskMgtRepository.Select().Where(it => it.TaskProjgress == TaskProgressEnum.进行中)?.ToList())
+                foreach (var taskEntity in taskMgtRepository.Select().Where(it => it.TaskProjgress == TaskProgressEnum.下发中)?.ToList())
                 {
                     taskEntity.TaskProjgress = TaskProgressEnum.中断;
                     taskMgtRepository.Updata(taskEntity);

@@ -37,7 +37,14 @@ public class SerialOperationStreamUtil
     {
         Normal,
         NoResponse,
-        Wrong
+        Wrong,
+
+        // The same states under the names the handshake uses.
+        Handshake = NoResponse,
+        HandshakeSuccess = Normal,
+        NoneH = Normal,
+        Idle = Normal,
+        HandshakeFail = Wrong
     }
 
     public bool IsFinish = false;
@@ -53,7 +60,21 @@ public class SerialOperationStreamUtil
         BasicInfo = 0x2c,
         ContactGroupList = 0x2D,
         ContactList = 0x1F,
-        FixedInfo=0x03
+        FixedInfo=0x03,
+
+        // The same steps under the names the readers and writers use; no new codes, since Read
+        // reads every code.
+        基本配置 = BasicInfo,
+        组列表 = ContactGroupList,
+        工服 = ContactList,
+        固定信息 = FixedInfo,
+        Read_Basic = BasicInfo,
+        Read_Model = FixedInfo,
+        Read_C1_Basic = BasicInfo,
+        Read_C4_Export = FixedInfo,
+        SetPTTID = BasicInfo,
+        SetIndividualModel = ContactList,
+        WriteOther = ContactGroupList
     }
 
     public enum SerialStatus
@@ -69,7 +90,21 @@ public class SerialOperationStreamUtil
         PublishDone,
         PublishError,
         Cancel,
-        CancelDone
+        CancelDone,
+
+        // The same states under the names the device classes set, so the receive switch routes
+        // each of them.
+        Transfering = Reading,
+        Idle = ReadDone,
+        Downloading = Writing,
+        Success = WriteDone,
+        CompleteDataTransferCompletion = WriteDone,
+        ModifyBaudRateComplete = HandShake,
+        DownloadTasking = Publish,
+        DownloadTaskingSuccess = PublishDone,
+        DownloadTaskFail = PublishError,
+        ListeningComplete = None,
+        HandleCommunicationAnomalies = None
     }
 
     public SerialFeedbackStatus serialFeedbackStatus = SerialFeedbackStatus.Normal;

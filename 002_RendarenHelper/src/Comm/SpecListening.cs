@@ -551,6 +551,16 @@ namespace RendarenHelper.Comm
             return i;
         }
 
+        public static bool RDTP_PageDataCrc16Ver(byte[] currentPageByte)
+        {
+            return RDTP_PageDataCrc16Ver(currentPageByte, 128);
+        }
+
+        public static bool BDTP_PageDataCrc16Ver(byte[] currentPageByte)
+        {
+            return BDTP_PageDataCrc16Ver(currentPageByte, 128);
+        }
+
         /// <summary>
         /// TAI处理帧CRC校验
         /// </summary>

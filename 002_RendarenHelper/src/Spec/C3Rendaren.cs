@@ -29,7 +29,7 @@ public class C3Rendaren : SpecListening, IRendaren
     #region  读写操作
     public void Read(string com)
     {
-        List<SerialStepType> steps = Enum.GetValues(typeof(SerialStepType)).Cast<SerialStepType>().ToList();
+        List<SerialStepType> steps = Enum.GetValues(typeof(SerialStepType)).Cast<SerialStepType>().Distinct().ToList();
         ReadPartModel(com, steps);
     }
 
@@ -1429,7 +1429,7 @@ public class C3Rendaren : SpecListening, IRendaren
     }
 
 
-    public void PublishTask_HandleReciverEvent()
+    public override void PublishTask_HandleReciverEvent()
     {
         try
         {
@@ -1493,7 +1493,7 @@ public class C3Rendaren : SpecListening, IRendaren
         }
     }
 
-    public void PublishTask_HandleReciverEvent2()
+    public override void PublishTask_HandleReciverEvent2()
     {
 
         try

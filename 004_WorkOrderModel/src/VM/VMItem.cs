@@ -85,6 +85,32 @@ namespace WorkOrder.Model.VM
         /// 退出登录
         /// </summary>
         LogOut = 7,
+        /// <summary>
+        /// Spec set, no effect.
+        /// </summary>
+        SetSpec = 8,
+        /// <summary>
+        /// Go to the transition page, remembering the current address.
+        /// </summary>
+        Def = 9,
+
+        // The same messages under the names their senders and handlers use.
+        ConnEnable = ConnectSuccess,
+        Loaded = ConnectSuccess,
+        LoadRendarenSucc = ConnectSuccess,
+        DashboardChanged = ConnectSuccess,
+        OnLangChanged = RefreshProjectLeftMenu,
+        Refresh = RefreshPage,
+        RefreshTask = RefreshPage,
+        Connect = ConnectDevice,
+        OnLogin = ConnectDevice,
+        BarClick = ConnectDevice,
+        DisConnect = DisconnectDevice,
+        Unloaded = DisconnectDevice,
+        OnClosePort = DisconnectDevice,
+        NewRendaren = SelectSpec,
+        IsLoginSucess = LoginSuccess,
+        Logout = LogOut,
     }
     /// <summary>
     /// Message passed between views; MsgType says what happened, while Data, Com and Spec are
