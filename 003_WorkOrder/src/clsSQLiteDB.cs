@@ -1,4 +1,4 @@
-using alvalinClassLibrary;
+using rrrClassLibrary;
 using System;
 using System.Collections;
 using System.Data;
@@ -1412,7 +1412,7 @@ namespace WorkOrder
             // Calculate item prices
             foreach (DataGridViewRow wo in frm.dgvWOs.Rows)
             {
-                if (alvalinClassLibrary.alvalinClsMiscellaneous.IsDouble(wo.Cells["NetPrice"].Value, ref xAmount))
+                if (rrrClsMiscellaneous.IsDouble(wo.Cells["NetPrice"].Value, ref xAmount))
                 {
                     // For example, NetPrice 100 with ListPriceX 0.15 gives ListPrice round(100 ×
                     // 1.15, 2) = 115.00, while Amount stays 100.00.
@@ -1435,7 +1435,7 @@ namespace WorkOrder
             double xMiscAmount = 0;
             foreach (DataGridViewRow wo in frm.dgvMiscItems.Rows)
             {
-                if (alvalinClassLibrary.alvalinClsMiscellaneous.IsDouble(wo.Cells["Misc_NetPrice"].Value, ref xMiscAmount))
+                if (rrrClsMiscellaneous.IsDouble(wo.Cells["Misc_NetPrice"].Value, ref xMiscAmount))
                 {
                     wo.Cells["Misc_ListPrice"].Value = Math.Round(xMiscAmount * (1 + xListPriceX), 2);
                     wo.Cells["Misc_Amount"].Value = Math.Round((double)wo.Cells["Misc_NetPrice"].Value, 2);
@@ -1451,7 +1451,7 @@ namespace WorkOrder
             // Calculate DelCharge
             double xAmnt = runningTotal;
             double xDelCharge = 0;
-            if (alvalinClassLibrary.alvalinClsMiscellaneous.IsDouble(frm.m_objDelCharge.CurrencyDoubleValue, ref xDelCharge))
+            if (rrrClsMiscellaneous.IsDouble(frm.m_objDelCharge.CurrencyDoubleValue, ref xDelCharge))
             {
                 xDelCharge = frm.m_objDelCharge.CurrencyDoubleValue;
                 xAmnt += xDelCharge;
@@ -1460,7 +1460,7 @@ namespace WorkOrder
             // Calculate GST
             double xGSTPercent = 0;
             double xGST = 0;
-            if (alvalinClassLibrary.alvalinClsMiscellaneous.IsDouble(frm.m_objGSTPercent.PercentDoubleValue, ref xGSTPercent))
+            if (rrrClsMiscellaneous.IsDouble(frm.m_objGSTPercent.PercentDoubleValue, ref xGSTPercent))
             {
                 // For example, items 200 plus delivery 20 gives a taxable amount of 220, and GST
                 // at 0.05 gives 11.
@@ -1472,7 +1472,7 @@ namespace WorkOrder
             double xPSTPrecent = 0;
             double xPST = 0;
 
-            if (alvalinClassLibrary.alvalinClsMiscellaneous.IsDouble(frm.m_objPSTPercent.PercentDoubleValue, ref xPSTPrecent))
+            if (rrrClsMiscellaneous.IsDouble(frm.m_objPSTPercent.PercentDoubleValue, ref xPSTPrecent))
             {
                 // PST uses the same taxable base as GST (items plus delivery), not the
                 // GST-inclusive amount. For example, 220 × 0.07 = 15.4.

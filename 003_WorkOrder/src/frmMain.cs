@@ -54,10 +54,10 @@ namespace WorkOrder
 
       // The images load from relative Content paths, so the working directory must be the program
       // folder.
-      dgvWONull = new rrrClsDataGridViewMessage(dgvWOs, "Select 'New' or 'Connect' Database.", Image.FromFile("Content\\Database_add.ico"), enMsgType.Null);
-      dgvWOEmpty = new rrrClsDataGridViewMessage(dgvWOs, "Right Mouse Click to 'Add' a Work Order.", Image.FromFile("Content\\mouse-select-right-icon (1).png"), enMsgType.Empty);
-      dgvInvoiceNull = new rrrClsDataGridViewMessage(dgvInvoices, "Select 'New' or 'Connect' Database.", Image.FromFile("Content\\Database_add.ico"), enMsgType.Null);
-      dgvInvoiceEmpty = new rrrClsDataGridViewMessage(dgvInvoices, "Right Mouse Click to 'Add' an Invoice.", Image.FromFile("Content\\mouse-select-right-icon (1).png"), enMsgType.Empty);
+      dgvWONull = new rrrClsDataGridViewMessage(dgvWOs, "Select 'New' or 'Connect' Database.", Image.FromFile(Path.Combine("Content", "Database_add.ico")), enMsgType.Null);
+      dgvWOEmpty = new rrrClsDataGridViewMessage(dgvWOs, "Right Mouse Click to 'Add' a Work Order.", Image.FromFile(Path.Combine("Content", "mouse-select-right-icon (1).png")), enMsgType.Empty);
+      dgvInvoiceNull = new rrrClsDataGridViewMessage(dgvInvoices, "Select 'New' or 'Connect' Database.", Image.FromFile(Path.Combine("Content", "Database_add.ico")), enMsgType.Null);
+      dgvInvoiceEmpty = new rrrClsDataGridViewMessage(dgvInvoices, "Right Mouse Click to 'Add' an Invoice.", Image.FromFile(Path.Combine("Content", "mouse-select-right-icon (1).png")), enMsgType.Empty);
 
       dgvWOStatus = new rrrClsDataGridViewStatusEvents(dgvWOs);
       dgvWOStatus.CurrentRowChanged += DgvWOStatus_CurrentRowChanged;
@@ -129,9 +129,9 @@ namespace WorkOrder
                                 Application.ProductVersion,
                                 "Website:\n" + "https://workorder.vendor.example" +
                                     "\n\n" + "Contact:" + "\n" + "mailto:contact@vendor.example",
-                                "Content\\zalvivel.png",
+                                Path.Combine("Content", "zalvivel.png"),
                                 3);
-        m_colIcons = rrrClsMiscellaneous.GetTypeIcons("Content\\" + @"TypeIcons");
+        m_colIcons = rrrClsMiscellaneous.GetTypeIcons(Path.Combine("Content", "TypeIcons"));
 
         m_ttdgvWOs.AutoPopDelay = 2000;
         m_ttdgvWOs.SetToolTip(dgvWOs, "Right Mouse Click to Add, Edit or Delete.");
@@ -172,13 +172,13 @@ namespace WorkOrder
       if (ApplicationDeployment.IsNetworkDeployed)
         bReleaseNotes = ApplicationDeployment.CurrentDeployment.IsFirstRun;
 
-      rrrClsAgreement.ShowAgreement(this, Application.StartupPath + @"\Content\License.rtf", @"Software\WorkOrder");
+      rrrClsAgreement.ShowAgreement(this, Path.Combine(Application.StartupPath, "Content", "License.rtf"), @"Software\WorkOrder");
 
       rrrClsReleaseNotesScreen objReleaseNote = new rrrClsReleaseNotesScreen();
       objReleaseNote.ShowReleaseNotes(this,
-                                        @"Content\zalvivel.png",
+                                        Path.Combine("Content", "zalvivel.png"),
                                         Application.ProductName,
-                                        @"Content\Work Order Release Notes.rtf",
+                                        Path.Combine("Content", "Work Order Release Notes.rtf"),
                                         bReleaseNotes);
 
       // This relies on Load having set m_objDBMin before the splash closed.
@@ -381,7 +381,7 @@ namespace WorkOrder
         {
           // A new database is a copy of the template in Content and overwrites any file chosen in
           // the dialog. The template must exist in the working directory.
-          File.Copy(@"Content\WorkOrder.wo", saveFileDialog1.FileName, true);
+          File.Copy(Path.Combine("Content", "WorkOrder.wo"), saveFileDialog1.FileName, true);
 
           // The current database is closed first so that its grids and registry entry are reset
           // before the new path is set.
@@ -697,9 +697,9 @@ namespace WorkOrder
     {
       rrrClassLibrary.rrrClsReleaseNotesScreen objReleaseNote = new rrrClassLibrary.rrrClsReleaseNotesScreen();
       objReleaseNote.ShowReleaseNotes(this,
-                                      @"Content\zalvivel.png",
+                                      Path.Combine("Content", "zalvivel.png"),
                                       Application.ProductName,
-                                      @"Content\Work Order Release Notes.rtf",
+                                      Path.Combine("Content", "Work Order Release Notes.rtf"),
                                       true);
     }
 
@@ -712,12 +712,12 @@ namespace WorkOrder
                           Application.ProductVersion,
                           "Website:\n" + "https://workorder.vendor.example" +
                               "\n\n" + "Contact:" + "\n" + "mailto:contact@vendor.example",
-                          @"Content\zalvivel.png");
+                          Path.Combine("Content", "zalvivel.png"));
     }
 
     private void agreementToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      rrrClsAgreement.ShowAgreement(this, Application.StartupPath + @"\Content\License.rtf");
+      rrrClsAgreement.ShowAgreement(this, Path.Combine(Application.StartupPath, "Content", "License.rtf"));
     }
 
     /// <summary>

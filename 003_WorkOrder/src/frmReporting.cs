@@ -6,8 +6,8 @@ using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
 using System.IO;
 
-using static alvalinClassLibrary.alvalinClsMiscellaneous;
-using static alvalinClassLibrary.alvalinClsDataGridViewMethods;
+using static rrrClassLibrary.rrrClsMiscellaneous;
+using static rrrClassLibrary.rrrClsDataGridViewMethods;
 
 namespace WorkOrder
 {
