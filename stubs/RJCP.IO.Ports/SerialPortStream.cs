@@ -42,7 +42,16 @@ namespace RJCP.IO.Ports
             port.PinChanged += (s, e) => PinChanged?.Invoke(this, new SerialPinChangedEventArgs(e.EventType));
         }
 
-        public string[] GetPortNames() => System.IO.Ports.SerialPort.GetPortNames();
+        /// <summary>
+        /// The system's serial ports, plus the port named by the WORKORDER_C3_PORT setting: a
+        /// pseudo-terminal, which port enumeration does not list.
+        /// </summary>
+        public string[] GetPortNames()
+        {
+            var names = System.IO.Ports.SerialPort.GetPortNames();
+            var configured = Environment.GetEnvironmentVariable("WORKORDER_C3_PORT");
+            return string.IsNullOrEmpty(configured) || Array.IndexOf(names, configured) >= 0 ? names : [.. names, configured];
+        }
 
         public bool IsOpen => port.IsOpen;
         public string PortName { get => port.PortName; set => port.PortName = value; }
@@ -51,7 +60,14 @@ namespace RJCP.IO.Ports
         public int ReadTimeout { get => port.ReadTimeout; set => port.ReadTimeout = value; }
         public int ReadBufferSize { get => port.ReadBufferSize; set => port.ReadBufferSize = value; }
         public Encoding Encoding { get => port.Encoding; set => port.Encoding = value; }
-        public bool RtsEnable { get => port.RtsEnable; set => port.RtsEnable = value; }
+        /// <summary>
+        /// A pseudo-terminal has no modem lines; setting RTS on one is ignored.
+        /// </summary>
+        public bool RtsEnable
+        {
+            get => port.RtsEnable;
+            set { try { port.RtsEnable = value; } catch (System.IO.IOException) { } }
+        }
 
         public StopBits StopBits
         {

@@ -15,19 +15,6 @@ namespace WorkOrder.Model.Spec
     /// </summary>
     public enum TaskProgressEnum
     {
-        等待接受任务 = 1,//Pending
-        进行中 = 2,//In progress
-        逾期进行中 = 3,//Overdue in progress
-        已完成 = 4,//Completed
-        逾期完成 = 5,//Overdue completed
-        退回任务 = 6,//Back Task
-        已关闭 = 7,//Close
-        拒绝接受 = 8,//Refuse to Accept
-
-        ReStart = 97,
-        下发失败 = 98,
-        发布中 = 99,
-
         // The same states under the names their readers and writers use; the device reports
         // status n as state n.
         Received = 等待接受任务,
@@ -50,7 +37,20 @@ namespace WorkOrder.Model.Spec
         待下发 = ReStart,
         下发中 = 发布中,
         中断 = 下发失败,
-        任务失败或者执行失败_Err = 下发失败
+        任务失败或者执行失败_Err = 下发失败,
+
+        等待接受任务 = 1,//Pending
+        进行中 = 2,//In progress
+        逾期进行中 = 3,//Overdue in progress
+        已完成 = 4,//Completed
+        逾期完成 = 5,//Overdue completed
+        退回任务 = 6,//Back Task
+        已关闭 = 7,//Close
+        拒绝接受 = 8,//Refuse to Accept
+
+        ReStart = 97,
+        下发失败 = 98,
+        发布中 = 99
     }
     public class SpecData
     {

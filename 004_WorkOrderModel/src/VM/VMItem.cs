@@ -89,17 +89,14 @@ namespace WorkOrder.Model.VM
         /// Spec set, no effect.
         /// </summary>
         SetSpec = 8,
-        /// <summary>
-        /// Go to the transition page, remembering the current address.
-        /// </summary>
-        Def = 9,
 
         // The same messages under the names their senders and handlers use.
         ConnEnable = ConnectSuccess,
         Loaded = ConnectSuccess,
         LoadRendarenSucc = ConnectSuccess,
         DashboardChanged = ConnectSuccess,
-        OnLangChanged = RefreshProjectLeftMenu,
+        Def = RefreshPage,
+        OnLangChanged = RefreshPage,
         Refresh = RefreshPage,
         RefreshTask = RefreshPage,
         Connect = ConnectDevice,
