@@ -76,6 +76,7 @@ namespace WorkOrder
           m_objListPriceX.PercentDoubleValue = xListPriceX;
         foreach (rrrClsCurrencyPercentTextBox obj in new[] { m_objDelCharge, m_objGST, m_objPST, m_objTotal })
           obj.FormatText();
+        FormatSubTotal();
 
         // UpdateInvoice saves only the shipping fields; the rest is shown as it was invoiced.
         foreach (Control ctl in new Control[] { tbInvoiceNo, tbSoldTo, tbShipTo, tbListPriceX, tbDelCharge, tbGSTPercent, tbPSTPercent })
@@ -160,6 +161,11 @@ namespace WorkOrder
       m_objDB.CalculateInvoice(this);
       foreach (rrrClsCurrencyPercentTextBox obj in new[] { m_objGST, m_objPST, m_objTotal })
         obj.FormatText();
+      FormatSubTotal();
+    }
+
+    private void FormatSubTotal()
+    {
       double xSubTotal;
       if (double.TryParse(tbSubTotal.Text, out xSubTotal))
         tbSubTotal.Text = Math.Round(xSubTotal, 2).ToString("N2");
