@@ -38,6 +38,8 @@ public class C3Radio : IDisposable
     public byte[] Groups { get; private set; } = EmptyList();
     public DateTime? ClockSet { get; private set; }
     public Dictionary<uint, DeviceTask> Tasks { get; } = new();
+    /// <summary>The task whose report the PC acknowledged last.</summary>
+    public uint LastAckedReport { get; private set; }
     public Action<string> Log { get; set; } = Console.WriteLine;
 
     private DateTime clockSetAt;
@@ -352,6 +354,7 @@ public class C3Radio : IDisposable
         {
             uint serial = (uint)Number(Tlvs(payload), 1);
             if (Tasks.TryGetValue(serial, out var task)) task.ReportAcked = true;
+            LastAckedReport = serial;
             Log($"report on task {serial} acknowledged by the PC");
         }
     }
@@ -413,7 +416,7 @@ public class C3Radio : IDisposable
     public string Describe()
     {
         var s = new StringBuilder();
-        string name = Encoding.ASCII.GetString(Basic, 12, 14).Split('\0', '\xFF')[0];
+        string name = Encoding.ASCII.GetString(Basic[12..26].TakeWhile(b => b != 0 && b != 0xFF).ToArray());
         s.AppendLine($"basic: PTT id {PttId:D4}, group {Basic[5]:D2}, permission {Basic[1]}, name '{name}'");
         s.AppendLine($"fixed: sale territory {Fixed[59]}; password '{Password}'; clock {Clock?.ToString() ?? "not set"}");
         s.AppendLine("devices: " + string.Join(", ", Records(Devices, false).Select(r => $"{r.Name} {r.Id:D4}")));

@@ -378,7 +378,28 @@ public class C3Rendaren : SpecListening, IRendaren
     {
         try
         {
-            return Task.FromResult(false);
+            // Reads back what Save writes: the entries of C3_Table, each under its key with the
+            // type the program keeps there.
+            var saved = JsonUtil.JsonToObj<Dictionary<string, Newtonsoft.Json.Linq.JToken>>(File.ReadAllText(filePath));
+            if (saved == null)
+            {
+                return Task.FromResult(false);
+            }
+            C3_Table.Clear();
+            foreach (var entry in saved)
+            {
+                C3_Table[entry.Key] = entry.Key switch
+                {
+                    nameof(C3Enum.C3_DevDisposeData) or nameof(C3Enum.C3_DevCommGroupData) => entry.Value.ToObject<List<C3_DevicesCommGroup>>(),
+                    nameof(C3Enum.C3_GroupDisposeData) or nameof(C3Enum.C3_DevGroupData) => entry.Value.ToObject<List<C3_DevicesGroup>>(),
+                    nameof(C3Enum.C3_DevDataItem) => entry.Value.ToObject<C3_DevicesCommGroup>(),
+                    nameof(C3Enum.C3_BasicInfo) => entry.Value.ToObject<C3_BasicInfo>(),
+                    nameof(C3Enum.C3_FixedInfo) => entry.Value.ToObject<C3_FixedInfo>(),
+                    "C3_TaskMgtDisposeData" => entry.Value.ToObject<C3_TaskMgt>(),
+                    _ => entry.Value.ToObject<object>()
+                };
+            }
+            return Task.FromResult(true);
         }
         catch (Exception ex)
         {
