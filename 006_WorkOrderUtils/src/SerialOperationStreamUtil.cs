@@ -241,6 +241,11 @@ public class SerialOperationStreamUtil
                     {
                         ConnectFunc?.Invoke(true);
                     }
+                    // 0x01 at [20]: the device refuses the password.
+                    else if (bytes1[14] == 0x00 && bytes1[15] == 0x01)
+                    {
+                        ConnectFunc?.Invoke(false);
+                    }
                 }
 
                 break;

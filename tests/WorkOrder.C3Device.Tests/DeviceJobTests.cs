@@ -145,6 +145,7 @@ public class DeviceJobTests : IClassFixture<DeviceLink>
         Within(60, () => wrong = R.Handshake(link.Port, PasswordUtil.GetPwd("", "", true)));
         Within(60, () => right = R.Handshake(link.Port, PasswordUtil.GetPwd("1234", "", true)));
         Assert.False(wrong.Success);
+        Assert.Equal("Handle_IsErrorPwd", wrong.Msg);
         Assert.True(right.Success, right.Msg);
     }
 

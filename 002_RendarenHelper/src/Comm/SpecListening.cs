@@ -202,6 +202,12 @@ namespace RendarenHelper.Comm
                 //对讲机能一直握手
                 serial.serialFeedbackStatus = SerialOperationStreamUtil.SerialFeedbackStatus.NoneH;
             }
+            else
+            {
+                // A refused handshake ends the attempts with the wrong-password message.
+                IsErrorPwd = true;
+                serial.serialFeedbackStatus = SerialOperationStreamUtil.SerialFeedbackStatus.HandshakeFail;
+            }
 
             await Task.CompletedTask;
         }
