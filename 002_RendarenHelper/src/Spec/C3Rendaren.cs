@@ -312,7 +312,7 @@ public class C3Rendaren : SpecListening, IRendaren
             if (stepItems.Contains(SerialStepType.基本配置))
             {
                 // 掩码+data code+宏内存的起始地址
-                string model = "52445450" + "0100000000000000" + "0d00" + "64000000" + "01";
+                string model = "52445450" + "0100000000000000" + "0d00" + "6400000000" + "01";
                 var dateTime = System.DateTime.Now;
                 // Clock payload: the year as 2 little-endian bytes, then month, day, hour, minute
                 // and second as one hex byte each. Year 2024 gives "E807", and 9 o'clock gives
