@@ -25,7 +25,11 @@ namespace RendarenHelper.Spec.C3
         /// <summary>
         /// 完成
         /// </summary>
-        ComplateTask
+        ComplateTask,
+
+        // The same actions under the names the task list uses; the ordinal goes on the wire.
+        Publish = NewTask,
+        Cancel = CancelTask
     }
 
 
