@@ -13,6 +13,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.FileProviders;
 using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
 
 namespace Microsoft.AspNetCore.Components.WebView.WindowsForms
 {
@@ -43,6 +44,8 @@ namespace Microsoft.AspNetCore.Components.WebView.WindowsForms
         {
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
             builder.WebHost.UseUrls(url);
+            builder.WebHost.UseStaticWebAssets();
+            builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
             builder.Services.AddServerSideBlazor(o =>
             {
                 foreach (var root in RootComponents)
@@ -55,6 +58,8 @@ namespace Microsoft.AspNetCore.Components.WebView.WindowsForms
             var files = CreateFileProvider(Path.Combine(AppContext.BaseDirectory, hostDir));
             var page = Path.GetFileName(HostPage ?? "index.html");
             app.UseStaticFiles(new StaticFileOptions { FileProvider = files });
+            // The framework's own script (_framework/blazor.server.js), which the WebView control serves itself.
+            app.MapStaticAssets();
             app.MapBlazorHub();
             // Any other path is a page of the app's router: answer with the host page.
             app.MapFallback(async context =>

@@ -1,14 +1,14 @@
 using BlazorComponent;
-using Selnovia.Blazor;
+using Mxl.Blazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.FileProviders;
-using Selnovia.Web.Global;
-using Selnovia.Web.Layout;
-using Selnovia.Web.Services;
-using Selnovia.Web.Utils;
+using Mxl.Web.Global;
+using Mxl.Web.Layout;
+using Mxl.Web.Services;
+using Mxl.Web.Utils;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -100,6 +100,18 @@ public partial class CustomDateTimePicker<TValue> : ComponentBase
         _lastValue = value;
         _cachedFormattedValue = FormatValueCore(value);
         return _cachedFormattedValue;
+    }
+
+    /// <summary>
+    /// The input's text for a value: a date and time in Format, text as it is, empty for anything else.
+    /// </summary>
+    private string FormatValueCore(TValue value)
+    {
+        if (value is string text)
+        {
+            return text;
+        }
+        return TryConvertToDateTime(value)?.ToString(Format) ?? string.Empty;
     }
 
     private DateTime? TryConvertToDateTime(TValue value)

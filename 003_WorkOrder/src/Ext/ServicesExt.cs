@@ -90,7 +90,6 @@ public static class ServicesExt
         // before this registration.
         services.AddSingleton(new LiteDbContext(path, pwd1));
         services.AddSingleton<PopupService>();
-        services.AddSingleton<MessageService>();
         var iconfont = new FontAwesome6Aliases
         {
             CssFormatter = (icon) =>

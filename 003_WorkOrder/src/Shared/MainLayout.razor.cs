@@ -11,6 +11,7 @@ using WorkOrder.Model;
 using WorkOrder.Model.Spec;
 using WorkOrder.Model.VM;
 using WorkOrder.Pages.C3;
+using WorkOrder.Shared.Shared;
 using WorkOrder.Services;
 
 namespace WorkOrder.Shared

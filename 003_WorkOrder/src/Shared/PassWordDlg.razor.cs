@@ -9,8 +9,6 @@ using Mxl.Web.Extensions;
 using Mxl.Web.Global;
 using System.Linq.Expressions;
 using System.Text.RegularExpressions;
-using WorkOrder.Model.Contract;
-using WorkOrder.Model.Group;
 using WorkOrder.Model.Password;
 using WorkOrder.Model.VM;
 using WorkOrder.Services;

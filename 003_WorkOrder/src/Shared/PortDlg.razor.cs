@@ -8,8 +8,6 @@ using Mxl.Web.Components;
 using Mxl.Web.Extensions;
 using Mxl.Web.Global;
 using System.Linq.Expressions;
-using WorkOrder.Model.Contract;
-using WorkOrder.Model.Group;
 using WorkOrder.Model.VM;
 using WorkOrder.Services;
 using WorkOrder.Utils;

@@ -13,7 +13,6 @@ using Mxl.Blazor;
 using WorkOrder.Model.VM;
 using System.Reflection.Metadata;
 using Mxl.Web.Global;
-using WorkOrder.Model.Admin;
 
 namespace WorkOrder.Shared
 {

@@ -9,7 +9,6 @@ using WorkOrder.Services;
 using WorkOrder.Model;
 using Mxl.Blazor;
 using WorkOrder.Model.VM;
-using WorkOrder.Model.Admin;
 using Mxl.Web.Global;
 using Microsoft.AspNetCore.Components.Web;
 using System.Runtime.CompilerServices;

@@ -4,10 +4,10 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using Selnovia.Blazor;
-using Selnovia.Web.Components;
-using Selnovia.Web.Global;
-using Selnovia.Web.Services;
+using Mxl.Blazor;
+using Mxl.Web.Components;
+using Mxl.Web.Global;
+using Mxl.Web.Services;
 using System.Globalization;
 using Toolbelt.Blazor.HotKeys2;
 using WorkOrder.Core;
@@ -54,7 +54,7 @@ namespace WorkOrder.Shared
         IPopupService PopupService { get; set; }
 
         [Inject]
-        private Selnovia.Web.Services.IDispatchService<VMMsgData> DispatchService { get; set; }
+        private Mxl.Web.Services.IDispatchService<VMMsgData> DispatchService { get; set; }
 
         [Inject]
         private NavigationManager NavMan { get; set; }

@@ -16,7 +16,7 @@ namespace Mxl.Web.Components
         [Parameter] public bool Icon { get; set; }
         [Parameter] public bool Depressed { get; set; }
         [Parameter] public bool Disabled { get; set; }
-        [Parameter] public StringNumber Size { get; set; }
+        [Parameter] public string Size { get; set; }
         [Parameter] public string Id { get; set; }
         [Parameter] public EventCallback<MouseEventArgs> OnClick { get; set; }
         protected override string Tag => "button";

@@ -23,7 +23,7 @@ namespace Mxl.Web.Components
         [Parameter] public bool Dense { get; set; }
         [Parameter] public bool Outlined { get; set; }
         [Parameter] public bool SingleLine { get; set; }
-        [Parameter] public bool HideDetails { get; set; }
+        [Parameter] public StringBoolean HideDetails { get; set; }
         protected override string Tag => "label";
 
         protected async Task SetValue(TValue value)

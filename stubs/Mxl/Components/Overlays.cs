@@ -258,7 +258,7 @@ namespace Mxl.Blazor
     /// <summary>Panes side by side; the bar (BarContent) follows each pane that has a Size.</summary>
     public class MSplitter : MxElement
     {
-        [Parameter] public StringNumber BarSize { get; set; }
+        [Parameter] public int BarSize { get; set; } = 5;
         [Parameter] public RenderFragment BarContent { get; set; }
         protected override string Css => "mx-splitter";
         protected override void BuildContent(RenderTreeBuilder b)
@@ -287,7 +287,7 @@ namespace Mxl.Blazor
             {
                 b.OpenElement(10, "div");
                 b.AddAttribute(11, "class", "mx-splitter-bar");
-                b.AddAttribute(12, "style", $"width:{Splitter.BarSize?.ToUnit() ?? "5px"}");
+                b.AddAttribute(12, "style", $"width:{Splitter.BarSize + "px"}");
                 b.AddContent(13, Splitter.BarContent);
                 b.CloseElement();
             }

@@ -1,7 +1,6 @@
 using BlazorComponent;
 using RendarenHelper;
 using RendarenHelper.Comm;
-using RendarenHelper.Entity;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using MiniExcelLibs;
@@ -13,10 +12,7 @@ using Mxl.Web.Services;
 using System.Collections.Concurrent;
 using System.Linq.Expressions;
 using System.Reflection;
-using WorkOrder.Comm;
 using WorkOrder.Model;
-using WorkOrder.Model.Common;
-using WorkOrder.Model.OptEnum;
 using WorkOrder.Model.Spec;
 using WorkOrder.Model.VM;
 using WorkOrder.Services;

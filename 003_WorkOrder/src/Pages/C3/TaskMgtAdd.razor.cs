@@ -15,6 +15,7 @@ using System.Threading.Tasks;
 using WorkOrder.Model;
 using Mxl.Web.Global;
 using WorkOrder.Utils;
+using WorkOrder.Components;
 
 namespace WorkOrder.Pages.C3
 {

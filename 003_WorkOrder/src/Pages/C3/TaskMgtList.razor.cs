@@ -1,7 +1,7 @@
-using Selnovia.Blazor;
-using Selnovia.Web.Components;
-using Selnovia.Web.Global;
-using Selnovia.Web.Services;
+using Mxl.Blazor;
+using Mxl.Web.Components;
+using Mxl.Web.Global;
+using Mxl.Web.Services;
 using BlazorComponent;
 using RendarenHelper.Spec.C3;
 using MiniExcelLibs;
@@ -14,7 +14,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using WorkOrder.Common;
 using WorkOrder.Core;
 using WorkOrder.Model;
 using WorkOrder.Model.Spec;
@@ -22,6 +21,7 @@ using WorkOrder.Model.VM;
 using WorkOrder.Services;
 using WorkOrder.Shared;
 using WorkOrder.Utils;
+using WorkOrder.Components;
 using RendarenHelper;
 using System.Dynamic;
 

@@ -16,8 +16,8 @@ namespace WorkOrder.Pages.C3
     using RendarenHelper;
     using Mxl.Blazor;
     using Mxl.Web;
-    using WorkOrder.Web;
-    using WorkOrder.Web.Shared;
+    using WorkOrder;
+    using WorkOrder.Shared;
     using BlazorComponent;
     using BlazorComponent.Web;
     using Mxl.Blazor.Presets;
