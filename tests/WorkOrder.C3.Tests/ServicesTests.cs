@@ -91,16 +91,16 @@ public class ServicesTests : IDisposable
         Assert.Equal("Gate", tasks.GetList(new TaskMgtSearchModel { TaskProjgressVal = "2" }).Single().TaskName);
         Assert.Null(tasks.GetItemFromTaskNo("2612139999").SerialNumber);
 
+        tasks.OnDisposeData3("Progress", "task.TaskName on task.ExecEquipmentName (task.PTTID)");
+        Assert.Equal(TaskProgressEnum.下发失败, tasks.GetItemFromTaskNo("2612130001").TaskProjgress);
+        Assert.Equal(TaskProgressEnum.Accepted, tasks.GetItemFromTaskNo("2612130002").TaskProjgress);
+        Assert.Equal("Pump on Pump A (0215)", log.GetList().Single().ItemDesciption);
+
         // a device report moves the task on; the same state again changes nothing
         var report = new C3_TaskMgt { SerialNumber = "2612130002", TaskProjgress = TaskProgressEnum.Completed };
         Assert.True(tasks.OnDisposeData(report));
         Assert.False(tasks.OnDisposeData(report));
         Assert.Equal(TaskProgressEnum.Completed, tasks.GetItemFromTaskNo("2612130002").TaskProjgress);
-
-        tasks.OnDisposeData3("Progress", "task.TaskName on task.ExecEquipmentName (task.PTTID)");
-        Assert.Equal(TaskProgressEnum.下发失败, tasks.GetItemFromTaskNo("2612130001").TaskProjgress);
-        Assert.Equal(TaskProgressEnum.Completed, tasks.GetItemFromTaskNo("2612130002").TaskProjgress);
-        Assert.Equal("Pump on Pump A (0215)", log.GetList().Single().ItemDesciption);
 
         Assert.False(tasks.BatchDelete(new List<int>()));
         Assert.True(tasks.BatchDelete(tasks.GetList().Select(t => t.Id).ToList()));
