@@ -25,17 +25,18 @@ namespace WorkOrder.C3Device.Tests;
 public sealed class DeviceLink : IDisposable
 {
     public string Port { get; }
+    /// <summary>Prefix of the files the tests make (links, database, JSON), removed at the end.</summary>
+    public string Stem { get; } = Path.Combine(Path.GetTempPath(), $"c3test-{Environment.ProcessId}");
     public C3Radio Radio { get; } = new() { Log = _ => { } };
     public C3Rendaren Rendaren { get; }
     private readonly Process socat;
 
     public DeviceLink()
     {
-        string stem = Path.Combine(Path.GetTempPath(), $"c3test-{Environment.ProcessId}");
-        Port = stem + "-app";
-        socat = Process.Start("socat", $"pty,raw,echo=0,link={stem}-dev pty,raw,echo=0,link={Port}");
-        for (int i = 0; i < 50 && !(File.Exists(Port) && File.Exists(stem + "-dev")); i++) Thread.Sleep(100);
-        Radio.Start(stem + "-dev");
+        Port = Stem + "-app";
+        socat = Process.Start("socat", $"pty,raw,echo=0,link={Stem}-dev pty,raw,echo=0,link={Port}");
+        for (int i = 0; i < 50 && !(File.Exists(Port) && File.Exists(Stem + "-dev")); i++) Thread.Sleep(100);
+        Radio.Start(Stem + "-dev");
         Rendaren = (C3Rendaren)Activator.CreateInstance(Type.GetType("RendarenHelper.Spec.C3Rendaren, RendarenHelper"));
     }
 
@@ -49,6 +50,7 @@ public sealed class DeviceLink : IDisposable
             socat.WaitForExit(2000);
         }
         catch (Exception) { }
+        foreach (var file in Directory.GetFiles(Path.GetDirectoryName(Stem), Path.GetFileName(Stem) + "*")) File.Delete(file);
     }
 }
 
@@ -278,7 +280,7 @@ public class DeviceJobTests : IClassFixture<DeviceLink>
     [Fact]
     public void TaskReport_FromTheDevice_IsSavedAndAcknowledged()
     {
-        string db = Path.Combine(Path.GetTempPath(), $"c3test-{Environment.ProcessId}.db");
+        string db = link.Stem + ".db";
         File.Delete(db);
         using var context = new LiteDbContext(db, "test");
         var tasks = new TaskMgtServices(new TaskMgtRepository(context), new SystemLogServices(new SystemLogRepository(context)));
@@ -312,7 +314,7 @@ public class DeviceJobTests : IClassFixture<DeviceLink>
     [Fact]
     public async Task Open_ReadsBackWhatSaveWrote()
     {
-        string file = Path.Combine(Path.GetTempPath(), $"C3_{Environment.ProcessId}.json");
+        string file = link.Stem + ".json";
         SpecListening.C3_Table.Clear();
         Put("C3_BasicInfo_PTTID", "0215");
         Put("C3_DevCommGroupData", Devices());
