@@ -1,42 +1,41 @@
-using System.Collections.Concurrent;
+using System.Text.Json;
 using System.Threading.Tasks;
+using Microsoft.JSInterop;
 
 namespace WorkOrder.Services
 {
     /// <summary>
-    /// Session settings of one browser connection (login, port, model, return address), kept in memory.
-    /// Reads complete asynchronously, as the browser's storage does, so a component renders before the
-    /// rest of its initialisation runs.
+    /// The browser's sessionStorage of the page that shows the program: login, port, model and return
+    /// address of this session, kept across a reload. Values are stored as JSON.
     /// </summary>
     public class SessionStorageService : ISessionStorageService
     {
-        protected virtual ConcurrentDictionary<string, object> Items { get; } = new();
+        private static readonly JsonSerializerOptions s_json = new() { IncludeFields = true };
+        private readonly IJSRuntime _js;
+
+        public SessionStorageService(IJSRuntime js) => _js = js;
+
+        protected virtual string Store => "sessionStorage";
 
         public async Task<T> GetItem<T>(string key)
         {
-            await Task.Yield();
-            return Items.TryGetValue(key, out var value) && value is T t ? t : default;
+            var json = await _js.InvokeAsync<string>(Store + ".getItem", key);
+            return json == null ? default : JsonSerializer.Deserialize<T>(json, s_json);
         }
 
-        public Task SetItem<T>(string key, T value)
-        {
-            Items[key] = value;
-            return Task.CompletedTask;
-        }
+        public async Task SetItem<T>(string key, T value) =>
+            await _js.InvokeVoidAsync(Store + ".setItem", key, JsonSerializer.Serialize(value, s_json));
 
-        public Task RemoveItem(string key)
-        {
-            Items.TryRemove(key, out _);
-            return Task.CompletedTask;
-        }
+        public async Task RemoveItem(string key) => await _js.InvokeVoidAsync(Store + ".removeItem", key);
     }
 
     /// <summary>
-    /// Application settings (e.g. the recent devices), shared by every connection while the program runs.
+    /// The browser's localStorage: application settings such as the recent devices, kept across runs.
     /// </summary>
     public class LocalStorageService : SessionStorageService, ILocalStorageService
     {
-        private static readonly ConcurrentDictionary<string, object> s_items = new();
-        protected override ConcurrentDictionary<string, object> Items => s_items;
+        public LocalStorageService(IJSRuntime js) : base(js) { }
+
+        protected override string Store => "localStorage";
     }
 }
