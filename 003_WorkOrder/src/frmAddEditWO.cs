@@ -28,7 +28,7 @@ namespace WorkOrder
     public DateTimePicker dtEntryDate;
     public ComboBox cbCustomers, cbWOStatus;
     public DataGridView dgvWOItems;
-    public Button bnOK, bnCancel;
+    public Button bnOK, bnCancel, bnAddItem, bnDeleteItem;
 
     private clsSQLiteDB m_objDB;
     private clsSQLiteDBMin m_objDBMin;
@@ -66,8 +66,6 @@ namespace WorkOrder
       }
       else
       {
-        if (cbCustomers.SelectedIndex < 0 && cbCustomers.Items.Count > 0)
-          cbCustomers.SelectedIndex = cbCustomers.FindStringExact(cbCustomers.Text);
         m_tOrigWONo = tbWONo.Text.Trim();
         m_objNetPrice.FormatText();
         m_bInvoiced = tbInvoiceNo.Text.Trim().Length > 0;
@@ -80,9 +78,27 @@ namespace WorkOrder
         cbCustomers.Enabled = false;
         tbNetPrice.ReadOnly = true;
         dgvWOItems.ReadOnly = true;
-        dgvWOItems.AllowUserToAddRows = false;
         dgvWOItems.AllowUserToDeleteRows = false;
+        bnAddItem.Enabled = false;
+        bnDeleteItem.Enabled = false;
       }
+    }
+
+    // Items are added by button rather than through the grid's new row, which Mono's grid
+    // splits over several table rows when it is bound.
+    private void bnAddItem_Click(object sender, EventArgs e)
+    {
+      DataTable dtItems = (DataTable)dgvWOItems.DataSource;
+      dtItems.Rows.Add(dtItems.NewRow());
+      dgvWOItems.CurrentCell = dgvWOItems.Rows[dgvWOItems.Rows.Count - 1].Cells["Item"];
+      dgvWOItems.Focus();
+      dgvWOItems.BeginEdit(true);
+    }
+
+    private void bnDeleteItem_Click(object sender, EventArgs e)
+    {
+      if (dgvWOItems.CurrentRow != null)
+        ((DataRowView)dgvWOItems.CurrentRow.DataBoundItem).Row.Delete();
     }
 
     private void bnOK_Click(object sender, EventArgs e)
@@ -108,6 +124,11 @@ namespace WorkOrder
         MessageBox.Show(this, "Work Order '" + tWONo + "' already exists.", "Work Order", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         return false;
       }
+
+      // A customer typed as it is listed is that customer.
+      int iCustomer = cbCustomers.FindStringExact(cbCustomers.Text);
+      if (cbCustomers.SelectedIndex < 0 && iCustomer >= 0)
+        cbCustomers.SelectedIndex = iCustomer;
 
       // Commit a cell or new row still being edited into the items table.
       dgvWOItems.EndEdit();
@@ -182,7 +203,7 @@ namespace WorkOrder
         Name = "dgvWOItems",
         Dock = DockStyle.Fill,
         AutoGenerateColumns = false,
-        AllowUserToAddRows = true,
+        AllowUserToAddRows = false,
         AllowUserToDeleteRows = true,
         AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill
       };
@@ -200,6 +221,12 @@ namespace WorkOrder
       FlowLayoutPanel flp = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Padding = new Padding(6) };
       flp.Controls.Add(bnCancel);
       flp.Controls.Add(bnOK);
+      bnDeleteItem = new Button { Name = "bnDeleteItem", Text = "Delete Item", Width = 90 };
+      bnDeleteItem.Click += bnDeleteItem_Click;
+      bnAddItem = new Button { Name = "bnAddItem", Text = "Add Item", Width = 90 };
+      bnAddItem.Click += bnAddItem_Click;
+      flp.Controls.Add(bnDeleteItem);
+      flp.Controls.Add(bnAddItem);
 
       Label lbItems = new Label { Text = "Items:", Dock = DockStyle.Top, AutoSize = true, Padding = new Padding(6, 0, 0, 0) };
       Controls.Add(dgvWOItems);

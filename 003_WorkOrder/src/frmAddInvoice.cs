@@ -177,8 +177,13 @@ namespace WorkOrder
         CalculateInvoice();
     }
 
-    private void dgvMiscItems_RowValidated(object sender, DataGridViewCellEventArgs e)
+    private void dgvMiscItems_CellEndEdit(object sender, DataGridViewCellEventArgs e)
     {
+      // Mono's unbound grid keeps typed text; CalculateInvoice needs the price as a double.
+      DataGridViewCell cell = dgvMiscItems[e.ColumnIndex, e.RowIndex];
+      double xPrice;
+      if (cell.OwningColumn.Name == "Misc_NetPrice" && cell.Value is string)
+        cell.Value = double.TryParse(((string)cell.Value).Replace("$", ""), System.Globalization.NumberStyles.Number, null, out xPrice) ? (object)xPrice : null;
       if (!m_bLoading)
         BeginInvoke((Action)CalculateInvoice);
     }
@@ -256,7 +261,7 @@ namespace WorkOrder
 
       dgvOurOrderNos = NewGrid("dgvOurOrderNos");
       dgvOurOrderNos.Dock = DockStyle.Left;
-      dgvOurOrderNos.Width = 300;
+      dgvOurOrderNos.Width = 380;
       dgvOurOrderNos.Columns.Add(new DataGridViewCheckBoxColumn { Name = "Selected", DataPropertyName = "Selected", HeaderText = "", Width = 30 });
       AddColumn(dgvOurOrderNos, "OurOrderNo", "WONo", "WO No", false);
       AddColumn(dgvOurOrderNos, "CustomerOrderNo", "CustomerOrderNo", "Customer Order", false);
@@ -291,7 +296,7 @@ namespace WorkOrder
       AddColumn(dgvMiscItems, "Misc_ListPrice", "ListPrice", "List Price", true).ReadOnly = true;
       AddColumn(dgvMiscItems, "Misc_NetPrice", "NetPrice", "Net Price", true);
       AddColumn(dgvMiscItems, "Misc_Amount", "Amount", "Amount", true).ReadOnly = true;
-      dgvMiscItems.RowValidated += dgvMiscItems_RowValidated;
+      dgvMiscItems.CellEndEdit += dgvMiscItems_CellEndEdit;
       dgvMiscItems.DataError += (s, e) => { e.ThrowException = false; };
 
       Panel pnGrids = new Panel { Dock = DockStyle.Fill };

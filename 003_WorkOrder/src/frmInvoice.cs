@@ -130,7 +130,11 @@ namespace WorkOrder
     private void InitializeComponent()
     {
       rvInvoice = new ReportViewer { Name = "rvInvoice", Dock = DockStyle.Fill };
+      Button bnClose = new Button { Name = "bnClose", Text = "Close", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
       Controls.Add(rvInvoice);
+      Controls.Add(bnClose);
+      CancelButton = bnClose;
+      Shown += (s, e) => ActiveControl = bnClose;
       ClientSize = new Size(760, 600);
       MinimizeBox = false;
       ShowInTaskbar = false;

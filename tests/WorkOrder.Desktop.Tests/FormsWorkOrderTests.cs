@@ -206,6 +206,9 @@ namespace WorkOrder.Desktop.Tests
     {
       m_tmr.Stop();
       m_tmr.Dispose();
+      // frmMain does not dispose its dialogs; their finalizers would lay out frmMain after the run.
+      foreach (Form f in m_colSeen)
+        f.Dispose();
       if (Error != null)
         throw new Exception("A dialog step failed: " + Error.Message, Error);
       Assert.Empty(m_colSteps);
@@ -230,12 +233,12 @@ namespace WorkOrder.Desktop.Tests
         f.cbWOStatus.Text = "Complete";
         f.tbDesc.Text = "Battery 24V";
         f.tbNetPrice.Text = "100";
-        DataTable dt = (DataTable)f.dgvWOItems.DataSource;
-        dt.Rows.Add();
-        dt.Rows[0]["Item"] = "Cell wash";
-        dt.Rows[0]["NetPrice"] = 25.0;
-        dt.Rows.Add();
-        dt.Rows[1]["Item"] = "Vent caps";
+        f.bnAddItem.PerformClick();
+        TypeInto(f.dgvWOItems, "Item", "Cell wash");
+        TypeInto(f.dgvWOItems, "NetPrice", "25");
+        f.bnAddItem.PerformClick();
+        TypeInto(f.dgvWOItems, "Item", "Vent caps");
+        f.bnAddItem.PerformClick();
         f.bnOK.PerformClick();
       }))
         m_app.Menu("cmiAddWO_Click");
@@ -252,6 +255,15 @@ namespace WorkOrder.Desktop.Tests
       Assert.Equal(new object[] { wo["ID"], szNextWONo, "Cell wash", 25.0 }, items.Rows[0].ItemArray);
       Assert.Equal(new object[] { wo["ID"], szNextWONo, "Vent caps", DBNull.Value }, items.Rows[1].ItemArray);
       Assert.Contains(m_app.Main.dgvWOs.Rows.Cast<DataGridViewRow>(), r => szNextWONo.Equals(r.Cells["WONo"].Value));
+    }
+
+    /// <summary>Types into a cell of the current row, as the user does.</summary>
+    private static void TypeInto(DataGridView dgv, string szColumn, string szText)
+    {
+      dgv.CurrentCell = dgv.CurrentRow.Cells[szColumn];
+      dgv.BeginEdit(true);
+      dgv.EditingControl.Text = szText;
+      dgv.EndEdit();
     }
 
     [Fact]
