@@ -282,10 +282,10 @@ namespace WorkOrder
 			}
 			catch (Exception excep)
 			{
-				// Rolls back only while the connection is still open. The original error is kept
-				// as InnerException.
+				// Rolls back only while the connection is still open and the transaction begun. The
+				// original error is kept as InnerException.
 				if (m_cnnSQLiteDB != null)
-					if (m_cnnSQLiteDB.State == ConnectionState.Open) m_trnSQLiteDB.Rollback();
+					if (m_cnnSQLiteDB.State == ConnectionState.Open) m_trnSQLiteDB?.Rollback();
 				throw new Exception("Error in ImportAccessDB", excep);
 			}
 			finally

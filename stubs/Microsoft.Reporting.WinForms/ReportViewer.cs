@@ -30,6 +30,8 @@ namespace Microsoft.Reporting.WinForms
             m_tbPage.BackColor = Color.White;
             m_tbPage.Dock = DockStyle.Fill;
             m_tbPage.Name = "tbPage";
+            // The page is for reading: entering it leaves nothing selected.
+            m_tbPage.Enter += (s, e) => BeginInvoke((Action)(() => m_tbPage.Select(0, 0)));
             m_cbZoom.DropDownStyle = ComboBoxStyle.DropDownList;
             m_cbZoom.Items.AddRange(new object[] { "Page Width", "Whole Page", "500%", "200%", "150%", "100%", "75%", "50%", "25%" });
             m_cbZoom.SelectedIndexChanged += (s, e) =>
