@@ -1,60 +1,48 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
-using System.Windows.Forms;
 using Xunit;
 
 namespace WorkOrder.Desktop.Tests
 {
-  /// <summary>File > Import Database, through frmMain's menu handler and its file dialog.</summary>
-  [Collection("Desktop")]
-  public class ImportTests : IDisposable
+  /// <summary>File > Import Database from the program's start, on a file that is not an Access database.</summary>
+  public class ImportTests
   {
-    private readonly FormsApp m_app = new FormsApp();
-
-    public void Dispose() { m_app.Dispose(); }
-
-    /// <summary>Picks the file in the open file dialog (Mono's own dialog form) and presses Open.</summary>
-    private static void AnswerFileDialog(Timer tmr, string szFile)
+    /// <summary>Chooses File > Import Database on that file and answers the error it ends in.</summary>
+    private static void ImportNotAccessFile(DesktopApp app)
     {
-      tmr.Tick += (s, e) =>
-      {
-        Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && x.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm");
-        if (f == null)
-          return;
-        tmr.Stop();
-        BindingFlags bf = BindingFlags.NonPublic | BindingFlags.Instance;
-        object dlg = f.GetType().GetField("owner", bf).GetValue(f);
-        ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", bf).GetValue(dlg)).Text = szFile;
-        ((Button)typeof(FileDialog).GetField("openSaveButton", bf).GetValue(dlg)).PerformClick();
-      };
-      tmr.Start();
+      string szFile = Path.Combine(DesktopApp.Root, Guid.NewGuid().ToString("N") + ".mdb");
+      File.WriteAllText(szFile, "not an Access database");
+      app.ExpectFile("Import WorkOrder file", szFile);
+      app.Expect("Error Importing Database", "OK");
+      app.Click("importDatabaseToolStripMenuItem");
+      Assert.StartsWith("Error Importing Database: Error in ImportAccessDB", app.Answered[app.Answered.Count - 1]);
     }
 
     [Fact]
     public void Import_OfAFileThatIsNotAnAccessDatabase_EndsInTheErrorMessage_AndTheProgramRuns()
     {
-      m_app.AddWO("20250201", "New", 1, "Acme Ltd", 5.0, "Kept item", 1.0);
-      m_app.Refresh();
-      string szFile = Path.Combine(m_app.Dir, "old.mdb");
-      File.WriteAllText(szFile, "not an Access database");
-
-      Dialogs dlg = new Dialogs(m_app.Main);
-      using (Timer tmr = new Timer { Interval = 50 })
-      using (dlg)
+      DesktopApp.Run(app =>
       {
-        AnswerFileDialog(tmr, szFile);
-        m_app.Menu("importDatabaseToolStripMenuItem_Click");
-      }
+        string szDB = Forms.Start(app, Forms.WO(1, "20250201", "New", 1, "Acme Ltd", 5, "Kept item", "1"));
+        ImportNotAccessFile(app);
+        // Nothing of the failed import stays behind to end the process when it is finalized.
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        Assert.Equal(1L, DesktopApp.Query(szDB, "SELECT COUNT(*) FROM tblWOItems").Rows[0][0]);
+        app.Click("refreshToolStripMenuItem");
+        Assert.Equal(new[] { "20250201" }, DesktopApp.Column(app.WOs, "WONo"));
+      });
+    }
 
-      Assert.StartsWith("Error in ImportAccessDB", Assert.Single(dlg.Messages));
-      // Nothing of the failed import stays behind to end the process when it is finalized.
-      GC.Collect();
-      GC.WaitForPendingFinalizers();
-      Assert.Equal(1L, m_app.Scalar("SELECT COUNT(*) FROM tblWOs"));
-      m_app.Refresh();
-      Assert.Equal("20250201", m_app.Main.dgvWOs.Rows[0].Cells["WONo"].Value);
+    [Fact]
+    public void Import_WithNoMinimizerDatabaseLinked_FailsBeforeTheTransaction_WithItsOwnError()
+    {
+      DesktopApp.Run(app =>
+      {
+        DesktopApp.SetReg("Database", DesktopApp.NewDB());
+        app.Start();
+        ImportNotAccessFile(app);
+      });
     }
   }
 }
