@@ -3,7 +3,8 @@
 --   sqlite3 WorkOrder.wo < WorkOrder.sql
 -- Dates are DATETIME and money REAL, as the code's (DateTime) and (double) casts need. Deleting an
 -- invoice takes its misc items (WOID NULL) and, for a void invoice, its hidden original work orders
--- with it; deleting a work order takes its items.
+-- with it; deleting a work order takes its items. The triggers do this where foreign keys are off
+-- (System.Data.SQLite 2.x never turns them on, and Debian's SQLite starts with them off).
 PRAGMA page_size = 1024;
 
 CREATE TABLE tblDBInfo (Description TEXT);
@@ -65,3 +66,12 @@ CREATE TABLE tblWOItems (
   Amount REAL,
   InvoiceNo TEXT,
   InvoiceID INTEGER REFERENCES tblInvoices(ID) ON DELETE CASCADE);
+
+CREATE TRIGGER trgInvoiceDelete AFTER DELETE ON tblInvoices BEGIN
+  DELETE FROM tblWOs WHERE InvoiceID = old.ID;
+  DELETE FROM tblWOItems WHERE InvoiceID = old.ID;
+END;
+
+CREATE TRIGGER trgWODelete AFTER DELETE ON tblWOs BEGIN
+  DELETE FROM tblWOItems WHERE WOID = old.ID;
+END;

@@ -178,6 +178,13 @@ namespace rrrClassLibrary
       dgv.DataBindingComplete += (s, e) => RaiseRowCount();
       dgv.RowsAdded += (s, e) => RaiseRowCount();
       dgv.RowsRemoved += (s, e) => RaiseRowCount();
+      // The starting state is told once the grid is up.
+      dgv.HandleCreated += (s, e) =>
+      {
+        CurrentRowChanged?.Invoke(dgv.CurrentCell != null ? dgv.CurrentCell.RowIndex : -1);
+        RowCountSelectedChanged?.Invoke(dgv.SelectedRows.Count);
+        RaiseRowCount();
+      };
     }
 
     private void RaiseRowCount()
@@ -211,9 +218,15 @@ namespace rrrClassLibrary
                         .Where(k => dgv.Columns.Contains(k))
                         .Select(k => new { Col = dgv.Columns[k], Parts = ((string)hst[k]).Split(';') })
                         .OrderBy(x => int.Parse(x.Parts[0]));
+      int iIndex = 0;
       foreach (var s in settings)
       {
-        s.Col.DisplayIndex = Math.Min(int.Parse(s.Parts[0]), dgv.Columns.Count - 1);
+        // Placed in display order, each at the next place. Mono renumbers the columns instead of
+        // shifting them, so a tie may leave the column one place late: the other one then goes last.
+        s.Col.DisplayIndex = iIndex;
+        if (s.Col.DisplayIndex != iIndex)
+          dgv.Columns.Cast<DataGridViewColumn>().First(c => c.DisplayIndex == iIndex).DisplayIndex = dgv.Columns.Count;
+        iIndex++;
         s.Col.Visible = bool.Parse(s.Parts[2]);
         if (s.Col.InheritedAutoSizeMode == DataGridViewAutoSizeColumnMode.Fill)
           s.Col.FillWeight = float.Parse(s.Parts[3], System.Globalization.CultureInfo.InvariantCulture);

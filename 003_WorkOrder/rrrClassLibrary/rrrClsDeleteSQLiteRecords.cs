@@ -21,7 +21,7 @@ namespace rrrClassLibrary
 
       try
       {
-        using (SQLiteConnection cnn = new SQLiteConnection("Data Source = '" + tDBPath + "';foreign_keys=on"))
+        using (SQLiteConnection cnn = new SQLiteConnection("Data Source = '" + tDBPath + "'"))
         {
           cnn.Open();
           using (SQLiteTransaction trn = cnn.BeginTransaction())

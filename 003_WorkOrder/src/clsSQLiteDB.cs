@@ -1908,9 +1908,9 @@ namespace WorkOrder
                 if (dr.Cells["ID"].Value == System.DBNull.Value)
                     continue;
 
-                // IDs are compared as doubles because the grid cells hold boxed values whose type
-                // comes from the reader.
-                if (Convert.ToDouble(dr.Cells["ID"].Value) == Convert.ToDouble(dr.Cells["WOID"].Value))
+                // Only work-order rows carry a WONo; an item's ID may equal its work order's ID,
+                // since the two tables number their rows apart.
+                if (dr.Cells["WONo"].Value != System.DBNull.Value)
                     nRows = nRows + InvoiceWorkOrder(frm, dr, cnn, trn);  // Work order pre-move table
             }
 
@@ -1922,7 +1922,7 @@ namespace WorkOrder
                 if (dr.Cells["ID"].Value == System.DBNull.Value)
                     continue;
 
-                if (Convert.ToDouble(dr.Cells["ID"].Value) != Convert.ToDouble(dr.Cells["WOID"].Value))
+                if (dr.Cells["WONo"].Value == System.DBNull.Value)
                     nRows = nRows + InvoiceWorkOrderItem(frm, dr, cnn, trn); // Work order item table
             }
 

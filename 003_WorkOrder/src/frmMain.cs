@@ -259,6 +259,8 @@ namespace WorkOrder
       // designer's centred start position. int.Parse throws on a value that is not a number.
       if (szLeft != null && szTop != null && szWidth != null && szHeight != null)
       {
+        // Mono centres a CenterScreen form after Load, so the saved place is asked for explicitly.
+        this.StartPosition = FormStartPosition.Manual;
         this.Left = int.Parse(szLeft);
         this.Top = int.Parse(szTop);
         this.Width = int.Parse(szWidth);
