@@ -158,6 +158,11 @@ namespace WorkOrder
     {
       if (m_bEdit)
         return;
+      // Mono's unbound grid keeps a typed price as text; CalculateInvoice needs a double.
+      double xPrice;
+      foreach (DataGridViewRow row in dgvMiscItems.Rows)
+        if (row.Cells["Misc_NetPrice"].Value is string)
+          row.Cells["Misc_NetPrice"].Value = double.TryParse(((string)row.Cells["Misc_NetPrice"].Value).Replace("$", ""), System.Globalization.NumberStyles.Number, null, out xPrice) ? (object)xPrice : null;
       m_objDB.CalculateInvoice(this);
       foreach (rrrClsCurrencyPercentTextBox obj in new[] { m_objGST, m_objPST, m_objTotal })
         obj.FormatText();
@@ -179,11 +184,6 @@ namespace WorkOrder
 
     private void dgvMiscItems_CellEndEdit(object sender, DataGridViewCellEventArgs e)
     {
-      // Mono's unbound grid keeps typed text; CalculateInvoice needs the price as a double.
-      DataGridViewCell cell = dgvMiscItems[e.ColumnIndex, e.RowIndex];
-      double xPrice;
-      if (cell.OwningColumn.Name == "Misc_NetPrice" && cell.Value is string)
-        cell.Value = double.TryParse(((string)cell.Value).Replace("$", ""), System.Globalization.NumberStyles.Number, null, out xPrice) ? (object)xPrice : null;
       if (!m_bLoading)
         BeginInvoke((Action)CalculateInvoice);
     }
