@@ -25,24 +25,23 @@ namespace Microsoft.Reporting.WinForms
 
     public class ReportDataSource
     {
-        public ReportDataSource() { }
         public ReportDataSource(string name, object dataSourceValue) { Name = name; Value = dataSourceValue; }
-        public string Name { get; set; }
+        public string Name { get; }
         /// <summary>A DataView or a DataTable.</summary>
-        public object Value { get; set; }
+        public object Value { get; }
 
         internal DataView Rows => Value as DataView ?? (Value is DataTable t ? new DataView(t) : null);
     }
 
     public class ReportDataSourceCollection : Collection<ReportDataSource>
     {
-        public ReportDataSource this[string name] => this.FirstOrDefault(d => d.Name == name);
+        internal ReportDataSource this[string name] => this.FirstOrDefault(d => d.Name == name);
     }
 
     public class ReportParameterInfo
     {
         internal ReportParameterInfo(string name, IList<string> values) { Name = name; Values = values; }
-        public string Name { get; }
+        internal string Name { get; }
         public IList<string> Values { get; }
     }
 
@@ -56,13 +55,8 @@ namespace Microsoft.Reporting.WinForms
 
     public class SubreportProcessingEventArgs : EventArgs
     {
-        internal SubreportProcessingEventArgs(string reportPath, ReportParameterInfoCollection parameters, IList<string> dataSourceNames)
-        {
-            ReportPath = reportPath; Parameters = parameters; DataSourceNames = dataSourceNames;
-        }
-        public string ReportPath { get; }
+        internal SubreportProcessingEventArgs(ReportParameterInfoCollection parameters) { Parameters = parameters; }
         public ReportParameterInfoCollection Parameters { get; }
-        public IList<string> DataSourceNames { get; }
         public ReportDataSourceCollection DataSources { get; } = new ReportDataSourceCollection();
     }
 
@@ -83,8 +77,6 @@ namespace Microsoft.Reporting.WinForms
             set { m_tResource = value; m_objAssembly = Assembly.GetCallingAssembly(); }
         }
 
-        public void Refresh() { }
-
         internal ReportDefinition LoadDefinition(string tResource)
         {
             if (tResource == null) throw new InvalidOperationException("The report definition for the report has not been specified.");
@@ -102,12 +94,10 @@ namespace Microsoft.Reporting.WinForms
             return m_tResource.Substring(0, i + 1) + tReportName + ".rdlc";
         }
 
-        internal SubreportProcessingEventArgs OnSubreportProcessing(SubreportDefinition sub, DataRowView row, ReportDefinition subDef)
+        internal SubreportProcessingEventArgs OnSubreportProcessing(SubreportDefinition sub, DataRowView row)
         {
-            var args = new SubreportProcessingEventArgs(sub.ReportName,
-                new ReportParameterInfoCollection(sub.Parameters.Select(p =>
-                    new ReportParameterInfo(p.Key, new List<string> { Evaluate(p.Value, row) })).ToList()),
-                subDef.DataSets.Select(d => d.Name).ToList());
+            var args = new SubreportProcessingEventArgs(new ReportParameterInfoCollection(sub.Parameters.Select(p =>
+                new ReportParameterInfo(p.Key, new List<string> { Evaluate(p.Value, row) })).ToList()));
             SubreportProcessing?.Invoke(this, args);
             return args;
         }

@@ -51,7 +51,6 @@ namespace Microsoft.Reporting.WinForms
 
         public LocalReport LocalReport { get; } = new LocalReport();
         public ServerReport ServerReport { get; } = new ServerReport();
-        public DisplayMode DisplayMode { get; private set; }
 
         public ZoomMode ZoomMode
         {
@@ -65,7 +64,8 @@ namespace Microsoft.Reporting.WinForms
             set { m_iZoomPercent = value; ShowZoom(); }
         }
 
-        public void SetDisplayMode(DisplayMode mode) { DisplayMode = mode; }
+        /// <summary>The text page has one layout for every mode.</summary>
+        public void SetDisplayMode(DisplayMode mode) { }
 
         public void RefreshReport()
         {
@@ -124,7 +124,7 @@ namespace Microsoft.Reporting.WinForms
             try
             {
                 ReportDefinition subDef = LocalReport.LoadDefinition(LocalReport.SubreportResource(sub.ReportName));
-                SubreportProcessingEventArgs args = LocalReport.OnSubreportProcessing(sub, row, subDef);
+                SubreportProcessingEventArgs args = LocalReport.OnSubreportProcessing(sub, row);
                 // Every data set the subreport declares must be supplied by the handler.
                 if (subDef.DataSets.Any(d => args.DataSources[d.Name]?.Rows == null))
                     throw new InvalidOperationException("a data source was not supplied.");
