@@ -58,7 +58,6 @@ namespace Mxl.Web.Components
                 foreach (var c in confirms)
                 {
                     b.OpenRegion(12);
-                    b.SetKey(c);
                     Overlay.Open(b, "mx-confirm", null);
                     Overlay.Title(b, c.Title);
                     b.OpenElement(0, "div");
