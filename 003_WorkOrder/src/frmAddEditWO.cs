@@ -136,7 +136,7 @@ namespace WorkOrder
       if (dtItems != null)
       {
         BindingContext[dtItems].EndCurrentEdit();
-        // The grid's empty new-item row is not an item.
+        // An item added and left empty is not saved.
         foreach (DataRow dr in dtItems.Select("", "", DataViewRowState.Added))
           if (dr["Item"].ToString().Trim().Length == 0 && dr["NetPrice"] == DBNull.Value)
             dtItems.Rows.Remove(dr);
