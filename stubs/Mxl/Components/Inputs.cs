@@ -126,9 +126,12 @@ namespace Mxl.Web.Components
             b.AddAttribute(21, "disabled", Disabled);
             b.AddAttribute(22, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, Change));
             var current = Value?.ToString();
-            b.OpenElement(23, "option");
-            b.AddAttribute(24, "value", "");
-            b.CloseElement();
+            if (Clearable || string.IsNullOrEmpty(current))
+            {
+                b.OpenElement(23, "option");
+                b.AddAttribute(24, "value", "");
+                b.CloseElement();
+            }
             foreach (var item in Items ?? new List<TItem>())
             {
                 b.OpenElement(25, "option");

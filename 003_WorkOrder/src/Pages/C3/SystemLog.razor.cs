@@ -37,8 +37,8 @@ namespace WorkOrder.Pages.C3
         private async Task OnDelete()
         {
             // The newest serial-number description is read before Delete so it can be written back
-            // afterwards. First throws when the log holds no TaskSerialNumber entry.
-            string? levelName = SysLogSer.GetList().Where(it => it.ItemType == "TaskSerialNumber" && it.ItemType != "TaskOperationNumber").OrderByDescending(it => it.UpdateTime).Select(it => it.ItemDesciption).First();
+            // afterwards; it is null when the log holds no TaskSerialNumber entry.
+            string? levelName = SysLogSer.GetList().Where(it => it.ItemType == "TaskSerialNumber" && it.ItemType != "TaskOperationNumber").OrderByDescending(it => it.UpdateTime).Select(it => it.ItemDesciption).FirstOrDefault();
             if (SysLogSer.Delete())
             {
                 // Logging the saved value again keeps the latest task serial number after the
