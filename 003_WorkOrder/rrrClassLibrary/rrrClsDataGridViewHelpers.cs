@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Linq;
@@ -141,6 +142,14 @@ namespace rrrClassLibrary
         m_cmsColumns.Items.Add(item);
       }
       dgv.ColumnHeaderMouseClick += Dgv_ColumnHeaderMouseClick;
+      // The grid's own menu stays for its rows; over the headers this menu takes its place.
+      if (dgv.ContextMenuStrip != null)
+        dgv.ContextMenuStrip.Opening += (s, e) =>
+        {
+          Point pt = dgv.PointToClient(Cursor.Position);
+          if (dgv.HitTest(pt.X, pt.Y).Type == DataGridViewHitTestType.ColumnHeader)
+            e.Cancel = true;
+        };
     }
 
     private void Dgv_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
@@ -174,7 +183,16 @@ namespace rrrClassLibrary
       m_dgv = dgv;
       dgv.CurrentCellChanged += (s, e) => CurrentRowChanged?.Invoke(dgv.CurrentCell != null ? dgv.CurrentCell.RowIndex : -1);
       dgv.SelectionChanged += (s, e) => RowCountSelectedChanged?.Invoke(dgv.SelectedRows.Count);
-      dgv.DataSourceChanged += (s, e) => RaiseRowCount();
+      dgv.DataSourceChanged += (s, e) =>
+      {
+        // A new filter on the same list changes the rows too.
+        if (m_blWatched != null)
+          m_blWatched.ListChanged -= List_ListChanged;
+        m_blWatched = dgv.DataSource as IBindingList;
+        if (m_blWatched != null)
+          m_blWatched.ListChanged += List_ListChanged;
+        RaiseRowCount();
+      };
       dgv.DataBindingComplete += (s, e) => RaiseRowCount();
       dgv.RowsAdded += (s, e) => RaiseRowCount();
       dgv.RowsRemoved += (s, e) => RaiseRowCount();
@@ -185,6 +203,15 @@ namespace rrrClassLibrary
         RowCountSelectedChanged?.Invoke(dgv.SelectedRows.Count);
         RaiseRowCount();
       };
+    }
+
+    private IBindingList m_blWatched;
+
+    private void List_ListChanged(object sender, ListChangedEventArgs e)
+    {
+      // Told once the grid has taken the change in.
+      if (m_dgv.IsHandleCreated)
+        m_dgv.BeginInvoke((Action)RaiseRowCount);
     }
 
     private void RaiseRowCount()

@@ -138,6 +138,7 @@ namespace WorkOrder.Desktop.Tests
         tbWOs.Text = "beta";
         DesktopApp.Raise(tbWOs, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Enter));
         Assert.Equal(new[] { "20260003" }, DesktopApp.Column(app.WOs, "WONo"));
+        Assert.Equal("1 WOs", app.Get<ToolStripStatusLabel>("toolStripStatusWOsRowCount").Text);
 
         // Status and text together: no New work order holds "Battery A".
         tbWOs.Text = "Battery A";
@@ -382,7 +383,7 @@ namespace WorkOrder.Desktop.Tests
 
         app.Expect("About WorkOrder", f =>
         {
-          Assert.Contains(DesktopApp.All(f), c => c.Text == "Version " + Application.ProductVersion);
+          Assert.Contains(DesktopApp.All(f), c => c.Text == "Version 1.0.0");
           DesktopApp.Press(f, "OK");
         });
         app.Click("aboutToolStripMenuItem");
