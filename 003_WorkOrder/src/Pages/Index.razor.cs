@@ -32,11 +32,33 @@ namespace WorkOrder.Pages
         {
             __builder.OpenComponent<MBanner>(0);
             __builder.AddComponentParameter(1, "SingleLine", true);
+            __builder.AddAttribute(2, "ChildContent", (RenderFragment)(b =>
+            {
+                // The recent devices, each a button that connects to it again.
+                foreach (var device in recentList)
+                {
+                    b.OpenComponent<Mxl.Web.Components.MxButton>(3);
+                    b.AddComponentParameter(4, "Color", "primary");
+                    b.AddComponentParameter(5, "OnClick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => Reconnect(device)));
+                    b.AddAttribute(6, "ChildContent", (RenderFragment)(t => t.AddContent(7, $"{device.Spec} {device.Com}")));
+                    b.CloseComponent();
+                }
+                if (recentList.Count > 0)
+                {
+                    b.OpenComponent<Mxl.Web.Components.MxButton>(8);
+                    b.AddComponentParameter(9, "OnClick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ClearHistory));
+                    b.AddAttribute(10, "ChildContent", (RenderFragment)(t => t.AddContent(11, T("清空"))));
+                    b.CloseComponent();
+                }
+            }));
             __builder.CloseComponent();
         }
 
         protected override async Task OnInitializedAsync()
         {
+            // The devices connected before, as the connect dialog stores them.
+            var recent = await LocalStorageSer.GetItem<List<VMRecentDevice>>("UserRecentDevice");
+            recentList = recent?.Select(it => it.ComAndSpec).ToList() ?? new();
         }
         List<(string Com, string Spec)> recentList = new();
 
