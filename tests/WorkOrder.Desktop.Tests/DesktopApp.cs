@@ -41,6 +41,7 @@ namespace WorkOrder.Desktop.Tests
       mono_runtime_set_main_args(1, new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WorkOrder.Desktop.exe") });
 
       Directory.CreateDirectory(Root);
+      AppDomain.CurrentDomain.DomainUnload += (s, e) => { try { Directory.Delete(Root, true); } catch { } };
       typeof(RegistryKey).Assembly.GetType("Microsoft.Win32.KeyHandler")
                          ?.GetField("user_store", BindingFlags.NonPublic | BindingFlags.Static)
                          ?.SetValue(null, Path.Combine(Root, "registry"));
