@@ -19,6 +19,7 @@ public class BrowserStorage : IJSRuntime
 {
     public Dictionary<string, string> Session { get; } = new();
     public Dictionary<string, string> Local { get; } = new();
+    public Func<Action, Task> Dispatch { get; set; }
 
     public ValueTask<TValue> InvokeAsync<TValue>(string identifier, object[] args) => InvokeAsync<TValue>(identifier, default, args);
 
@@ -26,6 +27,12 @@ public class BrowserStorage : IJSRuntime
     public async ValueTask<TValue> InvokeAsync<TValue>(string identifier, CancellationToken cancellationToken, object[] args)
     {
         await Task.Yield();
+        if (identifier == "Blazor._internal.Virtualize.init")
+        {
+            // A list's box is in view and tall: the list shows its rows.
+            var target = args[0].GetType().GetProperty("Value").GetValue(args[0]);
+            _ = Task.Run(() => Dispatch(() => target.GetType().GetMethod("OnSpacerBeforeVisible").Invoke(target, new object[] { 0f, 0f, 5000f })));
+        }
         var store = identifier.StartsWith("sessionStorage.") ? Session : identifier.StartsWith("localStorage.") ? Local : null;
         if (store == null) return default;
         var key = (string)args[0];
@@ -54,6 +61,7 @@ public abstract class AppTest : IDisposable
         Environment.SetEnvironmentVariable("WORKORDER_C3_FILES", Path.Combine(Dir, "files"));
         Program.AddServices(Ctx.Services, Window);
         Ctx.Services.AddSingleton<IJSRuntime>(Browser);
+        Browser.Dispatch = a => Ctx.Renderer.Dispatcher.InvokeAsync(a);
         Ctx.JSInterop.Mode = JSRuntimeMode.Loose;
     }
 
@@ -68,10 +76,14 @@ public abstract class AppTest : IDisposable
         Start();
         Cut.WaitForElement(".mx-modal input").Input(password);
         Click(".mx-modal button", "OK");
+        if (password == "12345678")
+            Cut.WaitForAssertion(() => Assert.EndsWith("/C3/Info", Nav.Uri));
     }
 
+    /// <summary>Clicks the element of that text, again after the next render if the page re-rendered
+    /// between finding it and clicking it.</summary>
     protected void Click(string css, string text) =>
-        Cut.WaitForElements(css).First(e => e.TextContent.Trim() == text).Click();
+        Cut.WaitForAssertion(() => Cut.FindAll(css).First(e => e.TextContent.Trim() == text).Click());
 
     protected void Menu(string menu, string item)
     {
@@ -83,7 +95,7 @@ public abstract class AppTest : IDisposable
     protected void Open(string treeItem)
     {
         Cut.WaitForAssertion(() => Assert.Contains(Cut.FindAll(".mx-treeview-label"), e => e.TextContent == treeItem));
-        Cut.FindAll(".mx-treeview-node").First(e => e.TextContent.Trim() == treeItem).Click();
+        Cut.WaitForAssertion(() => Cut.FindAll(".mx-treeview-node").First(e => e.TextContent.Trim() == treeItem).Click());
     }
 
     protected IReadOnlyList<string> Rows() =>

@@ -1,0 +1,133 @@
+using MiniExcelLibs;
+
+namespace WorkOrder.Web.Tests;
+
+public class DeviceTests : AppTest
+{
+    private void AddGroup(string id, string name)
+    {
+        Click("button", "Add");
+        var inputs = Cut.WaitForElements("table tbody tr input");
+        inputs[0].Input(id);
+        inputs[0].Blur();
+        Cut.FindAll("table tbody tr input")[1].Input(name);
+        Click("table tbody tr button", "Save");
+        Cut.WaitForAssertion(() => Assert.Contains(Rows(), r => r.Contains(name)));
+    }
+
+    private void AddDevice(string group, string id, string name)
+    {
+        Click("button", "Add");
+        Cut.WaitForElement("table tbody tr select").Change(group);
+        var inputs = Cut.FindAll("table tbody tr:has(select) .mx-input input:not([disabled])");
+        inputs[0].Input(id);
+        inputs[0].Blur();
+        Cut.FindAll("table tbody tr:has(select) .mx-input input:not([disabled])")[1].Input(name);
+        Click("table tbody tr:has(select) button", "Save");
+        Cut.WaitForAssertion(() => Assert.Contains(Rows(), r => r.Contains(name)));
+    }
+
+    private string Exported(string pattern) =>
+        Directory.GetFiles(Path.Combine(Dir, "files"), pattern).Single();
+
+    [Fact]
+    public void Groups_add_edit_search_delete()
+    {
+        Login();
+        Open("分组管理");
+        AddGroup("2", "Team2");
+        Assert.Contains("1 02 Team2 Delete", Rows());
+        Row("Team2").DoubleClick();
+        Cut.WaitForElements("table tbody tr input")[1].Input("Crew2");
+        Click("table tbody tr button", "Save");
+        Cut.WaitForAssertion(() => Assert.Contains(Rows(), r => r.Contains("02 Crew2")));
+        Cut.FindAll(".mx-card-text .mx-input input")[1].Input("Super");
+        Click("button", "Search");
+        Cut.WaitForAssertion(() => Assert.Equal(new[] { "1 01 Supervisor Delete" }, Rows()));
+        Cut.FindAll(".mx-card-text .mx-input input")[1].Input("");
+        Click("button", "Search");
+        Cut.WaitForAssertion(() => Assert.Equal(2, Rows().Count));
+        Row("Crew2").QuerySelectorAll("button").First(b => b.TextContent == "Delete").Click();
+        Confirm();
+        Cut.WaitForAssertion(() => Assert.DoesNotContain(Rows(), r => r.Contains("Crew2")));
+    }
+
+    [Fact]
+    public void A_group_id_is_taken_once()
+    {
+        Login();
+        Open("分组管理");
+        AddGroup("3", "Team3");
+        Click("button", "Add");
+        var inputs = Cut.WaitForElements("table tbody tr input");
+        inputs[0].Input("3");
+        Cut.FindAll("table tbody tr input")[1].Input("Other");
+        Click("table tbody tr button", "Save");
+        Cut.WaitForAssertion(() => Assert.Contains("分组ID已存在", Snackbars()));
+    }
+
+    [Fact]
+    public void Groups_export_to_excel()
+    {
+        Login();
+        Open("分组管理");
+        AddGroup("2", "Team2");
+        Click("button", "导出");
+        Cut.WaitForAssertion(() => Assert.Single(Directory.GetFiles(Path.Combine(Dir, "files"), "*GroupExportFile.xlsx")));
+        var rows = MiniExcel.Query(Exported("*GroupExportFile.xlsx"), useHeaderRow: true).Cast<IDictionary<string, object>>().ToList();
+        Assert.Contains(rows, r => (string)r["Group Alias"] == "Team2" && (string)r["Group ID"] == "02");
+    }
+
+    [Fact]
+    public void Devices_add_edit_search_delete_and_batch_delete()
+    {
+        Login();
+        Open("分组管理");
+        AddGroup("2", "Team2");
+        Open("设备管理");
+        AddDevice("02", "5", "Radio5");
+        AddDevice("02", "6", "Radio6");
+        AddDevice("02", "7", "Radio7");
+        Assert.Contains(Rows(), r => r.Contains("02 Team2 05 Radio5 0205"));
+        Row("Radio5").DoubleClick();
+        Cut.WaitForElements("table tbody tr:has(select) .mx-input input:not([disabled])")[1].Input("Walkie5");
+        Click("table tbody tr:has(select) button", "Save");
+        Cut.WaitForAssertion(() => Assert.Contains(Rows(), r => r.Contains("Walkie5")));
+        Cut.FindAll("#buttonDivContainer input")[3].Input("Radio");
+        Click("button", "Search");
+        Cut.WaitForAssertion(() => Assert.Equal(2, Rows().Count));
+        Cut.FindAll("#buttonDivContainer input")[3].Input("");
+        Click("button", "Search");
+        Cut.WaitForAssertion(() => Assert.Equal(4, Rows().Count));
+        Row("Radio6").QuerySelector("input[type=checkbox]").Change(true);
+        Row("Radio7").QuerySelector("input[type=checkbox]").Change(true);
+        Click("button", "批量删除");
+        Cut.WaitForAssertion(() => Assert.Equal(2, Rows().Count));
+        Row("Walkie5").QuerySelectorAll("button").First(b => b.TextContent == "Delete").Click();
+        Confirm();
+        Cut.WaitForAssertion(() => Assert.Single(Rows()));
+        Assert.Single(Get<WorkOrder.Services.CommGroupServices>().GetList());
+    }
+
+    [Fact]
+    public void Devices_export_to_excel()
+    {
+        Login();
+        Open("设备管理");
+        Cut.WaitForAssertion(() => Assert.Single(Rows()));
+        Click("button", "导出");
+        Cut.WaitForAssertion(() => Assert.Single(Directory.GetFiles(Path.Combine(Dir, "files"), "Devices_ExportFile*.xlsx")));
+        var text = string.Join(" ", MiniExcel.Query(Exported("Devices_ExportFile*.xlsx")).Cast<IDictionary<string, object>>().SelectMany(r => r.Values));
+        Assert.Contains("0100", text);
+    }
+
+    [Fact]
+    public void System_log_shows_entries_and_clears()
+    {
+        Login();
+        Open("系统日志");
+        Cut.WaitForAssertion(() => Assert.Contains(Rows(), r => r.Contains("登录 登录成功")));
+        Click("button", "清空");
+        Cut.WaitForAssertion(() => Assert.Empty(Rows()));
+    }
+}
