@@ -1327,9 +1327,8 @@ namespace WorkOrder
         if (m_objDB.VoidInvoice(this, dgvInvoices.CurrentRow) > 0)
         {
           dgvWOs.RefreshDataGridView(RefreshWorkOrders);
-          // This passes the cell object rather than its Value as the value to reselect. The
-          // current row is read after VoidInvoice runs.
-          dgvInvoices.RefreshDataGridView(RefreshInvoices, "InvoiceID", dgvInvoices.CurrentRow.Cells["InvoiceID"]);
+          // The invoice is reselected by its ID. The current row is read after VoidInvoice runs.
+          dgvInvoices.RefreshDataGridView(RefreshInvoices, "InvoiceID", dgvInvoices.CurrentRow.Cells["InvoiceID"].Value);
         }
     }
 
