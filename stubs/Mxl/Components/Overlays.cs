@@ -171,18 +171,21 @@ namespace Mxl.Web.Components
         }
     }
 
-    public class MxProgress : MxElement
+    public class MxProgress : ComponentBase
     {
         [Parameter] public double Value { get; set; }
         [Parameter] public EventCallback<double> ValueChanged { get; set; }
         [Parameter] public string Color { get; set; }
         [Parameter] public StringNumber Height { get; set; }
-        [Parameter] public new RenderFragment<double> ChildContent { get; set; }
-        protected override string Css => "mx-progress";
-        protected override string ExtraStyle => Height != null ? $"height:{Height.ToUnit()};" : null;
+        [Parameter] public string Class { get; set; }
+        [Parameter] public string Style { get; set; }
+        [Parameter] public RenderFragment<double> ChildContent { get; set; }
 
-        protected override void BuildContent(RenderTreeBuilder b)
+        protected override void BuildRenderTree(RenderTreeBuilder b)
         {
+            b.OpenElement(0, "div");
+            b.AddAttribute(1, "class", "mx-progress " + Class);
+            b.AddAttribute(2, "style", (Height != null ? $"height:{Height.ToUnit()};" : "") + Style);
             b.OpenElement(3, "div");
             b.AddAttribute(4, "class", "mx-progress-bar " + Color);
             b.AddAttribute(5, "style", $"width:{Math.Clamp(Value, 0, 100).ToString(System.Globalization.CultureInfo.InvariantCulture)}%");
@@ -190,6 +193,7 @@ namespace Mxl.Web.Components
             b.OpenElement(6, "div");
             b.AddAttribute(7, "class", "mx-progress-label");
             b.AddContent(8, ChildContent?.Invoke(Value));
+            b.CloseElement();
             b.CloseElement();
         }
     }
