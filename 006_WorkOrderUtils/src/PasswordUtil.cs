@@ -10,14 +10,6 @@ public class PasswordUtil
     /// <param name="pwd_write">写成密码</param>
     /// <param name="IsRead">是否读取密码</param>
     /// <returns></returns>
-    /// <summary>
-    /// 读取密码为空时的握手密码
-    /// </summary>
-    public static string GetPwd()
-    {
-        return GetPwd(string.Empty, string.Empty, true);
-    }
-
     public static string GetPwd(string pwd_read, string pwd_write, bool IsRead)
     {
         pwd_read = pwd_read is null ? string.Empty : pwd_read;
@@ -34,5 +26,13 @@ public class PasswordUtil
 
         return pwd
             ;
+    }
+
+    /// <summary>
+    /// 读取密码为空时的握手密码
+    /// </summary>
+    public static string GetPwd()
+    {
+        return GetPwd(string.Empty, string.Empty, true);
     }
 }
