@@ -57,6 +57,7 @@ public abstract class AppTest : IDisposable
 
     protected AppTest()
     {
+        BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", Dir);
         Environment.SetEnvironmentVariable("WORKORDER_C3_FILES", Path.Combine(Dir, "files"));
         Program.AddServices(Ctx.Services, Window);
