@@ -257,14 +257,14 @@ public class DeviceJobTests : IClassFixture<DeviceLink>
             TaskName = "Pump", SerialNumber = "2612130001", PTTID = "0215", Description = "Check the pump",
             StartTime = start.AddTicks(-(start.Ticks % TimeSpan.TicksPerSecond)), EndTime = start.AddDays(1)
         };
-        Within(30, () => R.PublishTask(link.Port, task, PublishTaskType.NewTask, 1));
+        Within(30, () => R.PublishTask(link.Port, task, PublishTaskType.Publish, 1));
         Assert.Equal("Success", Last);
         var held = Radio.Tasks[2612130001];
         Assert.Equal(("Check the pump", "0215", "published"), (held.Description, held.Target, held.Status));
         Assert.Equal(task.StartTime, held.Start);
         Assert.Equal("2612130001", Assert.IsType<C3_TaskMgt>(SpecListening.C3_Table2["C3_TaskMgtDisposeData"]).SerialNumber);
 
-        Within(30, () => R.PublishTask(link.Port, task, PublishTaskType.CancelTask, 2));
+        Within(30, () => R.PublishTask(link.Port, task, PublishTaskType.Cancel, 2));
         Assert.Equal("Success", Last);
         Assert.Equal("closed", held.Status);
     }
@@ -273,7 +273,7 @@ public class DeviceJobTests : IClassFixture<DeviceLink>
     public void Close_OfATaskTheDeviceDoesNotHold_Fails()
     {
         var task = new C3_TaskMgt { TaskName = "Gone", SerialNumber = "2612139999", PTTID = "0215", EndTime = DateTime.Now.AddDays(1) };
-        Within(30, () => R.PublishTask(link.Port, task, PublishTaskType.CancelTask, 3));
+        Within(30, () => R.PublishTask(link.Port, task, PublishTaskType.Cancel, 3));
         Assert.Equal("Fail", Last);
     }
 
