@@ -61,6 +61,8 @@ namespace Mxl.Blazor
             configure?.Invoke(opts);
             var store = new I18nStore();
             if (opts.Locale != null) { store.Current = opts.Locale.Current; store.Fallback = opts.Locale.Fallback; }
+            // The program starts in the configured language; GlobalConfig.Culture changes it later.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo(store.Current);
             services.AddSingleton(opts);
             services.AddSingleton(store);
             services.AddScoped<I18n>();
