@@ -68,6 +68,8 @@ namespace Mxl.Web.Components
         protected override void BuildContent(RenderTreeBuilder b)
         {
             Caption(b);
+            b.OpenElement(19, "span");
+            b.AddAttribute(19, "class", "mx-input-box");
             b.OpenElement(20, "input");
             b.AddAttribute(21, "type", Type);
             b.AddAttribute(22, "value", BindConverter.FormatValue(Value?.ToString()));
@@ -85,6 +87,7 @@ namespace Mxl.Web.Components
                 b.AddAttribute(32, "onclick", OnAppendClick);
                 b.CloseElement();
             }
+            b.CloseElement();
             if (RuleMessage != null)
             {
                 b.OpenElement(40, "span");
