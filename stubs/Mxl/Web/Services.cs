@@ -19,7 +19,7 @@ namespace Mxl.Blazor
         public string Fallback { get; }
     }
 
-    public enum IconSet { MaterialDesign, FontAwesome, FA6Svg }
+    public enum IconSet { FA6Svg }
 
     public class FontAwesome6Aliases
     {

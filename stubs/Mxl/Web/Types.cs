@@ -5,8 +5,8 @@ using System.Collections.Generic;
 
 namespace BlazorComponent
 {
-    public enum AlignTypes { Start, Center, End, Baseline, Stretch }
-    public enum JustifyTypes { Start, Center, End, SpaceBetween, SpaceAround }
+    public enum AlignTypes { Center, Baseline }
+    public enum JustifyTypes { Center, End }
     public enum AlertTypes { None, Info, Success, Warning, Error }
 
     /// <summary>A value given as a number or as text, e.g. a width.</summary>
