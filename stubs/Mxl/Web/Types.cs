@@ -1,5 +1,5 @@
 // Stands in for the UI library's BlazorComponent value types: StringNumber, StringBoolean, StringEnum<T>,
-// the alignment/alert enums, ActivatorProps, TreeviewItem<T>, ModalActionEventArgs, CascadingValueNames.
+// the alignment/alert enums, ActivatorProps, TreeviewItem<T>, CascadingValueNames.
 using System;
 using System.Collections.Generic;
 
