@@ -59,23 +59,12 @@ namespace WorkOrderApi
             {
                 var v = s.Vendors.FirstOrDefault(x => x.Id == r.VendorId);
                 if (v == null) return Missing("Vendor");
-                if (string.IsNullOrWhiteSpace(r.Note)) return Bad("The note is required.");
-                var n = new NoteItem { Id = s.NextId(), Text = r.Note, CreatedById = Me(c).Id, CreatedOn = DateTime.UtcNow };
-                v.Notes.Add(n);
-                s.Log(1, v.Id, v.Name, Me(c), 1, null, D("VendorNote", null, n.Text));
-                return Str(n.Id.ToString());
+                return AddNote(s, c, r, v.Notes, "VendorNote", d => s.Log(1, v.Id, v.Name, Me(c), 1, null, d));
             });
             api.MapPost("/VendorNote/edit", (HttpContext c, NoteReq r) =>
             {
                 var v = s.Vendors.FirstOrDefault(x => x.Notes.Any(n => n.Id == r.Id));
-                var n = v?.Notes.First(x => x.Id == r.Id);
-                if (n == null) return Missing("Note");
-                if (n.CreatedById != Me(c).Id) return Results.Json("Only the author may edit a note.", statusCode: 403);
-                if (string.IsNullOrWhiteSpace(r.Note)) return Bad("The note is required.");
-                s.Log(1, v.Id, v.Name, Me(c), 2, null, D("VendorNote", n.Text, r.Note));
-                n.Text = r.Note;
-                n.UpdatedOn = DateTime.UtcNow;
-                return Str("Note updated.");
+                return EditNote(c, r, v?.Notes.First(x => x.Id == r.Id), "VendorNote", d => s.Log(1, v.Id, v.Name, Me(c), 2, null, d));
             });
 
             api.MapPost("/email/send-single", (HttpContext c, MailReq r) =>

@@ -67,6 +67,28 @@ namespace WorkOrderApi
             id = n.Id, note = n.Text, createdById = n.CreatedById, createdByName = s.UserName(n.CreatedById), createdOn = n.CreatedOn, updatedOn = n.UpdatedOn
         };
 
+        /// <summary>Adds the signed-in user's note to notes and hands its log line to log; answers the note's id.</summary>
+        static IResult AddNote(Store s, HttpContext c, NoteReq r, List<NoteItem> notes, string field, Action<LogDetail> log)
+        {
+            if (string.IsNullOrWhiteSpace(r.Note)) return Bad("The note is required.");
+            var n = new NoteItem { Id = s.NextId(), Text = r.Note, CreatedById = Me(c).Id, CreatedOn = DateTime.UtcNow };
+            notes.Add(n);
+            log(D(field, null, n.Text));
+            return Str(n.Id.ToString());
+        }
+
+        /// <summary>Changes a note's text, which only its author may do, and hands the change's log line to log.</summary>
+        static IResult EditNote(HttpContext c, NoteReq r, NoteItem n, string field, Action<LogDetail> log)
+        {
+            if (n == null) return Missing("Note");
+            if (n.CreatedById != Me(c).Id) return Results.Json("Only the author may edit a note.", statusCode: 403);
+            if (string.IsNullOrWhiteSpace(r.Note)) return Bad("The note is required.");
+            log(D(field, n.Text, r.Note));
+            n.Text = r.Note;
+            n.UpdatedOn = DateTime.UtcNow;
+            return Str("Note updated.");
+        }
+
         static string Html(Store s, LogEntry e, LogDetail d) =>
             d.OldValue == null ? $"<b>{s.UserName(e.CreatedById)}</b> set <b>{d.FieldName}</b> to <i>{d.NewValue}</i>"
             : d.NewValue == null ? $"<b>{s.UserName(e.CreatedById)}</b> removed <b>{d.FieldName}</b> <i>{d.OldValue}</i>"
@@ -285,24 +307,16 @@ namespace WorkOrderApi
             {
                 var w = Visible(s, c, r.WorkOrderId);
                 if (w == null) return Missing("Work order");
-                if (string.IsNullOrWhiteSpace(r.Note)) return Bad("The note is required.");
-                var n = new NoteItem { Id = s.NextId(), Text = r.Note, CreatedById = Me(c).Id, CreatedOn = DateTime.UtcNow };
-                w.Notes.Add(n);
-                s.Log(0, w.Id, w.Title, Me(c), 1, null, D("WorkOrderNote", null, n.Text));
-                s.Notify(w, Me(c), "WoNotesAdded", $"{Me(c).Name} added a note to {w.Title}.");
-                return Str(n.Id.ToString());
+                return AddNote(s, c, r, w.Notes, "WorkOrderNote", d =>
+                {
+                    s.Log(0, w.Id, w.Title, Me(c), 1, null, d);
+                    s.Notify(w, Me(c), "WoNotesAdded", $"{Me(c).Name} added a note to {w.Title}.");
+                });
             });
             api.MapPost("/WorkOrder/edit-note", (HttpContext c, NoteReq r) =>
             {
                 var w = Visible(s, c, r.WorkOrderId);
-                var n = w?.Notes.FirstOrDefault(x => x.Id == r.Id);
-                if (n == null) return Missing("Note");
-                if (n.CreatedById != Me(c).Id) return Results.Json("Only the author may edit a note.", statusCode: 403);
-                if (string.IsNullOrWhiteSpace(r.Note)) return Bad("The note is required.");
-                s.Log(0, w.Id, w.Title, Me(c), 2, null, D("WorkOrderNote", n.Text, r.Note));
-                n.Text = r.Note;
-                n.UpdatedOn = DateTime.UtcNow;
-                return Str("Note updated.");
+                return EditNote(c, r, w?.Notes.FirstOrDefault(x => x.Id == r.Id), "WorkOrderNote", d => s.Log(0, w.Id, w.Title, Me(c), 2, null, d));
             });
 
             api.MapGet("/work-order/{id:int}/sub-tasks", (HttpContext c, int id) =>

@@ -58,18 +58,11 @@ namespace Mxl.Web.Components
                 foreach (var c in confirms)
                 {
                     b.OpenRegion(12);
-                    Overlay.Open(b, "mx-confirm", null);
-                    Overlay.Title(b, c.Title);
-                    b.OpenElement(0, "div");
-                    b.AddAttribute(1, "class", "mx-card-text");
-                    b.AddContent(2, c.Content);
-                    b.CloseElement();
-                    b.OpenElement(3, "div");
-                    b.AddAttribute(4, "class", "mx-card-actions");
-                    Overlay.Button(b, 5, "Cancel", "", EventCallback.Factory.Create<MouseEventArgs>(this, () => Service.Answer(c, false)));
-                    Overlay.Button(b, 6, "OK", "primary", EventCallback.Factory.Create<MouseEventArgs>(this, () => Service.Answer(c, true)));
-                    b.CloseElement();
-                    Overlay.Close(b);
+                    Overlay.Card(b, "mx-confirm", null, null, c.Title, t => t.AddContent(0, c.Content), () =>
+                    {
+                        Overlay.Button(b, 5, "Cancel", "", EventCallback.Factory.Create<MouseEventArgs>(this, () => Service.Answer(c, false)));
+                        Overlay.Button(b, 6, "OK", "primary", EventCallback.Factory.Create<MouseEventArgs>(this, () => Service.Answer(c, true)));
+                    });
                     b.CloseRegion();
                 }
             }
@@ -105,6 +98,22 @@ namespace Mxl.Web.Components
             b.AddAttribute(51, "class", "mx-card-title");
             b.AddContent(52, title);
             b.CloseElement();
+        }
+
+        /// <summary>A whole dialog box: the title, the text, and the action buttons that actions adds.</summary>
+        public static void Card(RenderTreeBuilder b, string css, string width, object shadeClick, string title, RenderFragment text, Action actions)
+        {
+            Open(b, css, width, shadeClick);
+            Title(b, title);
+            b.OpenElement(0, "div");
+            b.AddAttribute(1, "class", "mx-card-text");
+            b.AddContent(2, text);
+            b.CloseElement();
+            b.OpenElement(3, "div");
+            b.AddAttribute(4, "class", "mx-card-actions");
+            actions();
+            b.CloseElement();
+            Close(b);
         }
 
         public static void Button(RenderTreeBuilder b, int seq, string text, string color, EventCallback<MouseEventArgs> click)
@@ -230,20 +239,13 @@ namespace Mxl.Blazor.Presets
         protected override void BuildRenderTree(RenderTreeBuilder b)
         {
             if (!Value) return;
-            Overlay.Open(b, "mx-modal", (MaxWidth ?? Width)?.ToUnit(), Persistent ? null : EventCallback.Factory.Create<MouseEventArgs>(this, Cancel));
-            Overlay.Title(b, Title);
-            b.OpenElement(0, "div");
-            b.AddAttribute(1, "class", "mx-card-text");
-            b.AddContent(2, ChildContent);
-            b.CloseElement();
-            b.OpenElement(3, "div");
-            b.AddAttribute(4, "class", "mx-card-actions");
-            if (OnDelete.HasDelegate)
-                Overlay.Button(b, 5, DeleteText, "error", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnDelete.InvokeAsync(new ModalActionEventArgs())));
-            Overlay.Button(b, 6, CancelText, "", EventCallback.Factory.Create<MouseEventArgs>(this, Cancel));
-            Overlay.Button(b, 7, SaveText, "primary", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnSave.InvokeAsync(new ModalActionEventArgs())));
-            b.CloseElement();
-            Overlay.Close(b);
+            Overlay.Card(b, "mx-modal", (MaxWidth ?? Width)?.ToUnit(), Persistent ? null : EventCallback.Factory.Create<MouseEventArgs>(this, Cancel), Title, ChildContent, () =>
+            {
+                if (OnDelete.HasDelegate)
+                    Overlay.Button(b, 5, DeleteText, "error", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnDelete.InvokeAsync(new ModalActionEventArgs())));
+                Overlay.Button(b, 6, CancelText, "", EventCallback.Factory.Create<MouseEventArgs>(this, Cancel));
+                Overlay.Button(b, 7, SaveText, "primary", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnSave.InvokeAsync(new ModalActionEventArgs())));
+            });
         }
 
         private async Task Cancel()
