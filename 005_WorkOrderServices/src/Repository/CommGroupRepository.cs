@@ -9,45 +9,20 @@ namespace WorkOrder.Services
     /// Devices in the "devicescommgroup" collection; device "0100" (group "01") is the seeded
     /// control device.
     /// </summary>
-    public class CommGroupRepository
+    public class CommGroupRepository : LiteRepository<C3_DevicesCommGroup>
     {
-        private readonly LiteDbContext _db;
-
-        public CommGroupRepository(LiteDbContext db)
+        public CommGroupRepository(LiteDbContext db) : base(db.DevicesCommGroup, it => it.Id)
         {
-            _db = db;
         }
-
-        public List<C3_DevicesCommGroup> Select()
-        {
-            return _db.DevicesCommGroup.FindAll().ToList();
-        }
-
 
         public bool Delete()
         {
-            _db.DevicesCommGroup.DeleteAll();
-            return true;
-        }
-
-        public bool Delete(int id)
-        {
-            return _db.DevicesCommGroup.Delete(id);
+            return DeleteAll();
         }
 
         public bool BatchDelete(List<int> ids)
         {
-            return _db.DevicesCommGroup.DeleteMany(it => ids.Contains(it.Id)) > 0;
-        }
-
-        public bool Save(C3_DevicesCommGroup obj)
-        {
-            if (obj.Id == 0)
-            {
-                _db.DevicesCommGroup.Insert(obj);
-                return true;
-            }
-            return _db.DevicesCommGroup.Update(obj);
+            return Collection.DeleteMany(it => ids.Contains(it.Id)) > 0;
         }
 
         public int BatchSave(List<C3_DevicesCommGroup> items)
@@ -60,9 +35,9 @@ namespace WorkOrder.Services
         /// </summary>
         public void InitData()
         {
-            if (!_db.DevicesCommGroup.Exists(it => it.PTTID == "0100"))
+            if (!Collection.Exists(it => it.PTTID == "0100"))
             {
-                _db.DevicesCommGroup.Insert(new C3_DevicesCommGroup
+                Collection.Insert(new C3_DevicesCommGroup
                 {
                     GroupID = "01",
                     GroupName = "Supervisor",

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using WorkOrder.Model.Spec;
 using WorkOrder.Services.Data;
 
@@ -8,44 +7,20 @@ namespace WorkOrder.Services
     /// <summary>
     /// Device groups in the "devicesgroup" collection; group "01" is the seeded default group.
     /// </summary>
-    public class GroupRepository
+    public class GroupRepository : LiteRepository<C3_DevicesGroup>
     {
-        private readonly LiteDbContext _db;
-
-        public GroupRepository(LiteDbContext db)
+        public GroupRepository(LiteDbContext db) : base(db.DevicesGroup, it => it.Id)
         {
-            _db = db;
-        }
-
-        public List<C3_DevicesGroup> Select()
-        {
-            return _db.DevicesGroup.FindAll().ToList();
         }
 
         public C3_DevicesGroup GetItem(int id)
         {
-            return _db.DevicesGroup.FindById(id);
+            return FindById(id);
         }
 
         public bool Delete()
         {
-            _db.DevicesGroup.DeleteAll();
-            return true;
-        }
-
-        public bool Delete(int id)
-        {
-            return _db.DevicesGroup.Delete(id);
-        }
-
-        public bool Save(C3_DevicesGroup obj)
-        {
-            if (obj.Id == 0)
-            {
-                _db.DevicesGroup.Insert(obj);
-                return true;
-            }
-            return _db.DevicesGroup.Update(obj);
+            return DeleteAll();
         }
 
         /// <summary>
@@ -53,9 +28,9 @@ namespace WorkOrder.Services
         /// </summary>
         public void InitData()
         {
-            if (!_db.DevicesGroup.Exists(it => it.GroupID == "01"))
+            if (!Collection.Exists(it => it.GroupID == "01"))
             {
-                _db.DevicesGroup.Insert(new C3_DevicesGroup { GroupID = "01", GroupName = "Supervisor" });
+                Collection.Insert(new C3_DevicesGroup { GroupID = "01", GroupName = "Supervisor" });
             }
         }
 
@@ -67,7 +42,7 @@ namespace WorkOrder.Services
             foreach (var item in items)
             {
                 item.Id = 0;
-                _db.DevicesGroup.Insert(item);
+                Collection.Insert(item);
             }
         }
     }

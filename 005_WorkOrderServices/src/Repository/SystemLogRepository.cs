@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using WorkOrder.Model.Spec;
 using WorkOrder.Services.Data;
 
@@ -8,44 +6,20 @@ namespace WorkOrder.Services
     /// <summary>
     /// System log entries in the "systemLog" collection.
     /// </summary>
-    public class SystemLogRepository
+    public class SystemLogRepository : LiteRepository<C3_SystemLog>
     {
-        private readonly LiteDbContext _db;
-
-        public SystemLogRepository(LiteDbContext db)
+        public SystemLogRepository(LiteDbContext db) : base(db.SystemLogs, it => it.Id)
         {
-            _db = db;
-        }
-
-        public List<C3_SystemLog> Select()
-        {
-            return _db.SystemLogs.FindAll().ToList();
         }
 
         public C3_SystemLog GetItem(int id)
         {
-            return _db.SystemLogs.FindById(id);
+            return FindById(id);
         }
 
         public bool Delete()
         {
-            _db.SystemLogs.DeleteAll();
-            return true;
-        }
-
-        public bool Delete(int id)
-        {
-            return _db.SystemLogs.Delete(id);
-        }
-
-        public bool Save(C3_SystemLog item)
-        {
-            if (item.Id == 0)
-            {
-                _db.SystemLogs.Insert(item);
-                return true;
-            }
-            return _db.SystemLogs.Update(item);
+            return DeleteAll();
         }
     }
 }

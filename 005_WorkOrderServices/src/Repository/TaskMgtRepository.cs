@@ -8,49 +8,25 @@ namespace WorkOrder.Services
     /// <summary>
     /// Tasks in the "taskmanagement" collection.
     /// </summary>
-    public class TaskMgtRepository
+    public class TaskMgtRepository : LiteRepository<C3_TaskMgt>
     {
-        private readonly LiteDbContext _db;
-
-        public TaskMgtRepository(LiteDbContext db)
+        public TaskMgtRepository(LiteDbContext db) : base(db.TaskMgt, it => it.Id)
         {
-            _db = db;
-        }
-
-        public List<C3_TaskMgt> Select()
-        {
-            return _db.TaskMgt.FindAll().ToList();
         }
 
         public C3_TaskMgt GetItem(int id)
         {
-            return _db.TaskMgt.FindById(id);
+            return FindById(id);
         }
 
         public bool Delete()
         {
-            _db.TaskMgt.DeleteAll();
-            return true;
-        }
-
-        public bool Delete(int id)
-        {
-            return _db.TaskMgt.Delete(id);
+            return DeleteAll();
         }
 
         public bool BatchDelete(List<int> ids)
         {
-            return _db.TaskMgt.DeleteMany(it => ids.Contains(it.Id)) > 0;
-        }
-
-        public bool Save(C3_TaskMgt obj)
-        {
-            if (obj.Id == 0)
-            {
-                _db.TaskMgt.Insert(obj);
-                return true;
-            }
-            return _db.TaskMgt.Update(obj);
+            return Collection.DeleteMany(it => ids.Contains(it.Id)) > 0;
         }
 
         public int BatchSave(List<C3_TaskMgt> items)
@@ -60,7 +36,7 @@ namespace WorkOrder.Services
 
         public bool Updata(C3_TaskMgt obj)
         {
-            return _db.TaskMgt.Update(obj);
+            return Collection.Update(obj);
         }
     }
 }
