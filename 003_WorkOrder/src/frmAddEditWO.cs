@@ -183,11 +183,7 @@ namespace WorkOrder
       tbResults.Multiline = true;
       tbResults.Height = 60;
 
-      TableLayoutPanel tlp = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 4, Padding = new Padding(6) };
-      tlp.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-      tlp.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
-      tlp.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-      tlp.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
+      TableLayoutPanel tlp = NewFieldTable(DockStyle.Top);
       AddRow(tlp, "WO No:", tbWONo, "Entry Date:", dtEntryDate);
       AddRow(tlp, "Customer:", cbCustomers, "Status:", cbWOStatus);
       AddRow(tlp, "Customer Order No:", tbCustomerOrderNo, "Customer Reg No:", tbCustomerRegNo);
@@ -215,12 +211,7 @@ namespace WorkOrder
       // A price that is no number is refused in the cell instead of raising a dialog.
       dgvWOItems.DataError += (s, e) => { e.ThrowException = false; };
 
-      bnOK = new Button { Name = "bnOK", Text = "OK" };
-      bnOK.Click += bnOK_Click;
-      bnCancel = new Button { Name = "bnCancel", Text = "Cancel", DialogResult = DialogResult.Cancel };
-      FlowLayoutPanel flp = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Padding = new Padding(6) };
-      flp.Controls.Add(bnCancel);
-      flp.Controls.Add(bnOK);
+      FlowLayoutPanel flp = NewOKCancelBar(bnOK_Click, out bnOK, out bnCancel);
       bnDeleteItem = new Button { Name = "bnDeleteItem", Text = "Delete Item", Width = 90 };
       bnDeleteItem.Click += bnDeleteItem_Click;
       bnAddItem = new Button { Name = "bnAddItem", Text = "Add Item", Width = 90 };
@@ -245,6 +236,29 @@ namespace WorkOrder
     private static TextBox NewTextBox(string szName)
     {
       return new TextBox { Name = szName };
+    }
+
+    /// <summary>A table of two label and field pairs a row, filled by AddRow.</summary>
+    internal static TableLayoutPanel NewFieldTable(DockStyle dock)
+    {
+      TableLayoutPanel tlp = new TableLayoutPanel { Dock = dock, AutoSize = true, ColumnCount = 4, Padding = new Padding(6) };
+      tlp.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
+      tlp.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
+      tlp.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
+      tlp.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
+      return tlp;
+    }
+
+    /// <summary>A dialog's OK button, which runs the handler, and Cancel, right-aligned in a bar docked at the bottom.</summary>
+    internal static FlowLayoutPanel NewOKCancelBar(EventHandler bnOK_Click, out Button bnOK, out Button bnCancel)
+    {
+      bnOK = new Button { Name = "bnOK", Text = "OK" };
+      bnOK.Click += bnOK_Click;
+      bnCancel = new Button { Name = "bnCancel", Text = "Cancel", DialogResult = DialogResult.Cancel };
+      FlowLayoutPanel flp = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Padding = new Padding(6) };
+      flp.Controls.Add(bnCancel);
+      flp.Controls.Add(bnOK);
+      return flp;
     }
 
     internal static void AddRow(TableLayoutPanel tlp, string szLabel1, Control ctl1, string szLabel2, Control ctl2)

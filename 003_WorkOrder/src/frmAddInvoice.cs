@@ -246,11 +246,7 @@ namespace WorkOrder
       foreach (TextBox tb in new[] { tbListPriceX, tbDelCharge, tbGSTPercent, tbPSTPercent })
         tb.Leave += Amounts_Leave;
 
-      TableLayoutPanel tlp = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 4, Padding = new Padding(6) };
-      tlp.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-      tlp.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
-      tlp.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-      tlp.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
+      TableLayoutPanel tlp = frmAddEditWO.NewFieldTable(DockStyle.Top);
       frmAddEditWO.AddRow(tlp, "Invoice No:", tbInvoiceNo, "Invoice Date:", dtInvoiceDate);
       frmAddEditWO.AddRow(tlp, "Customer:", cbCustomers, "Ship To Address:", cbAddresses);
       frmAddEditWO.AddRow(tlp, "Sold To:", tbSoldTo, "Ship To:", tbShipTo);
@@ -305,22 +301,13 @@ namespace WorkOrder
       pnGrids.Controls.Add(dgvOurOrderNos);
       pnGrids.Controls.Add(dgvMiscItems);
 
-      TableLayoutPanel tlpTotals = new TableLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, ColumnCount = 4, Padding = new Padding(6) };
-      tlpTotals.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-      tlpTotals.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
-      tlpTotals.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-      tlpTotals.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
+      TableLayoutPanel tlpTotals = frmAddEditWO.NewFieldTable(DockStyle.Bottom);
       frmAddEditWO.AddRow(tlpTotals, "Delivery Charge:", tbDelCharge, "Sub Total:", tbSubTotal);
       frmAddEditWO.AddRow(tlpTotals, "GST (%):", tbGSTPercent, "GST:", tbGST);
       frmAddEditWO.AddRow(tlpTotals, "PST (%):", tbPSTPercent, "PST:", tbPST);
       frmAddEditWO.AddRow(tlpTotals, "", new Label(), "Total:", tbTotal);
 
-      bnOK = new Button { Name = "bnOK", Text = "OK" };
-      bnOK.Click += bnOK_Click;
-      bnCancel = new Button { Name = "bnCancel", Text = "Cancel", DialogResult = DialogResult.Cancel };
-      FlowLayoutPanel flp = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Padding = new Padding(6) };
-      flp.Controls.Add(bnCancel);
-      flp.Controls.Add(bnOK);
+      FlowLayoutPanel flp = frmAddEditWO.NewOKCancelBar(bnOK_Click, out bnOK, out bnCancel);
 
       Controls.Add(pnGrids);
       Controls.Add(tlp);

@@ -106,6 +106,15 @@ namespace WorkOrder.Desktop.Tests
       Pump(300);
     }
 
+    /// <summary>Starts frmMain on a new database holding these rows, named in the registry as the last one used.</summary>
+    public string StartOnNewDB(params string[] aSql)
+    {
+      string szPath = NewDB(aSql);
+      SetReg("Database", szPath);
+      Start();
+      return szPath;
+    }
+
     /// <summary>Closes frmMain as the user does (its settings are saved then).</summary>
     public void Close()
     {
@@ -312,6 +321,12 @@ namespace WorkOrder.Desktop.Tests
         new SQLiteDataAdapter(szSql, cnn).Fill(dt);
         return dt;
       }
+    }
+
+    /// <summary>The query's rows, each as its values joined by "|" (NULL as "").</summary>
+    public static string[] Lines(string szPath, string szSql)
+    {
+      return Query(szPath, szSql).Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)).ToArray();
     }
   }
 }

@@ -119,20 +119,12 @@ namespace WorkOrder.Desktop.Tests
       DesktopApp.Run(app =>
       {
         string szDB = Forms.Start(app, WOs.Concat(new[] { Invoiced("20250099", 0, "3") }).ToArray());
-        bool bStillOpen = false;
-        app.Expect("Invoice", "OK");
-        Forms.Answer<frmAddInvoice>(app, "Add Invoice", f =>
+        Assert.True(Forms.Refused<frmAddInvoice>(app, "cmiAddInvoice", "Add Invoice", "Invoice", f =>
         {
           f.cbCustomers.SelectedIndex = f.cbCustomers.FindStringExact("Acme Ltd");
           Check(f, "20250040");
           f.tbInvoiceNo.Text = "20250099";
-          f.bnOK.PerformClick();
-          bStillOpen = f.Visible && f.DialogResult != DialogResult.OK;
-          f.bnCancel.PerformClick();
-        });
-        Forms.Click(app, "cmiAddInvoice");
-
-        Assert.True(bStillOpen);
+        }));
         Assert.Contains("Invoice: Invoice '20250099' already exists.", app.Answered);
         Assert.Equal(1L, Forms.Row(szDB, "SELECT COUNT(*) FROM tblInvoices")[0]);
         Assert.Equal(DBNull.Value, Forms.Row(szDB, "SELECT InvoiceID FROM tblWOs WHERE ID=1")[0]);

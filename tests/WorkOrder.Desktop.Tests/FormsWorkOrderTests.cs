@@ -61,6 +61,25 @@ namespace WorkOrder.Desktop.Tests
       });
     }
 
+    /// <summary>
+    /// Opens the dialog by the menu item, fills it and presses OK, which the message box of this
+    /// caption refuses; then cancels it. True if the dialog stayed open after the refusal.
+    /// </summary>
+    public static bool Refused<T>(DesktopApp app, string szItem, string szCaption, string szMessage, Action<T> fill) where T : Form
+    {
+      bool bStillOpen = false;
+      app.Expect(szMessage, "OK");
+      Answer<T>(app, szCaption, f =>
+      {
+        fill(f);
+        DesktopApp.Press(f, "bnOK");
+        bStillOpen = f.Visible && f.DialogResult != DialogResult.OK;
+        DesktopApp.Press(f, "bnCancel");
+      });
+      Click(app, szItem);
+      return bStillOpen;
+    }
+
     /// <summary>Clicks a menu item of frmMain; a failed step fails the test.</summary>
     public static void Click(DesktopApp app, string szItem)
     {
@@ -197,18 +216,7 @@ namespace WorkOrder.Desktop.Tests
       DesktopApp.Run(app =>
       {
         string szDB = Forms.Start(app, Forms.WO(1, "20250010", "New", 1, "Acme Ltd", 1));
-        bool bStillOpen = false;
-        app.Expect("Work Order", "OK");
-        Forms.Answer<frmAddEditWO>(app, "Add Work Order", f =>
-        {
-          f.tbWONo.Text = "20250010";
-          f.bnOK.PerformClick();
-          bStillOpen = f.Visible && f.DialogResult != DialogResult.OK;
-          f.bnCancel.PerformClick();
-        });
-        Forms.Click(app, "cmiAddWO");
-
-        Assert.True(bStillOpen);
+        Assert.True(Forms.Refused<frmAddEditWO>(app, "cmiAddWO", "Add Work Order", "Work Order", f => f.tbWONo.Text = "20250010"));
         Assert.Contains("Work Order: Work Order '20250010' already exists.", app.Answered);
         Assert.Equal(1L, Forms.Row(szDB, "SELECT COUNT(*) FROM tblWOs")[0]);
       });

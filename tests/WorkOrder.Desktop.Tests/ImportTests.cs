@@ -39,8 +39,7 @@ namespace WorkOrder.Desktop.Tests
     {
       DesktopApp.Run(app =>
       {
-        DesktopApp.SetReg("Database", DesktopApp.NewDB());
-        app.Start();
+        app.StartOnNewDB();
         ImportNotAccessFile(app);
       });
     }

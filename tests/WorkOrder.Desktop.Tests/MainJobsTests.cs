@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -73,8 +72,7 @@ namespace WorkOrder.Desktop.Tests
     {
       DesktopApp.Run(app =>
       {
-        DesktopApp.SetReg("Database", DesktopApp.NewDB(Invoiced));
-        app.Start();
+        app.StartOnNewDB(Invoiced);
         Assert.Equal(3, app.WOs.Rows.Count);
 
         app.Click("closeDatabaseToolStripMenuItem");
@@ -95,9 +93,7 @@ namespace WorkOrder.Desktop.Tests
     {
       DesktopApp.Run(app =>
       {
-        string szPath = DesktopApp.NewDB(Invoiced);
-        DesktopApp.SetReg("Database", szPath);
-        app.Start();
+        string szPath = app.StartOnNewDB(Invoiced);
         DesktopApp.Exec(szPath, "INSERT INTO tblWOs (WONo, EntryDate, Status, Desc) VALUES ('20260004', '2026-01-08 10:00:00', 'New', 'Battery D')");
 
         app.Click("refreshToolStripMenuItem");
@@ -112,9 +108,8 @@ namespace WorkOrder.Desktop.Tests
       DesktopApp.Run(app =>
       {
         string[] aStatus = { "InProcess", "Proceed", "New", "Pending", "Complete" };
-        DesktopApp.SetReg("Database", DesktopApp.NewDB(string.Concat(aStatus.Select((st, i) =>
-          "INSERT INTO tblWOs (WONo, EntryDate, Status, Desc) VALUES ('2026000" + i + "', '2026-01-05 10:00:00', '" + st + "', 'x');"))));
-        app.Start();
+        app.StartOnNewDB(string.Concat(aStatus.Select((st, i) =>
+          "INSERT INTO tblWOs (WONo, EntryDate, Status, Desc) VALUES ('2026000" + i + "', '2026-01-05 10:00:00', '" + st + "', 'x');")));
         ComboBox cb = app.Get<ComboBox>("cbWOStatus");
         Func<string, string[]> shown = st => { cb.SelectedItem = st; DesktopApp.Pump(50); return DesktopApp.Column(app.WOs, "Status").OrderBy(x => x).ToArray(); };
 
@@ -131,9 +126,8 @@ namespace WorkOrder.Desktop.Tests
     {
       DesktopApp.Run(app =>
       {
-        DesktopApp.SetReg("Database", DesktopApp.NewDB(Invoiced,
-          "INSERT INTO tblInvoices (ID, InvoiceNo, InvoiceDate, SoldTo, DateShipped, Total) VALUES (2, '20260008', '2026-03-01 00:00:00', 'Beta Corp', '2026-03-01 00:00:00', 0)"));
-        app.Start();
+        app.StartOnNewDB(Invoiced,
+          "INSERT INTO tblInvoices (ID, InvoiceNo, InvoiceDate, SoldTo, DateShipped, Total) VALUES (2, '20260008', '2026-03-01 00:00:00', 'Beta Corp', '2026-03-01 00:00:00', 0)");
         TextBox tbWOs = app.Get<TextBox>("tbQuickFilterWOs");
         tbWOs.Text = "beta";
         DesktopApp.Raise(tbWOs, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Enter));
@@ -184,11 +178,9 @@ namespace WorkOrder.Desktop.Tests
     {
       DesktopApp.Run(app =>
       {
-        string szPath = DesktopApp.NewDB(Invoiced,
+        string szPath = app.StartOnNewDB(Invoiced,
           "INSERT INTO tblWOs (ID, WONo, EntryDate, Status, Desc) VALUES (4, '20260004', '2026-01-08 10:00:00', 'New', 'Battery D');" +
           "INSERT INTO tblWOItems (ID, WOID, WONo, Item, NetPrice) VALUES (12, 4, '20260004', 'Vent caps', 3)");
-        DesktopApp.SetReg("Database", szPath);
-        app.Start();
         DesktopApp.Select(app.WOs, "WONo", "20260004", "20260003", "20260001");
         app.Expect("Notice", "OK");
         app.Expect("Delete", "Yes");
@@ -197,7 +189,7 @@ namespace WorkOrder.Desktop.Tests
 
         Assert.Contains(app.Answered, a => a.StartsWith("Notice: There are 1 WorkOrders that are associated with invoices"));
         Assert.Equal(new[] { "20260002", "20260001" }, DesktopApp.Column(app.WOs, "WONo"));
-        Assert.Equal(new[] { "10", "11" }, DesktopApp.Query(szPath, "SELECT ID FROM tblWOItems ORDER BY ID").Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+        Assert.Equal(new[] { "10", "11" }, DesktopApp.Lines(szPath, "SELECT ID FROM tblWOItems ORDER BY ID"));
       });
     }
 
@@ -206,9 +198,7 @@ namespace WorkOrder.Desktop.Tests
     {
       DesktopApp.Run(app =>
       {
-        string szPath = DesktopApp.NewDB(Invoiced);
-        DesktopApp.SetReg("Database", szPath);
-        app.Start();
+        string szPath = app.StartOnNewDB(Invoiced);
         DesktopApp.Select(app.WOs, "WONo", "20260003");
         app.Expect("Delete", "No");
 
@@ -219,13 +209,16 @@ namespace WorkOrder.Desktop.Tests
       });
     }
 
-    private static void SelectInvoice(DesktopApp app)
+    /// <summary>Starts on a new database with the invoice, and selects it on the invoices tab.</summary>
+    private static string StartOnTheInvoice(DesktopApp app)
     {
+      string szPath = app.StartOnNewDB(Invoiced);
       TabControl tc = app.Get<TabControl>("tabControl1");
       tc.SelectedTab = app.Get<TabPage>("tpInvoices");
       DesktopApp.Pump(100);
       DesktopApp.Select(app.Invoices, "InvoiceNumber", "20260007");
       DesktopApp.Pump(50);
+      return szPath;
     }
 
     [Fact]
@@ -233,10 +226,7 @@ namespace WorkOrder.Desktop.Tests
     {
       DesktopApp.Run(app =>
       {
-        string szPath = DesktopApp.NewDB(Invoiced);
-        DesktopApp.SetReg("Database", szPath);
-        app.Start();
-        SelectInvoice(app);
+        string szPath = StartOnTheInvoice(app);
         app.Expect("Void Invoice", "OK");
 
         app.Click("toolStripVoidInvoice");
@@ -247,8 +237,7 @@ namespace WorkOrder.Desktop.Tests
         Assert.Equal(new[] { "", "", "" }, DesktopApp.Column(app.WOs, "InvoiceNo"));
         Assert.Equal(new[] { "", "", "" }, DesktopApp.Column(app.WOs, "fkInvoiceID"));
         // The originals stay on the void invoice; the copies carry the items, uninvoiced.
-        DataTable dt = DesktopApp.Query(szPath, "SELECT tblWOs.WONo, tblWOs.InvoiceID, tblWOItems.Item, tblWOItems.InvoiceID AS ItemInvoiceID FROM tblWOs LEFT JOIN tblWOItems ON tblWOItems.WOID = tblWOs.ID WHERE tblWOs.ID > 3 ORDER BY tblWOs.WONo");
-        Assert.Equal(new[] { "20260001||Cell wash|", "20260002|||" }, dt.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
+        Assert.Equal(new[] { "20260001||Cell wash|", "20260002|||" }, DesktopApp.Lines(szPath, "SELECT tblWOs.WONo, tblWOs.InvoiceID, tblWOItems.Item, tblWOItems.InvoiceID AS ItemInvoiceID FROM tblWOs LEFT JOIN tblWOItems ON tblWOItems.WOID = tblWOs.ID WHERE tblWOs.ID > 3 ORDER BY tblWOs.WONo"));
         Assert.Equal(2L, DesktopApp.Query(szPath, "SELECT COUNT(*) FROM tblWOs WHERE InvoiceID = 1").Rows[0][0]);
       });
     }
@@ -258,18 +247,15 @@ namespace WorkOrder.Desktop.Tests
     {
       DesktopApp.Run(app =>
       {
-        string szPath = DesktopApp.NewDB(Invoiced);
-        DesktopApp.SetReg("Database", szPath);
-        app.Start();
-        SelectInvoice(app);
+        string szPath = StartOnTheInvoice(app);
         app.Expect("Delete Invoice", "OK");
 
         app.Click("cmiDeleteInvoice");
 
         Assert.Equal(0, app.Invoices.Rows.Count);
         Assert.Equal(new[] { "", "", "" }, DesktopApp.Column(app.WOs, "InvoiceNo"));
-        Assert.Equal(new[] { "1|||||", "2|||||", "3|||||" }, DesktopApp.Query(szPath, "SELECT ID, InvoiceID, InvoiceNo, ListPrice, Amount, NULL FROM tblWOs ORDER BY ID").Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
-        Assert.Equal(new[] { "10|1|||" }, DesktopApp.Query(szPath, "SELECT ID, WOID, InvoiceID, InvoiceNo, Amount FROM tblWOItems").Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
+        Assert.Equal(new[] { "1|||||", "2|||||", "3|||||" }, DesktopApp.Lines(szPath, "SELECT ID, InvoiceID, InvoiceNo, ListPrice, Amount, NULL FROM tblWOs ORDER BY ID"));
+        Assert.Equal(new[] { "10|1|||" }, DesktopApp.Lines(szPath, "SELECT ID, WOID, InvoiceID, InvoiceNo, Amount FROM tblWOItems"));
       });
     }
 
@@ -278,10 +264,7 @@ namespace WorkOrder.Desktop.Tests
     {
       DesktopApp.Run(app =>
       {
-        string szPath = DesktopApp.NewDB(Invoiced);
-        DesktopApp.SetReg("Database", szPath);
-        app.Start();
-        SelectInvoice(app);
+        string szPath = StartOnTheInvoice(app);
         app.Expect("Void Invoice", "OK");
         app.Click("cmiVoidInvoice");
         app.Expect("Delete Invoice", "OK");
@@ -289,8 +272,8 @@ namespace WorkOrder.Desktop.Tests
         app.Click("cmiDeleteInvoice");
 
         Assert.Equal(0, app.Invoices.Rows.Count);
-        Assert.Equal(new[] { "20260001|", "20260002|", "20260003|" }, DesktopApp.Query(szPath, "SELECT WONo, InvoiceID FROM tblWOs ORDER BY WONo").Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
-        Assert.Equal(new[] { "Cell wash|" }, DesktopApp.Query(szPath, "SELECT Item, InvoiceID FROM tblWOItems").Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
+        Assert.Equal(new[] { "20260001|", "20260002|", "20260003|" }, DesktopApp.Lines(szPath, "SELECT WONo, InvoiceID FROM tblWOs ORDER BY WONo"));
+        Assert.Equal(new[] { "Cell wash|" }, DesktopApp.Lines(szPath, "SELECT Item, InvoiceID FROM tblWOItems"));
         Assert.Equal(3, app.WOs.Rows.Count);
       });
     }
