@@ -1,4 +1,8 @@
 using MiniExcelLibs;
+using RendarenHelper.Comm;
+using RendarenHelper.Spec;
+using WorkOrder.Model.Spec;
+using static WorkOrder.Utils.SerialOperationStreamUtil;
 
 namespace WorkOrder.Web.Tests;
 
@@ -64,6 +68,34 @@ public class DeviceTests : AppTest
         Cut.FindAll("table tbody tr input")[1].Input("Other");
         Click("table tbody tr button", "Save");
         Cut.WaitForAssertion(() => Assert.Contains("分组ID已存在", Snackbars()));
+    }
+
+    [Fact]
+    public void Groups_stop_at_15_and_at_29_when_the_radio_reports_SaleTerr_1()
+    {
+        for (var i = 2; i <= 15; i++)
+            Get<WorkOrder.Services.GroupServices>().OnSave(new C3_DevicesGroup { GroupID = i.ToString("D2"), GroupName = "G" + i });
+        Login();
+        Open("分组管理");
+        Cut.WaitForAssertion(() => Assert.Equal(15, Rows().Count));
+        Click("button", "Add");
+        Cut.WaitForAssertion(() => Assert.Contains("最多只能添加15个组", Snackbars()));
+        Assert.Empty(Cut.FindAll("table tbody tr input"));
+        // The radio's fixed-info reply, byte 59 = 1, parsed as on connecting.
+        SpecListening.Allbytes[59] = 1;
+        new C3Rendaren().HandleReciverEvent(SerialStepType.固定信息);
+        try
+        {
+            Open("设备管理");
+            Open("分组管理");
+            Cut.WaitForAssertion(() => Assert.Equal(15, Rows().Count));
+            AddGroup("16", "Team16");
+        }
+        finally
+        {
+            SpecListening.Allbytes[59] = 0;
+            SpecListening.C3_Table2.TryRemove("C3_FixedInfo", out _);
+        }
     }
 
     [Fact]

@@ -1,4 +1,7 @@
+using System.Diagnostics;
 using MiniExcelLibs;
+using RendarenHelper.Comm;
+using WorkOrder.Core;
 using WorkOrder.Model.Spec;
 using WorkOrder.Services;
 
@@ -94,6 +97,35 @@ public class TaskTests : AppTest
         AddTask("Patrol");
         RowButton("Patrol", "保存模板");
         Cut.WaitForAssertion(() => Assert.Contains(Get<TemplateTaskMgtServices>().GetList(), t => t.TaskName == "Patrol" && t.Description == "d Patrol"));
+    }
+
+    [Fact]
+    public void Publishing_numbers_a_task_yyMMdd_and_one_past_todays_highest()
+    {
+        var today = DateTime.Now.ToString("yyMMdd");
+        foreach (var no in new[] { today + "0007", today + "0003", DateTime.Now.AddDays(-1).ToString("yyMMdd") + "0009" })
+            Get<TaskMgtServices>().OnSave(new C3_TaskMgt { TaskName = "T" + no, SerialNumber = no, PTTID = "0205", TaskProjgress = TaskProgressEnum.Completed });
+        // A serial port with no radio behind it, and the console 0100 connected, as after a connect.
+        var port = Path.Combine(Dir, "com");
+        using var socat = Process.Start("socat", $"pty,raw,echo=0,link={port}0 pty,raw,echo=0,link={port}");
+        SpecListening.C3_Table["C3_BasicInfo_PTTID"] = "0100";
+        try
+        {
+            LoginWithDevice("任务管理");
+            Browser.Session["Com"] = $"\"{port}\"";
+            Browser.Session["Spec"] = "\"C3\"";
+            AddTask("Patrol");
+            Row("Patrol").QuerySelector("input[type=checkbox]").Change(true);
+            Cut.WaitForAssertion(() => Assert.True(File.Exists(port)));
+            Click("button", "发布任务");
+            Cut.WaitForAssertion(() => Assert.Equal(today + "0008", Task("Patrol").SerialNumber));
+        }
+        finally
+        {
+            SpecListening.C3_Table.Remove("C3_BasicInfo_PTTID");
+            RendarenService.rendaren?.CloseConnectPort();
+            socat.Kill();
+        }
     }
 
     [Fact]
