@@ -1,5 +1,6 @@
 using System.Reactive.Linq;
 using AngleSharp.Dom;
+using BlazorComponent.I18n;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.JSInterop;
@@ -55,12 +56,20 @@ public abstract class AppTest : IDisposable
     protected readonly string Dir = Directory.CreateTempSubdirectory("c3web").FullName;
     protected IRenderedComponent<App> Cut;
 
+    /// <summary>The locales as the first start in this process read them: the program reads its
+    /// i18n files once a process, and every test is a start of its own.</summary>
+    private static Dictionary<string, Dictionary<string, string>> s_locales;
+
     protected AppTest()
     {
         BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", Dir);
         Environment.SetEnvironmentVariable("WORKORDER_C3_FILES", Path.Combine(Dir, "files"));
         Program.AddServices(Ctx.Services, Window);
+        var store = (I18nStore)Ctx.Services.Single(d => d.ServiceType == typeof(I18nStore)).ImplementationInstance;
+        s_locales ??= new(store.Locales);
+        foreach (var locale in s_locales)
+            store.Locales[locale.Key] = locale.Value;
         Ctx.Services.AddSingleton<IJSRuntime>(Browser);
         Browser.Dispatch = a => Ctx.Renderer.Dispatcher.InvokeAsync(a);
         Ctx.JSInterop.Mode = JSRuntimeMode.Loose;
@@ -68,6 +77,9 @@ public abstract class AppTest : IDisposable
 
     protected T Get<T>() => Ctx.Services.GetRequiredService<T>();
     protected NavigationManager Nav => Get<NavigationManager>();
+
+    /// <summary>A key's text in the language the program shows now.</summary>
+    protected string T(string key) => Get<I18n>().T(key);
 
     protected void Start() => Cut = Ctx.Render<App>();
 
@@ -81,10 +93,10 @@ public abstract class AppTest : IDisposable
             Cut.WaitForAssertion(() => Assert.EndsWith("/C3/Info", Nav.Uri));
     }
 
-    /// <summary>Clicks the element of that text, again after the next render if the page re-rendered
-    /// between finding it and clicking it.</summary>
+    /// <summary>Clicks the element that shows that text (or key, in the language shown), again after the
+    /// next render if the page re-rendered between finding it and clicking it.</summary>
     protected void Click(string css, string text) =>
-        Cut.WaitForAssertion(() => Cut.FindAll(css).First(e => e.TextContent.Trim() == text).Click());
+        Cut.WaitForAssertion(() => Cut.FindAll(css).First(e => e.TextContent.Trim() == T(text)).Click());
 
     protected void Menu(string menu, string item)
     {
@@ -95,8 +107,8 @@ public abstract class AppTest : IDisposable
     /// <summary>Opens a page through the navigation tree.</summary>
     protected void Open(string treeItem)
     {
-        Cut.WaitForAssertion(() => Assert.Contains(Cut.FindAll(".mx-treeview-label"), e => e.TextContent == treeItem));
-        Cut.WaitForAssertion(() => Cut.FindAll(".mx-treeview-node").First(e => e.TextContent.Trim() == treeItem).Click());
+        Cut.WaitForAssertion(() => Assert.Contains(Cut.FindAll(".mx-treeview-label"), e => e.TextContent == T(treeItem)));
+        Cut.WaitForAssertion(() => Cut.FindAll(".mx-treeview-node").First(e => e.TextContent.Trim() == T(treeItem)).Click());
     }
 
     protected IReadOnlyList<string> Rows() =>

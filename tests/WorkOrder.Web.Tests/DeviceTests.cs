@@ -67,7 +67,7 @@ public class DeviceTests : AppTest
         inputs[0].Input("3");
         Cut.FindAll("table tbody tr input")[1].Input("Other");
         Click("table tbody tr button", "Save");
-        Cut.WaitForAssertion(() => Assert.Contains("分组ID已存在", Snackbars()));
+        Cut.WaitForAssertion(() => Assert.Contains("Group ID already exists", Snackbars()));
     }
 
     [Fact]
@@ -79,7 +79,7 @@ public class DeviceTests : AppTest
         Open("分组管理");
         Cut.WaitForAssertion(() => Assert.Equal(15, Rows().Count));
         Click("button", "Add");
-        Cut.WaitForAssertion(() => Assert.Contains("最多只能添加15个组", Snackbars()));
+        Cut.WaitForAssertion(() => Assert.Contains("You can add at most 15 groups", Snackbars()));
         Assert.Empty(Cut.FindAll("table tbody tr input"));
         // The radio's fixed-info reply, byte 59 = 1, parsed as on connecting.
         SpecListening.Allbytes[59] = 1;
@@ -158,7 +158,7 @@ public class DeviceTests : AppTest
     {
         Login();
         Open("系统日志");
-        Cut.WaitForAssertion(() => Assert.Contains(Rows(), r => r.Contains("登录 登录成功")));
+        Cut.WaitForAssertion(() => Assert.Contains(Rows(), r => r.Contains("Log In Logged in")));
         Click("button", "清空");
         Cut.WaitForAssertion(() => Assert.Empty(Rows()));
     }

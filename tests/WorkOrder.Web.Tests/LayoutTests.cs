@@ -12,7 +12,7 @@ public class LayoutTests : AppTest
     {
         Login();
         Cut.WaitForAssertion(() => Assert.EndsWith("/C3/Info", Nav.Uri));
-        Cut.WaitForAssertion(() => Assert.Contains(Cut.FindAll(".mx-treeview-label"), e => e.TextContent == "任务管理"));
+        Cut.WaitForAssertion(() => Assert.Contains(Cut.FindAll(".mx-treeview-label"), e => e.TextContent == "Task Management"));
         Assert.Equal("true", Browser.Session["IsLoginSuccess"]);
         Assert.Empty(Cut.FindAll(".mx-modal"));
     }
@@ -21,10 +21,10 @@ public class LayoutTests : AppTest
     public void A_wrong_password_is_refused_and_logged()
     {
         Login("87654321");
-        Cut.WaitForAssertion(() => Assert.Contains("密码错误", Snackbars()));
+        Cut.WaitForAssertion(() => Assert.Contains("Wrong password", Snackbars()));
         Assert.NotEmpty(Cut.FindAll(".mx-modal"));
         Assert.False(Browser.Session.ContainsKey("IsLoginSuccess"));
-        Assert.Contains(Get<SystemLogServices>().GetList(), l => l.ItemDesciption == "密码错误");
+        Assert.Contains(Get<SystemLogServices>().GetList(), l => l.ItemDesciption == "Wrong password");
     }
 
     [Fact]
@@ -64,6 +64,18 @@ public class LayoutTests : AppTest
     }
 
     [Fact]
+    public void Language_switch_shows_the_tree_and_the_toolbar_in_that_language()
+    {
+        Login();
+        foreach (var (culture, tree, toolbar) in new[] { ("zh-CN", "分组管理", "操作"), ("en-US", "Group Management", "Operation"), ("zh-CN", "分组管理", "操作") })
+        {
+            Menu("Language", new CultureInfo(culture).NativeName);
+            Cut.WaitForAssertion(() => Assert.Contains(Cut.FindAll(".mx-treeview-label"), e => e.TextContent == tree));
+            Cut.WaitForAssertion(() => Assert.Contains(Cut.FindAll(".mx-toolbar button"), e => e.TextContent.Trim() == toolbar));
+        }
+    }
+
+    [Fact]
     public void The_tree_opens_each_page()
     {
         Login();
@@ -71,7 +83,7 @@ public class LayoutTests : AppTest
         Cut.WaitForAssertion(() => Assert.Contains("/C3/DevicesGroup", Nav.Uri));
         Open("系统日志");
         Cut.WaitForAssertion(() => Assert.Contains("/C3/SystemLog", Nav.Uri));
-        Cut.WaitForAssertion(() => Assert.Contains(Rows(), r => r.Contains("登录成功")));
+        Cut.WaitForAssertion(() => Assert.Contains(Rows(), r => r.Contains("Logged in")));
     }
 
     [Fact]

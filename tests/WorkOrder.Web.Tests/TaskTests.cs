@@ -35,7 +35,7 @@ public class TaskTests : AppTest
     }
 
     private void RowButton(string row, string button) =>
-        Cut.WaitForAssertion(() => Row(row).QuerySelectorAll("button").First(b => b.TextContent == button).Click());
+        Cut.WaitForAssertion(() => Row(row).QuerySelectorAll("button").First(b => b.TextContent == T(button)).Click());
 
     private C3_TaskMgt Task(string name) => Get<TaskMgtServices>().GetList().Single(t => t.TaskName == name);
 
