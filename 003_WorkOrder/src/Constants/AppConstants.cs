@@ -146,13 +146,16 @@ namespace WorkOrder.Constants
         {
             Insert,
             Update,
-            Delete
+            Delete,
+            Add,
+            Edit
         }
 
         public enum ActivityLogEntityType
         {
             WorkOrder,
-            Vendor
+            Vendor,
+            Directory
         }
 
         public enum ActivityLogFieldName
@@ -171,7 +174,19 @@ namespace WorkOrder.Constants
             Address,
             Phone,
             Email,
-            BankAccount
+            BankAccount,
+            AccountNumber,
+            AddNote,
+            Assignee,
+            DirectoryName,
+            DirectoryType,
+            Facility,
+            Location,
+            MainPhoneNumber,
+            Priority,
+            PriorityLevel,
+            ProductCategory,
+            Unit
         }
 
         /// <summary>
@@ -199,6 +214,7 @@ namespace WorkOrder.Constants
             TenantMovedOut = 3,
             Reminder = 4,
             Other = 5,
+            ScheduledPreventativeMaintenance = 6,
         }
 
         public enum WorkOrderFilters
@@ -239,7 +255,25 @@ namespace WorkOrder.Constants
             WoSubTaskAdded,
             WoSubTaskEdited,
             WoSubTaskDeleted,
-            WoSubTaskClosed
+            WoSubTaskClosed,
+            WorkOrderLabel,
+            WorkOrderUpdate,
+            WorkOrderChangeHistory,
+            DirectoryAssigned,
+            DirectoryStatusOpen,
+            DirectoryStatusClosed,
+            DirectoryLocation,
+            WorkOrderName,
+            WorkOrderDescription,
+            WorkOrderLocation,
+            WorkOrderAssign,
+            WorkOrderStatus,
+            WorkOrderUnassign,
+            WorkOrderCreate,
+            Backorder,
+            WorkOrderPriority,
+            WorkOrderDueDate,
+            WorkOrderMention
         }
 
         /// <summary>
