@@ -92,8 +92,10 @@ namespace WorkOrder.Droid.Activities
             if (response.IsSuccess)
             {
                 SharedPreferences.LoggedIn = true;
-                StartActivity(typeof(WorkOrderActivity));
+                // The sign-in screen below closes too, so back on the work-order screen leaves
+                // the app.
                 FinishAffinity();
+                StartActivity(typeof(WorkOrderActivity));
             }
             else if (response.StatusCode == 400)
             {
