@@ -1,0 +1,530 @@
+// Stands in for Android.App of Xamarin.Android: Activity (its lifecycle is run by the device's back
+// stack), the Application context, the [Activity] attribute, dialogs (alert, progress, date picker)
+// that the device shows and answers, and Android.Manifest's permission names.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Views;
+
+namespace Android.App
+{
+    public enum Result
+    {
+        Canceled = 0,
+        FirstUser = 1,
+        Ok = -1
+    }
+
+    public enum LaunchMode
+    {
+        Multiple = 0,
+        SingleTop = 1,
+        SingleTask = 2,
+        SingleInstance = 3
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ActivityAttribute : Attribute
+    {
+        public string Label { get; set; }
+
+        public string Theme { get; set; }
+
+        public string Name { get; set; }
+
+        public int Icon { get; set; }
+
+        public bool MainLauncher { get; set; }
+
+        public bool NoHistory { get; set; }
+
+        public LaunchMode LaunchMode { get; set; }
+
+        public ScreenOrientation ScreenOrientation { get; set; }
+
+        public SoftInput WindowSoftInputMode { get; set; }
+    }
+
+    public class Application : Context
+    {
+        public static Context Context { get; } = new Application();
+    }
+
+    public class Activity : Context
+    {
+        View contentView;
+
+        public Intent Intent { get; set; }
+
+        public Window Window { get; } = new Window();
+
+        public IWindowManager WindowManager => new WindowManagerImplementation();
+
+        public LayoutInflater LayoutInflater => LayoutInflater.From(this);
+
+        public virtual MenuInflater MenuInflater => new MenuInflater(this);
+
+        public string Title { get; set; }
+
+        public View CurrentFocus { get; internal set; }
+
+        public bool IsFinishing { get; internal set; }
+
+        public bool IsDestroyed { get; internal set; }
+
+        public ContentResolver ContentResolver { get; } = new ContentResolver();
+
+        /// <summary>The root of the view tree set by SetContentView.</summary>
+        internal View ContentView => contentView;
+
+        /// <summary>The options menu, made by OnCreateOptionsMenu when the activity is first shown.</summary>
+        internal IMenu OptionsMenu { get; set; }
+
+        internal Result ResultCode { get; private set; } = Result.Canceled;
+
+        internal Intent ResultData { get; private set; }
+
+        internal int RequestCode { get; set; } = -1;
+
+        internal Activity Caller { get; set; }
+
+        internal bool IsResumed { get; set; }
+
+        internal bool IsStopped { get; set; }
+
+        protected virtual void OnCreate(Bundle savedInstanceState)
+        {
+        }
+
+        protected virtual void OnStart()
+        {
+        }
+
+        protected virtual void OnRestart()
+        {
+        }
+
+        protected virtual void OnResume()
+        {
+        }
+
+        protected virtual void OnPostResume()
+        {
+        }
+
+        protected virtual void OnPause()
+        {
+        }
+
+        protected virtual void OnStop()
+        {
+        }
+
+        protected virtual void OnDestroy()
+        {
+        }
+
+        protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+        }
+
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
+        {
+        }
+
+        public virtual void OnBackPressed()
+        {
+            Finish();
+        }
+
+        public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
+
+        public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
+
+        public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+
+        public void InvalidateOptionsMenu() => DroidDevice.ActivityStack.RequestOptionsMenu(this);
+
+        internal void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
+
+        internal void PerformStart() => OnStart();
+
+        internal void PerformRestart() => OnRestart();
+
+        internal void PerformResume()
+        {
+            OnResume();
+            OnPostResume();
+        }
+
+        internal void PerformPause() => OnPause();
+
+        internal void PerformStop() => OnStop();
+
+        internal void PerformDestroy() => OnDestroy();
+
+        internal void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
+
+        public virtual void SetContentView(int layoutResID) => SetContentView(LayoutInflater.Inflate(layoutResID, null));
+
+        public virtual void SetContentView(View view)
+        {
+            contentView = view;
+            Window.DecorView = view;
+        }
+
+        public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
+
+        public View FindViewById(int id) => contentView?.FindViewById(id);
+
+        public override void StartActivity(Intent intent) => DroidDevice.ActivityStack.Start(intent, this, -1);
+
+        public void StartActivityForResult(Intent intent, int requestCode) => DroidDevice.ActivityStack.Start(intent, this, requestCode);
+
+        public void StartActivityForResult(Type activityType, int requestCode) => StartActivityForResult(new Intent(this, activityType), requestCode);
+
+        public void SetResult(Result resultCode) => SetResult(resultCode, null);
+
+        public void SetResult(Result resultCode, Intent data)
+        {
+            ResultCode = resultCode;
+            ResultData = data;
+        }
+
+        public virtual void Finish() => DroidDevice.ActivityStack.Finish(this);
+
+        /// <summary>Finishes this activity and every one below it in the task.</summary>
+        public void FinishAffinity() => DroidDevice.ActivityStack.FinishAffinity(this);
+
+        public void RunOnUiThread(Action action)
+        {
+            if (DroidDevice.MainLoop.IsOnUiThread)
+            {
+                action();
+            }
+            else
+            {
+                DroidDevice.MainLoop.Post(action);
+            }
+        }
+
+        public void RequestPermissions(string[] permissions, int requestCode) => DroidDevice.ActivityStack.RequestPermissions(this, permissions, requestCode);
+
+        public Permission CheckSelfPermission(string permission) => Permission.Granted;
+
+        public bool ShouldShowRequestPermissionRationale(string permission) => false;
+
+        /// <summary>The app's own folder for files of a kind, under the device's data folder.</summary>
+        public Java.IO.File GetExternalFilesDir(string type)
+        {
+            var directory = new Java.IO.File(System.IO.Path.Combine(DroidDevice.Device.DataFolder, "files", type ?? ""));
+            directory.Mkdirs();
+            return directory;
+        }
+    }
+
+    /// <summary>The framework's own (pre-AndroidX) fragment; nothing in the app attaches one.</summary>
+    public class Fragment : Java.Lang.Object
+    {
+        public Activity Activity { get; internal set; }
+
+        public virtual void OnCreate(Bundle savedInstanceState)
+        {
+        }
+
+        public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
+    }
+
+    public class Dialog : Java.Lang.Object, IDialogInterface
+    {
+        View contentView;
+
+        public Dialog(Context context)
+        {
+            Context = context;
+        }
+
+        public Dialog(Context context, int themeResId) : this(context)
+        {
+        }
+
+        public event EventHandler DismissEvent;
+
+        public event EventHandler CancelEvent;
+
+        public event EventHandler ShowEvent;
+
+        public Context Context { get; }
+
+        public Window Window { get; } = new Window();
+
+        public bool IsShowing { get; private set; }
+
+        internal bool Cancelable { get; private set; } = true;
+
+        internal string TitleText { get; set; }
+
+        internal string MessageText { get; set; }
+
+        internal View ContentView => contentView;
+
+        /// <summary>The dialog's buttons: which (positive -1, negative -2, neutral -3), text, handler.</summary>
+        internal List<(int Which, string Text, EventHandler<DialogClickEventArgs> Handler)> Buttons { get; } = new List<(int, string, EventHandler<DialogClickEventArgs>)>();
+
+        public void SetTitle(string title) => TitleText = title;
+
+        public void SetContentView(View view) => contentView = view;
+
+        public void SetContentView(int layoutResID) => contentView = LayoutInflater.From(Context).Inflate(layoutResID, null);
+
+        public T FindViewById<T>(int id) where T : View => (T)contentView?.FindViewById(id);
+
+        public void SetCancelable(bool flag) => Cancelable = flag;
+
+        public void SetCanceledOnTouchOutside(bool cancel)
+        {
+        }
+
+        public virtual void Show()
+        {
+            if (IsShowing)
+            {
+                return;
+            }
+            IsShowing = true;
+            DroidDevice.Device.ShowDialog(this);
+            ShowEvent?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Hide() => Dismiss();
+
+        public virtual void Dismiss()
+        {
+            if (!IsShowing)
+            {
+                return;
+            }
+            IsShowing = false;
+            DroidDevice.Device.CloseDialog(this);
+            DismissEvent?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Cancel()
+        {
+            CancelEvent?.Invoke(this, EventArgs.Empty);
+            Dismiss();
+        }
+
+        /// <summary>A tap on one of the dialog's buttons: its handler runs, then the dialog closes.</summary>
+        internal virtual void Answer(int which)
+        {
+            foreach (var button in Buttons)
+            {
+                if (button.Which == which)
+                {
+                    button.Handler?.Invoke(this, new DialogClickEventArgs(which));
+                }
+            }
+            Dismiss();
+        }
+
+        internal void SetView(View view) => contentView = view;
+    }
+
+    /// <summary>What the two AlertDialog.Builder classes (framework and AppCompat) collect.</summary>
+    internal class AlertParameters
+    {
+        internal string Title;
+
+        internal string Message;
+
+        internal View View;
+
+        internal bool Cancelable = true;
+
+        internal List<(int, string, EventHandler<DialogClickEventArgs>)> Buttons = new List<(int, string, EventHandler<DialogClickEventArgs>)>();
+
+        internal void SetButton(int which, string text, EventHandler<DialogClickEventArgs> handler)
+        {
+            Buttons.RemoveAll(button => button.Item1 == which);
+            Buttons.Add((which, text, handler));
+        }
+
+        internal void ApplyTo(Dialog dialog)
+        {
+            dialog.TitleText = Title;
+            dialog.MessageText = Message;
+            dialog.SetView(View);
+            dialog.SetCancelable(Cancelable);
+            dialog.Buttons.AddRange(Buttons);
+        }
+    }
+
+    public class AlertDialog : Dialog
+    {
+        protected internal AlertDialog(Context context) : base(context)
+        {
+        }
+
+        public void SetMessage(string message) => MessageText = message;
+
+        public void SetView(View view) => SetContentView(view);
+
+        public class Builder : Java.Lang.Object
+        {
+            readonly Context context;
+
+            readonly AlertParameters parameters = new AlertParameters();
+
+            public Builder(Context context)
+            {
+                this.context = context;
+            }
+
+            public Builder(Context context, int themeResId) : this(context)
+            {
+            }
+
+            public Builder SetTitle(string title)
+            {
+                parameters.Title = title;
+                return this;
+            }
+
+            public Builder SetMessage(string message)
+            {
+                parameters.Message = message;
+                return this;
+            }
+
+            public Builder SetView(View view)
+            {
+                parameters.View = view;
+                return this;
+            }
+
+            public Builder SetCancelable(bool cancelable)
+            {
+                parameters.Cancelable = cancelable;
+                return this;
+            }
+
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler)
+            {
+                parameters.SetButton((int)DialogButtonType.Positive, text, handler);
+                return this;
+            }
+
+            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)
+            {
+                parameters.SetButton((int)DialogButtonType.Negative, text, handler);
+                return this;
+            }
+
+            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler)
+            {
+                parameters.SetButton((int)DialogButtonType.Neutral, text, handler);
+                return this;
+            }
+
+            public AlertDialog Create()
+            {
+                var dialog = new AlertDialog(context);
+                parameters.ApplyTo(dialog);
+                return dialog;
+            }
+
+            public AlertDialog Show()
+            {
+                var dialog = Create();
+                dialog.Show();
+                return dialog;
+            }
+        }
+    }
+
+    public class ProgressDialog : AlertDialog
+    {
+        public ProgressDialog(Context context) : base(context)
+        {
+        }
+
+        public bool Indeterminate { get; set; }
+
+        public void SetProgressStyle(int style)
+        {
+        }
+    }
+
+    public class DatePickerDialog : AlertDialog
+    {
+        readonly EventHandler<DateSetEventArgs> callBack;
+
+        public DatePickerDialog(Context context, EventHandler<DateSetEventArgs> callBack, int year, int monthOfYear, int dayOfMonth) : base(context)
+        {
+            this.callBack = callBack;
+            DatePicker = new Android.Widget.DatePicker(context);
+            Year = year;
+            Month = monthOfYear;
+            DayOfMonth = dayOfMonth;
+            MessageText = "date " + year + "-" + (monthOfYear + 1).ToString("00") + "-" + dayOfMonth.ToString("00") + " (answer with a date yyyy-mm-dd)";
+        }
+
+        public class DateSetEventArgs : EventArgs
+        {
+            public DateSetEventArgs(Android.Widget.DatePicker view, int year, int monthOfYear, int dayOfMonth)
+            {
+                View = view;
+                Year = year;
+                MonthOfYear = monthOfYear;
+                DayOfMonth = dayOfMonth;
+            }
+
+            public Android.Widget.DatePicker View { get; }
+
+            public int Year { get; }
+
+            public int MonthOfYear { get; }
+
+            public int DayOfMonth { get; }
+
+            public DateTime Date => new DateTime(Year, MonthOfYear + 1, DayOfMonth);
+        }
+
+        public Android.Widget.DatePicker DatePicker { get; }
+
+        internal int Year { get; }
+
+        internal int Month { get; }
+
+        internal int DayOfMonth { get; }
+
+        /// <summary>The device's answer: the date chosen (month counted from 0, as on a phone).</summary>
+        internal void SetDate(DateTime date)
+        {
+            callBack?.Invoke(this, new DateSetEventArgs(DatePicker, date.Year, date.Month - 1, date.Day));
+            Dismiss();
+        }
+    }
+}
+
+namespace Android
+{
+    public static class Manifest
+    {
+        public static class Permission
+        {
+            public const string Camera = "android.permission.CAMERA";
+
+            public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
+
+            public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
+
+            public const string Internet = "android.permission.INTERNET";
+
+            public const string AccessNetworkState = "android.permission.ACCESS_NETWORK_STATE";
+        }
+    }
+}

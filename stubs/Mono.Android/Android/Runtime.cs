@@ -1,0 +1,34 @@
+// Stands in for Android.Runtime of Xamarin.Android: the Java object interface, JavaCast and the
+// attributes the binding puts on members.
+using System;
+
+namespace Android.Runtime
+{
+    public interface IJavaObject
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class GeneratedEnumAttribute : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class RegisterAttribute : Attribute
+    {
+        public RegisterAttribute(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
+
+    public static class Extensions
+    {
+        public static TResult JavaCast<TResult>(this IJavaObject instance) where TResult : class
+        {
+            return (TResult)instance;
+        }
+    }
+}

@@ -1,0 +1,190 @@
+// Stands in for Android.Text, Android.Text.Style and Android.Text.Method of Xamarin.Android: spannable
+// text keeps its spans (the device can tap a ClickableSpan), Html.FromHtml keeps the text without its
+// tags, and the text-changed event arguments.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+
+namespace Android.Text
+{
+    public enum SpanTypes
+    {
+        ExclusiveExclusive = 33,
+        ExclusiveInclusive = 34,
+        InclusiveExclusive = 17,
+        InclusiveInclusive = 18
+    }
+
+    public enum FromHtmlOptions
+    {
+        ModeLegacy = 0,
+        ModeCompact = 63
+    }
+
+    [Flags]
+    public enum InputTypes
+    {
+        Null = 0,
+        ClassText = 1,
+        ClassNumber = 2,
+        ClassPhone = 3,
+        TextVariationEmailAddress = 32,
+        TextVariationPassword = 128,
+        TextFlagMultiLine = 131072
+    }
+
+    public interface ISpanned : Java.Lang.ICharSequence
+    {
+    }
+
+    public interface IEditable : Java.Lang.ICharSequence
+    {
+    }
+
+    public class SpannableString : Java.Lang.Object, ISpanned, IEditable
+    {
+        readonly string text;
+
+        readonly List<(Java.Lang.Object What, int Start, int End)> spans = new List<(Java.Lang.Object, int, int)>();
+
+        public SpannableString(string source)
+        {
+            text = source ?? "";
+        }
+
+        public SpannableString(Java.Lang.ICharSequence source) : this(source?.ToString())
+        {
+        }
+
+        public int Length() => text.Length;
+
+        public char CharAt(int index) => text[index];
+
+        public void SetSpan(Java.Lang.Object what, int start, int end, SpanTypes flags) => spans.Add((what, start, end));
+
+        public void RemoveSpan(Java.Lang.Object what) => spans.RemoveAll(span => span.What == what);
+
+        /// <summary>The clickable parts, in the order they were set: their text and span.</summary>
+        internal List<(string Text, Style.ClickableSpan Span)> ClickableSpans => spans
+            .Where(span => span.What is Style.ClickableSpan)
+            .Select(span => (text.Substring(span.Start, Math.Min(span.End, text.Length) - span.Start), (Style.ClickableSpan)span.What))
+            .ToList();
+
+        public override string ToString() => text;
+    }
+
+    public class SpannableStringBuilder : SpannableString
+    {
+        public SpannableStringBuilder(string text) : base(text)
+        {
+        }
+    }
+
+    public class TextPaint : Android.Graphics.Paint
+    {
+        public bool UnderlineText { get; set; }
+
+        public Android.Graphics.Color LinkColor { get; set; }
+    }
+
+    public static class Html
+    {
+        public static ISpanned FromHtml(string source) => FromHtml(source, FromHtmlOptions.ModeLegacy);
+
+        public static ISpanned FromHtml(string source, FromHtmlOptions flags)
+        {
+            string text = Regex.Replace(source ?? "", "<br\\s*/?>", "\n", RegexOptions.IgnoreCase);
+            text = Regex.Replace(text, "<[^>]+>", "");
+            return new SpannableString(System.Net.WebUtility.HtmlDecode(text));
+        }
+    }
+
+    public class TextChangedEventArgs : EventArgs
+    {
+        public TextChangedEventArgs(string text, int start, int before, int after)
+        {
+            Text = text;
+            Start = start;
+            BeforeCount = before;
+            AfterCount = after;
+        }
+
+        public IEnumerable<char> Text { get; }
+
+        public int Start { get; }
+
+        public int BeforeCount { get; }
+
+        public int AfterCount { get; }
+    }
+
+    public class AfterTextChangedEventArgs : EventArgs
+    {
+        public AfterTextChangedEventArgs(IEditable editable)
+        {
+            Editable = editable;
+        }
+
+        public IEditable Editable { get; }
+    }
+}
+
+namespace Android.Text.Style
+{
+    public abstract class CharacterStyle : Java.Lang.Object
+    {
+        public virtual void UpdateDrawState(TextPaint tp)
+        {
+        }
+    }
+
+    public class ForegroundColorSpan : CharacterStyle
+    {
+        public ForegroundColorSpan(Android.Graphics.Color color)
+        {
+            ForegroundColor = color;
+        }
+
+        public ForegroundColorSpan(int color) : this(new Android.Graphics.Color(color))
+        {
+        }
+
+        public Android.Graphics.Color ForegroundColor { get; }
+    }
+
+    public class StyleSpan : CharacterStyle
+    {
+        public StyleSpan(Android.Graphics.TypefaceStyle style)
+        {
+        }
+    }
+
+    public class UnderlineSpan : CharacterStyle
+    {
+    }
+
+    public abstract class ClickableSpan : CharacterStyle
+    {
+        public abstract void OnClick(Android.Views.View widget);
+    }
+}
+
+namespace Android.Text.Method
+{
+    public interface IMovementMethod
+    {
+    }
+
+    public class LinkMovementMethod : Java.Lang.Object, IMovementMethod
+    {
+        public static LinkMovementMethod Instance { get; } = new LinkMovementMethod();
+
+        public static IMovementMethod GetInstance() => Instance;
+    }
+
+    public class PasswordTransformationMethod : Java.Lang.Object
+    {
+        public static PasswordTransformationMethod Instance { get; } = new PasswordTransformationMethod();
+    }
+}

@@ -1,0 +1,646 @@
+// Stands in for Android.Views and Android.Views.InputMethods of Xamarin.Android: views that keep their
+// state and raise their events, view groups, the layout inflater (which builds views from the app's
+// Resources/layout XML), options menus from Resources/menu, touch events, windows and the keyboard.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+
+namespace Android.Views
+{
+    public enum ViewStates
+    {
+        Visible = 0,
+        Invisible = 4,
+        Gone = 8
+    }
+
+    [Flags]
+    public enum GravityFlags
+    {
+        NoGravity = 0,
+        Center = 17,
+        CenterHorizontal = 1,
+        CenterVertical = 16,
+        Left = 3,
+        Right = 5,
+        Top = 48,
+        Bottom = 80,
+        Start = 8388611,
+        End = 8388613
+    }
+
+    [Flags]
+    public enum SoftInput
+    {
+        StateUnspecified = 0,
+        StateHidden = 2,
+        StateAlwaysHidden = 3,
+        AdjustResize = 16,
+        AdjustPan = 32
+    }
+
+    [Flags]
+    public enum WindowManagerFlags
+    {
+        DimBehind = 2,
+        NotTouchable = 16,
+        DrawsSystemBarBackgrounds = -2147483648,
+        TranslucentStatus = 67108864
+    }
+
+    public enum MotionEventActions
+    {
+        Down = 0,
+        Up = 1,
+        Move = 2,
+        Cancel = 3,
+        Outside = 4
+    }
+
+    public interface IViewParent
+    {
+    }
+
+    public interface IBinder
+    {
+    }
+
+    public class MotionEvent : Java.Lang.Object
+    {
+        public MotionEvent(MotionEventActions action)
+        {
+            Action = action;
+        }
+
+        public MotionEventActions Action { get; }
+
+        public MotionEventActions ActionMasked => Action;
+
+        public float GetX() => 0;
+
+        public float GetY() => 0;
+
+        public float RawX => 0;
+
+        public float RawY => 0;
+    }
+
+    public class View : Java.Lang.Object, IBinder
+    {
+        public const int NoId = -1;
+
+        IOnClickListener clickListener;
+
+        IOnTouchListener touchListener;
+
+        public View(Context context)
+        {
+            Context = context;
+        }
+
+        public interface IOnClickListener
+        {
+            void OnClick(View v);
+        }
+
+        public interface IOnTouchListener
+        {
+            bool OnTouch(View v, MotionEvent e);
+        }
+
+        public interface IOnFocusChangeListener
+        {
+            void OnFocusChange(View v, bool hasFocus);
+        }
+
+        public class TouchEventArgs : EventArgs
+        {
+            public TouchEventArgs(bool handled, MotionEvent e)
+            {
+                Handled = handled;
+                Event = e;
+            }
+
+            public bool Handled { get; set; }
+
+            public MotionEvent Event { get; }
+        }
+
+        public class FocusChangeEventArgs : EventArgs
+        {
+            public FocusChangeEventArgs(bool hasFocus)
+            {
+                HasFocus = hasFocus;
+            }
+
+            public bool HasFocus { get; }
+        }
+
+        public class LongClickEventArgs : EventArgs
+        {
+            public bool Handled { get; set; } = true;
+        }
+
+        public event EventHandler Click;
+
+        public event EventHandler<TouchEventArgs> Touch;
+
+        public event EventHandler<LongClickEventArgs> LongClick;
+
+        public event EventHandler<FocusChangeEventArgs> FocusChange;
+
+        public Context Context { get; }
+
+        public int Id { get; set; } = NoId;
+
+        public Java.Lang.Object Tag { get; set; }
+
+        public virtual ViewStates Visibility { get; set; }
+
+        public virtual bool Enabled { get; set; } = true;
+
+        public bool Clickable { get; set; }
+
+        public bool Focusable { get; set; }
+
+        public bool FocusableInTouchMode { get; set; }
+
+        public bool Selected { get; set; }
+
+        public bool Activated { get; set; }
+
+        public float Alpha { get; set; } = 1;
+
+        public float Rotation { get; set; }
+
+        public float Elevation { get; set; }
+
+        public bool IsFocused { get; private set; }
+
+        public bool HasFocus => IsFocused;
+
+        public IViewParent Parent { get; internal set; }
+
+        public View RootView => Parent is View parentView ? parentView.RootView : this;
+
+        public IBinder WindowToken => this;
+
+        public Drawable Background { get; set; }
+
+        public Android.Content.Res.ColorStateList BackgroundTintList { get; set; }
+
+        public ViewGroup.LayoutParams LayoutParameters { get; set; }
+
+        public int Width => 1080;
+
+        public int Height => 100;
+
+        public bool IsShown => Visibility == ViewStates.Visible && (Parent == null || !(Parent is View parentView) || parentView.IsShown);
+
+        internal bool HasTouchHandlers => Touch != null || touchListener != null;
+
+        public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
+
+        public void SetBackgroundResource(int resid) => Background = new Drawable(resid);
+
+        public void SetBackgroundDrawable(Drawable background) => Background = background;
+
+        public void SetPadding(int left, int top, int right, int bottom)
+        {
+        }
+
+        public void SetOnClickListener(IOnClickListener listener)
+        {
+            clickListener = listener;
+            Clickable = true;
+        }
+
+        public void SetOnTouchListener(IOnTouchListener listener) => touchListener = listener;
+
+        public virtual bool PerformClick()
+        {
+            if (!Enabled)
+            {
+                return false;
+            }
+            OnClicking();
+            Click?.Invoke(this, EventArgs.Empty);
+            clickListener?.OnClick(this);
+            return true;
+        }
+
+        /// <summary>What a view does itself before its click handlers run (a check box toggles).</summary>
+        internal virtual void OnClicking()
+        {
+        }
+
+        /// <summary>A finger down and up, as the device's tap gives it: touch handlers first, then the click.</summary>
+        internal void Tap()
+        {
+            bool handled = false;
+            foreach (var action in new[] { MotionEventActions.Down, MotionEventActions.Up })
+            {
+                var motionEvent = new MotionEvent(action);
+                if (touchListener != null && touchListener.OnTouch(this, motionEvent))
+                {
+                    handled = true;
+                }
+                if (Touch != null)
+                {
+                    var args = new TouchEventArgs(true, motionEvent);
+                    Touch(this, args);
+                    handled |= args.Handled;
+                }
+            }
+            RequestFocus();
+            if (!handled)
+            {
+                PerformClick();
+            }
+        }
+
+        public bool PerformLongClick()
+        {
+            LongClick?.Invoke(this, new LongClickEventArgs());
+            return true;
+        }
+
+        public bool RequestFocus()
+        {
+            if (Context is Android.App.Activity activity)
+            {
+                activity.CurrentFocus?.SetFocused(false);
+                activity.CurrentFocus = this;
+            }
+            SetFocused(true);
+            return true;
+        }
+
+        public void ClearFocus() => SetFocused(false);
+
+        void SetFocused(bool focused)
+        {
+            if (IsFocused == focused)
+            {
+                return;
+            }
+            IsFocused = focused;
+            FocusChange?.Invoke(this, new FocusChangeEventArgs(focused));
+        }
+
+        public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
+
+        public virtual View FindViewById(int id) => Id == id ? this : null;
+
+        public bool Post(Action action)
+        {
+            DroidDevice.MainLoop.Post(action);
+            return true;
+        }
+
+        public bool PostDelayed(Action action, long delayMillis)
+        {
+            DroidDevice.MainLoop.PostDelayed(action, delayMillis);
+            return true;
+        }
+
+        public void Invalidate()
+        {
+        }
+
+        public void RequestLayout()
+        {
+        }
+
+        /// <summary>The state the device prints after the view's id and type.</summary>
+        internal virtual string Describe() => null;
+    }
+
+    public class ViewGroup : View, IViewParent
+    {
+        readonly List<View> children = new List<View>();
+
+        public ViewGroup(Context context) : base(context)
+        {
+        }
+
+        public class LayoutParams : Java.Lang.Object
+        {
+            public const int MatchParent = -1;
+
+            public const int WrapContent = -2;
+
+            public LayoutParams(int width, int height)
+            {
+                Width = width;
+                Height = height;
+            }
+
+            public int Width { get; set; }
+
+            public int Height { get; set; }
+        }
+
+        public class MarginLayoutParams : LayoutParams
+        {
+            public MarginLayoutParams(int width, int height) : base(width, height)
+            {
+            }
+
+            public int LeftMargin { get; set; }
+
+            public int TopMargin { get; set; }
+
+            public int RightMargin { get; set; }
+
+            public int BottomMargin { get; set; }
+
+            public void SetMargins(int left, int top, int right, int bottom)
+            {
+                LeftMargin = left;
+                TopMargin = top;
+                RightMargin = right;
+                BottomMargin = bottom;
+            }
+        }
+
+        public int ChildCount => children.Count;
+
+        internal IReadOnlyList<View> Children => children;
+
+        public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
+
+        public int IndexOfChild(View child) => children.IndexOf(child);
+
+        public virtual void AddView(View child) => AddView(child, -1);
+
+        public virtual void AddView(View child, int index)
+        {
+            if (child.Parent is ViewGroup oldParent)
+            {
+                oldParent.RemoveView(child);
+            }
+            child.Parent = this;
+            if (index < 0 || index > children.Count)
+            {
+                children.Add(child);
+            }
+            else
+            {
+                children.Insert(index, child);
+            }
+        }
+
+        public void AddView(View child, LayoutParams layoutParams)
+        {
+            child.LayoutParameters = layoutParams;
+            AddView(child);
+        }
+
+        public void RemoveView(View child)
+        {
+            if (children.Remove(child))
+            {
+                child.Parent = null;
+            }
+        }
+
+        public void RemoveViewAt(int index) => RemoveView(children[index]);
+
+        public void RemoveAllViews()
+        {
+            foreach (var child in children)
+            {
+                child.Parent = null;
+            }
+            children.Clear();
+        }
+
+        public override View FindViewById(int id)
+        {
+            if (Id == id)
+            {
+                return this;
+            }
+            foreach (var child in children)
+            {
+                var found = child.FindViewById(id);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+    }
+
+    public class LayoutInflater : Java.Lang.Object
+    {
+        LayoutInflater(Context context)
+        {
+            Context = context;
+        }
+
+        public Context Context { get; }
+
+        public static LayoutInflater From(Context context) => new LayoutInflater(context);
+
+        public static LayoutInflater FromContext(Context context) => From(context);
+
+        public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
+
+        public View Inflate(int resource, ViewGroup root, bool attachToRoot)
+        {
+            View view = DroidDevice.LayoutBuilder.Inflate(Context, resource);
+            if (root != null && attachToRoot)
+            {
+                root.AddView(view);
+                return root;
+            }
+            return view;
+        }
+    }
+
+    public interface IMenuItem
+    {
+        int ItemId { get; }
+
+        int GroupId { get; }
+
+        Java.Lang.ICharSequence TitleFormatted { get; }
+
+        bool IsVisible { get; }
+
+        bool IsEnabled { get; }
+
+        bool IsChecked { get; }
+
+        View ActionView { get; }
+
+        Drawable Icon { get; }
+
+        IMenuItem SetTitle(string title);
+
+        IMenuItem SetVisible(bool visible);
+
+        IMenuItem SetEnabled(bool enabled);
+
+        IMenuItem SetChecked(bool isChecked);
+
+        IMenuItem SetIcon(int iconRes);
+
+        IMenuItem SetIcon(Drawable icon);
+
+        IMenuItem SetActionView(View view);
+    }
+
+    public interface IMenu
+    {
+        int Size();
+
+        IMenuItem GetItem(int index);
+
+        IMenuItem FindItem(int id);
+
+        IMenuItem Add(string title);
+
+        IMenuItem Add(int groupId, int itemId, int order, string title);
+
+        void RemoveItem(int id);
+
+        void Clear();
+    }
+
+    public class MenuInflater : Java.Lang.Object
+    {
+        readonly Context context;
+
+        public MenuInflater(Context context)
+        {
+            this.context = context;
+        }
+
+        /// <summary>Adds the items of Resources/menu/&lt;name&gt;.xml to the menu.</summary>
+        public void Inflate(int menuRes, IMenu menu) => DroidDevice.LayoutBuilder.InflateMenu(context, menuRes, menu);
+    }
+
+    public class WindowManagerLayoutParams : ViewGroup.LayoutParams
+    {
+        public WindowManagerLayoutParams() : base(MatchParent, MatchParent)
+        {
+        }
+
+        public GravityFlags Gravity { get; set; }
+
+        public int X { get; set; }
+
+        public int Y { get; set; }
+
+        public float DimAmount { get; set; }
+
+        public SoftInput SoftInputMode { get; set; }
+
+        public int CopyFrom(WindowManagerLayoutParams other)
+        {
+            Width = other.Width;
+            Height = other.Height;
+            Gravity = other.Gravity;
+            return 0;
+        }
+    }
+
+    public class Display : Java.Lang.Object
+    {
+        public void GetMetrics(Android.Util.DisplayMetrics outMetrics)
+        {
+            outMetrics.WidthPixels = 1080;
+            outMetrics.HeightPixels = 1920;
+            outMetrics.Density = 2.625f;
+        }
+
+        public int Width => 1080;
+
+        public int Height => 1920;
+    }
+
+    public interface IWindowManager
+    {
+        Display DefaultDisplay { get; }
+    }
+
+    class WindowManagerImplementation : Java.Lang.Object, IWindowManager
+    {
+        public Display DefaultDisplay { get; } = new Display();
+    }
+
+    public class Window : Java.Lang.Object
+    {
+        public WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
+
+        public View DecorView { get; internal set; }
+
+        public void SetLayout(int width, int height)
+        {
+            Attributes.Width = width;
+            Attributes.Height = height;
+        }
+
+        public void SetBackgroundDrawable(Drawable drawable)
+        {
+        }
+
+        public void SetBackgroundDrawableResource(int resid)
+        {
+        }
+
+        public void SetSoftInputMode(SoftInput mode) => Attributes.SoftInputMode = mode;
+
+        public void SetGravity(GravityFlags gravity) => Attributes.Gravity = gravity;
+
+        public void AddFlags(WindowManagerFlags flags)
+        {
+        }
+
+        public void ClearFlags(WindowManagerFlags flags)
+        {
+        }
+
+        public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask)
+        {
+        }
+
+        public void SetStatusBarColor(Color color)
+        {
+        }
+    }
+}
+
+namespace Android.Views.InputMethods
+{
+    public enum HideSoftInputFlags
+    {
+        None = 0,
+        ImplicitOnly = 1,
+        NotAlways = 2
+    }
+
+    public enum ShowFlags
+    {
+        Implicit = 1,
+        Forced = 2
+    }
+
+    /// <summary>The soft keyboard: the device has none, so showing and hiding change nothing.</summary>
+    public class InputMethodManager : Java.Lang.Object
+    {
+        public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags) => true;
+
+        public bool ShowSoftInput(View view, ShowFlags flags) => true;
+
+        public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags)
+        {
+        }
+    }
+}

@@ -1,0 +1,489 @@
+// Stands in for Android.Widget of Xamarin.Android: text views and fields, buttons, check boxes,
+// images, layouts, and the adapter views (ListView, ExpandableListView, Spinner) that take their rows
+// from the adapter's GetView; adapters; Toast, which the device prints and records.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Graphics;
+using Android.Views;
+
+namespace Android.Widget
+{
+    public enum ToastLength
+    {
+        Short = 0,
+        Long = 1
+    }
+
+    public enum Orientation
+    {
+        Horizontal = 0,
+        Vertical = 1
+    }
+
+    public enum ScrollState
+    {
+        Idle = 0,
+        TouchScroll = 1,
+        Fling = 2
+    }
+
+    public enum ChoiceMode
+    {
+        None = 0,
+        Single = 1,
+        Multiple = 2
+    }
+
+    public class TextView : View
+    {
+        Java.Lang.ICharSequence textFormatted = new Java.Lang.String("");
+
+        public TextView(Context context) : base(context)
+        {
+        }
+
+        public enum BufferType
+        {
+            Normal = 0,
+            Spannable = 1,
+            Editable = 2
+        }
+
+        public event EventHandler<Android.Text.TextChangedEventArgs> TextChanged;
+
+        public event EventHandler<Android.Text.AfterTextChangedEventArgs> AfterTextChanged;
+
+        public event EventHandler<EditorActionEventArgs> EditorAction;
+
+        public class EditorActionEventArgs : EventArgs
+        {
+            public bool Handled { get; set; } = true;
+        }
+
+        public string Text
+        {
+            get => textFormatted.ToString();
+            set => TextFormatted = new Java.Lang.String(value ?? "");
+        }
+
+        public Java.Lang.ICharSequence TextFormatted
+        {
+            get => textFormatted;
+            set
+            {
+                string before = textFormatted.ToString();
+                textFormatted = value ?? new Java.Lang.String("");
+                string after = textFormatted.ToString();
+                if (before != after)
+                {
+                    TextChanged?.Invoke(this, new Android.Text.TextChangedEventArgs(after, 0, before.Length, after.Length));
+                    AfterTextChanged?.Invoke(this, new Android.Text.AfterTextChangedEventArgs(new Android.Text.SpannableString(after)));
+                }
+            }
+        }
+
+        public string Hint { get; set; }
+
+        public string Error { get; set; }
+
+        public Color CurrentTextColor { get; private set; } = Color.Black;
+
+        public float TextSize { get; set; }
+
+        public GravityFlags Gravity { get; set; }
+
+        public Android.Text.InputTypes InputType { get; set; }
+
+        public Typeface Typeface { get; set; }
+
+        public PaintFlags PaintFlags { get; set; }
+
+        public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
+
+        public bool Editable => this is EditText;
+
+        public void SetText(string text, BufferType type) => Text = text;
+
+        public void SetText(Java.Lang.ICharSequence text, BufferType type) => TextFormatted = text;
+
+        public void SetText(int resid) => Text = Context.GetString(resid);
+
+        public void Append(string text) => Text = Text + text;
+
+        public void SetTextColor(Color color) => CurrentTextColor = color;
+
+        public void SetTextColor(Android.Content.Res.ColorStateList colors) => CurrentTextColor = colors.DefaultColor;
+
+        public void SetHintTextColor(Color color)
+        {
+        }
+
+        public void SetTypeface(Typeface typeface, TypefaceStyle style) => Typeface = typeface;
+
+        public void SetError(string error, Android.Graphics.Drawables.Drawable icon) => Error = error;
+
+        public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom)
+        {
+        }
+
+        public void SetSingleLine(bool singleLine)
+        {
+        }
+
+        public void SetMaxLines(int maxLines)
+        {
+        }
+
+        internal bool OnEditorAction()
+        {
+            var args = new EditorActionEventArgs();
+            EditorAction?.Invoke(this, args);
+            return EditorAction != null && args.Handled;
+        }
+
+        internal override string Describe()
+        {
+            string description = "\"" + Text.Replace("\n", "\\n") + "\"";
+            if (Text.Length == 0 && !string.IsNullOrEmpty(Hint))
+            {
+                description += " hint \"" + Hint + "\"";
+            }
+            if (!string.IsNullOrEmpty(Error))
+            {
+                description += " error \"" + Error + "\"";
+            }
+            if (TextFormatted is Android.Text.SpannableString spannable && spannable.ClickableSpans.Count > 0)
+            {
+                description += " (" + spannable.ClickableSpans.Count + " links)";
+            }
+            return description;
+        }
+    }
+
+    public class EditText : TextView
+    {
+        public EditText(Context context) : base(context)
+        {
+            Focusable = true;
+        }
+
+        public int SelectionStart { get; private set; }
+
+        public void SetSelection(int index) => SelectionStart = index;
+
+        public void SelectAll() => SelectionStart = 0;
+    }
+
+    public class AutoCompleteTextView : EditText
+    {
+        public AutoCompleteTextView(Context context) : base(context)
+        {
+        }
+    }
+
+    public class Button : TextView
+    {
+        public Button(Context context) : base(context)
+        {
+            Clickable = true;
+        }
+    }
+
+    public abstract class CompoundButton : Button
+    {
+        bool isChecked;
+
+        protected CompoundButton(Context context) : base(context)
+        {
+        }
+
+        public interface IOnCheckedChangeListener
+        {
+            void OnCheckedChanged(CompoundButton buttonView, bool isChecked);
+        }
+
+        public class CheckedChangeEventArgs : EventArgs
+        {
+            public CheckedChangeEventArgs(bool isChecked)
+            {
+                IsChecked = isChecked;
+            }
+
+            public bool IsChecked { get; }
+        }
+
+        IOnCheckedChangeListener checkedChangeListener;
+
+        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+        public bool Checked
+        {
+            get => isChecked;
+            set
+            {
+                if (isChecked == value)
+                {
+                    return;
+                }
+                isChecked = value;
+                CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+                checkedChangeListener?.OnCheckedChanged(this, value);
+            }
+        }
+
+        public void SetOnCheckedChangeListener(IOnCheckedChangeListener listener) => checkedChangeListener = listener;
+
+        public virtual void Toggle() => Checked = !Checked;
+
+        public Android.Content.Res.ColorStateList ButtonTintList { get; set; }
+
+        public void SetButtonDrawable(int resid)
+        {
+        }
+
+        internal override void OnClicking() => Toggle();
+
+        internal override string Describe() => (Checked ? "[x] " : "[ ] ") + base.Describe();
+    }
+
+    public class CheckBox : CompoundButton
+    {
+        public CheckBox(Context context) : base(context)
+        {
+        }
+    }
+
+    public class RadioButton : CompoundButton
+    {
+        public RadioButton(Context context) : base(context)
+        {
+        }
+
+        /// <summary>A radio button is checked by a tap and never unchecked by one.</summary>
+        public override void Toggle()
+        {
+            if (!Checked)
+            {
+                Checked = true;
+            }
+        }
+    }
+
+    public class Switch : CompoundButton
+    {
+        public Switch(Context context) : base(context)
+        {
+        }
+    }
+
+    public class ToggleButton : CompoundButton
+    {
+        public ToggleButton(Context context) : base(context)
+        {
+        }
+    }
+
+    public class ImageView : View
+    {
+        public ImageView(Context context) : base(context)
+        {
+        }
+
+        public enum ScaleType
+        {
+            CenterCrop,
+            CenterInside,
+            FitCenter,
+            FitXy
+        }
+
+        /// <summary>The drawable resource id last given (0 when a bitmap or nothing is shown).</summary>
+        public int ImageResource { get; private set; }
+
+        public Bitmap ImageBitmap { get; private set; }
+
+        public Android.Graphics.Drawables.Drawable Drawable { get; private set; }
+
+        public void SetImageResource(int resId)
+        {
+            ImageResource = resId;
+            ImageBitmap = null;
+        }
+
+        public void SetImageBitmap(Bitmap bitmap)
+        {
+            ImageBitmap = bitmap;
+            ImageResource = 0;
+        }
+
+        public void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable)
+        {
+            Drawable = drawable;
+            ImageResource = drawable?.ResourceId ?? 0;
+        }
+
+        public void SetImageURI(Android.Net.Uri uri)
+        {
+            ImageResource = 0;
+        }
+
+        public void SetScaleType(ScaleType scaleType)
+        {
+        }
+
+        public void SetColorFilter(Color color)
+        {
+        }
+
+        public void SetColorFilter(Color color, PorterDuff.Mode mode)
+        {
+        }
+
+        internal override string Describe()
+        {
+            if (ImageBitmap != null)
+            {
+                return "image " + ImageBitmap.Width + "x" + ImageBitmap.Height;
+            }
+            return ImageResource != 0 ? "@drawable/" + DroidDevice.AppResources.NameOf("drawable", ImageResource) : null;
+        }
+    }
+
+    public class ImageButton : ImageView
+    {
+        public ImageButton(Context context) : base(context)
+        {
+            Clickable = true;
+        }
+    }
+
+    public class ProgressBar : View
+    {
+        public ProgressBar(Context context) : base(context)
+        {
+        }
+
+        public int Progress { get; set; }
+
+        public bool Indeterminate { get; set; }
+    }
+
+    public class LinearLayout : ViewGroup
+    {
+        public LinearLayout(Context context) : base(context)
+        {
+        }
+
+        public new class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+
+            public LayoutParams(int width, int height, float weight) : base(width, height)
+            {
+                Weight = weight;
+            }
+
+            public float Weight { get; set; }
+
+            public GravityFlags Gravity { get; set; }
+        }
+
+        public Orientation Orientation { get; set; }
+    }
+
+    public class FrameLayout : ViewGroup
+    {
+        public FrameLayout(Context context) : base(context)
+        {
+        }
+    }
+
+    public class RelativeLayout : ViewGroup
+    {
+        public RelativeLayout(Context context) : base(context)
+        {
+        }
+    }
+
+    public class RadioGroup : LinearLayout
+    {
+        public RadioGroup(Context context) : base(context)
+        {
+        }
+    }
+
+    public class ScrollView : FrameLayout
+    {
+        public ScrollView(Context context) : base(context)
+        {
+        }
+
+        public int ScrollY { get; private set; }
+
+        public void ScrollTo(int x, int y) => ScrollY = y;
+
+        public void SmoothScrollTo(int x, int y) => ScrollY = y;
+
+        public bool FullScroll(FocusSearchDirection direction) => true;
+    }
+
+    public enum FocusSearchDirection
+    {
+        Up = 33,
+        Down = 130
+    }
+
+    public class HorizontalScrollView : FrameLayout
+    {
+        public HorizontalScrollView(Context context) : base(context)
+        {
+        }
+    }
+
+    public class DatePicker : FrameLayout
+    {
+        public DatePicker(Context context) : base(context)
+        {
+        }
+
+        public long MinDate { get; set; }
+
+        public long MaxDate { get; set; }
+    }
+
+    public class Toast : Java.Lang.Object
+    {
+        Toast(string text, ToastLength duration)
+        {
+            Text = text;
+            Duration = duration;
+        }
+
+        public string Text { get; private set; }
+
+        public ToastLength Duration { get; set; }
+
+        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text, duration);
+
+        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context.GetString(resId), duration);
+
+        public static Toast MakeText(Context context, Java.Lang.ICharSequence text, ToastLength duration) => new Toast(text.ToString(), duration);
+
+        public void SetText(string text) => Text = text;
+
+        public void SetGravity(GravityFlags gravity, int xOffset, int yOffset)
+        {
+        }
+
+        /// <summary>Printed by the device and kept in Device.Toasts.</summary>
+        public void Show() => DroidDevice.Device.AddToast(Text);
+
+        public void Cancel()
+        {
+        }
+    }
+}

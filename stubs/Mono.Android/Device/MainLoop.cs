@@ -1,0 +1,245 @@
+// Part of the Android stand-in's device: the one UI thread (a phone's main Looper). Every lifecycle
+// call, event, RunOnUiThread and `await` continuation of the app runs on it, through the
+// SynchronizationContext installed there. The device waits for the app to be idle: nothing queued or
+// running, no async void method (event handler) unfinished, no HTTP request in flight.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace DroidDevice
+{
+    internal static class MainLoop
+    {
+        static BlockingCollection<Action> queue;
+
+        static Thread thread;
+
+        static volatile bool running;
+
+        static int operations;
+
+        internal static bool IsOnUiThread => Thread.CurrentThread == thread;
+
+        internal static bool IsStarted => thread != null;
+
+        internal static void Start()
+        {
+            HttpWatch.Listen();
+            queue = new BlockingCollection<Action>();
+            operations = 0;
+            var ready = new ManualResetEventSlim();
+            thread = new Thread(() => Loop(queue, ready)) { IsBackground = true, Name = "UI thread" };
+            thread.Start();
+            ready.Wait();
+        }
+
+        internal static void Stop()
+        {
+            queue?.CompleteAdding();
+            thread?.Join(5000);
+            thread = null;
+        }
+
+        static void Loop(BlockingCollection<Action> actions, ManualResetEventSlim ready)
+        {
+            SynchronizationContext.SetSynchronizationContext(new UiSynchronizationContext());
+            ready.Set();
+            foreach (var action in actions.GetConsumingEnumerable())
+            {
+                running = true;
+                try
+                {
+                    action();
+                }
+                catch (Exception exception)
+                {
+                    Device.AppCrashed(exception);
+                }
+                finally
+                {
+                    running = false;
+                }
+            }
+        }
+
+        internal static void Post(Action action)
+        {
+            if (queue == null || queue.IsAddingCompleted)
+            {
+                return;
+            }
+            queue.Add(action);
+        }
+
+        /// <summary>A post after a delay; the device counts it as work still to come.</summary>
+        internal static void PostDelayed(Action action, long delayMillis)
+        {
+            Interlocked.Increment(ref operations);
+            Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => Post(() =>
+            {
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    Interlocked.Decrement(ref operations);
+                }
+            }));
+        }
+
+        /// <summary>Runs the action on the UI thread and waits for it; the device's own errors come back to the caller.</summary>
+        internal static T Invoke<T>(Func<T> function)
+        {
+            if (IsOnUiThread)
+            {
+                return function();
+            }
+            if (thread == null)
+            {
+                throw new DeviceException("The device is not started.");
+            }
+            T result = default;
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                Post(() =>
+                {
+                    try
+                    {
+                        result = function();
+                    }
+                    catch (DeviceException exception)
+                    {
+                        error = exception;
+                    }
+                    catch (Exception exception)
+                    {
+                        Device.AppCrashed(exception);
+                    }
+                    finally
+                    {
+                        done.Set();
+                    }
+                });
+                done.Wait();
+            }
+            if (error != null)
+            {
+                throw new DeviceException(error.Message);
+            }
+            return result;
+        }
+
+        internal static void Invoke(Action action) => Invoke(() =>
+        {
+            action();
+            return 0;
+        });
+
+        /// <summary>Runs what is queued now, on the UI thread (FragmentManager.ExecutePendingTransactions).</summary>
+        internal static void RunPending()
+        {
+            if (!IsOnUiThread)
+            {
+                return;
+            }
+            int count = queue.Count;
+            for (int index = 0; index < count && queue.TryTake(out var action); index++)
+            {
+                action();
+            }
+        }
+
+        internal static bool WaitIdle(TimeSpan timeout)
+        {
+            if (thread == null || IsOnUiThread)
+            {
+                return true;
+            }
+            var watch = Stopwatch.StartNew();
+            int quietChecks = 0;
+            while (watch.Elapsed < timeout)
+            {
+                bool idle = queue.Count == 0 && !running && Volatile.Read(ref operations) == 0 && HttpWatch.InFlight == 0;
+                quietChecks = idle ? quietChecks + 1 : 0;
+                if (quietChecks >= 3)
+                {
+                    return true;
+                }
+                Thread.Sleep(10);
+            }
+            return false;
+        }
+
+        class UiSynchronizationContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback callback, object state) => MainLoop.Post(() => callback(state));
+
+            public override void Send(SendOrPostCallback callback, object state) => Invoke(() => callback(state));
+
+            public override void OperationStarted() => Interlocked.Increment(ref operations);
+
+            public override void OperationCompleted() => Interlocked.Decrement(ref operations);
+
+            public override SynchronizationContext CreateCopy() => this;
+        }
+    }
+
+    /// <summary>Counts the HTTP requests in flight, from the events HttpClient reports.</summary>
+    internal sealed class HttpWatch : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+    {
+        static int inFlight;
+
+        static IDisposable subscription;
+
+        internal static int InFlight => Volatile.Read(ref inFlight);
+
+        internal static void Listen()
+        {
+            if (subscription == null)
+            {
+                subscription = DiagnosticListener.AllListeners.Subscribe(new HttpWatch());
+            }
+        }
+
+        public void OnNext(DiagnosticListener listener)
+        {
+            if (listener.Name == "HttpHandlerDiagnosticListener")
+            {
+                listener.Subscribe(this, name => name.StartsWith("System.Net.Http.HttpRequestOut"));
+            }
+        }
+
+        public void OnNext(KeyValuePair<string, object> value)
+        {
+            if (value.Key == "System.Net.Http.HttpRequestOut.Start")
+            {
+                Interlocked.Increment(ref inFlight);
+            }
+            else if (value.Key == "System.Net.Http.HttpRequestOut.Stop")
+            {
+                Interlocked.Decrement(ref inFlight);
+            }
+        }
+
+        public void OnCompleted()
+        {
+        }
+
+        public void OnError(Exception error)
+        {
+        }
+    }
+
+    /// <summary>A command the device can't carry out (no such view, no dialog open...).</summary>
+    public class DeviceException : Exception
+    {
+        public DeviceException(string message) : base(message)
+        {
+        }
+    }
+}
