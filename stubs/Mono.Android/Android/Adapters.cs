@@ -459,6 +459,9 @@ namespace Android.Widget
 
         public int DividerHeight { get; set; }
 
+        /// <summary>Builds the rows again at the next layout.</summary>
+        public void InvalidateViews() => WantRows();
+
         internal override IAdapter RawAdapter => adapter;
 
         protected override void BuildRows()

@@ -74,7 +74,6 @@ namespace Android.App
 
         public bool IsDestroyed { get; internal set; }
 
-        public ContentResolver ContentResolver { get; } = new ContentResolver();
 
         /// <summary>The root of the view tree set by SetContentView.</summary>
         internal View ContentView => contentView;

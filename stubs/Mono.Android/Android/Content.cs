@@ -37,6 +37,8 @@ namespace Android.Content
 
         public virtual Resources Resources => Resources.Instance;
 
+        public ContentResolver ContentResolver { get; } = new ContentResolver();
+
         public virtual Context ApplicationContext => Android.App.Application.Context;
 
         public virtual string PackageName => DroidDevice.AppResources.PackageName;

@@ -171,6 +171,14 @@ namespace Android.Views
 
         public bool Activated { get; set; }
 
+        public bool Pressed { get; set; }
+
+        public int MinimumHeight { get; private set; }
+
+        public int MinimumWidth { get; private set; }
+
+        public bool HasOnClickListeners => Click != null || clickListener != null;
+
         public float Alpha { get; set; } = 1;
 
         public float Rotation { get; set; }
@@ -206,6 +214,10 @@ namespace Android.Views
         public void SetBackgroundResource(int resid) => Background = new Drawable(resid);
 
         public void SetBackgroundDrawable(Drawable background) => Background = background;
+
+        public void SetMinimumHeight(int minHeight) => MinimumHeight = minHeight;
+
+        public void SetMinimumWidth(int minWidth) => MinimumWidth = minWidth;
 
         public void SetPadding(int left, int top, int right, int bottom)
         {

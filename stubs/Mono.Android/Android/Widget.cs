@@ -102,7 +102,7 @@ namespace Android.Widget
 
         public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
 
-        public bool Editable => this is EditText;
+        public bool ShowSoftInputOnFocus { get; set; } = true;
 
         public void SetText(string text, BufferType type) => Text = text;
 

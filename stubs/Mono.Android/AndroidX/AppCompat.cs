@@ -309,12 +309,12 @@ namespace AndroidX.AppCompat.Widget
 
         public class QueryTextSubmitEventArgs : EventArgs
         {
-            public QueryTextSubmitEventArgs(string query)
+            public QueryTextSubmitEventArgs(string newText)
             {
-                Query = query;
+                NewText = newText;
             }
 
-            public string Query { get; }
+            public string NewText { get; }
 
             public bool Handled { get; set; } = true;
         }
@@ -380,12 +380,18 @@ namespace AndroidX.AppCompat.Widget
         /// <summary>The device's search: the search icon opens the field, then the text is typed and submitted.</summary>
         internal void Search(string text)
         {
+            Expand();
+            SetQuery(text, true);
+        }
+
+        /// <summary>A tap on the search icon opens the field.</summary>
+        internal void Expand()
+        {
             if (Iconified)
             {
                 Iconified = false;
                 searchClickListener?.OnClick(this);
             }
-            SetQuery(text, true);
         }
 
         /// <summary>The field's close button: clears the text, then closes it unless a listener keeps it open.</summary>

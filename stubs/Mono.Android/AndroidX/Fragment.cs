@@ -31,6 +31,8 @@ namespace AndroidX.Fragment.App
     {
         FragmentManager childFragmentManager;
 
+        bool hasOptionsMenu;
+
         public FragmentActivity Activity { get; internal set; }
 
         public Context Context => Activity;
@@ -51,7 +53,11 @@ namespace AndroidX.Fragment.App
 
         public bool IsHidden { get; internal set; }
 
-        public bool HasOptionsMenu { get; private set; }
+        public bool HasOptionsMenu
+        {
+            get => hasOptionsMenu;
+            set => SetHasOptionsMenu(value);
+        }
 
         public bool UserVisibleHint { get; set; } = true;
 
@@ -75,7 +81,7 @@ namespace AndroidX.Fragment.App
 
         public void SetHasOptionsMenu(bool hasMenu)
         {
-            HasOptionsMenu = hasMenu;
+            hasOptionsMenu = hasMenu;
             if (Activity != null)
             {
                 DroidDevice.ActivityStack.RequestOptionsMenu(Activity);

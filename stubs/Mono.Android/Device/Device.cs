@@ -234,7 +234,7 @@ namespace DroidDevice
                 ActivityStack.SelectMenuItem(activity, item);
                 if (item.ActionView is SearchView searchView)
                 {
-                    searchView.Search(searchView.Query);
+                    searchView.Expand();
                 }
                 return;
             }
