@@ -7,6 +7,7 @@ namespace WorkOrder.Models
     {
         public string Id { get; set; }
         public string Name { get; set; }
+        public string LastName { get; set; }
         public bool IsChecked { get; set; }
         public bool IsUnrentable { get; set; }
     }

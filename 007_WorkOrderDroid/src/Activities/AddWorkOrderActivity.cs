@@ -7,6 +7,7 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.Graphics.Drawables;
+using Android.Runtime;
 using Android.OS;
 using Android.Text;
 using Android.Views;

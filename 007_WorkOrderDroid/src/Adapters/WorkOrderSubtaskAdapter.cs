@@ -90,7 +90,7 @@ namespace WorkOrder.Droid.Adapters
 
             // Both branches set every property because a recycled row may still show the other
             // state.
-            if (taskObj.State == Models.ServerResponses.SubTaskState.Done)
+            if (taskObj.State == WorkOrder.Models.ServerResponses.SubTaskState.Closed)
             {
                 holder.CellCardView.SetCardBackgroundColor(Android.Graphics.Color.LightGray);
                 holder.ChangeStateButton.SetBackgroundResource(Resource.Drawable.red_checkbox_selected);

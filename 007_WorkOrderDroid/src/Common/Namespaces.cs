@@ -1,5 +1,5 @@
 // Namespaces that the app's files name in using lines and that hold nothing the app uses.
-namespace WorkOrder.Droid.Common { }
+namespace WorkOrder.Common { }
 namespace WorkOrder.Dependencies.MessageBox { }
 namespace WorkOrder.Resources { }
 namespace WorkOrder.Droid.Helpers.Exceptions { }

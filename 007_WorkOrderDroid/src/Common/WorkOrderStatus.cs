@@ -1,6 +1,6 @@
 using WorkOrder.Constants;
 
-namespace WorkOrder.Common
+namespace WorkOrder.Droid.Common
 {
     /// <summary>
     /// The work-order states the app names under Common; they are the core's

@@ -145,6 +145,30 @@ namespace WorkOrder.Droid.Fragments
             NoInternetConnectionIncludedLayout.Visibility = ViewStates.Gone;
         }
 
+        /// <summary>
+        /// Like the no-internet retry: while offline it only flashes the busy indicator; otherwise
+        /// it reloads the list and hides the error layout.
+        /// </summary>
+        private async void SomethingWentWrongTryAgainButton_Click(object Sender, EventArgs e)
+        {
+            if (!activity.CheckInternetConnection())
+            {
+                activity.IsBusy = true;
+
+                await Task.Delay(500);
+
+                activity.IsBusy = false;
+                return;
+            }
+
+            await LoadDirectoryDetails();
+
+            FilterKey = "";
+            activity.HideKeyboard();
+
+            SomethingWentWrongIncludedLayout.Visibility = ViewStates.Gone;
+        }
+
         private async Task CallAPI()
         {
             // A true result means the no-connection screen was shown instead, so nothing is

@@ -1,5 +1,3 @@
-using System;
-using Android.Widget;
 using WorkOrder.Droid.Activities;
 using WorkOrder.Models;
 

@@ -1,15 +1,18 @@
 using System;
 using Android.Widget;
-using WorkOrder.Droid.Activities;
-using WorkOrder.Models;
 
 namespace WorkOrder.Droid.Fragments
 {
     /// <summary>
-    /// The page of all the company'"s
-    /// Its view comes with part work of the app; for now it holds what its callers name.
+    /// The page of all the company's work orders.
+    /// Its view comes with part 2 of the app; for now it holds what its callers name.
     /// </summary>
     public class WorkOrderAssignedToAllFragment : AndroidX.Fragment.App.Fragment
     {
+        public static event EventHandler<int> LoadMoreAssignedToAllWorkOrderHandler;
+
+        public ListView allWorkOrderListView;
+
+        public TextView textViewNoRecordsFound;
     }
 }

@@ -1,7 +1,5 @@
 using System;
 using Android.Widget;
-using WorkOrder.Droid.Activities;
-using WorkOrder.Models;
 
 namespace WorkOrder.Droid.Fragments
 {
