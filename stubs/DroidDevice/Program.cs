@@ -36,8 +36,8 @@ namespace DroidDevice
             var resolver = new AssemblyDependencyResolver(appPath);
             AssemblyLoadContext.Default.Resolving += (context, name) =>
             {
-                string path = resolver.ResolveAssemblyToPath(name);
-                return path == null ? null : context.LoadFromAssemblyPath(path);
+                string path = resolver.ResolveAssemblyToPath(name) ?? Path.Combine(Path.GetDirectoryName(appPath), name.Name + ".dll");
+                return File.Exists(path) ? context.LoadFromAssemblyPath(path) : null;
             };
             Assembly app = AssemblyLoadContext.Default.LoadFromAssemblyPath(appPath);
             bool echo = Console.IsInputRedirected;

@@ -139,10 +139,6 @@ namespace DroidDevice
                 Resume(next);
             }
             Destroy(activity);
-            if (stack.Count == 0)
-            {
-                Device.AppClosed();
-            }
         }
 
         static void Destroy(Activity activity)

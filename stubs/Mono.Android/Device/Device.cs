@@ -46,8 +46,8 @@ namespace DroidDevice
         /// <summary>The exception that stopped the app, if one did (as a phone's "app has stopped").</summary>
         public static Exception Crash { get; private set; }
 
-        /// <summary>True once the last activity has finished.</summary>
-        public static bool IsClosed { get; private set; }
+        /// <summary>True once the last activity has finished and no other has been started.</summary>
+        public static bool IsClosed => MainLoop.IsStarted && Crash == null && MainLoop.Invoke(() => ActivityStack.Top) == null;
 
         public static IReadOnlyList<string> Toasts
         {
@@ -86,7 +86,6 @@ namespace DroidDevice
             dialogs.Clear();
             OpenSpinner = null;
             Crash = null;
-            IsClosed = false;
             ActivityStack.Clear();
             MainLoop.Start();
             Type launcher = AppResources.LauncherActivity();
@@ -356,8 +355,6 @@ namespace DroidDevice
             ActivityStack.Clear();
             dialogs.Clear();
         }
-
-        internal static void AppClosed() => IsClosed = true;
 
         static Activity Top() => ActivityStack.Top ?? throw new DeviceException("No activity is shown.");
 
