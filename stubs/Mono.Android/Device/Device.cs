@@ -180,7 +180,7 @@ namespace DroidDevice
             spinner.Pick(position);
         });
 
-        /// <summary>Taps a row of a list (rows numbered as the screen shows them).</summary>
+        /// <summary>Taps a row of a list (rows numbered as the screen shows them): the row's own click handler if it has one, else the list's item click.</summary>
         public static void TapRow(string listId, int row) => Act(() =>
         {
             var list = FindShown(listId, null, -1) as ListView ?? throw new DeviceException(listId + " is no list");
@@ -189,7 +189,12 @@ namespace DroidDevice
             {
                 throw new DeviceException(listId + " has no row " + row);
             }
-            if (list is ExpandableListView expandable)
+            View rowView = list.GetChildAt(row);
+            if (rowView.HasOnClickListeners || rowView.HasTouchHandlers)
+            {
+                rowView.Tap();
+            }
+            else if (list is ExpandableListView expandable)
             {
                 expandable.TapExpandableRow(row);
             }
@@ -312,7 +317,7 @@ namespace DroidDevice
         }
 
         /// <summary>A shown view by its id name (for tests that read a view's state).</summary>
-        public static T Find<T>(string id, string listId = null, int row = -1) where T : View => MainLoop.Invoke(() => (T)FindShown(id, listId, row));
+        public static T Find<T>(string id, string listId = null, int row = -1) where T : View => (T)MainLoop.Invoke(() => FindShown(id, listId, row));
 
         /// <summary>The current screen as the console device prints it.</summary>
         public static string Screen()
