@@ -106,16 +106,18 @@ namespace DroidDevice
             dialogs.Clear();
         }
 
-        public static bool WaitIdle() => MainLoop.WaitIdle(IdleTimeout);
+        public static bool WaitIdle() => MainLoop.WaitIdle(IdleTimeout, long.MaxValue);
 
+        /// <summary>Carries out a user's action on the UI thread, then waits until the app is idle and the timers the action started have run out.</summary>
         static void Act(Action action)
         {
             if (Crash != null || IsClosed)
             {
                 throw new DeviceException(Crash != null ? "The app has stopped." : "The app is closed.");
             }
+            long timers = System.Threading.Timer.ActiveCount;
             MainLoop.Invoke(action);
-            WaitIdle();
+            MainLoop.WaitIdle(IdleTimeout, timers);
         }
 
         /// <summary>Taps a shown view by its id name; with a list and a row, the view inside that row.</summary>
@@ -223,6 +225,10 @@ namespace DroidDevice
         public static void TapMenu(string id) => Act(() =>
         {
             Activity activity = Top();
+            if (TopDialog != null)
+            {
+                throw new DeviceException("A dialog is open over the menu.");
+            }
             int itemId = AppResources.IdOf("id", id);
             foreach (var (menu, toolbar) in Menus(activity))
             {

@@ -154,7 +154,13 @@ namespace DroidDevice
             }
         }
 
-        internal static bool WaitIdle(TimeSpan timeout)
+        /// <summary>
+        /// Waits until nothing is queued or running, no async void method is unfinished and no HTTP
+        /// request is in flight; then, for at most TimerWait, until the timers started since
+        /// timerBaseline was counted have run out (the app's click debounce is such a timer: a tap
+        /// made before it runs out is ignored, as a too-quick second tap on a phone).
+        /// </summary>
+        internal static bool WaitIdle(TimeSpan timeout, long timerBaseline)
         {
             if (thread == null || IsOnUiThread)
             {
@@ -162,11 +168,16 @@ namespace DroidDevice
             }
             var watch = Stopwatch.StartNew();
             int quietChecks = 0;
+            TimeSpan quietSince = TimeSpan.Zero;
             while (watch.Elapsed < timeout)
             {
                 bool idle = queue.Count == 0 && !running && Volatile.Read(ref operations) == 0 && HttpWatch.InFlight == 0;
                 quietChecks = idle ? quietChecks + 1 : 0;
-                if (quietChecks >= 3)
+                if (quietChecks == 1)
+                {
+                    quietSince = watch.Elapsed;
+                }
+                if (quietChecks >= 3 && (Timer.ActiveCount <= timerBaseline || watch.Elapsed - quietSince > TimerWait))
                 {
                     return true;
                 }
@@ -174,6 +185,8 @@ namespace DroidDevice
             }
             return false;
         }
+
+        internal static readonly TimeSpan TimerWait = TimeSpan.FromSeconds(2);
 
         class UiSynchronizationContext : SynchronizationContext
         {
