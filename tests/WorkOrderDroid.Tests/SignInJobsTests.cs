@@ -16,6 +16,14 @@ namespace DroidTests
     {
         public SignInJobsTests(ServerFixture server) : base(server) { }
 
+        /// <summary>new@harbor.test as seeded: a temporary password the server asks to reset.</summary>
+        void NinaMustReset()
+        {
+            var nina = Server.Store.Users.Single(u => u.Email == "new@harbor.test");
+            nina.Password = "Temp#2024";
+            nina.NeedsPasswordReset = true;
+        }
+
         [Fact]
         public void Start_opens_the_work_order_screen_only_after_a_sign_in_with_remember_me()
         {
@@ -65,6 +73,7 @@ namespace DroidTests
         [Fact]
         public void A_user_who_must_reset_sets_a_new_password_and_goes_on_to_the_work_order_screen()
         {
+            NinaMustReset();
             Start();
             SignIn("new@harbor.test", "Temp#2024");
             Assert.IsType<ChangePasswordActivity>(Device.CurrentActivity);
@@ -83,6 +92,26 @@ namespace DroidTests
             Device.Back();
             Device.AnswerDialog("Yes");
             Assert.Null(Device.CurrentActivity);
+        }
+
+        [Fact]
+        public void Setting_the_new_password_offline_opens_no_internet_whose_try_again_sets_it_once_back()
+        {
+            NinaMustReset();
+            Start();
+            SignIn("new@harbor.test", "Temp#2024");
+            Device.Type("editTextNewPassword", "Fresh#2025");
+            Device.Type("editTextConfirmPassword", "Fresh#2025");
+            Device.Online = false;
+            Device.Tap("changePasswordButton");
+            Assert.IsType<NoInternetActivity>(Device.CurrentActivity);
+            Device.Tap("tryAgainButton");
+            Assert.IsType<NoInternetActivity>(Device.CurrentActivity);
+
+            Device.Online = true;
+            Device.Tap("tryAgainButton");
+            Assert.IsType<WorkOrderActivity>(Device.CurrentActivity);
+            Assert.Equal("Fresh#2025", Server.Store.Users.Single(u => u.Email == "new@harbor.test").Password);
         }
 
         [Fact]
