@@ -146,16 +146,13 @@ namespace WorkOrder.Constants
         {
             Insert,
             Update,
-            Delete,
-            Add,
-            Edit
+            Delete
         }
 
         public enum ActivityLogEntityType
         {
             WorkOrder,
-            Vendor,
-            Directory
+            Vendor
         }
 
         public enum ActivityLogFieldName
@@ -175,18 +172,19 @@ namespace WorkOrder.Constants
             Phone,
             Email,
             BankAccount,
-            AccountNumber,
-            AddNote,
-            Assignee,
-            DirectoryName,
-            DirectoryType,
-            Facility,
-            Location,
-            MainPhoneNumber,
-            Priority,
-            PriorityLevel,
-            ProductCategory,
-            Unit
+            // The names the Android app's activity log gives these fields.
+            Assignee = AssignedToName,
+            Priority = WorkOrderStatus,
+            PriorityLevel = WorkOrderPriority,
+            ProductCategory = WorkOrderCategory,
+            Facility = FacilityId,
+            Unit = UnitId,
+            AddNote = WorkOrderNote,
+            DirectoryName = Name,
+            DirectoryType = VendorType,
+            Location = Address,
+            MainPhoneNumber = Phone,
+            AccountNumber = BankAccount
         }
 
         /// <summary>

@@ -202,7 +202,7 @@ namespace WorkOrder.Droid.Adapters
                     if (String.IsNullOrEmpty(activityLogModel.FieldName))
                     {
                         // Create a SpannableString
-                        if (activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Add.ToString())
+                        if (activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Insert.ToString())
                         {
                             SpannableString ss = new SpannableString($"Work Order {activityLogModel.EntityId} created by an admin.");
                             // Clicking needs both the span and LinkMovementMethod on the TextView.
@@ -241,7 +241,7 @@ namespace WorkOrder.Droid.Adapters
                             holder.description.MovementMethod = LinkMovementMethod.Instance;
                         }
                     }
-                    else if (activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Edit.ToString() && !String.IsNullOrEmpty(activityLogModel.FieldName))
+                    else if (activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Update.ToString() && !String.IsNullOrEmpty(activityLogModel.FieldName))
                     {
                         // Enum.Parse is case-sensitive here and throws ArgumentException for a
                         // FieldName that names no ActivityLogFieldName member, which would fail
@@ -621,11 +621,11 @@ namespace WorkOrder.Droid.Adapters
                 }
 
                 //Vendor
-                if (activityLogModel.EntityTypeName == AppConstants.ActivityLogEntityType.Directory.ToString())
+                if (activityLogModel.EntityTypeName == AppConstants.ActivityLogEntityType.Vendor.ToString())
                 {
                     // The vendor name (EntityValue) is linked, not the id. An empty EntityValue
                     // gives a zero-length span that cannot be tapped.
-                    if (String.IsNullOrEmpty(activityLogModel.FieldName) && activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Add.ToString())
+                    if (String.IsNullOrEmpty(activityLogModel.FieldName) && activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Insert.ToString())
                     {
                         var span18 = new SpannableString($"New vendor {activityLogModel.EntityValue} was created.");
                         var span = new MyClickableSpan();
@@ -650,7 +650,7 @@ namespace WorkOrder.Droid.Adapters
                         holder.description.TextFormatted = span18;
                         holder.description.MovementMethod = LinkMovementMethod.Instance;
                     }
-                    else if (activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Edit.ToString() && !String.IsNullOrEmpty(activityLogModel.FieldName))
+                    else if (activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Update.ToString() && !String.IsNullOrEmpty(activityLogModel.FieldName))
                     {
                         switch ((AppConstants.ActivityLogFieldName)Enum.Parse(typeof(AppConstants.ActivityLogFieldName), activityLogModel.FieldName))
                         {
@@ -864,7 +864,7 @@ namespace WorkOrder.Droid.Adapters
                     if (String.IsNullOrEmpty(activityLogModel.FieldName))
                     {
                         // Create a SpannableString
-                        if (activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Add.ToString())
+                        if (activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Insert.ToString())
                         {
                             // With EntityId "42" and creator "Ana", the text is "Work Order 42
                             // created by Ana.". The id span is 11..13, and the name span runs from
@@ -914,7 +914,7 @@ namespace WorkOrder.Droid.Adapters
                             holder.description.MovementMethod = LinkMovementMethod.Instance;
                         }
                     }
-                    else if (activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Edit.ToString() && !String.IsNullOrEmpty(activityLogModel.FieldName))
+                    else if (activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Update.ToString() && !String.IsNullOrEmpty(activityLogModel.FieldName))
                     {
                         switch ((AppConstants.ActivityLogFieldName)Enum.Parse(typeof(AppConstants.ActivityLogFieldName), activityLogModel.FieldName))
                         {
@@ -1539,9 +1539,9 @@ namespace WorkOrder.Droid.Adapters
                 }
 
                 //Vendor
-                if (activityLogModel.EntityTypeName == AppConstants.ActivityLogEntityType.Directory.ToString())
+                if (activityLogModel.EntityTypeName == AppConstants.ActivityLogEntityType.Vendor.ToString())
                 {
-                    if (String.IsNullOrEmpty(activityLogModel.FieldName) && activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Add.ToString())
+                    if (String.IsNullOrEmpty(activityLogModel.FieldName) && activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Insert.ToString())
                     {
                         // Vendor creation reads the same for every role and does not name or link
                         // the creator.
@@ -1564,7 +1564,7 @@ namespace WorkOrder.Droid.Adapters
                         holder.description.TextFormatted = span59;
                         holder.description.MovementMethod = LinkMovementMethod.Instance;
                     }
-                    else if (activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Edit.ToString() && !String.IsNullOrEmpty(activityLogModel.FieldName))
+                    else if (activityLogModel.ActionTypeName == AppConstants.ActivityLogActionTypeName.Update.ToString() && !String.IsNullOrEmpty(activityLogModel.FieldName))
                     {
                         switch ((AppConstants.ActivityLogFieldName)Enum.Parse(typeof(AppConstants.ActivityLogFieldName), activityLogModel.FieldName))
                         {
