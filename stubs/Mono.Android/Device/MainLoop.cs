@@ -19,7 +19,7 @@ namespace DroidDevice
 
         static volatile bool running;
 
-        static int operations;
+        static UiSynchronizationContext context;
 
         internal static bool IsOnUiThread => Thread.CurrentThread == thread;
 
@@ -29,9 +29,10 @@ namespace DroidDevice
         {
             HttpWatch.Listen();
             queue = new BlockingCollection<Action>();
-            operations = 0;
+            context = new UiSynchronizationContext(queue);
             var ready = new ManualResetEventSlim();
-            thread = new Thread(() => Loop(queue, ready)) { IsBackground = true, Name = "UI thread" };
+            var loopContext = context;
+            thread = new Thread(() => Loop(queue, loopContext, ready)) { IsBackground = true, Name = "UI thread" };
             thread.Start();
             ready.Wait();
         }
@@ -43,9 +44,9 @@ namespace DroidDevice
             thread = null;
         }
 
-        static void Loop(BlockingCollection<Action> actions, ManualResetEventSlim ready)
+        static void Loop(BlockingCollection<Action> actions, UiSynchronizationContext loopContext, ManualResetEventSlim ready)
         {
-            SynchronizationContext.SetSynchronizationContext(new UiSynchronizationContext());
+            SynchronizationContext.SetSynchronizationContext(loopContext);
             ready.Set();
             foreach (var action in actions.GetConsumingEnumerable())
             {
@@ -65,20 +66,26 @@ namespace DroidDevice
             }
         }
 
-        internal static void Post(Action action)
+        internal static void Post(Action action) => Post(queue, action);
+
+        /// <summary>Work for a loop that has been stopped (the app's process ended) is dropped.</summary>
+        static void Post(BlockingCollection<Action> actions, Action action)
         {
-            if (queue == null || queue.IsAddingCompleted)
+            try
             {
-                return;
+                actions?.Add(action);
             }
-            queue.Add(action);
+            catch (InvalidOperationException)
+            {
+            }
         }
 
         /// <summary>A post after a delay; the device counts it as work still to come.</summary>
         internal static void PostDelayed(Action action, long delayMillis)
         {
-            Interlocked.Increment(ref operations);
-            Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => Post(() =>
+            var loopContext = context;
+            loopContext.OperationStarted();
+            Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => loopContext.Post(state =>
             {
                 try
                 {
@@ -86,9 +93,9 @@ namespace DroidDevice
                 }
                 finally
                 {
-                    Interlocked.Decrement(ref operations);
+                    loopContext.OperationCompleted();
                 }
-            }));
+            }, null));
         }
 
         /// <summary>Runs the action on the UI thread and waits for it; the device's own errors come back to the caller.</summary>
@@ -171,7 +178,7 @@ namespace DroidDevice
             TimeSpan quietSince = TimeSpan.Zero;
             while (watch.Elapsed < timeout)
             {
-                bool idle = queue.Count == 0 && !running && Volatile.Read(ref operations) == 0 && HttpWatch.InFlight == 0;
+                bool idle = queue.Count == 0 && !running && context.Operations == 0 && HttpWatch.InFlight == 0;
                 quietChecks = idle ? quietChecks + 1 : 0;
                 if (quietChecks == 1)
                 {
@@ -188,11 +195,24 @@ namespace DroidDevice
 
         internal static readonly TimeSpan TimerWait = TimeSpan.FromSeconds(2);
 
+        /// <summary>Continuations go back to the loop that was running when they began, and are dropped once it has stopped.</summary>
         class UiSynchronizationContext : SynchronizationContext
         {
-            public override void Post(SendOrPostCallback callback, object state) => MainLoop.Post(() => callback(state));
+            readonly BlockingCollection<Action> actions;
+
+            public UiSynchronizationContext(BlockingCollection<Action> actions)
+            {
+                this.actions = actions;
+            }
+
+            public override void Post(SendOrPostCallback callback, object state) => MainLoop.Post(actions, () => callback(state));
 
             public override void Send(SendOrPostCallback callback, object state) => Invoke(() => callback(state));
+
+            int operations;
+
+            /// <summary>The async void methods (and delayed posts) begun on this loop and not yet finished.</summary>
+            internal int Operations => Volatile.Read(ref operations);
 
             public override void OperationStarted() => Interlocked.Increment(ref operations);
 
