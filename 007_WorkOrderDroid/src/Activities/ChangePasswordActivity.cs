@@ -27,12 +27,6 @@ namespace WorkOrder.Droid.Activities
             newPasswordEditText = FindViewById<AppCompatEditText>(Resource.Id.editTextNewPassword);
             confirmPasswordEditText = FindViewById<AppCompatEditText>(Resource.Id.editTextConfirmPassword);
             changePasswordButton = FindViewById<Button>(Resource.Id.changePasswordButton);
-            // Each retry handler unsubscribes itself, so the static events hold at most one
-            // handler for this screen.
-            NoInternetActivity.ChangePasswordNoInternetTryAgainEvent -= ChangePasswordTryAgainEvent;
-            NoInternetActivity.ChangePasswordNoInternetTryAgainEvent += ChangePasswordTryAgainEvent;
-            SomethingWentWrongActivity.ChangePasswordSomethingWentWrongTryAgainEvent -= ChangePasswordTryAgainEvent;
-            SomethingWentWrongActivity.ChangePasswordSomethingWentWrongTryAgainEvent += ChangePasswordTryAgainEvent;
         }
 
         protected override void OnResume()
@@ -47,11 +41,26 @@ namespace WorkOrder.Droid.Activities
             changePasswordButton.Click -= ChangePasswordButton_Click;
         }
 
+        /// <summary>
+        /// The retry events are static: a closed screen leaves them, so no later Try again reaches
+        /// it.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            StopListeningForTryAgain();
+            base.OnDestroy();
+        }
+
         private async void ChangePasswordTryAgainEvent(object sender, EventArgs e)
+        {
+            StopListeningForTryAgain();
+            await ChangePasswordAsync();
+        }
+
+        void StopListeningForTryAgain()
         {
             NoInternetActivity.ChangePasswordNoInternetTryAgainEvent -= ChangePasswordTryAgainEvent;
             SomethingWentWrongActivity.ChangePasswordSomethingWentWrongTryAgainEvent -= ChangePasswordTryAgainEvent;
-            await ChangePasswordAsync();
         }
 
         private async void ChangePasswordButton_Click(object sender, EventArgs e)
@@ -107,11 +116,14 @@ namespace WorkOrder.Droid.Activities
             }
         }
 
+        /// <summary>
+        /// Removing before adding keeps one subscription for this screen, however often the page
+        /// opens.
+        /// </summary>
         void ShowErrorScreen(Type screen)
         {
-            NoInternetActivity.ChangePasswordNoInternetTryAgainEvent -= ChangePasswordTryAgainEvent;
+            StopListeningForTryAgain();
             NoInternetActivity.ChangePasswordNoInternetTryAgainEvent += ChangePasswordTryAgainEvent;
-            SomethingWentWrongActivity.ChangePasswordSomethingWentWrongTryAgainEvent -= ChangePasswordTryAgainEvent;
             SomethingWentWrongActivity.ChangePasswordSomethingWentWrongTryAgainEvent += ChangePasswordTryAgainEvent;
             Intent intent = new Intent(this, screen);
             intent.PutExtra(AndroidConstants.PageKey, AndroidConstants.ChangePasswordPageKey);
