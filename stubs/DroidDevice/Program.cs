@@ -15,7 +15,7 @@ namespace DroidDevice
   tap <id> [in <list> <row>]        tap a view (in a list's row)
   type <id> <text...>               replace a field's text
   check <id> on|off [in <list> <row>]
-  pick <id> <n>                     choose a spinner's item or a tab;  pick <n>: in the open spinner list
+  pick <id> <n>                     choose a spinner's item;  pick <n>: in the open spinner list
   row <list> <n>                    tap a list's row
   scroll <list>                     scroll a list to its end
   link <id> <n> [in <list> <row>]   tap the n-th link of a text

@@ -56,19 +56,7 @@ namespace Android.Widget
 
         public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) => GetView(position, convertView, parent);
 
-        public virtual bool HasStableIds => false;
-
-        public virtual bool IsEmpty => Count == 0;
-
-        public virtual int ViewTypeCount => 1;
-
-        public virtual int GetItemViewType(int position) => 0;
-
-        public virtual bool IsEnabled(int position) => true;
-
         public virtual void NotifyDataSetChanged() => Changed?.Invoke(this, EventArgs.Empty);
-
-        public virtual void NotifyDataSetInvalidated() => NotifyDataSetChanged();
     }
 
     public abstract class BaseAdapter<T> : BaseAdapter
@@ -94,10 +82,6 @@ namespace Android.Widget
 
         protected readonly IList items;
 
-        public ArrayAdapter(Context context, int resource) : this(context, resource, 0, new List<object>())
-        {
-        }
-
         public ArrayAdapter(Context context, int resource, IList objects) : this(context, resource, 0, objects)
         {
         }
@@ -111,8 +95,6 @@ namespace Android.Widget
             items = objects ?? new List<object>();
         }
 
-        public Context Context => context;
-
         public override int Count => items.Count;
 
         public override Java.Lang.Object GetItem(int position)
@@ -124,12 +106,6 @@ namespace Android.Widget
         public override long GetItemId(int position) => position;
 
         public void SetDropDownViewResource(int resource) => dropDownResource = resource;
-
-        public void Clear()
-        {
-            items.Clear();
-            NotifyDataSetChanged();
-        }
 
         public override View GetView(int position, View convertView, ViewGroup parent) => MakeRow(resource, position, parent);
 
@@ -149,52 +125,9 @@ namespace Android.Widget
 
     public class ArrayAdapter<T> : ArrayAdapter
     {
-        public ArrayAdapter(Context context, int resource) : base(context, resource, new List<T>())
-        {
-        }
-
         public ArrayAdapter(Context context, int resource, IList<T> objects) : base(context, resource, 0, (IList)objects)
         {
         }
-
-        public ArrayAdapter(Context context, int resource, T[] objects) : base(context, resource, 0, objects.ToList())
-        {
-        }
-
-        public ArrayAdapter(Context context, int resource, int textViewResourceId, IList<T> objects) : base(context, resource, textViewResourceId, (IList)objects)
-        {
-        }
-
-        public new T GetItem(int position) => (T)items[position];
-
-        public void Add(T item)
-        {
-            items.Add(item);
-            NotifyDataSetChanged();
-        }
-
-        public void AddAll(ICollection<T> collection)
-        {
-            foreach (var item in collection)
-            {
-                items.Add(item);
-            }
-            NotifyDataSetChanged();
-        }
-
-        public void Insert(T item, int index)
-        {
-            items.Insert(index, item);
-            NotifyDataSetChanged();
-        }
-
-        public void Remove(T item)
-        {
-            items.Remove(item);
-            NotifyDataSetChanged();
-        }
-
-        public int GetPosition(T item) => items.IndexOf(item);
     }
 
     public abstract class BaseExpandableListAdapter : Java.Lang.Object, IExpandableListAdapter
@@ -222,16 +155,6 @@ namespace Android.Widget
         public abstract bool IsChildSelectable(int groupPosition, int childPosition);
 
         public virtual void NotifyDataSetChanged() => Changed?.Invoke(this, EventArgs.Empty);
-
-        public virtual void NotifyDataSetInvalidated() => NotifyDataSetChanged();
-
-        public virtual void OnGroupExpanded(int groupPosition)
-        {
-        }
-
-        public virtual void OnGroupCollapsed(int groupPosition)
-        {
-        }
     }
 
     public abstract class AdapterView : ViewGroup
@@ -247,11 +170,6 @@ namespace Android.Widget
             void OnItemSelected(AdapterView parent, View view, int position, long id);
 
             void OnNothingSelected(AdapterView parent);
-        }
-
-        public interface IOnItemClickListener
-        {
-            void OnItemClick(AdapterView parent, View view, int position, long id);
         }
 
         public class ItemClickEventArgs : EventArgs
@@ -280,17 +198,9 @@ namespace Android.Widget
             }
         }
 
-        public class NothingSelectedEventArgs : EventArgs
-        {
-        }
-
         public event EventHandler<ItemClickEventArgs> ItemClick;
 
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
-
-        public event EventHandler<NothingSelectedEventArgs> NothingSelected;
-
-        public IOnItemClickListener OnItemClickListener { get; set; }
 
         public IOnItemSelectedListener OnItemSelectedListener { get; set; }
 
@@ -300,17 +210,12 @@ namespace Android.Widget
 
         public Java.Lang.Object GetItemAtPosition(int position) => RawAdapter?.GetItem(position);
 
-        public long GetItemIdAtPosition(int position) => RawAdapter?.GetItemId(position) ?? -1;
+        internal long GetItemIdAtPosition(int position) => RawAdapter?.GetItemId(position) ?? -1;
 
-        public void SetOnItemClickListener(IOnItemClickListener listener) => OnItemClickListener = listener;
-
-        public void SetOnItemSelectedListener(IOnItemSelectedListener listener) => OnItemSelectedListener = listener;
-
-        public bool PerformItemClick(View view, int position, long id)
+        internal bool PerformItemClick(View view, int position, long id)
         {
             ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));
-            OnItemClickListener?.OnItemClick(this, view, position, id);
-            return ItemClick != null || OnItemClickListener != null;
+            return ItemClick != null;
         }
 
         internal void RaiseItemSelected(View view, int position)
@@ -322,7 +227,6 @@ namespace Android.Widget
 
         internal void RaiseNothingSelected()
         {
-            NothingSelected?.Invoke(this, new NothingSelectedEventArgs());
             OnItemSelectedListener?.OnNothingSelected(this);
         }
 
@@ -373,38 +277,11 @@ namespace Android.Widget
             void OnScrollStateChanged(AbsListView view, ScrollState scrollState);
         }
 
-        public class ScrollEventArgs : EventArgs
-        {
-            public ScrollEventArgs(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount)
-            {
-                View = view;
-                FirstVisibleItem = firstVisibleItem;
-                VisibleItemCount = visibleItemCount;
-                TotalItemCount = totalItemCount;
-            }
-
-            public AbsListView View { get; }
-
-            public int FirstVisibleItem { get; }
-
-            public int VisibleItemCount { get; }
-
-            public int TotalItemCount { get; }
-        }
-
-        public event EventHandler<ScrollEventArgs> Scroll;
-
-        public int FirstVisiblePosition { get; internal set; }
-
-        public ChoiceMode ChoiceMode { get; set; }
-
-        public bool FastScrollEnabled { get; set; }
+        internal int FirstVisiblePosition { get; set; }
 
         public void SetOnScrollListener(IOnScrollListener listener) => scrollListener = listener;
 
-        public void SetSelection(int position) => FirstVisiblePosition = Math.Max(0, position);
-
-        public void SmoothScrollToPosition(int position) => SetSelection(position);
+        public void SmoothScrollToPosition(int position) => FirstVisiblePosition = Math.Max(0, position);
 
         /// <summary>Rows built, the visible window reported as a phone's list reports it after layout.</summary>
         protected void ReportScroll()
@@ -415,7 +292,6 @@ namespace Android.Widget
                 FirstVisiblePosition = Math.Max(0, total - VisibleRows);
             }
             int visible = Math.Min(VisibleRows, total - FirstVisiblePosition);
-            Scroll?.Invoke(this, new ScrollEventArgs(this, FirstVisiblePosition, visible, total));
             scrollListener?.OnScroll(this, FirstVisiblePosition, visible, total);
         }
 
@@ -457,8 +333,6 @@ namespace Android.Widget
             }
         }
 
-        public int DividerHeight { get; set; }
-
         /// <summary>Builds the rows again at the next layout.</summary>
         public void InvalidateViews() => WantRows();
 
@@ -480,13 +354,6 @@ namespace Android.Widget
             Layout();
             View row = GetChildAt(position);
             PerformItemClick(row, position, adapter.GetItemId(position));
-        }
-    }
-
-    public class GridView : ListView
-    {
-        public GridView(Context context) : base(context)
-        {
         }
     }
 
@@ -521,72 +388,6 @@ namespace Android.Widget
             void OnGroupExpand(int groupPosition);
         }
 
-        public interface IOnGroupCollapseListener
-        {
-            void OnGroupCollapse(int groupPosition);
-        }
-
-        public class GroupClickEventArgs : EventArgs
-        {
-            public GroupClickEventArgs(ExpandableListView parent, View clickedView, int groupPosition, long id)
-            {
-                Parent = parent;
-                ClickedView = clickedView;
-                GroupPosition = groupPosition;
-                Id = id;
-            }
-
-            public bool Handled { get; set; } = true;
-
-            public ExpandableListView Parent { get; }
-
-            public View ClickedView { get; }
-
-            public int GroupPosition { get; }
-
-            public long Id { get; }
-        }
-
-        public class ChildClickEventArgs : EventArgs
-        {
-            public ChildClickEventArgs(ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id)
-            {
-                Parent = parent;
-                ClickedView = clickedView;
-                GroupPosition = groupPosition;
-                ChildPosition = childPosition;
-                Id = id;
-            }
-
-            public bool Handled { get; set; } = true;
-
-            public ExpandableListView Parent { get; }
-
-            public View ClickedView { get; }
-
-            public int GroupPosition { get; }
-
-            public int ChildPosition { get; }
-
-            public long Id { get; }
-        }
-
-        public class GroupExpandEventArgs : EventArgs
-        {
-            public GroupExpandEventArgs(int groupPosition)
-            {
-                GroupPosition = groupPosition;
-            }
-
-            public int GroupPosition { get; }
-        }
-
-        public event EventHandler<GroupClickEventArgs> GroupClick;
-
-        public event EventHandler<ChildClickEventArgs> ChildClick;
-
-        public event EventHandler<GroupExpandEventArgs> GroupExpand;
-
         /// <summary>Each shown row: its group, and its child (-1 for the group's own row).</summary>
         internal List<(int Group, int Child)> RowPositions { get; } = new List<(int, int)>();
 
@@ -605,8 +406,6 @@ namespace Android.Widget
             WantRows();
         }
 
-        public IExpandableListAdapter ExpandableListAdapter => expandableAdapter;
-
         public void SetOnGroupClickListener(IOnGroupClickListener listener) => groupClickListener = listener;
 
         public void SetOnChildClickListener(IOnChildClickListener listener) => childClickListener = listener;
@@ -615,14 +414,12 @@ namespace Android.Widget
 
         public bool IsGroupExpanded(int groupPosition) => expandedGroups.Contains(groupPosition);
 
-        public bool ExpandGroup(int groupPosition)
+        internal bool ExpandGroup(int groupPosition)
         {
             if (!expandedGroups.Add(groupPosition))
             {
                 return false;
             }
-            (expandableAdapter as BaseExpandableListAdapter)?.OnGroupExpanded(groupPosition);
-            GroupExpand?.Invoke(this, new GroupExpandEventArgs(groupPosition));
             groupExpandListener?.OnGroupExpand(groupPosition);
             WantRows();
             return true;
@@ -634,7 +431,6 @@ namespace Android.Widget
             {
                 return false;
             }
-            (expandableAdapter as BaseExpandableListAdapter)?.OnGroupCollapsed(groupPosition);
             WantRows();
             return true;
         }
@@ -671,17 +467,7 @@ namespace Android.Widget
             var (group, child) = RowPositions[row];
             if (child < 0)
             {
-                bool handled = false;
-                if (GroupClick != null)
-                {
-                    var args = new GroupClickEventArgs(this, view, group, group);
-                    GroupClick(this, args);
-                    handled = args.Handled;
-                }
-                if (groupClickListener != null)
-                {
-                    handled |= groupClickListener.OnGroupClick(this, view, group, group);
-                }
+                bool handled = groupClickListener != null && groupClickListener.OnGroupClick(this, view, group, group);
                 if (!handled)
                 {
                     if (IsGroupExpanded(group))
@@ -694,10 +480,6 @@ namespace Android.Widget
                     }
                 }
                 return;
-            }
-            if (ChildClick != null)
-            {
-                ChildClick(this, new ChildClickEventArgs(this, view, group, child, child));
             }
             childClickListener?.OnChildClick(this, view, group, child, child);
         }
@@ -737,22 +519,14 @@ namespace Android.Widget
 
         internal override IAdapter RawAdapter => adapter;
 
-        public string Prompt { get; set; }
-
         public int SelectedItemPosition => selectedPosition;
 
-        public long SelectedItemId => selectedPosition < 0 ? long.MinValue : adapter.GetItemId(selectedPosition);
-
-        public Java.Lang.Object SelectedItem => selectedPosition < 0 ? null : adapter.GetItem(selectedPosition);
-
-        public View SelectedView => GetChildAt(0);
+        internal View SelectedView => GetChildAt(0);
 
         /// <summary>True while the device shows the spinner's drop-down list (after a tap).</summary>
         internal bool IsOpen { get; set; }
 
-        public void SetSelection(int position) => SetSelection(position, false);
-
-        public void SetSelection(int position, bool animate)
+        internal void SetSelection(int position)
         {
             selectedPosition = position;
             WantRows();

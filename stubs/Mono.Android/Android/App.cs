@@ -17,14 +17,6 @@ namespace Android.App
         Ok = -1
     }
 
-    public enum LaunchMode
-    {
-        Multiple = 0,
-        SingleTop = 1,
-        SingleTask = 2,
-        SingleInstance = 3
-    }
-
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ActivityAttribute : Attribute
     {
@@ -32,15 +24,7 @@ namespace Android.App
 
         public string Theme { get; set; }
 
-        public string Name { get; set; }
-
-        public int Icon { get; set; }
-
         public bool MainLauncher { get; set; }
-
-        public bool NoHistory { get; set; }
-
-        public LaunchMode LaunchMode { get; set; }
 
         public ScreenOrientation ScreenOrientation { get; set; }
 
@@ -72,18 +56,12 @@ namespace Android.App
 
         public bool IsFinishing { get; internal set; }
 
-        public bool IsDestroyed { get; internal set; }
-
 
         /// <summary>The root of the view tree set by SetContentView.</summary>
         internal View ContentView => contentView;
 
         /// <summary>The options menu, made by OnCreateOptionsMenu when the activity is first shown.</summary>
         internal IMenu OptionsMenu { get; set; }
-
-        internal Result ResultCode { get; private set; } = Result.Canceled;
-
-        internal Intent ResultData { get; private set; }
 
         internal int RequestCode { get; set; } = -1;
 
@@ -140,11 +118,7 @@ namespace Android.App
 
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
 
-        public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
-
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
-
-        public void InvalidateOptionsMenu() => DroidDevice.ActivityStack.RequestOptionsMenu(this);
 
         internal void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
 
@@ -171,7 +145,6 @@ namespace Android.App
         public virtual void SetContentView(View view)
         {
             contentView = view;
-            Window.DecorView = view;
         }
 
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
@@ -183,14 +156,6 @@ namespace Android.App
         public void StartActivityForResult(Intent intent, int requestCode) => DroidDevice.ActivityStack.Start(intent, this, requestCode);
 
         public void StartActivityForResult(Type activityType, int requestCode) => StartActivityForResult(new Intent(this, activityType), requestCode);
-
-        public void SetResult(Result resultCode) => SetResult(resultCode, null);
-
-        public void SetResult(Result resultCode, Intent data)
-        {
-            ResultCode = resultCode;
-            ResultData = data;
-        }
 
         public virtual void Finish() => DroidDevice.ActivityStack.Finish(this);
 
@@ -210,10 +175,6 @@ namespace Android.App
         }
 
         public void RequestPermissions(string[] permissions, int requestCode) => DroidDevice.ActivityStack.RequestPermissions(this, permissions, requestCode);
-
-        public Permission CheckSelfPermission(string permission) => Permission.Granted;
-
-        public bool ShouldShowRequestPermissionRationale(string permission) => false;
 
         /// <summary>The app's own folder for files of a kind, under the device's data folder.</summary>
         public Java.IO.File GetExternalFilesDir(string type)
@@ -236,7 +197,7 @@ namespace Android.App
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
     }
 
-    public class Dialog : Java.Lang.Object, IDialogInterface
+    public class Dialog : Java.Lang.Object
     {
         View contentView;
 
@@ -248,12 +209,6 @@ namespace Android.App
         public Dialog(Context context, int themeResId) : this(context)
         {
         }
-
-        public event EventHandler DismissEvent;
-
-        public event EventHandler CancelEvent;
-
-        public event EventHandler ShowEvent;
 
         public Context Context { get; }
 
@@ -278,13 +233,7 @@ namespace Android.App
 
         public void SetContentView(int layoutResID) => contentView = LayoutInflater.From(Context).Inflate(layoutResID, null);
 
-        public T FindViewById<T>(int id) where T : View => (T)contentView?.FindViewById(id);
-
         public void SetCancelable(bool flag) => Cancelable = flag;
-
-        public void SetCanceledOnTouchOutside(bool cancel)
-        {
-        }
 
         public virtual void Show()
         {
@@ -294,10 +243,7 @@ namespace Android.App
             }
             IsShowing = true;
             DroidDevice.Device.ShowDialog(this);
-            ShowEvent?.Invoke(this, EventArgs.Empty);
         }
-
-        public void Hide() => Dismiss();
 
         public virtual void Dismiss()
         {
@@ -307,12 +253,10 @@ namespace Android.App
             }
             IsShowing = false;
             DroidDevice.Device.CloseDialog(this);
-            DismissEvent?.Invoke(this, EventArgs.Empty);
         }
 
         public void Cancel()
         {
-            CancelEvent?.Invoke(this, EventArgs.Empty);
             Dismiss();
         }
 
@@ -422,12 +366,6 @@ namespace Android.App
                 return this;
             }
 
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                parameters.SetButton((int)DialogButtonType.Neutral, text, handler);
-                return this;
-            }
-
             public AlertDialog Create()
             {
                 var dialog = new AlertDialog(context);
@@ -447,12 +385,6 @@ namespace Android.App
     public class ProgressDialog : AlertDialog
     {
         public ProgressDialog(Context context) : base(context)
-        {
-        }
-
-        public bool Indeterminate { get; set; }
-
-        public void SetProgressStyle(int style)
         {
         }
     }
@@ -520,10 +452,6 @@ namespace Android
             public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
 
             public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
-
-            public const string Internet = "android.permission.INTERNET";
-
-            public const string AccessNetworkState = "android.permission.ACCESS_NETWORK_STATE";
         }
     }
 }

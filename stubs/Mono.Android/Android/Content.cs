@@ -17,8 +17,6 @@ namespace Android.Content
 
         public const string ConnectivityService = "connectivity";
 
-        public const string WindowService = "window";
-
         public virtual Java.Lang.Object GetSystemService(string name)
         {
             switch (name)
@@ -29,8 +27,6 @@ namespace Android.Content
                     return new Android.Views.InputMethods.InputMethodManager();
                 case ConnectivityService:
                     return new Android.Net.ConnectivityManager();
-                case WindowService:
-                    return new WindowManagerImplementation();
             }
             return null;
         }
@@ -38,8 +34,6 @@ namespace Android.Content
         public virtual Resources Resources => Resources.Instance;
 
         public ContentResolver ContentResolver { get; } = new ContentResolver();
-
-        public virtual Context ApplicationContext => Android.App.Application.Context;
 
         public virtual string PackageName => DroidDevice.AppResources.PackageName;
 
@@ -65,25 +59,11 @@ namespace Android.Content
         }
     }
 
-    [Flags]
-    public enum ActivityFlags
-    {
-        NoHistory = 0x40000000,
-        ClearTop = 0x4000000,
-        NewTask = 0x10000000,
-        ClearTask = 0x8000,
-        SingleTop = 0x20000000
-    }
-
     public class Intent : Java.Lang.Object
     {
         public const string ActionView = "android.intent.action.VIEW";
 
         public const string ActionPick = "android.intent.action.PICK";
-
-        public const string ActionGetContent = "android.intent.action.GET_CONTENT";
-
-        public const string ActionSend = "android.intent.action.SEND";
 
         public const string ActionMediaScannerScanFile = "android.intent.action.MEDIA_SCANNER_SCAN_FILE";
 
@@ -118,17 +98,9 @@ namespace Android.Content
 
         public string Type { get; set; }
 
-        public ActivityFlags Flags { get; set; }
-
         public Bundle Extras => extras;
 
         Bundle ExtrasToWrite => extras ?? (extras = new Bundle());
-
-        public Intent SetAction(string action)
-        {
-            Action = action;
-            return this;
-        }
 
         public Intent SetData(Android.Net.Uri data)
         {
@@ -139,18 +111,6 @@ namespace Android.Content
         public Intent SetType(string type)
         {
             Type = type;
-            return this;
-        }
-
-        public Intent SetFlags(ActivityFlags flags)
-        {
-            Flags = flags;
-            return this;
-        }
-
-        public Intent AddFlags(ActivityFlags flags)
-        {
-            Flags |= flags;
             return this;
         }
 
@@ -166,21 +126,9 @@ namespace Android.Content
             return this;
         }
 
-        public Intent PutExtra(string name, long value)
-        {
-            ExtrasToWrite.PutLong(name, value);
-            return this;
-        }
-
         public Intent PutExtra(string name, bool value)
         {
             ExtrasToWrite.PutBoolean(name, value);
-            return this;
-        }
-
-        public Intent PutExtra(string name, Bundle value)
-        {
-            ExtrasToWrite.PutBundle(name, value);
             return this;
         }
 
@@ -196,19 +144,7 @@ namespace Android.Content
             return this;
         }
 
-        public bool HasExtra(string name) => extras != null && extras.ContainsKey(name);
-
         public string GetStringExtra(string name) => extras?.GetString(name);
-
-        public int GetIntExtra(string name, int defaultValue) => extras == null ? defaultValue : extras.GetInt(name, defaultValue);
-
-        public long GetLongExtra(string name, long defaultValue) => extras == null ? defaultValue : extras.GetLong(name, defaultValue);
-
-        public bool GetBooleanExtra(string name, bool defaultValue) => extras == null ? defaultValue : extras.GetBoolean(name, defaultValue);
-
-        public Bundle GetBundleExtra(string name) => extras?.GetBundle(name);
-
-        public static Intent CreateChooser(Intent target, string title) => target;
     }
 
     public enum FileCreationMode
@@ -255,13 +191,6 @@ namespace Android.Content
         bool Commit();
 
         void Apply();
-    }
-
-    public interface IDialogInterface
-    {
-        void Dismiss();
-
-        void Cancel();
     }
 
     public enum DialogButtonType
@@ -328,8 +257,6 @@ namespace Android.Content.Res
         public string GetString(int id) => DroidDevice.AppResources.GetValue("string", id);
 
         public string GetString(int id, params object[] formatArgs) => string.Format(GetString(id), formatArgs);
-
-        public string[] GetStringArray(int id) => DroidDevice.AppResources.GetArray(id);
 
         public Android.Graphics.Color GetColor(int id) => Android.Graphics.Color.ParseColor(DroidDevice.AppResources.GetValue("color", id));
 

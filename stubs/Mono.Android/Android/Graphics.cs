@@ -24,15 +24,7 @@ namespace Android.Graphics
 
         int Argb { get; }
 
-        public byte A => (byte)(Argb >> 24);
-
-        public byte R => (byte)(Argb >> 16);
-
-        public byte G => (byte)(Argb >> 8);
-
-        public byte B => (byte)Argb;
-
-        public int ToArgb() => Argb;
+        byte A => (byte)(Argb >> 24);
 
         public static implicit operator int(Color color) => color.Argb;
 
@@ -41,8 +33,6 @@ namespace Android.Graphics
         public static Color White => new Color(unchecked((int)0xFFFFFFFF));
 
         public static Color Red => new Color(unchecked((int)0xFFFF0000));
-
-        public static Color Green => new Color(unchecked((int)0xFF00FF00));
 
         public static Color Blue => new Color(unchecked((int)0xFF0000FF));
 
@@ -76,40 +66,9 @@ namespace Android.Graphics
         public override string ToString() => A == 255 ? "#" + ((uint)Argb & 0xFFFFFF).ToString("X6") : "#" + ((uint)Argb).ToString("X8");
     }
 
-    public enum TypefaceStyle
-    {
-        Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldItalic = 3
-    }
-
-    [Flags]
-    public enum PaintFlags
-    {
-        AntiAlias = 1,
-        UnderlineText = 8,
-        StrikeThruText = 16
-    }
-
-    public class Typeface : Java.Lang.Object
-    {
-        public static Typeface Default { get; } = new Typeface();
-
-        public static Typeface DefaultBold { get; } = new Typeface();
-
-        public static Typeface Create(Typeface family, TypefaceStyle style) => family;
-    }
-
+    /// <summary>The app names it only in a `using static` line.</summary>
     public static class PorterDuff
     {
-        public enum Mode
-        {
-            Clear,
-            SrcAtop,
-            SrcIn,
-            Multiply
-        }
     }
 
     public class Bitmap : Java.Lang.Object
@@ -130,8 +89,6 @@ namespace Android.Graphics
         public sealed class CompressFormat
         {
             public static CompressFormat Jpeg { get; } = new CompressFormat();
-
-            public static CompressFormat Png { get; } = new CompressFormat();
         }
 
         /// <summary>The bytes of the image file this bitmap was read from (empty for a new one).</summary>
@@ -141,14 +98,13 @@ namespace Android.Graphics
 
         public int Height { get; }
 
-        public bool IsRecycled { get; private set; }
-
         public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(new byte[0], width, height);
 
         public Config GetConfig() => Config.Argb8888;
 
         public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height) => new Bitmap(source.Data, width, height);
 
+        /// <summary>A turn of 90 or 270 degrees swaps the width and height.</summary>
         public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height, Matrix matrix, bool filter)
         {
             bool turned = matrix != null && Math.Abs(matrix.Rotation % 180) == 90;
@@ -164,22 +120,14 @@ namespace Android.Graphics
             return true;
         }
 
-        public void Recycle() => IsRecycled = true;
+        /// <summary>Nothing to free: the stand-in keeps no pixels.</summary>
+        public void Recycle()
+        {
+        }
     }
 
     public static class BitmapFactory
     {
-        public class Options : Java.Lang.Object
-        {
-            public bool InJustDecodeBounds { get; set; }
-
-            public int InSampleSize { get; set; }
-
-            public int OutWidth { get; set; }
-
-            public int OutHeight { get; set; }
-        }
-
         public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
         {
             byte[] image = new byte[length];
@@ -189,19 +137,6 @@ namespace Android.Graphics
         }
 
         public static Bitmap DecodeFile(string pathName) => File.Exists(pathName) ? DecodeByteArray(File.ReadAllBytes(pathName), 0, (int)new FileInfo(pathName).Length) : null;
-
-        public static Bitmap DecodeFile(string pathName, Options options)
-        {
-            Bitmap bitmap = DecodeFile(pathName);
-            if (bitmap != null && options != null)
-            {
-                options.OutWidth = bitmap.Width;
-                options.OutHeight = bitmap.Height;
-            }
-            return options != null && options.InJustDecodeBounds ? null : bitmap;
-        }
-
-        public static Bitmap DecodeResource(Android.Content.Res.Resources resources, int id) => new Bitmap(new byte[0], 1, 1);
 
         /// <summary>The width and height a PNG, GIF or JPEG header gives; (0, 0) for anything else.</summary>
         static (int, int) ImageSize(byte[] image)
@@ -243,10 +178,6 @@ namespace Android.Graphics
             Rotation += degrees;
             return true;
         }
-
-        public bool PreRotate(float degrees) => PostRotate(degrees);
-
-        public bool PostScale(float sx, float sy) => true;
     }
 
     public class Shader : Java.Lang.Object
@@ -272,13 +203,6 @@ namespace Android.Graphics
         {
         }
 
-        public Paint(PaintFlags flags)
-        {
-            Flags = flags;
-        }
-
-        public PaintFlags Flags { get; set; }
-
         public bool AntiAlias { get; set; }
 
         public Color Color { get; set; }
@@ -293,10 +217,6 @@ namespace Android.Graphics
         }
 
         public void DrawCircle(float cx, float cy, float radius, Paint paint)
-        {
-        }
-
-        public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint)
         {
         }
     }
@@ -317,14 +237,6 @@ namespace Android.Graphics.Drawables
 
         /// <summary>The drawable resource this one was loaded from, 0 for one made in code.</summary>
         internal int ResourceId { get; }
-
-        public void SetColorFilter(Color color, PorterDuff.Mode mode)
-        {
-        }
-
-        public void SetTint(int tintColor)
-        {
-        }
     }
 
     public class ColorDrawable : Drawable
@@ -339,10 +251,6 @@ namespace Android.Graphics.Drawables
 
     public class GradientDrawable : Drawable
     {
-        public Color Color { get; private set; }
-
-        public void SetColor(int argb) => Color = new Color(argb);
-
         public void SetCornerRadius(float radius)
         {
         }
@@ -350,15 +258,5 @@ namespace Android.Graphics.Drawables
         public void SetStroke(int width, int color)
         {
         }
-
-        public void SetShape(ShapeType shape)
-        {
-        }
-    }
-
-    public enum ShapeType
-    {
-        Rectangle = 0,
-        Oval = 1
     }
 }

@@ -11,17 +11,6 @@ namespace Android.Util
         public int WidthPixels { get; set; } = 1080;
 
         public int HeightPixels { get; set; } = 1920;
-
-        public float Density { get; set; } = 2.625f;
-    }
-
-    public static class Log
-    {
-        public static int Debug(string tag, string message) => 0;
-
-        public static int Error(string tag, string message) => 0;
-
-        public static int Info(string tag, string message) => 0;
     }
 }
 
@@ -30,8 +19,6 @@ namespace Android.OS
     public static class Environment
     {
         public const string DirectoryPictures = "Pictures";
-
-        public const string DirectoryDcim = "DCIM";
     }
 }
 
@@ -42,10 +29,6 @@ namespace Android.Database
         int Count { get; }
 
         bool MoveToFirst();
-
-        bool MoveToNext();
-
-        int GetColumnIndex(string columnName);
 
         int GetColumnIndexOrThrow(string columnName);
 
@@ -75,11 +58,7 @@ namespace Android.Content
 
             public bool MoveToFirst() => true;
 
-            public bool MoveToNext() => false;
-
-            public int GetColumnIndex(string columnName) => columnName == Android.Provider.MediaStore.Images.Media.InterfaceConsts.Data ? 0 : -1;
-
-            public int GetColumnIndexOrThrow(string columnName) => GetColumnIndex(columnName) >= 0 ? 0 : throw new System.ArgumentException(columnName);
+            public int GetColumnIndexOrThrow(string columnName) => columnName == Android.Provider.MediaStore.Images.Media.InterfaceConsts.Data ? 0 : throw new System.ArgumentException(columnName);
 
             public string GetString(int columnIndex) => path;
 
@@ -102,8 +81,6 @@ namespace Android.Provider
         {
             public static class Media
             {
-                public static Android.Net.Uri ExternalContentUri { get; } = Android.Net.Uri.Parse("content://media/external/images/media");
-
                 public static class InterfaceConsts
                 {
                     public const string Data = "_data";
@@ -120,14 +97,6 @@ namespace Android.Media
     {
         public const string TagOrientation = "Orientation";
 
-        public const int OrientationNormal = 1;
-
-        public const int OrientationRotate90 = 6;
-
-        public const int OrientationRotate180 = 3;
-
-        public const int OrientationRotate270 = 8;
-
         public ExifInterface(string filename)
         {
         }
@@ -143,18 +112,12 @@ namespace Android
     {
         public static class Layout
         {
-            public const int SimpleListItem1 = 17367043;
-
-            public const int SimpleSpinnerItem = 17367048;
-
             public const int SimpleSpinnerDropDownItem = 17367049;
         }
 
         public static class Id
         {
             public const int Text1 = 16908308;
-
-            public const int Home = 16908332;
         }
     }
 }
@@ -195,7 +158,6 @@ namespace Android.Preferences
 {
     public static class PreferenceManager
     {
-        public static Android.Content.ISharedPreferences GetDefaultSharedPreferences(Android.Content.Context context) => DroidDevice.SharedPreferencesFile.Open(context.PackageName + "_preferences");
     }
 }
 

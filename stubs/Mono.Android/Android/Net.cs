@@ -25,10 +25,6 @@ namespace Android.Net
     public class NetworkInfo : Java.Lang.Object
     {
         public bool IsConnected => DroidDevice.Device.Online;
-
-        public bool IsConnectedOrConnecting => IsConnected;
-
-        public bool IsAvailable => IsConnected;
     }
 
     public class ConnectivityManager : Java.Lang.Object

@@ -13,17 +13,6 @@ namespace Android.Runtime
     {
     }
 
-    [AttributeUsage(AttributeTargets.All)]
-    public sealed class RegisterAttribute : Attribute
-    {
-        public RegisterAttribute(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
-    }
-
     public static class Extensions
     {
         public static TResult JavaCast<TResult>(this IJavaObject instance) where TResult : class

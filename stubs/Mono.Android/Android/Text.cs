@@ -22,27 +22,11 @@ namespace Android.Text
         ModeCompact = 63
     }
 
-    [Flags]
-    public enum InputTypes
-    {
-        Null = 0,
-        ClassText = 1,
-        ClassNumber = 2,
-        ClassPhone = 3,
-        TextVariationEmailAddress = 32,
-        TextVariationPassword = 128,
-        TextFlagMultiLine = 131072
-    }
-
     public interface ISpanned : Java.Lang.ICharSequence
     {
     }
 
-    public interface IEditable : Java.Lang.ICharSequence
-    {
-    }
-
-    public class SpannableString : Java.Lang.Object, ISpanned, IEditable
+    public class SpannableString : Java.Lang.Object, ISpanned
     {
         readonly string text;
 
@@ -59,11 +43,7 @@ namespace Android.Text
 
         public int Length() => text.Length;
 
-        public char CharAt(int index) => text[index];
-
         public void SetSpan(Java.Lang.Object what, int start, int end, SpanTypes flags) => spans.Add((what, start, end));
-
-        public void RemoveSpan(Java.Lang.Object what) => spans.RemoveAll(span => span.What == what);
 
         /// <summary>The clickable parts, in the order they were set: their text and span.</summary>
         internal List<(string Text, Style.ClickableSpan Span)> ClickableSpans => spans
@@ -74,18 +54,9 @@ namespace Android.Text
         public override string ToString() => text;
     }
 
-    public class SpannableStringBuilder : SpannableString
-    {
-        public SpannableStringBuilder(string text) : base(text)
-        {
-        }
-    }
-
     public class TextPaint : Android.Graphics.Paint
     {
         public bool UnderlineText { get; set; }
-
-        public Android.Graphics.Color LinkColor { get; set; }
     }
 
     public static class Html
@@ -102,31 +73,12 @@ namespace Android.Text
 
     public class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(string text, int start, int before, int after)
+        public TextChangedEventArgs(string text)
         {
             Text = text;
-            Start = start;
-            BeforeCount = before;
-            AfterCount = after;
         }
 
         public IEnumerable<char> Text { get; }
-
-        public int Start { get; }
-
-        public int BeforeCount { get; }
-
-        public int AfterCount { get; }
-    }
-
-    public class AfterTextChangedEventArgs : EventArgs
-    {
-        public AfterTextChangedEventArgs(IEditable editable)
-        {
-            Editable = editable;
-        }
-
-        public IEditable Editable { get; }
     }
 }
 
@@ -141,27 +93,10 @@ namespace Android.Text.Style
 
     public class ForegroundColorSpan : CharacterStyle
     {
+        /// <summary>The device prints plain text: the colour changes nothing it shows.</summary>
         public ForegroundColorSpan(Android.Graphics.Color color)
         {
-            ForegroundColor = color;
         }
-
-        public ForegroundColorSpan(int color) : this(new Android.Graphics.Color(color))
-        {
-        }
-
-        public Android.Graphics.Color ForegroundColor { get; }
-    }
-
-    public class StyleSpan : CharacterStyle
-    {
-        public StyleSpan(Android.Graphics.TypefaceStyle style)
-        {
-        }
-    }
-
-    public class UnderlineSpan : CharacterStyle
-    {
     }
 
     public abstract class ClickableSpan : CharacterStyle
@@ -179,12 +114,5 @@ namespace Android.Text.Method
     public class LinkMovementMethod : Java.Lang.Object, IMovementMethod
     {
         public static LinkMovementMethod Instance { get; } = new LinkMovementMethod();
-
-        public static IMovementMethod GetInstance() => Instance;
-    }
-
-    public class PasswordTransformationMethod : Java.Lang.Object
-    {
-        public static PasswordTransformationMethod Instance { get; } = new PasswordTransformationMethod();
     }
 }

@@ -17,21 +17,6 @@ namespace Android.Views
     }
 
     [Flags]
-    public enum GravityFlags
-    {
-        NoGravity = 0,
-        Center = 17,
-        CenterHorizontal = 1,
-        CenterVertical = 16,
-        Left = 3,
-        Right = 5,
-        Top = 48,
-        Bottom = 80,
-        Start = 8388611,
-        End = 8388613
-    }
-
-    [Flags]
     public enum SoftInput
     {
         StateUnspecified = 0,
@@ -39,15 +24,6 @@ namespace Android.Views
         StateAlwaysHidden = 3,
         AdjustResize = 16,
         AdjustPan = 32
-    }
-
-    [Flags]
-    public enum WindowManagerFlags
-    {
-        DimBehind = 2,
-        NotTouchable = 16,
-        DrawsSystemBarBackgrounds = -2147483648,
-        TranslucentStatus = 67108864
     }
 
     public enum MotionEventActions
@@ -75,23 +51,11 @@ namespace Android.Views
         }
 
         public MotionEventActions Action { get; }
-
-        public MotionEventActions ActionMasked => Action;
-
-        public float GetX() => 0;
-
-        public float GetY() => 0;
-
-        public float RawX => 0;
-
-        public float RawY => 0;
     }
 
     public class View : Java.Lang.Object, IBinder
     {
         public const int NoId = -1;
-
-        IOnClickListener clickListener;
 
         IOnTouchListener touchListener;
 
@@ -110,11 +74,6 @@ namespace Android.Views
             bool OnTouch(View v, MotionEvent e);
         }
 
-        public interface IOnFocusChangeListener
-        {
-            void OnFocusChange(View v, bool hasFocus);
-        }
-
         public class TouchEventArgs : EventArgs
         {
             public TouchEventArgs(bool handled, MotionEvent e)
@@ -128,28 +87,9 @@ namespace Android.Views
             public MotionEvent Event { get; }
         }
 
-        public class FocusChangeEventArgs : EventArgs
-        {
-            public FocusChangeEventArgs(bool hasFocus)
-            {
-                HasFocus = hasFocus;
-            }
-
-            public bool HasFocus { get; }
-        }
-
-        public class LongClickEventArgs : EventArgs
-        {
-            public bool Handled { get; set; } = true;
-        }
-
         public event EventHandler Click;
 
         public event EventHandler<TouchEventArgs> Touch;
-
-        public event EventHandler<LongClickEventArgs> LongClick;
-
-        public event EventHandler<FocusChangeEventArgs> FocusChange;
 
         public Context Context { get; }
 
@@ -165,33 +105,15 @@ namespace Android.Views
 
         public bool Focusable { get; set; }
 
-        public bool FocusableInTouchMode { get; set; }
-
         public bool Selected { get; set; }
-
-        public bool Activated { get; set; }
 
         public bool Pressed { get; set; }
 
-        public int MinimumHeight { get; private set; }
-
-        public int MinimumWidth { get; private set; }
-
-        public bool HasOnClickListeners => Click != null || clickListener != null;
+        public bool HasOnClickListeners => Click != null;
 
         public float Alpha { get; set; } = 1;
 
-        public float Rotation { get; set; }
-
-        public float Elevation { get; set; }
-
-        public bool IsFocused { get; private set; }
-
-        public bool HasFocus => IsFocused;
-
         public IViewParent Parent { get; internal set; }
-
-        public View RootView => Parent is View parentView ? parentView.RootView : this;
 
         public IBinder WindowToken => this;
 
@@ -205,8 +127,6 @@ namespace Android.Views
 
         public int Height => 100;
 
-        public bool IsShown => Visibility == ViewStates.Visible && (Parent == null || !(Parent is View parentView) || parentView.IsShown);
-
         internal bool HasTouchHandlers => Touch != null || touchListener != null;
 
         public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
@@ -215,18 +135,13 @@ namespace Android.Views
 
         public void SetBackgroundDrawable(Drawable background) => Background = background;
 
-        public void SetMinimumHeight(int minHeight) => MinimumHeight = minHeight;
-
-        public void SetMinimumWidth(int minWidth) => MinimumWidth = minWidth;
-
-        public void SetPadding(int left, int top, int right, int bottom)
+        /// <summary>The device lays nothing out, so sizes change nothing it shows.</summary>
+        public void SetMinimumHeight(int minHeight)
         {
         }
 
-        public void SetOnClickListener(IOnClickListener listener)
+        public void SetMinimumWidth(int minWidth)
         {
-            clickListener = listener;
-            Clickable = true;
         }
 
         public void SetOnTouchListener(IOnTouchListener listener) => touchListener = listener;
@@ -239,7 +154,6 @@ namespace Android.Views
             }
             OnClicking();
             Click?.Invoke(this, EventArgs.Empty);
-            clickListener?.OnClick(this);
             return true;
         }
 
@@ -273,33 +187,22 @@ namespace Android.Views
             }
         }
 
-        public bool PerformLongClick()
-        {
-            LongClick?.Invoke(this, new LongClickEventArgs());
-            return true;
-        }
-
+        /// <summary>The view becomes its activity's CurrentFocus.</summary>
         public bool RequestFocus()
         {
             if (Context is Android.App.Activity activity)
             {
-                activity.CurrentFocus?.SetFocused(false);
                 activity.CurrentFocus = this;
             }
-            SetFocused(true);
             return true;
         }
 
-        public void ClearFocus() => SetFocused(false);
-
-        void SetFocused(bool focused)
+        public void ClearFocus()
         {
-            if (IsFocused == focused)
+            if (Context is Android.App.Activity activity && activity.CurrentFocus == this)
             {
-                return;
+                activity.CurrentFocus = null;
             }
-            IsFocused = focused;
-            FocusChange?.Invoke(this, new FocusChangeEventArgs(focused));
         }
 
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
@@ -310,20 +213,6 @@ namespace Android.Views
         {
             DroidDevice.MainLoop.Post(action);
             return true;
-        }
-
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            DroidDevice.MainLoop.PostDelayed(action, delayMillis);
-            return true;
-        }
-
-        public void Invalidate()
-        {
-        }
-
-        public void RequestLayout()
-        {
         }
 
         /// <summary>The state the device prints after the view's id and type.</summary>
@@ -342,8 +231,6 @@ namespace Android.Views
         {
             public const int MatchParent = -1;
 
-            public const int WrapContent = -2;
-
             public LayoutParams(int width, int height)
             {
                 Width = width;
@@ -361,20 +248,9 @@ namespace Android.Views
             {
             }
 
-            public int LeftMargin { get; set; }
-
-            public int TopMargin { get; set; }
-
-            public int RightMargin { get; set; }
-
-            public int BottomMargin { get; set; }
-
+            /// <summary>The device lays nothing out, so margins change nothing it shows.</summary>
             public void SetMargins(int left, int top, int right, int bottom)
             {
-                LeftMargin = left;
-                TopMargin = top;
-                RightMargin = right;
-                BottomMargin = bottom;
             }
         }
 
@@ -544,21 +420,10 @@ namespace Android.Views
         {
         }
 
-        public GravityFlags Gravity { get; set; }
-
-        public int X { get; set; }
-
-        public int Y { get; set; }
-
-        public float DimAmount { get; set; }
-
-        public SoftInput SoftInputMode { get; set; }
-
         public int CopyFrom(WindowManagerLayoutParams other)
         {
             Width = other.Width;
             Height = other.Height;
-            Gravity = other.Gravity;
             return 0;
         }
     }
@@ -569,7 +434,6 @@ namespace Android.Views
         {
             outMetrics.WidthPixels = 1080;
             outMetrics.HeightPixels = 1920;
-            outMetrics.Density = 2.625f;
         }
 
         public int Width => 1080;
@@ -591,39 +455,7 @@ namespace Android.Views
     {
         public WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
 
-        public View DecorView { get; internal set; }
-
-        public void SetLayout(int width, int height)
-        {
-            Attributes.Width = width;
-            Attributes.Height = height;
-        }
-
         public void SetBackgroundDrawable(Drawable drawable)
-        {
-        }
-
-        public void SetBackgroundDrawableResource(int resid)
-        {
-        }
-
-        public void SetSoftInputMode(SoftInput mode) => Attributes.SoftInputMode = mode;
-
-        public void SetGravity(GravityFlags gravity) => Attributes.Gravity = gravity;
-
-        public void AddFlags(WindowManagerFlags flags)
-        {
-        }
-
-        public void ClearFlags(WindowManagerFlags flags)
-        {
-        }
-
-        public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask)
-        {
-        }
-
-        public void SetStatusBarColor(Color color)
         {
         }
     }
@@ -638,21 +470,9 @@ namespace Android.Views.InputMethods
         NotAlways = 2
     }
 
-    public enum ShowFlags
-    {
-        Implicit = 1,
-        Forced = 2
-    }
-
     /// <summary>The soft keyboard: the device has none, so showing and hiding change nothing.</summary>
     public class InputMethodManager : Java.Lang.Object
     {
         public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags) => true;
-
-        public bool ShowSoftInput(View view, ShowFlags flags) => true;
-
-        public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags)
-        {
-        }
     }
 }

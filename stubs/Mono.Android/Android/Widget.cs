@@ -16,24 +16,11 @@ namespace Android.Widget
         Long = 1
     }
 
-    public enum Orientation
-    {
-        Horizontal = 0,
-        Vertical = 1
-    }
-
     public enum ScrollState
     {
         Idle = 0,
         TouchScroll = 1,
         Fling = 2
-    }
-
-    public enum ChoiceMode
-    {
-        None = 0,
-        Single = 1,
-        Multiple = 2
     }
 
     public class TextView : View
@@ -52,8 +39,6 @@ namespace Android.Widget
         }
 
         public event EventHandler<Android.Text.TextChangedEventArgs> TextChanged;
-
-        public event EventHandler<Android.Text.AfterTextChangedEventArgs> AfterTextChanged;
 
         public event EventHandler<EditorActionEventArgs> EditorAction;
 
@@ -78,8 +63,7 @@ namespace Android.Widget
                 string after = textFormatted.ToString();
                 if (before != after)
                 {
-                    TextChanged?.Invoke(this, new Android.Text.TextChangedEventArgs(after, 0, before.Length, after.Length));
-                    AfterTextChanged?.Invoke(this, new Android.Text.AfterTextChangedEventArgs(new Android.Text.SpannableString(after)));
+                    TextChanged?.Invoke(this, new Android.Text.TextChangedEventArgs(after));
                 }
             }
         }
@@ -90,27 +74,11 @@ namespace Android.Widget
 
         public Color CurrentTextColor { get; private set; } = Color.Black;
 
-        public float TextSize { get; set; }
-
-        public GravityFlags Gravity { get; set; }
-
-        public Android.Text.InputTypes InputType { get; set; }
-
-        public Typeface Typeface { get; set; }
-
-        public PaintFlags PaintFlags { get; set; }
-
         public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
 
         public bool ShowSoftInputOnFocus { get; set; } = true;
 
-        public void SetText(string text, BufferType type) => Text = text;
-
         public void SetText(Java.Lang.ICharSequence text, BufferType type) => TextFormatted = text;
-
-        public void SetText(int resid) => Text = Context.GetString(resid);
-
-        public void Append(string text) => Text = Text + text;
 
         public void SetTextColor(Color color) => CurrentTextColor = color;
 
@@ -120,15 +88,7 @@ namespace Android.Widget
         {
         }
 
-        public void SetTypeface(Typeface typeface, TypefaceStyle style) => Typeface = typeface;
-
-        public void SetError(string error, Android.Graphics.Drawables.Drawable icon) => Error = error;
-
         public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom)
-        {
-        }
-
-        public void SetSingleLine(bool singleLine)
         {
         }
 
@@ -168,19 +128,6 @@ namespace Android.Widget
         {
             Focusable = true;
         }
-
-        public int SelectionStart { get; private set; }
-
-        public void SetSelection(int index) => SelectionStart = index;
-
-        public void SelectAll() => SelectionStart = 0;
-    }
-
-    public class AutoCompleteTextView : EditText
-    {
-        public AutoCompleteTextView(Context context) : base(context)
-        {
-        }
     }
 
     public class Button : TextView
@@ -214,8 +161,6 @@ namespace Android.Widget
             public bool IsChecked { get; }
         }
 
-        IOnCheckedChangeListener checkedChangeListener;
-
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
 
         public bool Checked
@@ -229,19 +174,10 @@ namespace Android.Widget
                 }
                 isChecked = value;
                 CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
-                checkedChangeListener?.OnCheckedChanged(this, value);
             }
         }
 
-        public void SetOnCheckedChangeListener(IOnCheckedChangeListener listener) => checkedChangeListener = listener;
-
-        public virtual void Toggle() => Checked = !Checked;
-
-        public Android.Content.Res.ColorStateList ButtonTintList { get; set; }
-
-        public void SetButtonDrawable(int resid)
-        {
-        }
+        internal virtual void Toggle() => Checked = !Checked;
 
         internal override void OnClicking() => Toggle();
 
@@ -262,7 +198,7 @@ namespace Android.Widget
         }
 
         /// <summary>A radio button is checked by a tap and never unchecked by one.</summary>
-        public override void Toggle()
+        internal override void Toggle()
         {
             if (!Checked)
             {
@@ -274,13 +210,6 @@ namespace Android.Widget
     public class Switch : CompoundButton
     {
         public Switch(Context context) : base(context)
-        {
-        }
-    }
-
-    public class ToggleButton : CompoundButton
-    {
-        public ToggleButton(Context context) : base(context)
         {
         }
     }
@@ -300,22 +229,13 @@ namespace Android.Widget
         }
 
         /// <summary>The drawable resource id last given (0 when a bitmap or nothing is shown).</summary>
-        public int ImageResource { get; private set; }
-
-        public Bitmap ImageBitmap { get; private set; }
+        internal int ImageResource { get; private set; }
 
         public Android.Graphics.Drawables.Drawable Drawable { get; private set; }
 
         public void SetImageResource(int resId)
         {
             ImageResource = resId;
-            ImageBitmap = null;
-        }
-
-        public void SetImageBitmap(Bitmap bitmap)
-        {
-            ImageBitmap = bitmap;
-            ImageResource = 0;
         }
 
         public void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable)
@@ -324,29 +244,12 @@ namespace Android.Widget
             ImageResource = drawable?.ResourceId ?? 0;
         }
 
-        public void SetImageURI(Android.Net.Uri uri)
-        {
-            ImageResource = 0;
-        }
-
         public void SetScaleType(ScaleType scaleType)
-        {
-        }
-
-        public void SetColorFilter(Color color)
-        {
-        }
-
-        public void SetColorFilter(Color color, PorterDuff.Mode mode)
         {
         }
 
         internal override string Describe()
         {
-            if (ImageBitmap != null)
-            {
-                return "image " + ImageBitmap.Width + "x" + ImageBitmap.Height;
-            }
             return ImageResource != 0 ? "@drawable/" + DroidDevice.AppResources.NameOf("drawable", ImageResource) : null;
         }
     }
@@ -357,17 +260,6 @@ namespace Android.Widget
         {
             Clickable = true;
         }
-    }
-
-    public class ProgressBar : View
-    {
-        public ProgressBar(Context context) : base(context)
-        {
-        }
-
-        public int Progress { get; set; }
-
-        public bool Indeterminate { get; set; }
     }
 
     public class LinearLayout : ViewGroup
@@ -381,18 +273,7 @@ namespace Android.Widget
             public LayoutParams(int width, int height) : base(width, height)
             {
             }
-
-            public LayoutParams(int width, int height, float weight) : base(width, height)
-            {
-                Weight = weight;
-            }
-
-            public float Weight { get; set; }
-
-            public GravityFlags Gravity { get; set; }
         }
-
-        public Orientation Orientation { get; set; }
     }
 
     public class FrameLayout : ViewGroup
@@ -402,44 +283,9 @@ namespace Android.Widget
         }
     }
 
-    public class RelativeLayout : ViewGroup
-    {
-        public RelativeLayout(Context context) : base(context)
-        {
-        }
-    }
-
-    public class RadioGroup : LinearLayout
-    {
-        public RadioGroup(Context context) : base(context)
-        {
-        }
-    }
-
     public class ScrollView : FrameLayout
     {
         public ScrollView(Context context) : base(context)
-        {
-        }
-
-        public int ScrollY { get; private set; }
-
-        public void ScrollTo(int x, int y) => ScrollY = y;
-
-        public void SmoothScrollTo(int x, int y) => ScrollY = y;
-
-        public bool FullScroll(FocusSearchDirection direction) => true;
-    }
-
-    public enum FocusSearchDirection
-    {
-        Up = 33,
-        Down = 130
-    }
-
-    public class HorizontalScrollView : FrameLayout
-    {
-        public HorizontalScrollView(Context context) : base(context)
         {
         }
     }
@@ -451,39 +297,20 @@ namespace Android.Widget
         }
 
         public long MinDate { get; set; }
-
-        public long MaxDate { get; set; }
     }
 
     public class Toast : Java.Lang.Object
     {
-        Toast(string text, ToastLength duration)
+        Toast(string text)
         {
             Text = text;
-            Duration = duration;
         }
 
-        public string Text { get; private set; }
+        public string Text { get; }
 
-        public ToastLength Duration { get; set; }
-
-        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text, duration);
-
-        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context.GetString(resId), duration);
-
-        public static Toast MakeText(Context context, Java.Lang.ICharSequence text, ToastLength duration) => new Toast(text.ToString(), duration);
-
-        public void SetText(string text) => Text = text;
-
-        public void SetGravity(GravityFlags gravity, int xOffset, int yOffset)
-        {
-        }
+        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
 
         /// <summary>Printed by the device and kept in Device.Toasts.</summary>
         public void Show() => DroidDevice.Device.AddToast(Text);
-
-        public void Cancel()
-        {
-        }
     }
 }

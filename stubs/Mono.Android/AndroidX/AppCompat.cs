@@ -12,77 +12,25 @@ namespace AndroidX.AppCompat.App
     {
         public ActionBar SupportActionBar { get; private set; }
 
-        internal Widget.Toolbar SupportToolbar { get; private set; }
-
+        /// <summary>The toolbar shows the activity's title and options menu, which the device prints with the screen.</summary>
         public void SetSupportActionBar(Widget.Toolbar toolbar)
         {
-            SupportToolbar = toolbar;
-            SupportActionBar = new ActionBar(toolbar);
-        }
-
-        public virtual bool OnSupportNavigateUp()
-        {
-            OnBackPressed();
-            return true;
+            SupportActionBar = new ActionBar();
         }
     }
 
     public class ActionBar : Java.Lang.Object
     {
-        readonly Widget.Toolbar toolbar;
-
-        internal ActionBar(Widget.Toolbar toolbar)
+        internal ActionBar()
         {
-            this.toolbar = toolbar;
         }
-
-        public string Title
-        {
-            get => toolbar?.Title;
-            set
-            {
-                if (toolbar != null)
-                {
-                    toolbar.Title = value;
-                }
-            }
-        }
-
-        public bool IsShowing { get; private set; } = true;
 
         public void SetDisplayShowTitleEnabled(bool showTitle)
         {
         }
-
-        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp)
-        {
-        }
-
-        public void SetDisplayShowHomeEnabled(bool showHome)
-        {
-        }
-
-        public void SetHomeButtonEnabled(bool enabled)
-        {
-        }
-
-        public void SetHomeAsUpIndicator(int resId)
-        {
-        }
-
-        public void Hide() => IsShowing = false;
-
-        public void Show() => IsShowing = true;
     }
 
-    public class AppCompatDialog : Dialog
-    {
-        public AppCompatDialog(Context context) : base(context)
-        {
-        }
-    }
-
-    public class AlertDialog : AppCompatDialog
+    public class AlertDialog : Dialog
     {
         AlertDialog(Context context) : base(context)
         {
@@ -106,8 +54,6 @@ namespace AndroidX.AppCompat.App
             public Builder(Context context, int themeResId) : this(context)
             {
             }
-
-            public Context Context => context;
 
             public Builder SetTitle(string title)
             {
@@ -145,12 +91,6 @@ namespace AndroidX.AppCompat.App
                 return this;
             }
 
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                parameters.SetButton((int)DialogButtonType.Neutral, text, handler);
-                return this;
-            }
-
             public AlertDialog Create()
             {
                 var dialog = new AlertDialog(context);
@@ -170,30 +110,9 @@ namespace AndroidX.AppCompat.App
 
 namespace AndroidX.AppCompat.Widget
 {
-    public class AppCompatTextView : TextView
-    {
-        public AppCompatTextView(Context context) : base(context)
-        {
-        }
-    }
-
     public class AppCompatEditText : EditText
     {
         public AppCompatEditText(Context context) : base(context)
-        {
-        }
-    }
-
-    public class AppCompatButton : Button
-    {
-        public AppCompatButton(Context context) : base(context)
-        {
-        }
-    }
-
-    public class AppCompatImageView : ImageView
-    {
-        public AppCompatImageView(Context context) : base(context)
         {
         }
     }
@@ -212,17 +131,8 @@ namespace AndroidX.AppCompat.Widget
         }
     }
 
-    public class SwitchCompat : CompoundButton
-    {
-        public SwitchCompat(Context context) : base(context)
-        {
-        }
-    }
-
     public class Toolbar : ViewGroup
     {
-        IMenu menu;
-
         public Toolbar(Context context) : base(context)
         {
         }
@@ -231,37 +141,9 @@ namespace AndroidX.AppCompat.Widget
         {
         }
 
-        public class MenuItemClickEventArgs : EventArgs
-        {
-            public MenuItemClickEventArgs(IMenuItem item)
-            {
-                Item = item;
-            }
-
-            public IMenuItem Item { get; }
-
-            public bool Handled { get; set; } = true;
-        }
-
         public event EventHandler<NavigationClickEventArgs> NavigationClick;
 
-        public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
-
         public string Title { get; set; }
-
-        public string Subtitle { get; set; }
-
-        public IMenu Menu => menu ?? (menu = new DroidDevice.Menu(Context));
-
-        public void SetNavigationIcon(int resId)
-        {
-        }
-
-        public void SetTitleTextColor(Android.Graphics.Color color)
-        {
-        }
-
-        public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, Menu);
 
         /// <summary>A tap on the toolbar is a tap on its navigation (back) button.</summary>
         public override bool PerformClick()
@@ -270,24 +152,12 @@ namespace AndroidX.AppCompat.Widget
             return base.PerformClick();
         }
 
-        internal bool PerformMenuItemClick(IMenuItem item)
-        {
-            if (MenuItemClick == null)
-            {
-                return false;
-            }
-            MenuItemClick(this, new MenuItemClickEventArgs(item));
-            return true;
-        }
-
         internal override string Describe() => Title == null ? null : "\"" + Title + "\"";
     }
 
     public class SearchView : LinearLayout
     {
         IOnCloseListener closeListener;
-
-        IOnQueryTextListener queryTextListener;
 
         View.IOnClickListener searchClickListener;
 
@@ -300,13 +170,6 @@ namespace AndroidX.AppCompat.Widget
             bool OnClose();
         }
 
-        public interface IOnQueryTextListener
-        {
-            bool OnQueryTextChange(string newText);
-
-            bool OnQueryTextSubmit(string query);
-        }
-
         public class QueryTextSubmitEventArgs : EventArgs
         {
             public QueryTextSubmitEventArgs(string newText)
@@ -315,32 +178,9 @@ namespace AndroidX.AppCompat.Widget
             }
 
             public string NewText { get; }
-
-            public bool Handled { get; set; } = true;
-        }
-
-        public class QueryTextChangeEventArgs : EventArgs
-        {
-            public QueryTextChangeEventArgs(string newText)
-            {
-                NewText = newText;
-            }
-
-            public string NewText { get; }
-
-            public bool Handled { get; set; } = true;
-        }
-
-        public class CloseEventArgs : EventArgs
-        {
-            public bool Handled { get; set; } = true;
         }
 
         public event EventHandler<QueryTextSubmitEventArgs> QueryTextSubmit;
-
-        public event EventHandler<QueryTextChangeEventArgs> QueryTextChange;
-
-        public event EventHandler<CloseEventArgs> Close;
 
         public string Query { get; private set; } = "";
 
@@ -348,40 +188,18 @@ namespace AndroidX.AppCompat.Widget
 
         public int MaxWidth { get; set; }
 
-        public bool Iconified { get; set; } = true;
-
-        public void SetIconifiedByDefault(bool iconified) => Iconified = iconified;
+        internal bool Iconified { get; private set; } = true;
 
         public void SetOnCloseListener(IOnCloseListener listener) => closeListener = listener;
 
-        public void SetOnQueryTextListener(IOnQueryTextListener listener) => queryTextListener = listener;
-
         public void SetOnSearchClickListener(View.IOnClickListener listener) => searchClickListener = listener;
-
-        public void OnActionViewExpanded() => Iconified = false;
-
-        public void OnActionViewCollapsed() => Iconified = true;
-
-        public void SetQuery(string query, bool submit)
-        {
-            if (query != Query)
-            {
-                Query = query ?? "";
-                QueryTextChange?.Invoke(this, new QueryTextChangeEventArgs(Query));
-                queryTextListener?.OnQueryTextChange(Query);
-            }
-            if (submit)
-            {
-                QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(Query));
-                queryTextListener?.OnQueryTextSubmit(Query);
-            }
-        }
 
         /// <summary>The device's search: the search icon opens the field, then the text is typed and submitted.</summary>
         internal void Search(string text)
         {
             Expand();
-            SetQuery(text, true);
+            Query = text;
+            QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(Query));
         }
 
         /// <summary>A tap on the search icon opens the field.</summary>
@@ -397,18 +215,8 @@ namespace AndroidX.AppCompat.Widget
         /// <summary>The field's close button: clears the text, then closes it unless a listener keeps it open.</summary>
         internal void CloseSearch()
         {
-            SetQuery("", false);
-            bool keptOpen = false;
-            if (Close != null)
-            {
-                var args = new CloseEventArgs();
-                Close(this, args);
-                keptOpen = !args.Handled;
-            }
-            if (closeListener != null)
-            {
-                keptOpen |= closeListener.OnClose();
-            }
+            Query = "";
+            bool keptOpen = closeListener != null && closeListener.OnClose();
             if (!keptOpen)
             {
                 Iconified = true;

@@ -72,24 +72,6 @@ namespace DroidDevice
             activity.PerformStart();
             Resume(activity);
             RequestOptionsMenu(activity);
-            if (intent.Flags.HasFlag(ActivityFlags.ClearTask))
-            {
-                foreach (var other in stack.Where(other => other != activity).ToList())
-                {
-                    Destroy(other);
-                }
-            }
-            else if (intent.Flags.HasFlag(ActivityFlags.ClearTop))
-            {
-                var same = stack.Take(stack.Count - 1).LastOrDefault(other => other.GetType() == activity.GetType());
-                if (same != null)
-                {
-                    foreach (var other in stack.Skip(stack.IndexOf(same)).Where(other => other != activity).ToList())
-                    {
-                        Destroy(other);
-                    }
-                }
-            }
             if (previous != null && stack.Contains(previous) && !previous.IsStopped)
             {
                 Stop(previous);
@@ -128,7 +110,7 @@ namespace DroidDevice
                 Activity next = Top;
                 if (activity.Caller == next && activity.RequestCode >= 0)
                 {
-                    next.PerformActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
+                    next.PerformActivityResult(activity.RequestCode, Result.Canceled, null);
                 }
                 if (next.IsStopped)
                 {
@@ -154,7 +136,6 @@ namespace DroidDevice
             }
             (activity as FragmentActivity)?.SupportFragmentManager.DetachAll();
             activity.PerformDestroy();
-            activity.IsDestroyed = true;
             Device.CloseDialogsOf(activity);
         }
 
@@ -210,12 +191,11 @@ namespace DroidDevice
             activity.OnCreateOptionsMenu(menu);
             if (activity is FragmentActivity fragmentActivity)
             {
-                foreach (var fragment in fragmentActivity.SupportFragmentManager.Shown().Where(fragment => fragment.HasOptionsMenu))
+                foreach (var fragment in fragmentActivity.SupportFragmentManager.Shown.Where(fragment => fragment.HasOptionsMenu))
                 {
                     fragment.OnCreateOptionsMenu(menu, activity.MenuInflater);
                 }
             }
-            activity.OnPrepareOptionsMenu(menu);
             activity.OptionsMenu = menu;
         }
 
@@ -228,7 +208,7 @@ namespace DroidDevice
             }
             if (activity is FragmentActivity fragmentActivity)
             {
-                foreach (var fragment in fragmentActivity.SupportFragmentManager.Shown().Where(fragment => fragment.HasOptionsMenu))
+                foreach (var fragment in fragmentActivity.SupportFragmentManager.Shown.Where(fragment => fragment.HasOptionsMenu))
                 {
                     if (fragment.OnOptionsItemSelected(item))
                     {

@@ -89,7 +89,7 @@ namespace DroidDevice
             ActivityStack.Clear();
             MainLoop.Start();
             Type launcher = AppResources.LauncherActivity();
-            MainLoop.Invoke(() => ActivityStack.Start(new Intent(Application.Context, launcher).SetAction("android.intent.action.MAIN"), null, -1));
+            MainLoop.Invoke(() => ActivityStack.Start(new Intent(Application.Context, launcher), null, -1));
             WaitIdle();
         }
 
@@ -146,7 +146,7 @@ namespace DroidDevice
             }
         });
 
-        /// <summary>Picks a spinner's item or a tab by its position.</summary>
+        /// <summary>Picks a spinner's item by its position.</summary>
         public static void Pick(string id, int position) => Act(() =>
         {
             View view = FindShown(id, null, -1);
@@ -160,13 +160,9 @@ namespace DroidDevice
                 OpenSpinner = null;
                 spinner.Pick(position);
             }
-            else if (view is Google.Android.Material.Tabs.TabLayout tabs && position >= 0 && position < tabs.TabCount)
-            {
-                tabs.SelectTab(position);
-            }
             else
             {
-                throw new DeviceException(id + " is no spinner or tab bar with item " + position);
+                throw new DeviceException(id + " is no spinner");
             }
         });
 
@@ -221,7 +217,7 @@ namespace DroidDevice
             links[index].Span.OnClick(text);
         });
 
-        /// <summary>Taps an item of the options menu (or of a toolbar's menu) by its id name.</summary>
+        /// <summary>Taps an item of the options menu by its id name.</summary>
         public static void TapMenu(string id) => Act(() =>
         {
             Activity activity = Top();
@@ -230,25 +226,16 @@ namespace DroidDevice
                 throw new DeviceException("A dialog is open over the menu.");
             }
             int itemId = AppResources.IdOf("id", id);
-            foreach (var (menu, toolbar) in Menus(activity))
+            var item = activity.OptionsMenu?.FindItem(itemId);
+            if (item == null || !item.IsVisible)
             {
-                var item = menu.FindItem(itemId);
-                if (item == null || !item.IsVisible)
-                {
-                    continue;
-                }
-                if (toolbar != null && toolbar.PerformMenuItemClick(item))
-                {
-                    return;
-                }
-                ActivityStack.SelectMenuItem(activity, item);
-                if (item.ActionView is SearchView searchView)
-                {
-                    searchView.Expand();
-                }
-                return;
+                throw new DeviceException("No menu item " + id + " is shown.");
             }
-            throw new DeviceException("No menu item " + id + " is shown.");
+            ActivityStack.SelectMenuItem(activity, item);
+            if (item.ActionView is SearchView searchView)
+            {
+                searchView.Expand();
+            }
         });
 
         /// <summary>Types a search into the shown search view and submits it; no text closes the search.</summary>
@@ -369,21 +356,6 @@ namespace DroidDevice
 
         static Activity Top() => ActivityStack.Top ?? throw new DeviceException("No activity is shown.");
 
-        static IEnumerable<(IMenu, Toolbar)> Menus(Activity activity)
-        {
-            if (activity.OptionsMenu != null)
-            {
-                yield return (activity.OptionsMenu, null);
-            }
-            foreach (var toolbar in ScreenPrinter.ShownViews(activity.ContentView).OfType<Toolbar>())
-            {
-                if (((Menu)toolbar.Menu).Items.Count > 0)
-                {
-                    yield return (toolbar.Menu, toolbar);
-                }
-            }
-        }
-
         static IEnumerable<SearchView> SearchViews()
         {
             Dialog dialog = TopDialog;
@@ -392,7 +364,7 @@ namespace DroidDevice
                 return ScreenPrinter.ShownViews(dialog.ContentView).OfType<SearchView>();
             }
             Activity activity = Top();
-            var inMenus = Menus(activity).SelectMany(menu => ((Menu)menu.Item1).Items).Where(item => item.IsVisible).Select(item => item.ActionView).OfType<SearchView>();
+            var inMenus = (activity.OptionsMenu as Menu)?.Items.Where(item => item.IsVisible).Select(item => item.ActionView).OfType<SearchView>() ?? Enumerable.Empty<SearchView>();
             return inMenus.Concat(ScreenPrinter.ShownViews(activity.ContentView).OfType<SearchView>());
         }
 

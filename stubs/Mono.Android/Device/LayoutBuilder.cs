@@ -16,60 +16,15 @@ namespace DroidDevice
     {
         static readonly XNamespace android = AppResources.AndroidNamespace;
 
+        /// <summary>Element names whose class name alone doesn't tell the stand-in's class.</summary>
         static readonly Dictionary<string, Type> viewTypes = new Dictionary<string, Type>
         {
-            ["View"] = typeof(View),
-            ["Space"] = typeof(View),
-            ["TextView"] = typeof(TextView),
-            ["EditText"] = typeof(EditText),
-            ["AutoCompleteTextView"] = typeof(AutoCompleteTextView),
-            ["Button"] = typeof(Button),
-            ["ImageView"] = typeof(ImageView),
-            ["ImageButton"] = typeof(ImageButton),
-            ["CheckBox"] = typeof(CheckBox),
-            ["RadioButton"] = typeof(RadioButton),
-            ["RadioGroup"] = typeof(RadioGroup),
-            ["Switch"] = typeof(Switch),
-            ["ToggleButton"] = typeof(ToggleButton),
-            ["ProgressBar"] = typeof(ProgressBar),
-            ["Spinner"] = typeof(Spinner),
-            ["ListView"] = typeof(ListView),
-            ["GridView"] = typeof(GridView),
-            ["ExpandableListView"] = typeof(ExpandableListView),
-            ["ScrollView"] = typeof(ScrollView),
-            ["HorizontalScrollView"] = typeof(HorizontalScrollView),
-            ["LinearLayout"] = typeof(LinearLayout),
-            ["TableLayout"] = typeof(LinearLayout),
-            ["TableRow"] = typeof(LinearLayout),
-            ["FrameLayout"] = typeof(FrameLayout),
-            ["RelativeLayout"] = typeof(RelativeLayout),
-            ["DatePicker"] = typeof(DatePicker),
-            ["SearchView"] = typeof(AndroidX.AppCompat.Widget.SearchView),
-            ["WebView"] = typeof(Android.Webkit.WebView),
-            ["androidx.appcompat.widget.Toolbar"] = typeof(AndroidX.AppCompat.Widget.Toolbar),
-            ["androidx.appcompat.widget.SearchView"] = typeof(AndroidX.AppCompat.Widget.SearchView),
-            ["androidx.appcompat.widget.AppCompatTextView"] = typeof(AndroidX.AppCompat.Widget.AppCompatTextView),
-            ["androidx.appcompat.widget.AppCompatEditText"] = typeof(AndroidX.AppCompat.Widget.AppCompatEditText),
-            ["androidx.appcompat.widget.AppCompatButton"] = typeof(AndroidX.AppCompat.Widget.AppCompatButton),
-            ["androidx.appcompat.widget.AppCompatImageView"] = typeof(AndroidX.AppCompat.Widget.AppCompatImageView),
-            ["androidx.appcompat.widget.AppCompatCheckBox"] = typeof(AndroidX.AppCompat.Widget.AppCompatCheckBox),
-            ["androidx.appcompat.widget.AppCompatRadioButton"] = typeof(AndroidX.AppCompat.Widget.AppCompatRadioButton),
-            ["androidx.appcompat.widget.SwitchCompat"] = typeof(AndroidX.AppCompat.Widget.SwitchCompat),
-            ["androidx.cardview.widget.CardView"] = typeof(AndroidX.CardView.Widget.CardView),
-            ["androidx.drawerlayout.widget.DrawerLayout"] = typeof(AndroidX.DrawerLayout.Widget.DrawerLayout),
-            ["androidx.viewpager.widget.ViewPager"] = typeof(AndroidX.ViewPager.Widget.ViewPager),
-            ["androidx.core.widget.NestedScrollView"] = typeof(ScrollView),
-            ["androidx.constraintlayout.widget.ConstraintLayout"] = typeof(FrameLayout),
-            ["com.google.android.material.textfield.TextInputLayout"] = typeof(Google.Android.Material.TextField.TextInputLayout),
-            ["com.google.android.material.textfield.TextInputEditText"] = typeof(Google.Android.Material.TextField.TextInputEditText),
-            ["com.google.android.material.tabs.TabLayout"] = typeof(Google.Android.Material.Tabs.TabLayout),
-            ["com.google.android.material.button.MaterialButton"] = typeof(Button),
             ["com.google.android.flexbox.FlexboxLayout"] = typeof(Android.Flexbox.FlexboxLayout)
         };
 
         internal static View Inflate(Context context, int layoutId)
         {
-            if (layoutId == Android.Resource.Layout.SimpleSpinnerDropDownItem || layoutId == Android.Resource.Layout.SimpleSpinnerItem || layoutId == Android.Resource.Layout.SimpleListItem1)
+            if (layoutId == Android.Resource.Layout.SimpleSpinnerDropDownItem)
             {
                 return new TextView(context) { Id = Android.Resource.Id.Text1 };
             }
@@ -82,6 +37,7 @@ namespace DroidDevice
             return Build(context, root);
         }
 
+        /// <summary>The stand-in's view class for an element: by its class name (TextView, androidx.appcompat.widget.Toolbar...).</summary>
         internal static Type ViewType(string elementName)
         {
             if (viewTypes.TryGetValue(elementName, out Type type))
@@ -169,10 +125,6 @@ namespace DroidDevice
             if (view is ImageView image && source != null && source.StartsWith("@drawable/") && AppResources.TryIdOf("drawable", source.Substring("@drawable/".Length), out int drawable))
             {
                 image.SetImageResource(drawable);
-            }
-            if (view is LinearLayout linear && (string)element.Attribute(android + "orientation") == "vertical")
-            {
-                linear.Orientation = Orientation.Vertical;
             }
         }
 

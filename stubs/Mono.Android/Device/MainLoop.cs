@@ -80,24 +80,6 @@ namespace DroidDevice
             }
         }
 
-        /// <summary>A post after a delay; the device counts it as work still to come.</summary>
-        internal static void PostDelayed(Action action, long delayMillis)
-        {
-            var loopContext = context;
-            loopContext.OperationStarted();
-            Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => loopContext.Post(state =>
-            {
-                try
-                {
-                    action();
-                }
-                finally
-                {
-                    loopContext.OperationCompleted();
-                }
-            }, null));
-        }
-
         /// <summary>Runs the action on the UI thread and waits for it; the device's own errors come back to the caller.</summary>
         internal static T Invoke<T>(Func<T> function)
         {
@@ -146,20 +128,6 @@ namespace DroidDevice
             action();
             return 0;
         });
-
-        /// <summary>Runs what is queued now, on the UI thread (FragmentManager.ExecutePendingTransactions).</summary>
-        internal static void RunPending()
-        {
-            if (!IsOnUiThread)
-            {
-                return;
-            }
-            int count = queue.Count;
-            for (int index = 0; index < count && queue.TryTake(out var action); index++)
-            {
-                action();
-            }
-        }
 
         /// <summary>
         /// Waits until nothing is queued or running, no async void method is unfinished and no HTTP

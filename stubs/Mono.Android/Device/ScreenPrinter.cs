@@ -27,7 +27,7 @@ namespace DroidDevice
             }
             else
             {
-                string fragments = activity is FragmentActivity fragmentActivity ? string.Join(", ", fragmentActivity.SupportFragmentManager.Shown().Select(fragment => fragment.GetType().Name)) : "";
+                string fragments = activity is FragmentActivity fragmentActivity ? string.Join(", ", fragmentActivity.SupportFragmentManager.Shown.Select(fragment => fragment.GetType().Name)) : "";
                 text.AppendLine("== " + activity.GetType().Name + (fragments.Length > 0 ? " [" + fragments + "]" : "") + " ==");
                 if (activity.OptionsMenu is Menu menu && menu.Items.Any(item => item.IsVisible))
                 {
@@ -114,9 +114,6 @@ namespace DroidDevice
                         PrintView(list.GetChildAt(row), childDepth + 1, text);
                     }
                     return;
-                case AndroidX.ViewPager.Widget.ViewPager pager:
-                    PrintView(pager.CurrentPageView, childDepth, text);
-                    return;
                 case ViewGroup group:
                     foreach (var child in group.Children.ToList())
                     {
@@ -133,7 +130,7 @@ namespace DroidDevice
             return selected + " (" + spinner.Count + " items)";
         }
 
-        /// <summary>The shown views under a root, depth first, list rows laid out, only a pager's current page.</summary>
+        /// <summary>The shown views under a root, depth first, list rows laid out.</summary>
         internal static IEnumerable<View> ShownViews(View root)
         {
             if (root == null || root.Visibility != ViewStates.Visible)
@@ -144,9 +141,6 @@ namespace DroidDevice
             IEnumerable<View> children;
             switch (root)
             {
-                case AndroidX.ViewPager.Widget.ViewPager pager:
-                    children = new[] { pager.CurrentPageView };
-                    break;
                 case AdapterView adapterView:
                     adapterView.Layout();
                     children = ((ViewGroup)adapterView).Children.ToList();

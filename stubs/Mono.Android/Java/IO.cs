@@ -19,8 +19,6 @@ namespace Java.IO
 
         public string Name => System.IO.Path.GetFileName(Path);
 
-        public bool Exists() => System.IO.File.Exists(Path) || System.IO.Directory.Exists(Path);
-
         public bool Mkdirs()
         {
             System.IO.Directory.CreateDirectory(Path);

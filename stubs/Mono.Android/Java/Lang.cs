@@ -8,8 +8,6 @@ namespace Java.Lang
     {
         int Length();
 
-        char CharAt(int index);
-
         string ToString();
     }
 
@@ -82,8 +80,6 @@ namespace Java.Lang
         }
 
         public int Length() => ToString().Length;
-
-        public char CharAt(int index) => ToString()[index];
     }
 
     public static class JavaSystem
@@ -100,11 +96,6 @@ namespace Java.Lang
         public Throwable(string message) : base(message)
         {
         }
-
-        public void PrintStackTrace()
-        {
-            Console.Error.WriteLine(this);
-        }
     }
 
     public class Exception : Throwable
@@ -116,10 +107,5 @@ namespace Java.Lang
         public Exception(string message) : base(message)
         {
         }
-    }
-
-    public interface IRunnable
-    {
-        void Run();
     }
 }
