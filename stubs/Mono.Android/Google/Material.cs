@@ -20,22 +20,15 @@ namespace Google.Android.Material.TextField
 
         public bool ErrorEnabled { get; set; }
 
-        public EditText EditText
+        internal override string Describe()
         {
-            get
+            string description = Hint == null ? null : "hint \"" + Hint + "\"";
+            if (!string.IsNullOrEmpty(Error))
             {
-                for (int index = 0; index < ChildCount; index++)
-                {
-                    if (GetChildAt(index) is EditText field)
-                    {
-                        return field;
-                    }
-                }
-                return null;
+                description = (description == null ? "" : description + " ") + "error \"" + Error + "\"";
             }
+            return description;
         }
-
-        internal override string Describe() => string.IsNullOrEmpty(Error) ? null : "error \"" + Error + "\"";
     }
 
     public class TextInputEditText : AndroidX.AppCompat.Widget.AppCompatEditText
