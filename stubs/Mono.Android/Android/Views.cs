@@ -162,9 +162,13 @@ namespace Android.Views
         {
         }
 
-        /// <summary>A finger down and up, as the device's tap gives it: touch handlers first, then the click.</summary>
+        /// <summary>A finger down and up, as the device's tap gives it: touch handlers first, then the click; a disabled view takes none.</summary>
         internal void Tap()
         {
+            if (!Enabled)
+            {
+                return;
+            }
             bool handled = false;
             foreach (var action in new[] { MotionEventActions.Down, MotionEventActions.Up })
             {
