@@ -171,7 +171,20 @@ namespace WorkOrder.Constants
             Address,
             Phone,
             Email,
-            BankAccount
+            BankAccount,
+            // The names the Android app's activity log gives these fields.
+            Assignee = AssignedToName,
+            Priority = WorkOrderStatus,
+            PriorityLevel = WorkOrderPriority,
+            ProductCategory = WorkOrderCategory,
+            Facility = FacilityId,
+            Unit = UnitId,
+            AddNote = WorkOrderNote,
+            DirectoryName = Name,
+            DirectoryType = VendorType,
+            Location = Address,
+            MainPhoneNumber = Phone,
+            AccountNumber = BankAccount
         }
 
         /// <summary>
@@ -199,6 +212,7 @@ namespace WorkOrder.Constants
             TenantMovedOut = 3,
             Reminder = 4,
             Other = 5,
+            ScheduledPreventativeMaintenance = 6,
         }
 
         public enum WorkOrderFilters
@@ -239,7 +253,25 @@ namespace WorkOrder.Constants
             WoSubTaskAdded,
             WoSubTaskEdited,
             WoSubTaskDeleted,
-            WoSubTaskClosed
+            WoSubTaskClosed,
+            WorkOrderLabel,
+            WorkOrderUpdate,
+            WorkOrderChangeHistory,
+            DirectoryAssigned,
+            DirectoryStatusOpen,
+            DirectoryStatusClosed,
+            DirectoryLocation,
+            WorkOrderName,
+            WorkOrderDescription,
+            WorkOrderLocation,
+            WorkOrderAssign,
+            WorkOrderStatus,
+            WorkOrderUnassign,
+            WorkOrderCreate,
+            Backorder,
+            WorkOrderPriority,
+            WorkOrderDueDate,
+            WorkOrderMention
         }
 
         /// <summary>
