@@ -254,24 +254,8 @@ namespace WorkOrder.Constants
             WoSubTaskEdited,
             WoSubTaskDeleted,
             WoSubTaskClosed,
-            WorkOrderLabel,
-            WorkOrderUpdate,
-            WorkOrderChangeHistory,
-            DirectoryAssigned,
-            DirectoryStatusOpen,
-            DirectoryStatusClosed,
-            DirectoryLocation,
-            WorkOrderName,
-            WorkOrderDescription,
-            WorkOrderLocation,
-            WorkOrderAssign,
-            WorkOrderStatus,
-            WorkOrderUnassign,
-            WorkOrderCreate,
             Backorder,
-            WorkOrderPriority,
-            WorkOrderDueDate,
-            WorkOrderMention
+            WorkOrderDueDate
         }
 
         /// <summary>

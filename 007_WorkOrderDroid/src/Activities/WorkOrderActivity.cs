@@ -349,7 +349,7 @@ namespace WorkOrder.Droid.Activities
         /// <summary>
         /// Method to get active notification count
         /// </summary>
-        async Task GetNotificationCountAsync()
+        public async Task GetNotificationCountAsync()
         {
             var response = await NotificationManager.GetActiveNotificationCount();
             if (!response.IsSuccess)
@@ -866,7 +866,7 @@ namespace WorkOrder.Droid.Activities
             HideKeyboard();
             switch (item.ItemId)
             {
-                case Resource.Id.action_filter:
+                case Resource.Id.action_filter when LastSelectedTabID == Resource.Id.linearLayout_workorder:
                     {
                         //showing dialog on filter selection
                         if (dialogViewFilterPopup != null && dialogViewFilterPopup.Parent != null)

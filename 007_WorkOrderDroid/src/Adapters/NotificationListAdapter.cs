@@ -131,22 +131,22 @@ namespace WorkOrder.Droid.Adapters
                 activity.IsBusy = false;
 
                // Each of these types opens the work order, and EntityId is taken as its id.
-               if(item.NotificationType.Equals(AppConstants.NotificationTypeValues.WorkOrderLabel.ToString()) ||
-                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WorkOrderUpdate.ToString()) ||
-                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WorkOrderChangeHistory.ToString()) ||
-                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.DirectoryAssigned.ToString()) ||
-                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.DirectoryStatusOpen.ToString()) ||
-                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.DirectoryStatusClosed.ToString()) ||
-                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.DirectoryLocation.ToString()) ||
-                   item.NotificationType.Equals(AppConstants.NotificationTypeValues.WorkOrderName.ToString()) ||
-                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WorkOrderDescription.ToString()) ||
-                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WorkOrderLocation.ToString()) ||
-                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WorkOrderAssign.ToString()) ||
-                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WorkOrderStatus.ToString()) ||
-                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WorkOrderUnassign.ToString()) ||
-                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WorkOrderCreate.ToString()) ||
+               if(item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoCategoryUpdated.ToString()) || item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoCategoryAdded.ToString()) || item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoCategoryRemoved.ToString()) ||
+                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoNotesAdded.ToString()) ||
+                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoIssueReported.ToString()) ||
+                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoSubTaskAdded.ToString()) ||
+                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoSubTaskEdited.ToString()) ||
+                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoSubTaskClosed.ToString()) ||
+                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoSubTaskDeleted.ToString()) ||
+                   item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoTitleUpdated.ToString()) ||
+                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoDescriptionUpdated.ToString()) ||
+                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoFacilityUpdated.ToString()) || item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoUnitUpdated.ToString()) ||
+                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoAssigned.ToString()) ||
+                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoStatusUpdated.ToString()) ||
+                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoAssigneeUpdated.ToString()) ||
+                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoAdded.ToString()) ||
                     item.NotificationType.Equals(AppConstants.NotificationTypeValues.Backorder.ToString()) ||
-                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WorkOrderPriority.ToString()) ||
+                    item.NotificationType.Equals(AppConstants.NotificationTypeValues.WoPriorityUpdated.ToString()) ||
                     item.NotificationType.Equals(AppConstants.NotificationTypeValues.WorkOrderDueDate.ToString()))
                 {
                     // The notification is marked read before navigating. On failure the error
@@ -178,7 +178,7 @@ namespace WorkOrder.Droid.Adapters
                 }
                // A mention opens the directory detail instead. It is matched separately, but no
                // type appears in both checks, so at most one branch runs.
-               if (item.NotificationType.Equals(AppConstants.NotificationTypeValues.WorkOrderMention.ToString()))
+               if (item.NotificationType.Equals(AppConstants.NotificationTypeValues.VendorAdded.ToString()) || item.NotificationType.Equals(AppConstants.NotificationTypeValues.VendorUpdated.ToString()))
                 {
                     var result = await this.activity.NotificationManager.MarkNotificationAsReaded(item.Id);
                     this.activity.IsBusy = false;

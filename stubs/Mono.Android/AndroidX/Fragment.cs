@@ -18,7 +18,7 @@ namespace AndroidX.Fragment.App
         public FragmentManager SupportFragmentManager => supportFragmentManager ?? (supportFragmentManager = new FragmentManager(this));
     }
 
-    public class Fragment : Java.Lang.Object
+    public partial class Fragment : Java.Lang.Object
     {
         bool hasOptionsMenu;
 
@@ -247,12 +247,13 @@ namespace AndroidX.Fragment.App
     /// screen of part 1 shows a pager; the ViewPager that would show these pages comes with the
     /// screen that needs it.
     /// </summary>
-    public abstract class FragmentStatePagerAdapter : Java.Lang.Object
+    public abstract partial class FragmentStatePagerAdapter : Java.Lang.Object
     {
         public const int PositionUnchanged = -1;
 
         protected FragmentStatePagerAdapter(FragmentManager fm)
         {
+            Manager = fm;
         }
 
         public abstract int Count { get; }
