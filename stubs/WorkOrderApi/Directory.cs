@@ -90,6 +90,7 @@ namespace WorkOrderApi
 
             IEnumerable<(LogEntry e, LogDetail d, int i)> Rows() => s.Logs.OrderByDescending(e => e.CreatedOn)
                 .SelectMany(e => e.Details.Count == 0 ? new[] { (e, new LogDetail(), 0) } : e.Details.Select((d, i) => (e, d, i)));
+            // A work order's creation is a row of the record itself, with no field name, as the mobile log words it.
             api.MapGet("/ActivityLog/get-list-for-mobile", (int? offset, int? limit) =>
                 Results.Json(Rows().Skip(offset ?? 0).Take(limit > 0 ? limit.Value : int.MaxValue).Select(x =>
                 {
@@ -98,7 +99,7 @@ namespace WorkOrderApi
                     {
                         id = $"{x.e.Id}-{x.i}", activityLogId = x.e.Id.ToString(), entityType = x.e.EntityType, entityTypeName = x.e.EntityType == 0 ? "WorkOrder" : "Vendor",
                         entityId = x.e.EntityId.ToString(), entityValue = x.e.EntityValue, createdById = by?.Id, createdByName = by?.Name, createdByRole = by?.Role,
-                        createdOn = x.e.CreatedOn, fieldName = x.d.FieldName, oldValue = x.d.OldValue, newValue = x.d.NewValue, actionType = x.e.ActionType,
+                        createdOn = x.e.CreatedOn, fieldName = x.e.ActionType == 1 && x.d.FieldName == "Title" ? null : x.d.FieldName, oldValue = x.d.OldValue, newValue = x.d.NewValue, actionType = x.e.ActionType,
                         actionTypeName = x.e.ActionType switch { 1 => "Insert", 3 => "Delete", _ => "Update" }, currentDateTime = DateTime.UtcNow
                     };
                 })));

@@ -126,7 +126,7 @@ namespace ApiTests
 
             var page = (await logs.GetActivityLog(0, 2)).Data;
             Assert.Equal(("WorkOrderPriority", "High", "Update", "Tom Baker"), (page[0].FieldName, page[0].NewValue, page[0].ActionTypeName, page[0].CreatedByName));
-            Assert.Equal(("Title", "Gate sensor", "Insert", id.ToString()), (page[1].FieldName, page[1].NewValue, page[1].ActionTypeName, page[1].EntityId));
+            Assert.Equal(((string)null, "Gate sensor", "Insert", id.ToString()), (page[1].FieldName, page[1].NewValue, page[1].ActionTypeName, page[1].EntityId));
             Assert.Equal(page[1].Id, (await logs.GetActivityLog(1, 1)).Data.Single().Id);
         }
     }
