@@ -233,6 +233,23 @@ namespace DroidTests
         }
 
         [Fact]
+        public void A_facility_change_drops_the_units_chosen_so_the_filter_sends_the_new_facility_alone()
+        {
+            AddWorkOrders(1, "Shelf repair", assignee: Owner, unit: 2);
+            SignInAs("owner@harbor.test", "Owner#2024");
+
+            Device.TapMenu("action_filter");
+            PickFilters("Facility", "Northgate Storage");
+            PickFilters("Unit", "A-102");
+            PickFilters("Facility", "Northgate Storage", "Riverside Storage");
+            Device.Tap("button_apply");
+            Device.TapRow("tabLayout_workOrder", 1);
+
+            var riverside = Server.Store.WorkOrders.Where(w => !w.Deleted && w.FacilityId == 2).Select(w => w.Title);
+            Assert.Equal(riverside.OrderBy(t => t), Texts("textViewTitle", "allWorkOrderListView").OrderBy(t => t));
+        }
+
+        [Fact]
         public void Notifications_open_mark_read_and_delete_and_the_badge_follows()
         {
             var read = Notify(Tom, "WoStatusUpdated", "1", "Leaking roof was started.");
