@@ -23,6 +23,7 @@ namespace DroidDevice
   search <text...> | search         search in the shown search view | close it
   dialog <button text|positive|negative|neutral|yyyy-mm-dd>
   file <path>                       answer a camera or gallery request with an image file
+  start <activity> [key=value...]   start an activity with those extras, as its caller would
   back | offline | online | show | help | quit";
 
         public static int Main(string[] args)
@@ -131,6 +132,9 @@ namespace DroidDevice
                     break;
                 case "file":
                     Device.AnswerFile(Path.GetFullPath(line.Substring("file".Length).Trim()));
+                    break;
+                case "start":
+                    Device.StartActivity(Word(words, 1), words[2..]);
                     break;
                 case "back":
                     Device.Back();

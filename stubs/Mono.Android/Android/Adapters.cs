@@ -526,7 +526,7 @@ namespace Android.Widget
         /// <summary>True while the device shows the spinner's drop-down list (after a tap).</summary>
         internal bool IsOpen { get; set; }
 
-        internal void SetSelection(int position)
+        public void SetSelection(int position)
         {
             selectedPosition = position;
             WantRows();

@@ -59,7 +59,7 @@ namespace Android.Content
         }
     }
 
-    public class Intent : Java.Lang.Object
+    public partial class Intent : Java.Lang.Object
     {
         public const string ActionView = "android.intent.action.VIEW";
 

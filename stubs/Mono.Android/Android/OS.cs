@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Android.OS
 {
-    public class Bundle : Java.Lang.Object
+    public partial class Bundle : Java.Lang.Object
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
 

@@ -16,7 +16,7 @@ using AndroidX.AppCompat.Widget;
 
 namespace DroidDevice
 {
-    public static class Device
+    public static partial class Device
     {
         static readonly List<string> toasts = new List<string>();
 
