@@ -70,25 +70,34 @@ namespace rrrClassLibrary
 
   /// <summary>
   /// Marks, in each text cell, the text that the grid's quick filter looks for (the LIKE '%...%'
-  /// of its DataView's RowFilter).
+  /// of its DataView's RowFilter, or the text of FilterTextBox when the rows were filtered as
+  /// they were read).
   /// </summary>
   public class rrrClsDataGridViewTextHighlighter
   {
     private DataGridView m_dgv;
     private bool m_bIgnoreCase;
+    private string m_tAppliedText;
 
     public rrrClsDataGridViewTextHighlighter(DataGridView dgv, bool bIgnoreCase)
     {
       m_dgv = dgv;
       m_bIgnoreCase = bIgnoreCase;
       dgv.CellPainting += Dgv_CellPainting;
+      // The rows that come in were filtered by the text the box holds now.
+      dgv.DataSourceChanged += (s, e) => m_tAppliedText = FilterTextBox?.Text;
     }
 
-    /// <summary>The text the current row filter matches with LIKE, or null.</summary>
+    /// <summary>The text box of a filter that is applied in the query that fills the grid.</summary>
+    public TextBox FilterTextBox { get; set; }
+
+    /// <summary>The text the current filter matches with LIKE, or null.</summary>
     public string FilterText
     {
       get
       {
+        if (FilterTextBox != null)
+          return string.IsNullOrWhiteSpace(m_tAppliedText) ? null : m_tAppliedText;
         DataView dv = m_dgv.DataSource as DataView;
         if (dv == null || string.IsNullOrEmpty(dv.RowFilter))
           return null;

@@ -40,9 +40,14 @@ namespace WorkOrder
     public frmMain()
     {
       InitializeComponent();
+      // Mono sizes an AutoSize ToolStripPanel as if its strips stood in one row, so the toolbar
+      // row vanished whenever it fitted beside the menu: the panel's own rows give its height.
+      toolStripContainer1.TopToolStripPanel.AutoSize = false;
 
       dgvWOsHighlight = new rrrClsDataGridViewTextHighlighter(dgvWOs, true);
       dgvInvoicesHighlight = new rrrClsDataGridViewTextHighlighter(dgvInvoices, true);
+      // The invoice filter is applied in the query that fills the grid, from this text box.
+      dgvInvoicesHighlight.FilterTextBox = tbQuickFilterInvoices;
       // These names must match the designer column names. The ID and icon columns are left out, so
       // users cannot show or hide them.
       cmDGVWOsVisibility = new rrrClsDataGridViewColumnVisibilityMenu(
@@ -196,6 +201,8 @@ namespace WorkOrder
     {
       UpdateWOMenuItems();
       UpdateInvoiceMenuItems();
+      // Mono's ToolStrip places the buttons shown and hidden above only on a new layout.
+      toolStrip1.PerformLayout();
     }
 
     private void bnScaleScreenWOs_Click(object sender, EventArgs e)
@@ -668,25 +675,25 @@ namespace WorkOrder
 
     private void allLedgerToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      frmReporting objfrmReporting = new frmReporting(this, m_objDB, "Ledger - All");
+      using frmReporting objfrmReporting = new frmReporting(this, m_objDB, "Ledger - All");
       objfrmReporting.ShowDialog(this);
     }
 
     private void selectionLedgerToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      frmReporting objfrmReporting = new frmReporting(this, m_objDB, "Ledger - Selection");
+      using frmReporting objfrmReporting = new frmReporting(this, m_objDB, "Ledger - Selection");
       objfrmReporting.ShowDialog(this);
     }
 
     private void allWorkOrderToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      frmReporting objfrmReporting = new frmReporting(this, m_objDB, "WorkOrder - All");
+      using frmReporting objfrmReporting = new frmReporting(this, m_objDB, "WorkOrder - All");
       objfrmReporting.ShowDialog(this);
     }
 
     private void selectionWorkOrderToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      frmReporting objfrmReporting = new frmReporting(this, m_objDB, "WorkOrder - Selection");
+      using frmReporting objfrmReporting = new frmReporting(this, m_objDB, "WorkOrder - Selection");
       objfrmReporting.ShowDialog(this);
     }
 
@@ -1023,7 +1030,7 @@ namespace WorkOrder
 
       try
       {
-        frmCopyWO objfrmCopyWO = new frmCopyWO();
+        using frmCopyWO objfrmCopyWO = new frmCopyWO();
         // Zero copies counts as cancel, so no rows are touched and no summary message appears.
         if (objfrmCopyWO.ShowDialog(this) != DialogResult.OK || objfrmCopyWO.nudCopies.Value == 0)
           return;
@@ -1091,7 +1098,7 @@ namespace WorkOrder
         // told whether any selected row is invoiced.
         int iInvCt = aRows.Count(x => x.Cells["fkInvoiceID"].Value != DBNull.Value);
 
-        frmChangeWOStatus objfrmChangeWOStatus = new frmChangeWOStatus();
+        using frmChangeWOStatus objfrmChangeWOStatus = new frmChangeWOStatus();
         if (iInvCt > 0)
           objfrmChangeWOStatus.m_bIsSelWOsInvd = true;
 
@@ -1186,7 +1193,7 @@ namespace WorkOrder
         lID = (long)row.Cells["ID"].Value;
       }
 
-      frmAddEditWO objfrmAddEditWO = new frmAddEditWO(m_objDB, m_objDBMin, szTitle, lID);
+      using frmAddEditWO objfrmAddEditWO = new frmAddEditWO(m_objDB, m_objDBMin, szTitle, lID);
       DialogResult result = objfrmAddEditWO.ShowDialog(this);
 
       if (result == DialogResult.OK)
@@ -1307,7 +1314,7 @@ namespace WorkOrder
       if (bPerforma)
         szTitle = "View Performa - ";
 
-      frmInvoice objfrmInvoice = new frmInvoice(m_objDB, szTitle + szInvoiceNo, lInvoiceID);
+      using frmInvoice objfrmInvoice = new frmInvoice(m_objDB, szTitle + szInvoiceNo, lInvoiceID);
       objfrmInvoice.ShowDialog(this);
     }
 
@@ -1362,7 +1369,7 @@ namespace WorkOrder
         lID = (long)row.Cells["InvoiceID"].Value;
       }
 
-      frmAddInvoice objfrmAddInvoice = new frmAddInvoice(m_objDB, m_objDBMin, szTitle, lID);
+      using frmAddInvoice objfrmAddInvoice = new frmAddInvoice(m_objDB, m_objDBMin, szTitle, lID);
       DialogResult result = objfrmAddInvoice.ShowDialog(this);
 
       if (result == DialogResult.OK)

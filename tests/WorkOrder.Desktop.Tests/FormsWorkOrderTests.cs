@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
@@ -18,7 +17,6 @@ namespace WorkOrder.Desktop.Tests
   public static class Forms
   {
     [ThreadStatic] private static Exception s_error;
-    [ThreadStatic] private static List<Form> s_colForms;
 
     /// <summary>Starts the program on a new database holding these rows.</summary>
     public static string Start(DesktopApp app, params string[] aSql)
@@ -52,7 +50,6 @@ namespace WorkOrder.Desktop.Tests
     {
       app.Expect(szCaption, f =>
       {
-        (s_colForms = s_colForms ?? new List<Form>()).Add(f);
         f.BeginInvoke((Action)(() =>
         {
           try { step((T)f); }
@@ -85,10 +82,6 @@ namespace WorkOrder.Desktop.Tests
     {
       s_error = null;
       app.Click(szItem);
-      // frmMain does not dispose its dialogs; their finalizers would lay out frmMain after the run.
-      foreach (Form f in s_colForms ?? new List<Form>())
-        f.Dispose();
-      s_colForms = null;
       if (s_error != null)
         ExceptionDispatchInfo.Capture(s_error).Throw();
     }
@@ -219,6 +212,35 @@ namespace WorkOrder.Desktop.Tests
         Assert.True(Forms.Refused<frmAddEditWO>(app, "cmiAddWO", "Add Work Order", "Work Order", f => f.tbWONo.Text = "20250010"));
         Assert.Contains("Work Order: Work Order '20250010' already exists.", app.Answered);
         Assert.Equal(1L, Forms.Row(szDB, "SELECT COUNT(*) FROM tblWOs")[0]);
+      });
+    }
+
+    [Fact]
+    public void AddWorkOrder_SavedAfterARefusal_LeavesNothingForTheFinalizerToLayOut()
+    {
+      DesktopApp.Run(app =>
+      {
+        string szDB = Forms.Start(app);
+        Form frmMessage = null;
+        frmAddEditWO frmDialog = null;
+        app.Expect("Work Order", f => { frmMessage = f; DesktopApp.Press(f, "OK"); });
+        Forms.Answer<frmAddEditWO>(app, "Add Work Order", f =>
+        {
+          frmDialog = f;
+          f.tbWONo.Text = "";
+          f.bnOK.PerformClick();
+          f.tbWONo.Text = Year + "0001";
+          f.bnOK.PerformClick();
+        });
+        Forms.Click(app, "toolStripAddWorkOrder");
+
+        Assert.Contains("Work Order: Enter a Work Order number.", app.Answered);
+        Assert.Equal(Year + "0001", Forms.Row(szDB, "SELECT WONo FROM tblWOs")[0]);
+        // Mono's finalizer would take an undisposed dialog, or the message box it owns, out of
+        // its owner and lay that out on the finalizer thread, which ends the program.
+        Assert.True(frmDialog.IsDisposed);
+        Assert.Null(frmMessage.Owner);
+        Assert.DoesNotContain(frmDialog, app.Main.OwnedForms);
       });
     }
 

@@ -150,6 +150,45 @@ namespace WorkOrder.Desktop.Tests
     }
 
     [Fact]
+    public void InvoiceQuickFilter_HighlightsTheTextItFilteredBy()
+    {
+      DesktopApp.Run(app =>
+      {
+        app.StartOnNewDB(Invoiced);
+        app.Get<TabControl>("tabControl1").SelectedTab = app.Get<TabPage>("tpInvoices");
+        DataGridView dgv = app.Invoices;
+        // True if the cell is drawn with the highlighter's yellow in it.
+        Func<string, bool> marked = szColumn =>
+        {
+          using (Bitmap bmp = new Bitmap(dgv.Width, dgv.Height))
+          {
+            dgv.DrawToBitmap(bmp, new Rectangle(Point.Empty, dgv.Size));
+            Rectangle rc = dgv.GetCellDisplayRectangle(dgv.Columns[szColumn].Index, 0, false);
+            for (int x = rc.Left; x < rc.Right; x++)
+              for (int y = rc.Top; y < rc.Bottom; y++)
+                if (bmp.GetPixel(x, y).ToArgb() == Color.Yellow.ToArgb())
+                  return true;
+            return false;
+          }
+        };
+        TextBox tbInv = app.Get<TextBox>("tbQuickFilterInvoices");
+        tbInv.Text = "truck";
+        DesktopApp.Raise(tbInv, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Enter));
+
+        Assert.Equal(new[] { "Truck" }, DesktopApp.Column(dgv, "ShippedVia"));
+        Assert.True(marked("ShippedVia"));
+        Assert.False(marked("SoldTo"));
+
+        // A new database clears the filter, and with it the marks.
+        app.ExpectFile("Save As", Path.Combine(DesktopApp.Root, Guid.NewGuid().ToString("N") + ".wo"));
+        app.Click("newDatabaseToolStripMenuItem");
+        DesktopApp.Exec(app.DB.m_tDBPath, "INSERT INTO tblInvoices (InvoiceNo, InvoiceDate, ShippedVia) VALUES ('20260009', '2026-04-01 00:00:00', 'Truck')");
+        app.Click("refreshToolStripMenuItem");
+        Assert.False(marked("ShippedVia"));
+      });
+    }
+
+    [Fact]
     public void LinkMinimizer_KeepsTheClientsDatabaseForTheNextStart()
     {
       DesktopApp.Run(app =>
@@ -275,6 +314,40 @@ namespace WorkOrder.Desktop.Tests
         Assert.Equal(new[] { "20260001|", "20260002|", "20260003|" }, DesktopApp.Lines(szPath, "SELECT WONo, InvoiceID FROM tblWOs ORDER BY WONo"));
         Assert.Equal(new[] { "Cell wash|" }, DesktopApp.Lines(szPath, "SELECT Item, InvoiceID FROM tblWOItems"));
         Assert.Equal(3, app.WOs.Rows.Count);
+      });
+    }
+
+    [Fact]
+    public void Toolbar_EachTabShowsItsOwnButtons_EachInItsOwnPlace()
+    {
+      DesktopApp.Run(app =>
+      {
+        app.StartOnNewDB(Invoiced);
+        TabControl tc = app.Get<TabControl>("tabControl1");
+        ToolStrip ts = app.Get<ToolStrip>("toolStrip1");
+        ToolStripPanel tp = app.Get<ToolStripContainer>("toolStripContainer1").TopToolStripPanel;
+        string[] aShared = { "NewDatabaseToolStripButton", "existingdatabaseToolStripButton", "closedbToolStripButton", "toolStripSeparator5", "RefreshToolStripButton", "toolStripSeparator8", "helpToolStripButton", "toolStripSeparator1" };
+        string[] aWOs = { "toolStripAddWorkOrder", "toolStripEditWorkOrder", "toolStripDeleteWorkOrder", "toolStripCopyWorkOrder", "toolStripChangeWorkOrderStatus" };
+        string[] aInvoices = { "toolStripAddInvoice", "toolStripEditInvoice", "toolStripViewInvoice", "toolStripViewPerforma", "toolStripVoidInvoice", "toolStripDeleteInvoice" };
+
+        foreach (int iWidth in new[] { app.Main.Width, 1500 })
+        {
+          app.Main.Width = iWidth;
+          for (int i = 0; i < 3; i++)
+            foreach (string szTab in new[] { "tpInvoices", "tpWorkOrders" })
+            {
+              tc.SelectedTab = app.Get<TabPage>(szTab);
+              DesktopApp.Pump(100);
+
+              ToolStripItem[] aShown = ts.Items.Cast<ToolStripItem>().Where(b => b.Visible).ToArray();
+              Assert.Equal(aShared.Concat(szTab == "tpWorkOrders" ? aWOs : aInvoices), aShown.Select(b => b.Name));
+              // The toolbar row stays inside its panel, and each button has a place of its own on it.
+              Assert.True(ts.Bottom <= tp.Height, "toolbar hidden at " + iWidth + " px");
+              for (int k = 1; k < aShown.Length; k++)
+                Assert.True(aShown[k - 1].Bounds.Right <= aShown[k].Bounds.Left, aShown[k].Name + " overlaps " + aShown[k - 1].Name + " at " + iWidth + " px");
+              Assert.True(aShown.Last().Bounds.Right <= ts.Width);
+            }
+        }
       });
     }
 
