@@ -1,13 +1,13 @@
 using System.Runtime.CompilerServices;
 namespace WorkOrder.iOS {
 	/// <summary>
-	/// Main has an empty body, so it never starts UIApplication; NoInlining keeps it a separate
-	/// method.
+	/// Starts UIApplication with AppDelegate; NoInlining keeps it a separate method.
 	/// </summary>
 	public class Application {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static void Main (string[] args)
 		{
+			UIKit.UIApplication.Main (args, null, typeof (AppDelegate));
 		}
 	}
 }

@@ -37,6 +37,15 @@ namespace WorkOrder.iOS.Helpers
             SetView(frame, spinnerText);
         }
 
+        public LoadingOverlay(CGRect frame) : this(frame, WorkOrder.Constants.Messages.DefaultLoadingMessage)
+        {
+        }
+
+        /// <summary>
+        /// Set when the user cancelled what the overlay waited for.
+        /// </summary>
+        public bool WasCancelled { get; set; }
+
         /// <summary>
         /// Load the loading view, and set it up
         /// </summary>

@@ -11,10 +11,11 @@ namespace WorkOrder.iOS.Helpers
     {
         private static SharedPreferences _instance;
         /// <summary>
-        /// The property is setter-only, so _instance can only be assigned, never read, through it.
+        /// The instance that was assigned, if any.
         /// </summary>
         public static SharedPreferences Instance
         {
+            get { return _instance; }
             set { _instance = value; }
         }
         
@@ -29,6 +30,7 @@ namespace WorkOrder.iOS.Helpers
 
         public string JwtToken
         {
+            get { return NSUserDefaults.StandardUserDefaults.StringForKey(JWTTokenConst); }
             set
             {
                 // Synchronize is called after every write, forcing the defaults to be written out
@@ -41,6 +43,7 @@ namespace WorkOrder.iOS.Helpers
 
         public bool RememberMe
         {
+            get { return NSUserDefaults.StandardUserDefaults.BoolForKey(RememberMeConst); }
             set
             {
                 NSUserDefaults.StandardUserDefaults.SetBool(value, RememberMeConst);
@@ -51,6 +54,7 @@ namespace WorkOrder.iOS.Helpers
 
         public string CompanyId
         {
+            get { return NSUserDefaults.StandardUserDefaults.StringForKey(CompanyIdConst); }
             set
             {
                 NSUserDefaults.StandardUserDefaults.SetString(value, CompanyIdConst);
@@ -61,6 +65,7 @@ namespace WorkOrder.iOS.Helpers
 
         public string CreatorName
         {
+            get { return NSUserDefaults.StandardUserDefaults.StringForKey(CreatorNameConst); }
             set
             {
                 NSUserDefaults.StandardUserDefaults.SetString(value, CreatorNameConst);
@@ -71,6 +76,7 @@ namespace WorkOrder.iOS.Helpers
 
         public string CreatorEmail
         {
+            get { return NSUserDefaults.StandardUserDefaults.StringForKey(CreatorEmailConst); }
             set
             {
                 NSUserDefaults.StandardUserDefaults.SetString(value, CreatorEmailConst);
@@ -81,6 +87,7 @@ namespace WorkOrder.iOS.Helpers
 
         public string NameId
         {
+            get { return NSUserDefaults.StandardUserDefaults.StringForKey(NameIdConst); }
             set
             {
                 NSUserDefaults.StandardUserDefaults.SetString(value, NameIdConst);
@@ -91,6 +98,7 @@ namespace WorkOrder.iOS.Helpers
 
         public string Role
         {
+            get { return NSUserDefaults.StandardUserDefaults.StringForKey(RoleConst); }
             set
             {
                 NSUserDefaults.StandardUserDefaults.SetString(value, RoleConst);
@@ -101,6 +109,7 @@ namespace WorkOrder.iOS.Helpers
         
         public string TimeZoneOffSet
         {
+            get { return NSUserDefaults.StandardUserDefaults.StringForKey(TimeZoneOffSetConst); }
             set
             {
                 NSUserDefaults.StandardUserDefaults.SetString(value, TimeZoneOffSetConst);

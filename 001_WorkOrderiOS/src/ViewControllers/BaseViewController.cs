@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using CoreGraphics;
 using Foundation;
 using UIKit;
@@ -243,6 +244,82 @@ namespace WorkOrder.iOS.ViewControllers
 
         public BaseViewController(IntPtr handle) : base(handle)
         {
+        }
+
+        public BaseViewController()
+        {
+        }
+
+        /// <summary>
+        /// The screen's size, which the code-built overlays are laid out in.
+        /// </summary>
+        protected CGSize ScreenSize => UIScreen.MainScreen.Bounds.Size;
+
+        /// <summary>
+        /// What CheckInternetConnection runs once the device is online again.
+        /// </summary>
+        protected Action ExecutionBlock { get; set; }
+
+        /// <summary>
+        /// Whether the last CheckInternetConnection found the device online.
+        /// </summary>
+        protected bool IsNetConnected { get; private set; }
+
+        /// <summary>
+        /// True while a change is being sent (between SaveChanges(false) and SaveChanges(true)).
+        /// </summary>
+        protected bool IsLoading { get; private set; }
+
+        /// <summary>
+        /// Runs ExecutionBlock when the device is online, and answers whether it is.
+        /// </summary>
+        protected bool CheckInternetConnection()
+        {
+            IsNetConnected = Reachability.IsInternetConnectionAvailable();
+            if (IsNetConnected)
+            {
+                ExecutionBlock?.Invoke();
+            }
+            return IsNetConnected;
+        }
+
+        /// <summary>
+        /// Leaves the screen: back on the navigation stack, or dismissed when it was presented.
+        /// </summary>
+        protected void GoBack()
+        {
+            if (NavigationController != null && NavigationController.ViewControllers.Length > 1)
+            {
+                NavigationController.PopViewController(true);
+                return;
+            }
+            DismissViewController(true, null);
+        }
+
+        /// <summary>
+        /// SaveChanges(false) shows the loading overlay while a change is sent; SaveChanges(true)
+        /// hides it again.
+        /// </summary>
+        protected void SaveChanges(bool isSaved)
+        {
+            IsLoading = !isSaved;
+            loadPop.Hidden = isSaved;
+            if (!isSaved)
+            {
+                View.BringSubviewToFront(loadPop);
+            }
+        }
+
+        /// <summary>
+        /// Covers the screen with a message, its title above it, and a button that runs tryAgain.
+        /// </summary>
+        protected UIView AlertViewWithMsgAndImage(string title, string message, string buttonText, EventHandler tryAgain)
+        {
+            var alertView = new TryAgainMessageView(View.Bounds, "ServerError", title + "\n" + message);
+            alertView.TryAgainButton.SetTitle(buttonText, UIControlState.Normal);
+            alertView.TryAgainButtonTouchUp += tryAgain;
+            View.AddSubview(alertView);
+            return alertView;
         }
         public override void ViewDidLoad()
         {

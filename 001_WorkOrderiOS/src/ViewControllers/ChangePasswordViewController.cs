@@ -8,6 +8,8 @@ using WorkOrder.Helpers;
 using WorkOrder.iOS.Helpers;
 using WorkOrder.Models;
 using WorkOrder.Services;
+using WorkOrder.Constants;
+using WorkOrder.Resources;
 using WorkOrder.ViewModel.ViewModels;
 
 namespace WorkOrder.iOS.ViewControllers
@@ -20,7 +22,7 @@ namespace WorkOrder.iOS.ViewControllers
         public override void ViewDidLoad()
         {
             base.ViewDidLoad();
-            ViewHelper.AdjustStatusBarSetting(ParentViewController);
+            ViewHelpers.AdjustStatusBarSetting(ParentViewController);
             Analytics.TrackEvent("Screen ChangePasswordViewController");
         }
 
@@ -62,7 +64,7 @@ namespace WorkOrder.iOS.ViewControllers
         /// </summary>
         async void SomethingWentWrongTryAgainButtonClicked(object sender, EventArgs e)
         {
-            if (InternetConnection.IsNetConnected() == false)
+            if (Reachability.IsInternetConnectionAvailable() == false)
             {
                 await Task.Delay(500);
                 InvokeOnMainThread(AddNoInternetView);
@@ -94,7 +96,7 @@ namespace WorkOrder.iOS.ViewControllers
         /// </summary>
         async void TryAgainButtonClicked(object sender, EventArgs e)
         {
-            if (InternetConnection.IsNetConnected() == false)
+            if (Reachability.IsInternetConnectionAvailable() == false)
             {
                 await Task.Delay(500);
                 InvokeOnMainThread(AddNoInternetView);
@@ -104,6 +106,70 @@ namespace WorkOrder.iOS.ViewControllers
                 NewLoaderManager.RemoveSubViewwWithLoader(noInternetView);
                 await Task.Delay(2000);
             }
+        }
+
+        partial void BackButton_TouchUpInside(UIButton sender)
+        {
+            GoBack();
+        }
+
+        partial void SaveChangesButton_TouchUpInside(UIButton sender)
+        {
+            _ = SaveChangesAsync();
+        }
+
+        /// <summary>
+        /// Sends the new password: a user whom the server asks to set one (after signing in with a
+        /// given password) sets it without the current one and goes on to Home; the others give
+        /// the current one and go back.
+        /// </summary>
+        async Task SaveChangesAsync()
+        {
+            string message;
+            if (string.IsNullOrEmpty(CurrentPasswordTextField.Text))
+            {
+                CurrentPasswordTextField.Display(Status.Error, Messages.ValidationAlert.EmptyPasswordMessage);
+                return;
+            }
+            if (!Validations.TryValidateResetPassword(NewPasswordTextField.Text, out message))
+            {
+                NewPasswordTextField.Display(Status.Error, message);
+                return;
+            }
+            if (NewPasswordTextField.Text != ConfirmPasswordTextField.Text)
+            {
+                ConfirmPasswordTextField.Display(Status.Error, Messages.ValidationAlert.PasswordNotSameMessage);
+                return;
+            }
+            if (!Reachability.IsInternetConnectionAvailable())
+            {
+                AddNoInternetView();
+                return;
+            }
+
+            SaveChanges(false);
+            var needsPasswordReset = await AppDelegate.LoginManager.CheckUserNeedPasswordReset(CancellationTokenSource);
+            var result = needsPasswordReset.Data
+                ? await AppDelegate.LoginManager.ChangeResetPassword(NewPasswordTextField.Text, CancellationTokenSource)
+                : await AppDelegate.LoginManager.ChangePassword(CurrentPasswordTextField.Text, NewPasswordTextField.Text, CancellationTokenSource);
+            SaveChanges(true);
+            if (result.StatusCode == 400)
+            {
+                UIAlertHelpers.ShowAlertWithOk(this, ValidationMessagesiOS.WarningMessage, result.Message.Replace("[\"", string.Empty).Replace("\"]", string.Empty));
+                return;
+            }
+            if (!result.IsSuccess)
+            {
+                AddSomethingWentWrongView();
+                return;
+            }
+            if (needsPasswordReset.Data)
+            {
+                PerformSegue("Home", this);
+                return;
+            }
+            UIAlertHelpers.ShowAlertWithOk(this, Strings.PasswordChangedLabel, null);
+            GoBack();
         }
     }
 }

@@ -1,10 +1,12 @@
 using System;
+using System.Threading.Tasks;
 using Foundation;
 using UIKit;
 using WorkOrder.Business;
 using WorkOrder.iOS.Helpers;
 using WorkOrder.Models.ServerResponses;
 using WorkOrder.Service;
+using WorkOrder.Helpers;
 
 namespace WorkOrder.iOS.ViewControllers
 {
@@ -21,6 +23,13 @@ namespace WorkOrder.iOS.ViewControllers
             base.ViewDidLoad();
 
             AddNoInternetView();
+            AddSomethingWentWrongView();
+            // Try again takes the overlays away once the device is online.
+            ExecutionBlock = () =>
+            {
+                noInternetView.Hidden = true;
+                somethingWentWrongView.Hidden = true;
+            };
         }
 
         public override void ViewDidAppear(bool animated)
@@ -146,6 +155,51 @@ namespace WorkOrder.iOS.ViewControllers
         private async void TryAgainButtonClicked(object sender, EventArgs e)
         {
             CheckInternetConnection();
+        }
+
+        partial void BackButton_TouchUpInside(UIButton sender)
+        {
+            GoBack();
+        }
+
+        partial void SubmitButton_TouchUpInside(UIButton sender)
+        {
+            _ = SubmitAsync();
+        }
+
+        /// <summary>
+        /// Asks the server to mail a reset link to the address typed, then shows the confirmation.
+        /// </summary>
+        private async Task SubmitAsync()
+        {
+            string message;
+            if (!Validations.TryValidateEmail(emailAddressTextField.Text ?? string.Empty, out message))
+            {
+                emailAddressTextField.Display(Status.Error, message);
+                return;
+            }
+
+            if (!CheckInternetConnection())
+            {
+                noInternetView.Hidden = false;
+                return;
+            }
+
+            SaveChanges(false);
+            var result = await AppDelegate.LoginManager.ForgotPassword(emailAddressTextField.Text.Trim(), CancellationTokenSource);
+            SaveChanges(true);
+            if (result.IsSuccess)
+            {
+                ShowSuccessView(true);
+            }
+            else if (result.StatusCode == 400)
+            {
+                emailAddressTextField.Display(Status.Error, result.Message.Replace("[\"", string.Empty).Replace("\"]", string.Empty));
+            }
+            else
+            {
+                somethingWentWrongView.Hidden = false;
+            }
         }
     }
 }

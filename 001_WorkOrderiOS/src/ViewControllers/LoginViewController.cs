@@ -11,6 +11,7 @@ using System.Net;
 using System.Security.Claims;
 using System.Linq;
 using WorkOrder.Services;
+using WorkOrder.Helpers;
 using System.Threading.Tasks;
 using Microsoft.AppCenter.Analytics;
 
@@ -189,7 +190,6 @@ namespace WorkOrder.iOS.ViewControllers
             {
                 // Reset the view
                 SetUpViewForUserInput();
-                Globals.NoInternetConnecion = false;
             }
         }
 
@@ -220,14 +220,8 @@ namespace WorkOrder.iOS.ViewControllers
             if (hasError)
                 return;
 
-            bool okToParse = await PriveDorGlobals.CheckInternetConnection(ConstantVariables.Url);
+            bool okToParse = Reachability.IsHostReachable(ConstantVariables.Url);
             String Token;
-
-            // bypass internet check for UI testing
-            if (Device.IsRunningInUITest)
-            {
-                okToParse = true;
-            }
 
             if (okToParse)
             {
@@ -236,36 +230,47 @@ namespace WorkOrder.iOS.ViewControllers
 
                 // Get token:
 
-                var rest = new RestService(new DataAccess.DataAccess(), CancellationTokenSource);
-                IRestResult<String> restResult = await Task.Run(() => rest.GetTokenAsync(emailAddressTextField.Text, passwordTextField.Text, false));
+                IRestResult<String> restResult = await AppDelegate.LoginManager.CreateLogin(emailAddressTextField.Text, passwordTextField.Text, CancellationTokenSource);
                 // get the response message from the api
-                Token = restResult.Content;
+                Token = restResult.Data;
 
-                var statusCode = restResult.StatusCode;
+                var statusCode = (HttpStatusCode)restResult.StatusCode;
 
                 switch (statusCode)
                 {
                     case HttpStatusCode.OK:
-                        var userClaimsPrincipal = rest.GetClaims(Token);
+                        var userClaims = JwtCracker.DecodeJwt(Token);
 
-                        var userProfileId = userClaimsPrincipal.Identities.Claims(PriveDorClaimTypes.UserProfileId).First();
-                        DataAccess.DataAccess.SetUserIdentifier(userProfileId.Value);
+                        var userProfileId = userClaims.First(claim => claim.Type == "nameid");
+                        AppDelegate.SharedPreferences.NameId = userProfileId.Value;
 
-                        // Store global variable MyToken
-                        PriveDorGlobals.MyToken = Token;
-                        Globals.UserModel = PriveDorGlobals.UserModel();
+                        // Store the token where the core's calls read it
+                        AppSecurity.Token = Token;
+                        AppDelegate.SharedPreferences.JwtToken = Token;
+                        AppDelegate.SharedPreferences.CompanyId = userClaims.First(claim => claim.Type == "company_id").Value;
+                        AppDelegate.SharedPreferences.CreatorName = userClaims.First(claim => claim.Type == "given_name").Value;
+                        AppDelegate.SharedPreferences.CreatorEmail = userClaims.First(claim => claim.Type == "email").Value;
+                        AppDelegate.SharedPreferences.Role = userClaims.First(claim => claim.Type == "role").Value;
+                        var profile = await AppDelegate.LoginManager.GetProfile(userProfileId.Value, CancellationTokenSource);
+                        AppDelegate.SharedPreferences.TimeZoneOffSet = profile.Data?.TimeZoneOffset;
+                        var needsPasswordReset = await AppDelegate.LoginManager.CheckUserNeedPasswordReset(CancellationTokenSource);
 
                         // Perform the segue
                         this.SafelyDispatchOnUIThread(() =>
                         {
-                            PerformSegue("Home", this);
+                            PerformSegue(needsPasswordReset.Data ? "ChangePassword" : "Home", this);
                             ActivityIndicator.HideHud();
                         });
                         break;
                     case HttpStatusCode.Unauthorized:
+                    case HttpStatusCode.BadRequest:
                         SetUpViewForUserInput();
                         // Show the user an error :-)
                         this.SafelyDispatchOnUIThread(() => ActivityIndicator.ShowSuccessWithStatus(I18N.LoginUnauthorizedError, maskType: ActivityIndicator.MaskType.Black));
+                        break;
+                    default:
+                        ServerErrorSomethingWentWrong = true;
+                        AddSomethingWentWrongView();
                         break;
                 }
                 return;
@@ -295,6 +300,8 @@ namespace WorkOrder.iOS.ViewControllers
                 ActivityIndicator.ShowErrorWithStatus(I18N.ConfimEmailAddress);
                 return;
             }
+
+            PerformSegue("ForgotPassword", this);
         }
 
         #region [Properties]
@@ -331,7 +338,30 @@ namespace WorkOrder.iOS.ViewControllers
 
         UIView noInternetView;
         UIView somethingWentWrongView;
+        bool ServerErrorSomethingWentWrong;
         #endregion
+
+        /// <summary>
+        /// Shows the sign-in fields again and takes away the no-internet and something-went-wrong
+        /// views and the hud.
+        /// </summary>
+        void SetUpViewForUserInput()
+        {
+            InvokeOnMainThread(() =>
+            {
+                emailAddressTextField.Alpha = 1f;
+                passwordTextField.Alpha = 1f;
+                signInButton.Alpha = 1f;
+                rememberMeButton.Alpha = 1f;
+                rememberMeLabel.Alpha = 1f;
+                forgotPasswordButton.Alpha = 1f;
+                noInternetView?.RemoveFromSuperview();
+                noInternetView = null;
+                somethingWentWrongView?.RemoveFromSuperview();
+                somethingWentWrongView = null;
+                ActivityIndicator.HideHud();
+            });
+        }
 
         [Action("ForgotPasswordButton_TouchUpInside:")]
         [GeneratedCode("iOS Designer", "1.0")]

@@ -1,11 +1,12 @@
 using System;
-using WorkOrder.iOS.Constants;
 using WorkOrder.iOS.Controls;
-using WorkOrder.Shared;
+using WorkOrder.Resources;
 using UIKit;
 using Microsoft.AppCenter.Crashes;
 using WorkOrder.Services;
 using WorkOrder.Models;
+using WorkOrder.iOS.Extensions;
+using WorkOrder.iOS.Helpers;
 
 namespace WorkOrder.iOS.ViewControllers
 {
@@ -241,7 +242,7 @@ namespace WorkOrder.iOS.ViewControllers
             View.AddConstraint(NSLayoutConstraint.Create(_nonPasswordChangeContainerView, NSLayoutAttribute.Height, NSLayoutRelation.Equal, null, NSLayoutAttribute.NoAttribute, 1.0f, 60));
 
 
-            _labelPasswordChange.Text = Strings.PasswordChangedLabel;
+            _labelPasswordChange.Text = isSuccess ? Strings.PasswordChangedLabel : Strings.PasswordNotChangedLabel;
 
             //Button
             if (!isSuccess)
@@ -312,7 +313,7 @@ namespace WorkOrder.iOS.ViewControllers
                 UIAlertHelpers.ShowAlertWithOk(this, ValidationMessagesiOS.WarningMessage, ValidationMessagesiOS.PasswordMismatch);
                 return;
             }
-            bool canCallApi = await ApiService.Instance().CanCallApiAsync();
+            bool canCallApi = Reachability.IsInternetConnectionAvailable();
             if (!canCallApi)
             {
                 AddNoInternetView();
@@ -327,7 +328,7 @@ namespace WorkOrder.iOS.ViewControllers
                 ConfirmPassword = confirmPassword
             };
             SaveChanges(false);
-            IRestResult<ProfileApiModel> response = await profileService.SubmitLinkAndPasswordAsync(request);
+            IRestResult<string> response = await AppDelegate.LoginManager.ResetPassword(request.Key, request.Secret, request.Password);
             SaveChanges(true);
             if (response.IsSuccess)
             {
@@ -356,14 +357,14 @@ namespace WorkOrder.iOS.ViewControllers
         {
             RemoveFromParentViewController();
             somethingWentWrongView.RemoveFromSuperview();
-            var canCallApi = await ApiService.Instance().CanCallApiAsync();
+            var canCallApi = Reachability.IsInternetConnectionAvailable();
             if (canCallApi)
             {
                 PerformResetPasswordByEmailAsync();
             }
             else
             {
-                bool noInternet = await ApiService.Instance().ReachInternet();
+                bool noInternet = !Reachability.IsInternetConnectionAvailable();
                 if (noInternet)
                 {
                     AddNoInternetView();
@@ -388,14 +389,14 @@ namespace WorkOrder.iOS.ViewControllers
         {
             RemoveFromParentViewController();
             noInternetView.RemoveFromSuperview();
-            var canCallApi = await ApiService.Instance().CanCallApiAsync();
+            var canCallApi = Reachability.IsInternetConnectionAvailable();
             if (canCallApi)
             {
                 PerformResetPasswordByEmailAsync();
             }
             else
             {
-                bool validAnswer = await ApiService.Instance().ReachInternet();
+                bool validAnswer = !Reachability.IsInternetConnectionAvailable();
                 if (validAnswer)
                 {
                     AddNoInternetView();

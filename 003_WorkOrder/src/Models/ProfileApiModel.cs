@@ -6,5 +6,12 @@ namespace WorkOrder.Models
     public class ProfileApiModel
     {
         public string TimeZoneOffset { get; set; }
+
+        // The reset-password request of the iOS app.
+        public string Key { get; set; }
+        public string Secret { get; set; }
+        public string Password { get; set; }
+        public string ConfirmPassword { get; set; }
+        public bool AddPassword { get; set; }
     }
 }

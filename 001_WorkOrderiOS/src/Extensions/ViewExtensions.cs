@@ -1,0 +1,34 @@
+using System;
+using CoreAnimation;
+using CoreGraphics;
+using UIKit;
+
+namespace WorkOrder.iOS.Extensions
+{
+    public static class ViewExtensions
+    {
+        public static T As<T>(this UIView view) where T : UIView
+        {
+            return (T)view;
+        }
+
+        /// <summary>
+        /// Runs the action on the UI thread.
+        /// </summary>
+        public static void SafelyDispatchOnUIThread(this UIViewController controller, Action action)
+        {
+            controller.InvokeOnMainThread(action);
+        }
+
+        /// <summary>
+        /// Fills the view with the app's blue gradient, as the underlines of the password fields.
+        /// </summary>
+        public static void SetGradientLayerWithColors(this UIView view)
+        {
+            var gradientLayer = new CAGradientLayer();
+            gradientLayer.Frame = view.Bounds;
+            gradientLayer.Colors = new[] { UIColor.FromRGB(0, 153, 255).CGColor, UIColor.FromRGB(0, 192, 213).CGColor };
+            view.Layer.InsertSublayer(gradientLayer, 0);
+        }
+    }
+}
