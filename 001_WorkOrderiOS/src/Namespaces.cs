@@ -3,3 +3,4 @@ namespace WorkOrder.Business { }
 namespace WorkOrder.Service { }
 namespace WorkOrder.ViewModel.ViewModels { }
 namespace WorkOrder.Shared { }
+namespace WorkOrder.Services.Workorder { }

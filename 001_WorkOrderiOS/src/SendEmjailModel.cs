@@ -7,15 +7,15 @@ namespace WorkOrder.iOS
         /// <summary>
         /// Null when the screen's WorkOrderId is 0, else the number as text.
         /// </summary>
-        public string WorkOrderId { private get; set; }
-        public List<RecieverModel> Receivers { private get; set; }
-        public string Subject { private get; set; }
-        public string Body { private get; set; }
+        public string WorkOrderId { get; set; }
+        public List<RecieverModel> Receivers { get; set; }
+        public string Subject { get; set; }
+        public string Body { get; set; }
     }
 
     public class RecieverModel
     {
-        public string Id { private get; set; }
-        public string Email { private get; set; }
+        public string Id { get; set; }
+        public string Email { get; set; }
     }
 }

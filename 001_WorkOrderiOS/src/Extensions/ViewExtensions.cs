@@ -21,6 +21,19 @@ namespace WorkOrder.iOS.Extensions
         }
 
         /// <summary>
+        /// Lays the loader and the button, as a Try again button, over the view.
+        /// </summary>
+        public static void AddBlurLoader(this UIButton button, UIView view, UIView loader)
+        {
+            view.BackgroundColor = UIColor.White.ColorWithAlpha(0.9f);
+            loader.Center = view.Center;
+            button.Frame = new CGRect(view.Frame.Width / 2 - 110, view.Frame.Height - 102, 220, 52);
+            button.SetTitle("Try Again", UIControlState.Normal);
+            view.AddSubview(loader);
+            view.AddSubview(button);
+        }
+
+        /// <summary>
         /// Fills the view with the app's blue gradient, as the underlines of the password fields.
         /// </summary>
         public static void SetGradientLayerWithColors(this UIView view)

@@ -23,5 +23,14 @@ namespace WorkOrder.iOS.Helpers
             };
             view.AddGestureRecognizer(recognizer);
         }
+
+        /// <summary>
+        /// Shows the status bar and the navigation bar of the screen's parent.
+        /// </summary>
+        public static void AdjustStatusBarSetting(UIViewController parentViewController)
+        {
+            UIApplication.SharedApplication.StatusBarHidden = false;
+            (parentViewController as UINavigationController)?.SetNavigationBarHidden(false, false);
+        }
     }
 }

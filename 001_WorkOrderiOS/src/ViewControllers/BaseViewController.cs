@@ -340,11 +340,11 @@ namespace WorkOrder.iOS.ViewControllers
         {
             //Register for notifications when the body of the keyboard appears (the part that raises the body view)
             hideKeyboard = ViewToCenterOnKeyboardShown != null
-                ? UIKeyboard.Notifications.ObserveWillShow(OnKeyboardNotification)
+                ? UIKeyboard.Notifications.ObserveWillShow((sender, args) => OnKeyboardNotification(args.Notification))
                 : null;
             //Register for notifications when the body of the keyboard disappears (the part that lowers the body view)
             showKeyboard = ViewToCenterOnKeyboardShown != null
-                ? UIKeyboard.Notifications.ObserveWillHide(OnKeyboardNotification)
+                ? UIKeyboard.Notifications.ObserveWillHide((sender, args) => OnKeyboardNotification(args.Notification))
                 : null;
         }
         /// <summary>

@@ -6,6 +6,7 @@ using Microsoft.AppCenter.Analytics;
 using UIKit;
 using WorkOrder.Helpers;
 using WorkOrder.iOS.Helpers;
+using WorkOrder.iOS.Extensions;
 using WorkOrder.Models;
 using WorkOrder.Services;
 using WorkOrder.Constants;

@@ -1,0 +1,147 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using iOSDevice;
+using WorkOrder.Constants;
+using WorkOrder.Helpers;
+using WorkOrder.iOS;
+using Xunit;
+
+namespace iOSTests
+{
+    public class SignInTests : PhoneTest
+    {
+        public SignInTests(ServerFixture server) : base(server) { }
+
+        [Fact]
+        public void Sign_in_keeps_the_token_and_the_user_and_opens_the_tab_bar()
+        {
+            Assert.Equal("LoginViewController", TopName);
+            SignIn("maria@harbor.test", "Maria#2024");
+
+            Assert.NotNull(Phone.Top.TabBarController);
+            Assert.Equal(5, Phone.Top.TabBarController.ViewControllers.Length);
+            Assert.False(string.IsNullOrEmpty(AppSecurity.Token));
+            Assert.Equal(AppSecurity.Token, AppDelegate.SharedPreferences.JwtToken);
+            Assert.Equal("6f1c2a10-0000-4000-8000-000000000002", AppDelegate.SharedPreferences.NameId);
+            Assert.Equal("1", AppDelegate.SharedPreferences.CompanyId);
+            Assert.Equal("+05:30", AppDelegate.SharedPreferences.TimeZoneOffSet);
+        }
+
+        [Fact]
+        public void A_wrong_password_and_an_inactive_user_are_refused_on_the_login_screen()
+        {
+            SignIn("tom@harbor.test", "not-his");
+            Assert.Equal("LoginViewController", TopName);
+            Assert.Contains(Messages.LoginFailMessage, Phone.Screen());
+
+            SignIn("gone@harbor.test", "Gone#2024");
+            Assert.Equal("LoginViewController", TopName);
+            Assert.Contains(Messages.LoginFailMessage, Phone.Screen());
+            Assert.Null(AppSecurity.Token);
+        }
+
+        [Fact]
+        public void An_empty_email_is_shown_on_its_field_and_nothing_is_sent()
+        {
+            SignIn("", "Maria#2024");
+            Assert.Equal("LoginViewController", TopName);
+            Assert.Contains(Messages.ValidationAlert.EmptyEmailMessage, Phone.Screen());
+            Assert.Null(AppSecurity.Token);
+        }
+
+        [Fact]
+        public void Forgot_password_mails_a_reset_link_to_the_user()
+        {
+            Phone.Type("emailAddressTextField", "tom@harbor.test");
+            Phone.Action("ForgotPasswordButton_TouchUpInside");
+            Assert.Equal("ForgotPasswordViewController", TopName);
+
+            Phone.Type("emailAddressTextField", "tom@harbor.test");
+            Phone.Action("SubmitButton_TouchUpInside");
+
+            var mail = Server.Store.Outbox.Last();
+            Assert.Equal("tom@harbor.test", mail.To);
+            Assert.Contains("key=", mail.Body);
+            Assert.False(Phone.Outlet<UIKit.UIImageView>("successImage").Hidden);
+            Assert.True(Phone.Outlet<UIKit.UIButton>("submitButton").Hidden);
+        }
+
+        [Fact]
+        public void The_mailed_reset_link_opens_the_reset_screen_and_the_new_password_signs_in()
+        {
+            Phone.Type("emailAddressTextField", "tom@harbor.test");
+            Phone.Action("ForgotPasswordButton_TouchUpInside");
+            Phone.Type("emailAddressTextField", "tom@harbor.test");
+            Phone.Action("SubmitButton_TouchUpInside");
+            var link = Regex.Match(Server.Store.Outbox.Last().Body, "key=[^&\\s]+&secret=[^&\\s]+").Value;
+            Phone.Back();
+
+            Phone.OpenUrl("https://app.example/account/reset/?" + link);
+            Assert.Equal("ResetPasswordViewController", TopName);
+            Phone.Type("newPasswordTextField", "Fresh#2025");
+            Phone.Type("confirmPasswordTextField", "Fresh#2025");
+            Phone.Action("SubmitButton_TouchUpInside");
+            Assert.Contains(WorkOrder.Resources.Strings.PasswordChangedLabel, Phone.Screen());
+
+            Phone.Tap("Sign In");
+            Assert.Equal("LoginViewController", TopName);
+            SignIn("tom@harbor.test", "Fresh#2025");
+            Assert.NotNull(Phone.Top.TabBarController);
+        }
+
+        [Fact]
+        public void A_user_who_must_set_a_new_password_sets_it_after_signing_in_and_goes_home()
+        {
+            SignIn("new@harbor.test", "Temp#2024");
+            Assert.Equal("ChangePasswordViewController", TopName);
+
+            Phone.Type("CurrentPasswordTextField", "Temp#2024");
+            Phone.Type("NewPasswordTextField", "Nina#2025");
+            Phone.Type("ConfirmPasswordTextField", "Nina#2025");
+            Phone.Action("SaveChangesButton_TouchUpInside");
+
+            Assert.NotNull(Phone.Top.TabBarController);
+            var nina = Server.Store.Users.Single(u => u.Email == "new@harbor.test");
+            Assert.False(nina.NeedsPasswordReset);
+            Assert.Equal("Nina#2025", nina.Password);
+        }
+
+        [Fact]
+        public void Offline_the_login_screen_shows_no_internet_until_try_again_finds_the_network()
+        {
+            Phone.Stop();
+            Phone.Online = false;
+            Phone.Launch(typeof(AppDelegate));
+            Assert.Contains(I18N_NoInternet, Phone.Screen());
+
+            Phone.Tap("Try Again");
+            Assert.Contains(I18N_NoInternet, Phone.Screen());
+
+            Phone.Online = true;
+            Phone.Tap("Try Again");
+            Assert.DoesNotContain(I18N_NoInternet, Phone.Screen());
+            SignIn("maria@harbor.test", "Maria#2024");
+            Assert.NotNull(Phone.Top.TabBarController);
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task With_the_server_stopped_sign_in_shows_something_went_wrong()
+        {
+            await Server.StopAsync();
+            try
+            {
+                SignIn("maria@harbor.test", "Maria#2024");
+                Assert.Equal("LoginViewController", TopName);
+                Assert.Contains(Messages.SomethingWentWrong, Phone.Screen());
+                Phone.Tap("Try Again");
+                Assert.DoesNotContain(Messages.SomethingWentWrong, Phone.Screen());
+            }
+            finally
+            {
+                await Server.StartAsync();
+            }
+        }
+
+        const string I18N_NoInternet = "not connected to the internet";
+    }
+}
