@@ -1,0 +1,26 @@
+// Stands in for Xamarin.iOS's ObjCRuntime: a selector is the name of a method.
+namespace ObjCRuntime
+{
+    public class Selector
+    {
+        public Selector(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+
+        public override string ToString() => Name;
+    }
+
+    public static class Runtime
+    {
+        public static Arch Arch => Arch.SIMULATOR;
+    }
+
+    public enum Arch
+    {
+        DEVICE,
+        SIMULATOR
+    }
+}

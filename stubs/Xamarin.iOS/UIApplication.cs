@@ -1,0 +1,169 @@
+// Stands in for Xamarin.iOS's UIApplication: Main makes the app delegate, calls FinishedLaunching and runs the console
+// device on the one UI thread; OpenUrl prints the URL that the phone would hand to another app (tel:, mailto:, https:).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Foundation;
+using iOSDevice;
+using ObjCRuntime;
+
+namespace UIKit
+{
+    public class UIApplication : UIResponder
+    {
+        public static UIApplication SharedApplication { get; internal set; } = new UIApplication();
+
+        public static NSString LaunchOptionsUrlKey { get; } = new NSString("UIApplicationLaunchOptionsURLKey");
+        public static NSString LaunchOptionsRemoteNotificationKey { get; } = new NSString("UIApplicationLaunchOptionsRemoteNotificationKey");
+
+        public virtual UIApplicationDelegate Delegate { get; set; }
+        public virtual UIWindow KeyWindow { get; internal set; }
+        public virtual UIWindow[] Windows => KeyWindow == null ? new UIWindow[0] : new[] { KeyWindow };
+        public virtual bool StatusBarHidden { get; set; }
+        public virtual UIStatusBarStyle StatusBarStyle { get; set; }
+        public virtual bool NetworkActivityIndicatorVisible { get; set; }
+        public virtual nint ApplicationIconBadgeNumber { get; set; }
+        public virtual bool IdleTimerDisabled { get; set; }
+        public virtual UIApplicationState ApplicationState => UIApplicationState.Active;
+
+        /// <summary>Another app would open the URL: the device prints it and keeps it in Phone.OpenedUrls.</summary>
+        public virtual bool OpenUrl(NSUrl url)
+        {
+            if (url == null)
+            {
+                return false;
+            }
+            Phone.HandOver(url.AbsoluteString);
+            return true;
+        }
+
+        public virtual void OpenUrl(NSUrl url, NSDictionary options, Action<bool> completion)
+        {
+            var opened = OpenUrl(url);
+            completion?.Invoke(opened);
+        }
+
+        public virtual bool CanOpenUrl(NSUrl url) => url != null && !string.IsNullOrEmpty(url.Scheme);
+
+        /// <summary>Sent to the first responder: resignFirstResponder ends editing, as the keyboard's hiding does.</summary>
+        public virtual bool SendAction(Selector action, NSObject target, NSObject sender, UIEvent forEvent)
+        {
+            if (action?.Name == "resignFirstResponder")
+            {
+                Phone.FirstResponder?.ResignFirstResponder();
+                return true;
+            }
+            return false;
+        }
+
+        public virtual void RegisterForRemoteNotifications()
+        {
+        }
+
+        public virtual void RegisterUserNotificationSettings(UIUserNotificationSettings notificationSettings)
+        {
+        }
+
+        public virtual void BeginIgnoringInteractionEvents()
+        {
+        }
+
+        public virtual void EndIgnoringInteractionEvents()
+        {
+        }
+
+        public static void EnsureUIThread()
+        {
+        }
+
+        /// <summary>Makes the delegate of that [Register] name and runs the console device until stdin ends or "quit".</summary>
+        public static void Main(string[] args, string principalClassName, string delegateClassName)
+        {
+            DeviceConsole.Run(Loader.FindType(delegateClassName), args, Console.In, Console.Out);
+        }
+
+        public static void Main(string[] args, Type principalClass, Type delegateClass)
+        {
+            DeviceConsole.Run(delegateClass, args, Console.In, Console.Out);
+        }
+
+        public static void Main(string[] args)
+        {
+            Main(args, null, "AppDelegate");
+        }
+    }
+
+    public enum UIApplicationState
+    {
+        Active,
+        Inactive,
+        Background
+    }
+
+    public class UIEvent : NSObject
+    {
+    }
+
+    public class UIUserNotificationSettings : NSObject
+    {
+    }
+
+    public class UIApplicationDelegate : UIResponder
+    {
+        public UIApplicationDelegate()
+        {
+        }
+
+        public UIApplicationDelegate(IntPtr handle) : base(handle)
+        {
+        }
+
+        public virtual UIWindow Window { get; set; }
+
+        public virtual bool FinishedLaunching(UIApplication application, NSDictionary launchOptions) => true;
+
+        public virtual void FinishedLaunching(UIApplication application)
+        {
+        }
+
+        public virtual bool WillFinishLaunching(UIApplication application, NSDictionary launchOptions) => true;
+
+        public virtual bool OpenUrl(UIApplication app, NSUrl url, NSDictionary options) => false;
+
+        public virtual bool OpenUrl(UIApplication application, NSUrl url, string sourceApplication, NSObject annotation) => false;
+
+        public virtual bool HandleOpenURL(UIApplication application, NSUrl url) => false;
+
+        public virtual void OnActivated(UIApplication application)
+        {
+        }
+
+        public virtual void OnResignActivation(UIApplication application)
+        {
+        }
+
+        public virtual void DidEnterBackground(UIApplication application)
+        {
+        }
+
+        public virtual void WillEnterForeground(UIApplication application)
+        {
+        }
+
+        public virtual void WillTerminate(UIApplication application)
+        {
+        }
+
+        public virtual void RegisteredForRemoteNotifications(UIApplication application, NSData deviceToken)
+        {
+        }
+
+        public virtual void FailedToRegisterForRemoteNotifications(UIApplication application, NSError error)
+        {
+        }
+
+        public virtual void ReceivedRemoteNotification(UIApplication application, NSDictionary userInfo)
+        {
+        }
+    }
+}
