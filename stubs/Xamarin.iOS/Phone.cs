@@ -89,7 +89,6 @@ namespace iOSDevice
         public static void Stop()
         {
             MainLoop.Current.Stop();
-            Online = true;
             FirstResponder = null;
             AlertViews.Clear();
             UIApplication.SharedApplication = new UIApplication();
@@ -200,6 +199,10 @@ namespace iOSDevice
             }
             if (will)
             {
+                if (FirstResponder is UIView editing && controller.IsViewLoaded && editing.IsDescendantOfView(controller.View))
+                {
+                    editing.ResignFirstResponder();
+                }
                 controller.ViewWillDisappear(animated);
             }
             else
