@@ -215,14 +215,14 @@ namespace Foundation
 
     public class NSIndexPath : NSObject
     {
-        public nint Section { get; }
-        public nint Row { get; }
-        public nint Item => Row;
+        public int Section { get; }
+        public int Row { get; }
+        public int Item => Row;
 
         NSIndexPath(nint row, nint section)
         {
-            Row = row;
-            Section = section;
+            Row = (int)row;
+            Section = (int)section;
         }
 
         public static NSIndexPath FromRowSection(nint row, nint section) => new NSIndexPath(row, section);
@@ -335,7 +335,14 @@ namespace Foundation
             TimeZoneInfo = zone;
         }
 
-        public static NSTimeZone DefaultTimeZone => new NSTimeZone(TimeZoneInfo.Local);
+        static NSTimeZone defaultTimeZone;
+
+        public static NSTimeZone DefaultTimeZone
+        {
+            get => defaultTimeZone ?? new NSTimeZone(TimeZoneInfo.Local);
+            set => defaultTimeZone = value;
+        }
+
         public static NSTimeZone LocalTimeZone => new NSTimeZone(TimeZoneInfo.Local);
         public static NSTimeZone SystemTimeZone => new NSTimeZone(TimeZoneInfo.Local);
         public static NSTimeZone FromName(string name) => new NSTimeZone(name);

@@ -236,6 +236,15 @@ namespace UIKit
         {
         }
 
+        /// <summary>The photo album is a folder beside the device's data (Phone.DataFolder/Photos).</summary>
+        public void SaveToPhotosAlbum(Action<UIImage, NSError> status)
+        {
+            var album = Path.Combine(Phone.DataFolder, "Photos");
+            Directory.CreateDirectory(album);
+            AsJPEG().Save(Path.Combine(album, Guid.NewGuid().ToString("N") + (bytes == null ? ".png" : Path.GetExtension(FilePath ?? ".jpg"))), true);
+            status?.Invoke(this, null);
+        }
+
         /// <summary>The picked file's bytes, else a blank PNG.</summary>
         public NSData AsJPEG() => NSData.FromArray(bytes ?? BlankPng.Create((int)Math.Max(1, (double)Size.Width), (int)Math.Max(1, (double)Size.Height)));
         public NSData AsJPEG(nfloat compressionQuality) => AsJPEG();
