@@ -22,6 +22,7 @@ namespace WorkOrder.iOS.ViewControllers
         {
             base.ViewDidLoad();
 
+            ShowSuccessView(false);
             AddNoInternetView();
             AddSomethingWentWrongView();
             // Try again takes the overlays away once the device is online.
@@ -190,6 +191,7 @@ namespace WorkOrder.iOS.ViewControllers
             SaveChanges(true);
             if (result.IsSuccess)
             {
+                verificationLinkSentLabel.Text = result.Data;
                 ShowSuccessView(true);
             }
             else if (result.StatusCode == 400)

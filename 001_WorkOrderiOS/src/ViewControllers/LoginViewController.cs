@@ -343,7 +343,7 @@ namespace WorkOrder.iOS.ViewControllers
 
         /// <summary>
         /// Shows the sign-in fields again and takes away the no-internet and something-went-wrong
-        /// views and the hud.
+        /// views.
         /// </summary>
         void SetUpViewForUserInput()
         {
@@ -359,7 +359,6 @@ namespace WorkOrder.iOS.ViewControllers
                 noInternetView = null;
                 somethingWentWrongView?.RemoveFromSuperview();
                 somethingWentWrongView = null;
-                ActivityIndicator.HideHud();
             });
         }
 
