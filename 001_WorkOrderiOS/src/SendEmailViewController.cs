@@ -5,7 +5,6 @@ using System.Linq;
 using Foundation;
 using Microsoft.AppCenter.Analytics;
 using UIKit;
-using WorkOrder.iOS.Constants;
 using WorkOrder.iOS.Custom;
 using WorkOrder.iOS.Extensions;
 using WorkOrder.iOS.Helpers;

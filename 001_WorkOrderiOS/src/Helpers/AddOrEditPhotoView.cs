@@ -6,7 +6,6 @@ using UIKit;
 using WorkOrder.Helpers;
 using WorkOrder.iOS.Services;
 using WorkOrder.iOS.Services.File;
-using WorkOrder.Messages;
 using WorkOrder.Service.Messages;
 using WorkOrder.Services.Permission;
 using WorkOrder.ViewModel.ViewModels;

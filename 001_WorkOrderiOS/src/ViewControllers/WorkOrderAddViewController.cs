@@ -16,7 +16,6 @@ using WorkOrder.Models;
 using WorkOrder.Services;
 using WorkOrder_iOS;
 using CoreAnimation;
-using WorkOrder.iOS.Constants;
 using CoreGraphics;
 
 namespace WorkOrder.iOS.ViewControllers

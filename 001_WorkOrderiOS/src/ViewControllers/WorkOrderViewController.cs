@@ -5,7 +5,6 @@ using CoreGraphics;
 using Foundation;
 using SDWebImage;
 using UIKit;
-using WorkOrder.iOS.Constants;
 using WorkOrder.iOS.TableSource;
 using WorkOrder.iOS.Views;
 using WorkOrder.Models;
