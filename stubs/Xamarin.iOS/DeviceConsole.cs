@@ -44,8 +44,10 @@ namespace iOSDevice
             }
             Phone.Output = output;
             var loop = MainLoop.Create();
+            var launched = new ManualResetEventSlim();
             var reader = new Thread(() =>
             {
+                launched.Wait();
                 Phone.WaitIdle();
                 output.Write(Phone.Screen());
                 output.Flush();
@@ -55,7 +57,17 @@ namespace iOSDevice
             reader.IsBackground = true;
             reader.Name = "device console";
             reader.Start();
-            loop.Run(() => Phone.Boot(appDelegate));
+            loop.Run(() =>
+            {
+                try
+                {
+                    Phone.Boot(appDelegate);
+                }
+                finally
+                {
+                    launched.Set();
+                }
+            });
         }
 
         static void Read(TextReader input, TextWriter output)

@@ -248,18 +248,18 @@ namespace iOSDevice
             return true;
         }
 
-        /// <summary>The views the user can reach: the top controller's view, the window's other views, the keyboard's bars.</summary>
+        /// <summary>The views the user can reach, the uppermost first: the window's other views, the top controller's view, the keyboard's bars.</summary>
         static List<UIView> Roots(UIViewController top)
         {
             var roots = new List<UIView>();
-            if (top != null && !(top is UIAlertController))
-            {
-                roots.Add(top.View);
-            }
             var window = Window;
             if (window != null)
             {
-                roots.AddRange(window.Subviews.Where(view => window.RootViewController == null || view != window.RootViewController.View));
+                roots.AddRange(window.Subviews.Where(view => window.RootViewController == null || view != window.RootViewController.View).Reverse());
+            }
+            if (top != null && !(top is UIAlertController))
+            {
+                roots.Add(top.View);
             }
             if (FirstResponder != null)
             {

@@ -126,9 +126,27 @@ namespace UIKit
             set => tabBarItem = value;
         }
 
+        UIViewController presented;
+        UIViewController presenting;
+
         public virtual UIViewController ParentViewController { get; internal set; }
-        public virtual UIViewController PresentingViewController { get; internal set; }
-        public virtual UIViewController PresentedViewController { get; internal set; }
+
+        /// <summary>As in UIKit, a child answers for the container that presents: the presentation context.</summary>
+        public virtual UIViewController PresentingViewController => presenting ?? ParentViewController?.PresentingViewController;
+        public virtual UIViewController PresentedViewController => presented ?? ParentViewController?.PresentedViewController;
+
+        internal UIViewController Root
+        {
+            get
+            {
+                var root = this;
+                while (root.ParentViewController != null)
+                {
+                    root = root.ParentViewController;
+                }
+                return root;
+            }
+        }
         public virtual UIViewController[] ChildViewControllers => children.ToArray();
 
         public virtual UINavigationController NavigationController
@@ -142,7 +160,7 @@ namespace UIKit
                         return navigation;
                     }
                 }
-                return PresentingViewController == null ? null : null;
+                return null;
             }
         }
 
@@ -206,17 +224,18 @@ namespace UIKit
             }
         }
 
-        /// <summary>Presented on top of the controller that is already presented over this one, as UIKit does.</summary>
+        /// <summary>Presented by the outermost container; one that already presents something presents nothing more.</summary>
         public virtual void PresentViewController(UIViewController viewControllerToPresent, bool animated, Action completionHandler)
         {
-            var presenter = this;
-            while (presenter.PresentedViewController != null)
+            var presenter = Root;
+            if (presenter.presented != null)
             {
-                presenter = presenter.PresentedViewController;
+                Console.Error.WriteLine("Warning: Attempt to present " + viewControllerToPresent.GetType().Name + " on " + presenter.GetType().Name + " which is already presenting " + presenter.presented.GetType().Name);
+                return;
             }
             var covered = Phone.VisibleController(presenter);
-            presenter.PresentedViewController = viewControllerToPresent;
-            viewControllerToPresent.PresentingViewController = presenter;
+            presenter.presented = viewControllerToPresent;
+            viewControllerToPresent.presenting = presenter;
             var fullScreen = !(viewControllerToPresent is UIAlertController);
             if (fullScreen && covered != null)
             {
@@ -248,37 +267,27 @@ namespace UIKit
             }
         }
 
-        /// <summary>Dismisses what this controller presented, else this controller (or the presented one it is in).</summary>
+        /// <summary>Dismisses what this controller (or its container) presented, else the presented controller it is in.</summary>
         public virtual void DismissViewController(bool animated, Action completionHandler)
         {
-            UIViewController presented = PresentedViewController;
-            if (presented == null)
-            {
-                for (var current = this; current != null; current = current.ParentViewController)
-                {
-                    if (current.PresentingViewController != null)
-                    {
-                        presented = current;
-                        break;
-                    }
-                }
-            }
-            if (presented == null)
+            var root = Root;
+            var dismissed = root.presented ?? (root.presenting != null ? root : null);
+            if (dismissed == null)
             {
                 completionHandler?.Invoke();
                 return;
             }
-            var presenter = presented.PresentingViewController;
-            var fullScreen = !(presented is UIAlertController);
-            Phone.Disappear(presented, animated, true);
-            presenter.PresentedViewController = null;
-            presented.PresentingViewController = null;
+            var presenter = dismissed.presenting;
+            var fullScreen = !(dismissed is UIAlertController);
+            Phone.Disappear(Phone.VisibleController(dismissed), animated, true);
+            presenter.presented = null;
+            dismissed.presenting = null;
             var uncovered = Phone.VisibleController(presenter);
             if (fullScreen && uncovered != null)
             {
                 Phone.Appear(uncovered, animated);
             }
-            Phone.Disappear(presented, animated, false);
+            Phone.Disappear(dismissed, animated, false);
             if (fullScreen && uncovered != null)
             {
                 Phone.AppearDone(uncovered, animated);
