@@ -35,7 +35,10 @@ namespace iOSDevice
   wait SECONDS              let the app run for a while
   quit";
 
-        /// <summary>Starts the app on this thread's UI loop and reads commands on another thread until quit or end of input.</summary>
+        /// <summary>
+        /// Starts the app on this thread's UI loop (with the network off when args hold --offline) and reads commands on
+        /// another thread until quit or end of input.
+        /// </summary>
         public static void Run(Type appDelegate, string[] args, TextReader input, TextWriter output)
         {
             if (appDelegate == null)
@@ -43,6 +46,10 @@ namespace iOSDevice
                 throw new InvalidOperationException("no app delegate class found");
             }
             Phone.Output = output;
+            if (args != null && args.Contains("--offline"))
+            {
+                Phone.Online = false;
+            }
             var loop = MainLoop.Create();
             var launched = new ManualResetEventSlim();
             var reader = new Thread(() =>
