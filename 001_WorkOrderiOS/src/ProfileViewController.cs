@@ -12,7 +12,7 @@ using Xam.Plugins.ImageCropper.iOS;
 using System.Linq;
 using WorkOrder.iOS.Views;
 using WorkOrder.AWSS3;
-
+using WorkOrder.iOS.Controls;
 
 namespace WorkOrder.iOS
 {

@@ -19,7 +19,7 @@ namespace WorkOrder.iOS.ViewControllers
 
         private List<string> headers;
 
-        private Dictionary<string, List<Models.ServerResponses.ActivityLogModel>> tableItem;
+        private Dictionary<string, List<WorkOrder.Models.ServerResponses.ActivityLogModel>> tableItem;
 
         /// <summary>
         /// Zero-based index of the next audit record to request; the page size is fixed at 25

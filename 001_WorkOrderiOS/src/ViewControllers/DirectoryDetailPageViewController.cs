@@ -51,7 +51,7 @@ namespace WorkOrder.iOS.ViewControllers
 		/// </summary>
 		private void AddNoInternetView()
 		{
-			ServiceConstants.NoInternetConnectionView = new NoInternetConnectionView();
+			ServiceConstants.NoInternetConnectionView = new NoInternetView();
 			ServiceConstants.NoInternetConnectionView.TryAgainButton.TouchUpInside += TryAgainButtonClicked;
 			ServiceConstants.NoInternetConnectionView.Frame = View.Frame;
 			ServiceConstants.NoInternetConnectionView.BackgroundColor = UIColor.White;

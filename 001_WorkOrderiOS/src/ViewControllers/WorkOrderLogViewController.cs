@@ -15,7 +15,7 @@ namespace WorkOrder.iOS.ViewControllers
 	{
 		private UIView noInternetView;
 		private UIView somethingWentWrongView;
-		private List<Models.CompleteActivityLogItem> ActivityLogList;
+		private List<WorkOrder.Models.CompleteActivityLogItem> ActivityLogList;
 		private int process = 0;
 
 		public int WorkOrderId { get; set; }

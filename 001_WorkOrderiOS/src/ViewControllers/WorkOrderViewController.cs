@@ -25,7 +25,7 @@ namespace WorkOrder.iOS.ViewControllers
         List<AddWorkOrderCategoriesList> addWorkOrderFilterCategoryList;
         List<AddWorkOrderFacilitiesList> addWorkOrderFilterFacilityList;
         List<AddWorkOrderAssigneesList> companyAssigneesList;
-        List<Models.ServerResponses.CreatedByUserModel> companyCreatedByUsersList;
+        List<WorkOrder.Models.ServerResponses.CreatedByUserModel> companyCreatedByUsersList;
 
         UIView backGroundView;
 
