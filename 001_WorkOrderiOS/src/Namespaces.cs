@@ -7,8 +7,6 @@ namespace WorkOrder.Services.Workorder { }
 namespace Core.Helpers { }
 namespace Core.ViewModels { }
 namespace CustomControl { }
-namespace Helpers { }
-namespace Utils { }
 namespace WorkOrder.Core.Helpers { }
 namespace WorkOrder.Extensions { }
 namespace WorkOrder.Models.ServerRequests { }
@@ -53,7 +51,6 @@ namespace WorkOrder.iOS.Common { }
 namespace WorkOrder.iOS.Custom { }
 namespace WorkOrder.iOS.Delegates { }
 namespace WorkOrder.iOS.Enums { }
-namespace WorkOrder.iOS.Helper { }
 namespace WorkOrder.iOS.Services { }
 namespace WorkOrder.iOS.Services.File { }
 namespace WorkOrder.iOS.Services.ImageLoader { }

@@ -18,7 +18,7 @@ namespace iOSTests
             Assert.Equal("LoginViewController", TopName);
             SignIn("maria@harbor.test", "Maria#2024");
 
-            Assert.Equal("UITabBarController", TopName);
+            Assert.NotNull(Phone.Top.TabBarController);
             Assert.False(string.IsNullOrEmpty(AppSecurity.Token));
             Assert.Equal(AppSecurity.Token, AppDelegate.SharedPreferences.JwtToken);
             Assert.Equal("6f1c2a10-0000-4000-8000-000000000002", AppDelegate.SharedPreferences.NameId);
@@ -85,7 +85,7 @@ namespace iOSTests
             Phone.Tap("Sign In");
             Assert.Equal("LoginViewController", TopName);
             SignIn("tom@harbor.test", "Fresh#2025");
-            Assert.Equal("UITabBarController", TopName);
+            Assert.NotNull(Phone.Top.TabBarController);
         }
 
         [Fact]
@@ -99,7 +99,7 @@ namespace iOSTests
             Phone.Type("ConfirmPasswordTextField", "Nina#2025");
             Phone.Action("SaveChangesButton_TouchUpInside");
 
-            Assert.Equal("UITabBarController", TopName);
+            Assert.NotNull(Phone.Top.TabBarController);
             var nina = Server.Store.Users.Single(u => u.Email == "new@harbor.test");
             Assert.False(nina.NeedsPasswordReset);
             Assert.Equal("Nina#2025", nina.Password);
@@ -120,7 +120,7 @@ namespace iOSTests
             Phone.Tap("Try Again");
             Assert.DoesNotContain(I18N_NoInternet, Phone.Screen());
             SignIn("maria@harbor.test", "Maria#2024");
-            Assert.Equal("UITabBarController", TopName);
+            Assert.NotNull(Phone.Top.TabBarController);
         }
 
         [Fact]

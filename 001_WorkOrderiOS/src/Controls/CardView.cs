@@ -20,6 +20,11 @@ namespace WorkOrder.iOS.Controls
         {
         }
 
+        /// <summary>
+        /// The sub-task a card of the sub-task list shows.
+        /// </summary>
+        public int SubtaskId { get; set; }
+
         public UIColor UnderlayColor
         {
             get { return BackgroundColor; }

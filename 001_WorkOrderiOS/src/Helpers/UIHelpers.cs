@@ -71,3 +71,23 @@ namespace WorkOrder.iOS
         }
     }
 }
+
+namespace WorkOrder.iOS
+{
+    public static class Helper
+    {
+        /// <summary>
+        /// The controller on top of the key window: the root's presented controllers followed
+        /// down to the last.
+        /// </summary>
+        public static UIViewController GetTopController()
+        {
+            var controller = UIApplication.SharedApplication.KeyWindow.RootViewController;
+            while (controller.PresentedViewController != null)
+            {
+                controller = controller.PresentedViewController;
+            }
+            return controller;
+        }
+    }
+}

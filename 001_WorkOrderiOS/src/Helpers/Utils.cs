@@ -21,6 +21,14 @@ namespace WorkOrder.iOS.Helpers
         public static nfloat Height { private get; set; }
         static bool clicked;
 
+        public static class Constants
+        {
+            /// <summary>
+            /// Shown under a category that is charged to the tenant.
+            /// </summary>
+            public const string CHARGABLE_CATEGORY = "Chargeable category";
+        }
+
         
     }
 }

@@ -13,6 +13,7 @@ namespace WorkOrder.iOS.Models
         public string Id { get; set; }
         public string Name { get; set; }
         public bool IsUnrentable { get; set; } = false;
+        public string Description { get; set; }
     }
 
 

@@ -68,7 +68,7 @@ namespace WorkOrder.iOS.TableCell
         [Action("SubTaskChangeStateCheckboxButton_TouchUpInside:")]
         void SubTaskChangeStateCheckboxButton_TouchUpInside(NSObject sender)
         {
-            var mView = sender as SubTaskCellView;
+            var mView = sender as CardView;
             // Subscribers get the id read from the sender, not from the card view, and the sender
             // is this cell.
             SubTaskChangeStateButtonTouchedUpInside?.Invoke(this, mView.SubtaskId);
@@ -77,7 +77,7 @@ namespace WorkOrder.iOS.TableCell
         [Action("EditSubTaskButton_TouchUpInside:")]
         void EditSubTaskButton_TouchUpInside(NSObject sender)
         {
-            var mView = sender as SubTaskCellView;
+            var mView = sender as CardView;
             EditSubTaskButtonTouchedUpInside?.Invoke(this, mView.SubtaskId);
         }
 
@@ -88,7 +88,7 @@ namespace WorkOrder.iOS.TableCell
         [Action("DeleteButton_TouchUpInside:")]
         void DeleteButton_TouchUpInside(NSObject sender)
         {
-            var mView = sender as SubTaskCellView;
+            var mView = sender as CardView;
             DeleteSubTaskButtonTouchedUpInside?.Invoke(this, mView.SubtaskId);
         }
 

@@ -18,6 +18,14 @@ namespace WorkOrder.iOS.TableCell
             set => watchersNameLabel = value;
         }
 
+        /// <summary>
+        /// The check shown on a picked row.
+        /// </summary>
+        public UIButton SelectImg => checkboxButton;
+
+        public static readonly NSString Key = new NSString("WatchersTableViewCell");
+        public static readonly UINib Nib = UINib.FromName("WatchersTableViewCell", NSBundle.MainBundle);
+
         #endregion
 
         #region Outlets

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Foundation;
 using WorkOrder.Models.ServerResponses;
 using UIKit;
-using WorkOrder.iOS.Cells;
+using WorkOrder.iOS.TableCell;
 using WorkOrder.Models.ServerRequests;
 using WorkOrder.Models;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WorkOrder.iOS.Cells;
+using WorkOrder.iOS.TableCell;
 using WorkOrder.Models;
 using Foundation;
 using UIKit;
@@ -32,19 +32,19 @@ namespace WorkOrder.iOS.TableSource
 
             // CellAt returns null for cells that are not visible. Selection state is read from
             // whether SelectImg is hidden.
-            var selectedCell = (ReportEmailsTableViewCell)tableView.CellAt(indexPath);
+            var selectedCell = (WatchersTableViewCell)tableView.CellAt(indexPath);
             if (selectedCell.SelectImg.Hidden)
             {
                 selectedCell.SelectImg.Hidden = false;
                 // No duplicate check is made before adding the id.
-                this.selectedEmailsList.Add(reportIssueEmailsList[indexPath.Row].UserId);
+                this.selectedEmailsList.Add(reportIssueEmailsList[indexPath.Row].Id);
             }
             else
             {
                 selectedCell.SelectImg.Hidden = true;
-                if(this.selectedEmailsList.Contains(reportIssueEmailsList[indexPath.Row].UserId))
+                if(this.selectedEmailsList.Contains(reportIssueEmailsList[indexPath.Row].Id))
                 {
-                    this.selectedEmailsList.Remove(reportIssueEmailsList[indexPath.Row].UserId);
+                    this.selectedEmailsList.Remove(reportIssueEmailsList[indexPath.Row].Id);
                 }
             }
         }

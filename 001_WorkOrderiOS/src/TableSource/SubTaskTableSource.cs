@@ -2,7 +2,7 @@ using CoreGraphics;
 using Foundation;
 using System.Collections.Generic;
 using UIKit;
-using WorkOrder.iOS.Cells;
+using WorkOrder.iOS.TableCell;
 using WorkOrder.iOS.Helpers;
 using WorkOrder.iOS.ViewControllers;
 using WorkOrder.Models.ServerResponses;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using WorkOrder.Constants;
-using WorkOrder.iOS.Cells;
+using WorkOrder.iOS.TableCell;
 using WorkOrder.Models;
 using Foundation;
 using UIKit;
@@ -35,20 +35,20 @@ namespace WorkOrder.iOS.TableSource
 
             // CellAt returns null for rows that are off screen, and the cast requires a
             // WorkOrderWatchersTableViewCell.
-            var selectedCell = (WorkOrderWatchersTableViewCell)tableView.CellAt(indexPath);
+            var selectedCell = (WatchersTableViewCell)tableView.CellAt(indexPath);
             if (selectedCell.SelectImg.Hidden)
             {
                 selectedCell.SelectImg.Hidden = false;
                 // Ids are added without checking for duplicates, so this relies on the image state
                 // staying in step with the list.
-                this.selectedWatchersList.Add(watchersLists[indexPath.Row].UserId);
+                this.selectedWatchersList.Add(watchersLists[indexPath.Row].Id);
             }
             else
             {
                 selectedCell.SelectImg.Hidden = true;
-                if(this.selectedWatchersList.Contains(watchersLists[indexPath.Row].UserId))
+                if(this.selectedWatchersList.Contains(watchersLists[indexPath.Row].Id))
                 {
-                    this.selectedWatchersList.Remove(watchersLists[indexPath.Row].UserId);
+                    this.selectedWatchersList.Remove(watchersLists[indexPath.Row].Id);
                 }
             }
         }

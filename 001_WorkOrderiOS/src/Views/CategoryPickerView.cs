@@ -1,6 +1,7 @@
 using Foundation;
 using System;
 using UIKit;
+using WorkOrder.iOS.Helpers;
 
 namespace WorkOrder.iOS.Views
 {

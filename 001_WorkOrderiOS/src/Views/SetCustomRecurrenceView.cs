@@ -8,7 +8,6 @@ using Foundation;
 using UIKit;
 using WorkOrder.iOS.Common;
 using WorkOrder.iOS.Controls;
-using WorkOrder.iOS.Helper;
 using WorkOrder.Models;
 using WorkOrder.Models.ServiceOrderInProgress;
 using WorkOrder.ViewModels;

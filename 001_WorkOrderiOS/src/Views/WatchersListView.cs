@@ -8,6 +8,7 @@ using UIKit;
 using WorkOrder.iOS.TableSource;
 using WorkOrder.iOS.Utilities;
 using WorkOrder.Models;
+using WorkOrder.iOS.TableCell;
 
 namespace WorkOrder.iOS.Views
 {
@@ -68,7 +69,7 @@ namespace WorkOrder.iOS.Views
         public void UpdateWatchersList(List<AddWorkOrderAssigneesList> watchersList, List<string> selectedWatchersList)
         {
             workOrderWatchersTableSource = watchersList != null ? new WorkOrderWatchersTableSource(watchersList, selectedWatchersList) : new WorkOrderWatchersTableSource(new List<AddWorkOrderAssigneesList>(), null);
-            watchersTableView.RegisterNibForCellReuse(WorkOrderWatchersTableViewCell.Nib, WorkOrderWatchersTableViewCell.Key);
+            watchersTableView.RegisterNibForCellReuse(WatchersTableViewCell.Nib, WatchersTableViewCell.Key);
             watchersTableView.Source = workOrderWatchersTableSource;
             watchersTableView.ReloadData();
         }

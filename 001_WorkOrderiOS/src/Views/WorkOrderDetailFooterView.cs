@@ -5,7 +5,6 @@ namespace WorkOrder.iOS.Views
     using Foundation;
     using Helpers;
     using UIKit;
-    using Utils;
 
     [Register("WorkOrderDetailFooterView")]
     public partial class WorkOrderDetailFooterView : UIView
