@@ -44,8 +44,6 @@ namespace CoreGraphics
 
         public static readonly CGSize Empty = new CGSize(0, 0);
 
-        public bool IsEmpty => Width == 0 && Height == 0;
-
         public override string ToString() => "{" + Width + ", " + Height + "}";
     }
 
@@ -106,12 +104,6 @@ namespace CoreGraphics
 
         public nfloat GetMidX() => X + Width / 2;
         public nfloat GetMidY() => Y + Height / 2;
-        public nfloat GetMaxX() => X + Width;
-        public nfloat GetMaxY() => Y + Height;
-        public nfloat GetMinX() => X;
-        public nfloat GetMinY() => Y;
-
-        public CGRect Inset(nfloat dx, nfloat dy) => new CGRect(X + dx, Y + dy, Width - 2 * dx, Height - 2 * dy);
 
         public bool Contains(CGPoint point) => point.X >= X && point.X < Right && point.Y >= Y && point.Y < Bottom;
 
@@ -154,35 +146,8 @@ namespace CoreGraphics
             Height = height;
         }
 
-        public CGImage WithImageInRect(CGRect rect) => new CGImage((nint)(double)rect.Width, (nint)(double)rect.Height);
-
         public void Dispose()
         {
         }
-    }
-
-    public class CGContext : IDisposable
-    {
-        public void SetFillColor(CGColor color)
-        {
-        }
-
-        public void FillRect(CGRect rect)
-        {
-        }
-
-        public void Dispose()
-        {
-        }
-    }
-
-    public struct CGAffineTransform
-    {
-        public nfloat xx, yx, xy, yy, x0, y0;
-
-        public static CGAffineTransform MakeIdentity() => new CGAffineTransform { xx = 1, yy = 1 };
-        public static CGAffineTransform MakeScale(nfloat sx, nfloat sy) => new CGAffineTransform { xx = sx, yy = sy };
-        public static CGAffineTransform MakeRotation(nfloat angle) => new CGAffineTransform { xx = (nfloat)Math.Cos(angle), yx = (nfloat)Math.Sin(angle), xy = (nfloat)(-Math.Sin(angle)), yy = (nfloat)Math.Cos(angle) };
-        public static CGAffineTransform MakeTranslation(nfloat tx, nfloat ty) => new CGAffineTransform { xx = 1, yy = 1, x0 = tx, y0 = ty };
     }
 }

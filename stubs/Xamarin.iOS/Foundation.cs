@@ -15,7 +15,6 @@ namespace Foundation
     public sealed class RegisterAttribute : Attribute
     {
         public string Name { get; set; }
-        public bool IsWrapper { get; set; }
 
         public RegisterAttribute()
         {
@@ -24,12 +23,6 @@ namespace Foundation
         public RegisterAttribute(string name)
         {
             Name = name;
-        }
-
-        public RegisterAttribute(string name, bool isWrapper)
-        {
-            Name = name;
-            IsWrapper = isWrapper;
         }
     }
 
@@ -40,11 +33,6 @@ namespace Foundation
 
         public OutletAttribute()
         {
-        }
-
-        public OutletAttribute(string name)
-        {
-            Name = name;
         }
     }
 
@@ -70,11 +58,6 @@ namespace Foundation
 
         public ExportAttribute()
         {
-        }
-
-        public ExportAttribute(string selector)
-        {
-            Selector = selector;
         }
     }
 
@@ -121,11 +104,6 @@ namespace Foundation
             }
         }
 
-        public virtual NSObject ValueForKey(NSString key)
-        {
-            return GetType().GetProperty(key.ToString())?.GetValue(this) as NSObject;
-        }
-
         public bool Equals(NSObject other) => ReferenceEquals(this, other);
 
         public void Dispose()
@@ -163,11 +141,6 @@ namespace Foundation
             return UIKit.TextMeasure.Bounds(value, font, size.Width);
         }
 
-        public CoreGraphics.CGSize StringSize(UIKit.UIFont font)
-        {
-            return UIKit.TextMeasure.Bounds(value, font, nfloat.MaxValue).Size;
-        }
-
         public override bool Equals(object other) => other is NSString text && text.value == value;
         public override int GetHashCode() => value.GetHashCode();
         public override string ToString() => value;
@@ -180,10 +153,7 @@ namespace Foundation
     [Flags]
     public enum NSStringDrawingOptions
     {
-        UsesLineFragmentOrigin = 1,
-        UsesFontLeading = 2,
-        UsesDeviceMetrics = 8,
-        TruncatesLastVisibleLine = 32
+        UsesLineFragmentOrigin = 1
     }
 
     public class NSUrl : NSObject
@@ -198,16 +168,11 @@ namespace Foundation
 
         public static NSUrl FromString(string url) => string.IsNullOrEmpty(url) ? null : new NSUrl(url);
         public static NSUrl FromFilename(string path) => new NSUrl("file://" + path);
-        public static NSUrl CreateFileUrl(string path, bool isDirectory, NSUrl relativeTo) => FromFilename(path);
 
         public string AbsoluteString { get; }
         public string Scheme => uri != null && uri.IsAbsoluteUri ? uri.Scheme : null;
         public string Host => uri != null && uri.IsAbsoluteUri ? uri.Host : null;
         public string Path => uri != null && uri.IsAbsoluteUri ? uri.AbsolutePath : AbsoluteString;
-        public string Query => uri != null && uri.IsAbsoluteUri ? uri.Query.TrimStart('?') : null;
-        public string LastPathComponent => System.IO.Path.GetFileName(Path ?? string.Empty);
-        public string[] PathComponents => (Path ?? string.Empty).Split('/');
-        public bool IsFileUrl => Scheme == "file";
 
         public override string Description => AbsoluteString;
         public override string ToString() => AbsoluteString;
@@ -217,7 +182,6 @@ namespace Foundation
     {
         public int Section { get; }
         public int Row { get; }
-        public int Item => Row;
 
         NSIndexPath(nint row, nint section)
         {
@@ -226,7 +190,6 @@ namespace Foundation
         }
 
         public static NSIndexPath FromRowSection(nint row, nint section) => new NSIndexPath(row, section);
-        public static NSIndexPath FromItemSection(nint item, nint section) => new NSIndexPath(item, section);
         public static NSIndexPath Create(params int[] indexes) => new NSIndexPath(indexes.Length > 1 ? indexes[1] : 0, indexes.Length > 0 ? indexes[0] : 0);
         public static NSIndexPath Create(params nint[] indexes) => new NSIndexPath(indexes.Length > 1 ? indexes[1] : 0, indexes.Length > 0 ? indexes[0] : 0);
 
@@ -253,8 +216,6 @@ namespace Foundation
         {
             Indexes = new[] { (nuint)index };
         }
-
-        public static NSIndexSet FromIndex(nint index) => new NSIndexSet(index);
         public nuint Count => (nuint)Indexes.Length;
     }
 
@@ -293,13 +254,6 @@ namespace Foundation
         }
 
         public static NSDate Now => new NSDate();
-        public static NSDate DistantFuture => new NSDate(63113904000);
-        public static NSDate DistantPast => new NSDate(-63114076800);
-        public static NSDate FromTimeIntervalSinceNow(double seconds) => new NSDate((DateTime.UtcNow - ReferenceDate).TotalSeconds + seconds);
-        public static NSDate FromTimeIntervalSinceReferenceDate(double seconds) => new NSDate(seconds);
-
-        public NSDate AddSeconds(double seconds) => new NSDate(SecondsSinceReferenceDate + seconds);
-        public double SecondsSince1970 => SecondsSinceReferenceDate + 978307200;
 
         public static explicit operator DateTime(NSDate date) => ReferenceDate.AddSeconds(date.SecondsSinceReferenceDate);
 
@@ -342,17 +296,9 @@ namespace Foundation
             get => defaultTimeZone ?? new NSTimeZone(TimeZoneInfo.Local);
             set => defaultTimeZone = value;
         }
-
-        public static NSTimeZone LocalTimeZone => new NSTimeZone(TimeZoneInfo.Local);
-        public static NSTimeZone SystemTimeZone => new NSTimeZone(TimeZoneInfo.Local);
         public static NSTimeZone FromName(string name) => new NSTimeZone(name);
-        public static NSTimeZone FromAbbreviation(string abbreviation) => abbreviation == "UTC" || abbreviation == "GMT" ? new NSTimeZone(TimeZoneInfo.Utc) : null;
-        public static NSTimeZone FromGMT(nint seconds) => new NSTimeZone(TimeZoneInfo.CreateCustomTimeZone("GMT" + seconds, TimeSpan.FromSeconds(seconds), "GMT" + seconds, "GMT" + seconds));
 
         public string Name => TimeZoneInfo.Id;
-        public string Abbreviation() => TimeZoneInfo.Id;
-        public nint GetSecondsFromGMT => (nint)TimeZoneInfo.GetUtcOffset(DateTime.UtcNow).TotalSeconds;
-        public nint SecondsFromGMT(NSDate date) => (nint)TimeZoneInfo.GetUtcOffset((DateTime)date).TotalSeconds;
     }
 
     public class NSAttributedString : NSObject
@@ -369,7 +315,7 @@ namespace Foundation
         {
         }
 
-        public NSAttributedString(string text, UIKit.UIFont font = null, UIKit.UIColor foregroundColor = null, UIKit.UIColor backgroundColor = null, UIKit.UIColor strokeColor = null, NSParagraphStyle paragraphStyle = null, NSLigatureType ligatures = NSLigatureType.Default, float kerning = 0, NSUnderlineStyle underlineStyle = NSUnderlineStyle.None, NSShadow shadow = null, float strokeWidth = 0, NSUnderlineStyle strikethroughStyle = NSUnderlineStyle.None) : this(text)
+        public NSAttributedString(string text, UIKit.UIFont font, UIKit.UIColor foregroundColor = null) : this(text)
         {
         }
 
@@ -405,14 +351,6 @@ namespace Foundation
         public void AddAttributes(UIKit.UIStringAttributes attributes, NSRange range)
         {
         }
-
-        public void AddAttribute(NSString name, NSObject value, NSRange range)
-        {
-        }
-
-        public void SetAttributes(UIKit.UIStringAttributes attributes, NSRange range)
-        {
-        }
     }
 
     public class NSTextAttachment : NSObject
@@ -422,46 +360,9 @@ namespace Foundation
         internal string Text => "[image]";
     }
 
-    public class NSParagraphStyle : NSObject
-    {
-    }
-
-    public class NSMutableParagraphStyle : NSParagraphStyle
-    {
-        public UIKit.UITextAlignment Alignment { get; set; }
-        public nfloat LineSpacing { get; set; }
-    }
-
-    public class NSShadow : NSObject
-    {
-    }
-
-    public enum NSLigatureType
-    {
-        None,
-        Default,
-        All
-    }
-
-    public enum NSUnderlineStyle
-    {
-        None = 0,
-        Single = 1,
-        Thick = 2,
-        Double = 9
-    }
-
     public class NSError : NSObject
     {
-        public NSError(NSString domain, nint code)
-        {
-            Domain = domain;
-            Code = code;
-        }
-
-        public string Domain { get; }
         public nint Code { get; }
-        public string LocalizedDescription => Domain + " " + Code;
     }
 
     public class NSData : NSObject
@@ -475,12 +376,6 @@ namespace Foundation
 
         public static NSData FromArray(byte[] bytes) => new NSData(bytes);
         public static NSData FromFile(string path) => File.Exists(path) ? new NSData(File.ReadAllBytes(path)) : null;
-        public static NSData FromStream(Stream stream)
-        {
-            var memory = new MemoryStream();
-            stream.CopyTo(memory);
-            return new NSData(memory.ToArray());
-        }
 
         public nuint Length => (nuint)bytes.Length;
         public byte[] ToArray() => (byte[])bytes.Clone();
@@ -562,27 +457,6 @@ namespace Foundation
             return AddObserver(name, handler, null);
         }
 
-        public void RemoveObserver(NSObject observer)
-        {
-            lock (observers)
-            {
-                observers.RemoveAll(item => ReferenceEquals(item, observer));
-            }
-        }
-
-        public void RemoveObservers(IEnumerable<NSObject> list)
-        {
-            foreach (var observer in list)
-            {
-                RemoveObserver(observer);
-            }
-        }
-
-        public void PostNotificationName(string name, NSObject obj)
-        {
-            PostNotification(new NSNotification(new NSString(name), obj, null));
-        }
-
         public void PostNotification(NSNotification notification)
         {
             List<Observer> matching;
@@ -601,10 +475,6 @@ namespace Foundation
     {
         public static NSBundle MainBundle { get; } = new NSBundle();
 
-        public string BundlePath => AppContext.BaseDirectory;
-        public string ResourcePath => AppContext.BaseDirectory;
-        public NSDictionary InfoDictionary => new NSDictionary();
-
         /// <summary>A nib is the view class with that [Register] name, made by the loader with its outlets.</summary>
         public NSArray LoadNib(string nibName, NSObject owner, NSDictionary options)
         {
@@ -620,12 +490,6 @@ namespace Foundation
         public string LocalizedString(string key, string comment)
         {
             return key;
-        }
-
-        public string PathForResource(string name, string type)
-        {
-            var path = Path.Combine(AppContext.BaseDirectory, string.IsNullOrEmpty(type) ? name : name + "." + type);
-            return File.Exists(path) ? path : null;
         }
     }
 
@@ -686,18 +550,10 @@ namespace Foundation
 
         public void SetString(string value, string defaultName) => Set(defaultName, value);
         public void SetBool(bool value, string defaultName) => Set(defaultName, value ? "1" : "0");
-        public void SetInt(nint value, string defaultName) => Set(defaultName, value.ToString(CultureInfo.InvariantCulture));
-        public void SetDouble(double value, string defaultName) => Set(defaultName, value.ToString("R", CultureInfo.InvariantCulture));
-        public void SetFloat(float value, string defaultName) => Set(defaultName, value.ToString("R", CultureInfo.InvariantCulture));
         public void SetValueForKey(NSString value, NSString key) => Set(key, value);
-        public void RemoveObject(string defaultName) => Set(defaultName, null);
 
         public string StringForKey(string defaultName) => Get(defaultName);
         public bool BoolForKey(string defaultName) => Get(defaultName) == "1";
-        public nint IntForKey(string defaultName) => long.TryParse(Get(defaultName), NumberStyles.Any, CultureInfo.InvariantCulture, out var value) ? (nint)value : 0;
-        public double DoubleForKey(string defaultName) => double.TryParse(Get(defaultName), NumberStyles.Any, CultureInfo.InvariantCulture, out var value) ? value : 0;
-        public float FloatForKey(string defaultName) => (float)DoubleForKey(defaultName);
-        public NSObject ValueForKey(string defaultName) => Get(defaultName) is string value ? new NSString(value) : null;
 
         public bool Synchronize()
         {
@@ -714,16 +570,6 @@ namespace Foundation
     {
         bool valid = true;
 
-        public static NSTimer CreateScheduledTimer(double seconds, bool repeats, Action<NSTimer> block)
-        {
-            var timer = new NSTimer();
-            timer.Schedule(seconds, repeats, block);
-            return timer;
-        }
-
-        public static NSTimer CreateScheduledTimer(TimeSpan when, Action<NSTimer> block) => CreateScheduledTimer(when.TotalSeconds, false, block);
-        public static NSTimer CreateRepeatingScheduledTimer(double seconds, Action<NSTimer> block) => CreateScheduledTimer(seconds, true, block);
-
         void Schedule(double seconds, bool repeats, Action<NSTimer> block)
         {
             MainLoop.Current.PostAfter(TimeSpan.FromSeconds(seconds), () =>
@@ -738,13 +584,6 @@ namespace Foundation
                     Schedule(seconds, repeats, block);
                 }
             });
-        }
-
-        public bool IsValid => valid;
-
-        public void Invalidate()
-        {
-            valid = false;
         }
     }
 }

@@ -14,8 +14,6 @@ namespace System
 
         public static readonly nfloat MaxValue = new nfloat(double.MaxValue);
         public static readonly nfloat MinValue = new nfloat(double.MinValue);
-        public static readonly nfloat Epsilon = new nfloat(double.Epsilon);
-        public static readonly nfloat NaN = new nfloat(double.NaN);
 
         public static implicit operator nfloat(float value) => new nfloat(value);
         public static implicit operator nfloat(int value) => new nfloat(value);
@@ -26,14 +24,7 @@ namespace System
         public static implicit operator double(nfloat value) => value.Value;
         public static explicit operator float(nfloat value) => (float)value.Value;
         public static explicit operator int(nfloat value) => (int)value.Value;
-        public static explicit operator long(nfloat value) => (long)value.Value;
-        public static explicit operator nint(nfloat value) => (nint)value.Value;
-        public static explicit operator decimal(nfloat value) => (decimal)value.Value;
-
-        public static nfloat operator +(nfloat value) => value;
         public static nfloat operator -(nfloat value) => new nfloat(-value.Value);
-        public static nfloat operator ++(nfloat value) => new nfloat(value.Value + 1);
-        public static nfloat operator --(nfloat value) => new nfloat(value.Value - 1);
         public static nfloat operator +(nfloat left, nfloat right) => new nfloat(left.Value + right.Value);
         public static nfloat operator -(nfloat left, nfloat right) => new nfloat(left.Value - right.Value);
         public static nfloat operator *(nfloat left, nfloat right) => new nfloat(left.Value * right.Value);
@@ -45,9 +36,6 @@ namespace System
         public static bool operator >(nfloat left, nfloat right) => left.Value > right.Value;
         public static bool operator <=(nfloat left, nfloat right) => left.Value <= right.Value;
         public static bool operator >=(nfloat left, nfloat right) => left.Value >= right.Value;
-
-        public static bool IsNaN(nfloat value) => double.IsNaN(value.Value);
-        public static nfloat Parse(string text) => new nfloat(double.Parse(text, CultureInfo.InvariantCulture));
 
         public int CompareTo(object value) => value is nfloat other ? CompareTo(other) : 1;
         public int CompareTo(nfloat value) => Value.CompareTo(value.Value);

@@ -12,15 +12,4 @@ namespace ObjCRuntime
 
         public override string ToString() => Name;
     }
-
-    public static class Runtime
-    {
-        public static Arch Arch => Arch.SIMULATOR;
-    }
-
-    public enum Arch
-    {
-        DEVICE,
-        SIMULATOR
-    }
 }

@@ -12,16 +12,9 @@ namespace SystemConfiguration
     [Flags]
     public enum NetworkReachabilityFlags : uint
     {
-        TransientConnection = 1,
         Reachable = 2,
         ConnectionRequired = 4,
-        ConnectionOnTraffic = 8,
-        InterventionRequired = 16,
-        ConnectionOnDemand = 32,
-        IsLocalAddress = 65536,
-        IsDirect = 131072,
-        IsWWAN = 262144,
-        ConnectionAutomatic = 8
+        IsDirect = 131072
     }
 
     public enum StatusCode
@@ -57,31 +50,9 @@ namespace SystemConfiguration
             return true;
         }
 
-        public StatusCode GetFlags(out NetworkReachabilityFlags flags)
-        {
-            TryGetFlags(out flags);
-            return StatusCode.OK;
-        }
-
-        public StatusCode SetNotification(Notification callback) => StatusCode.OK;
-
-        public bool Schedule() => true;
-
-        public bool Schedule(CoreFoundation.CFRunLoop runLoop, string mode) => true;
-
         public void Dispose()
         {
         }
-    }
-}
-
-namespace CoreFoundation
-{
-    public class CFRunLoop
-    {
-        public static CFRunLoop Current { get; } = new CFRunLoop();
-        public static CFRunLoop Main { get; } = new CFRunLoop();
-        public static string ModeDefault => "kCFRunLoopDefaultMode";
     }
 }
 
@@ -93,8 +64,7 @@ namespace UserNotifications
         None = 0,
         Badge = 1,
         Sound = 2,
-        Alert = 4,
-        CarPlay = 8
+        Alert = 4
     }
 
     public class UNUserNotificationCenter : NSObject
@@ -108,8 +78,6 @@ namespace UserNotifications
         {
             completionHandler?.Invoke(true, null);
         }
-
-        public Task<Tuple<bool, NSError>> RequestAuthorizationAsync(UNAuthorizationOptions options) => Task.FromResult(Tuple.Create(true, (NSError)null));
     }
 }
 
@@ -117,22 +85,11 @@ namespace MessageUI
 {
     public enum MFMailComposeResult
     {
-        Cancelled,
-        Saved,
-        Sent,
-        Failed
+        Cancelled
     }
 
     public class MFComposeResultEventArgs : EventArgs
     {
-        public MFComposeResultEventArgs(MFMailComposeViewController controller, MFMailComposeResult result, NSError error)
-        {
-            Controller = controller;
-            Result = result;
-            Error = error;
-        }
-
-        public MFMailComposeViewController Controller { get; }
         public MFMailComposeResult Result { get; }
         public NSError Error { get; }
     }
@@ -140,42 +97,13 @@ namespace MessageUI
     /// <summary>This device has no mail account: CanSendMail is false, as on a phone without one.</summary>
     public class MFMailComposeViewController : UINavigationController
     {
-        public static bool CanSendMail => false;
-
-        public string[] ToRecipients { get; private set; }
         public string Subject { get; private set; }
         public string Body { get; private set; }
 
         public event EventHandler<MFComposeResultEventArgs> Finished;
-
-        public void SetToRecipients(string[] recipients)
-        {
-            ToRecipients = recipients;
-        }
-
-        public void SetCcRecipients(string[] recipients)
-        {
-        }
-
-        public void SetSubject(string subject)
-        {
-            Subject = subject;
-        }
-
-        public void SetMessageBody(string body, bool isHtml)
-        {
-            Body = body;
-        }
     }
 }
 
 namespace MobileCoreServices
 {
-    public static class UTType
-    {
-        public const string Image = "public.image";
-        public const string Movie = "public.movie";
-        public const string JPEG = "public.jpeg";
-        public const string PNG = "public.png";
-    }
 }

@@ -43,17 +43,13 @@ namespace SDWebImage
     public enum SDWebImageOptions : ulong
     {
         None = 0,
-        RetryFailed = 1,
         LowPriority = 2,
-        HighPriority = 128,
-        RefreshCached = 8
+        HighPriority = 128
     }
 
     public enum SDImageCacheType
     {
-        None,
-        Disk,
-        Memory
+        None
     }
 
     public delegate void SDExternalCompletionHandler(UIImage image, NSError error, SDImageCacheType cacheType, NSUrl imageUrl);
@@ -87,10 +83,6 @@ namespace Xam.Plugins.ImageCropper.iOS
         public virtual void DidCropToImage(TOCropViewController cropViewController, UIImage image, CGRect cropRect, nint angle)
         {
         }
-
-        public virtual void DidFinishCancelled(TOCropViewController cropViewController, bool cancelled)
-        {
-        }
     }
 
     public class TOCropViewController : UIViewController
@@ -103,7 +95,6 @@ namespace Xam.Plugins.ImageCropper.iOS
         public UIImage Image { get; }
         public CGRect Frame { get; set; }
         public TOCropViewControllerDelegate Delegate { get; set; }
-        public bool AspectRatioLockEnabled { get; set; }
     }
 }
 

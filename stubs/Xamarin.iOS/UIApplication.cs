@@ -13,18 +13,9 @@ namespace UIKit
     {
         public static UIApplication SharedApplication { get; internal set; } = new UIApplication();
 
-        public static NSString LaunchOptionsUrlKey { get; } = new NSString("UIApplicationLaunchOptionsURLKey");
-        public static NSString LaunchOptionsRemoteNotificationKey { get; } = new NSString("UIApplicationLaunchOptionsRemoteNotificationKey");
-
         public virtual UIApplicationDelegate Delegate { get; set; }
         public virtual UIWindow KeyWindow { get; internal set; }
-        public virtual UIWindow[] Windows => KeyWindow == null ? new UIWindow[0] : new[] { KeyWindow };
         public virtual bool StatusBarHidden { get; set; }
-        public virtual UIStatusBarStyle StatusBarStyle { get; set; }
-        public virtual bool NetworkActivityIndicatorVisible { get; set; }
-        public virtual nint ApplicationIconBadgeNumber { get; set; }
-        public virtual bool IdleTimerDisabled { get; set; }
-        public virtual UIApplicationState ApplicationState => UIApplicationState.Active;
 
         /// <summary>Another app would open the URL: the device prints it and keeps it in Phone.OpenedUrls.</summary>
         public virtual bool OpenUrl(NSUrl url)
@@ -56,26 +47,6 @@ namespace UIKit
             return false;
         }
 
-        public virtual void RegisterForRemoteNotifications()
-        {
-        }
-
-        public virtual void RegisterUserNotificationSettings(UIUserNotificationSettings notificationSettings)
-        {
-        }
-
-        public virtual void BeginIgnoringInteractionEvents()
-        {
-        }
-
-        public virtual void EndIgnoringInteractionEvents()
-        {
-        }
-
-        public static void EnsureUIThread()
-        {
-        }
-
         /// <summary>Makes the delegate of that [Register] name and runs the console device until stdin ends or "quit".</summary>
         public static void Main(string[] args, string principalClassName, string delegateClassName)
         {
@@ -93,18 +64,7 @@ namespace UIKit
         }
     }
 
-    public enum UIApplicationState
-    {
-        Active,
-        Inactive,
-        Background
-    }
-
     public class UIEvent : NSObject
-    {
-    }
-
-    public class UIUserNotificationSettings : NSObject
     {
     }
 
@@ -133,37 +93,5 @@ namespace UIKit
         public virtual bool OpenUrl(UIApplication application, NSUrl url, string sourceApplication, NSObject annotation) => false;
 
         public virtual bool HandleOpenURL(UIApplication application, NSUrl url) => false;
-
-        public virtual void OnActivated(UIApplication application)
-        {
-        }
-
-        public virtual void OnResignActivation(UIApplication application)
-        {
-        }
-
-        public virtual void DidEnterBackground(UIApplication application)
-        {
-        }
-
-        public virtual void WillEnterForeground(UIApplication application)
-        {
-        }
-
-        public virtual void WillTerminate(UIApplication application)
-        {
-        }
-
-        public virtual void RegisteredForRemoteNotifications(UIApplication application, NSData deviceToken)
-        {
-        }
-
-        public virtual void FailedToRegisterForRemoteNotifications(UIApplication application, NSError error)
-        {
-        }
-
-        public virtual void ReceivedRemoteNotification(UIApplication application, NSDictionary userInfo)
-        {
-        }
     }
 }

@@ -47,18 +47,11 @@ namespace UIKit
         }
 
         public virtual UIColor TextColor { get; set; } = UIColor.Black;
-        public virtual UIColor HighlightedTextColor { get; set; }
         public virtual UIFont Font { get; set; } = UIFont.SystemFontOfSize(17);
         public virtual UITextAlignment TextAlignment { get; set; }
         public virtual nint Lines { get; set; } = 1;
-        public virtual UILineBreakMode LineBreakMode { get; set; }
         public virtual bool AdjustsFontSizeToFitWidth { get; set; }
-        public virtual nfloat MinimumScaleFactor { get; set; }
-        public virtual nfloat PreferredMaxLayoutWidth { get; set; }
         public virtual bool Enabled { get; set; } = true;
-        public virtual bool Highlighted { get; set; }
-
-        public override CGSize SizeThatFits(CGSize size) => TextMeasure.Bounds(text, Font, Lines == 1 ? nfloat.MaxValue : Frame.Width).Size;
     }
 
     public class UIButton : UIControl
@@ -87,16 +80,9 @@ namespace UIKit
         {
         }
 
-        public static UIButton FromType(UIButtonType type) => new UIButton(type);
-
         public UIButtonType ButtonType { get; }
         public virtual UILabel TitleLabel => titleLabel ?? (titleLabel = new UILabel());
         public virtual UIImageView ImageView => imageView ?? (imageView = new UIImageView());
-        public virtual UIEdgeInsets ContentEdgeInsets { get; set; } = UIEdgeInsets.Zero;
-        public virtual UIEdgeInsets ImageEdgeInsets { get; set; } = UIEdgeInsets.Zero;
-        public virtual UIEdgeInsets TitleEdgeInsets { get; set; } = UIEdgeInsets.Zero;
-        public virtual bool AdjustsImageWhenHighlighted { get; set; }
-        public virtual bool ShowsTouchWhenHighlighted { get; set; }
 
         public virtual UIFont Font
         {
@@ -117,13 +103,7 @@ namespace UIKit
             TitleLabel.Text = CurrentTitle;
         }
 
-        public virtual void SetAttributedTitle(NSAttributedString title, UIControlState state)
-        {
-            SetTitle(title?.Value, state);
-        }
-
         public virtual string Title(UIControlState state) => ForState(titles, state);
-        public virtual NSAttributedString GetAttributedTitle(UIControlState state) => Title(state) is string title ? new NSAttributedString(title) : null;
         public virtual string CurrentTitle => ForState(titles, State);
 
         public virtual void SetTitleColor(UIColor color, UIControlState forState)
@@ -131,25 +111,12 @@ namespace UIKit
             titleColors[forState] = color;
         }
 
-        public virtual UIColor TitleColor(UIControlState state) => ForState(titleColors, state);
-        public virtual UIColor CurrentTitleColor => ForState(titleColors, State);
-
         public virtual void SetImage(UIImage image, UIControlState forState)
         {
             images[forState] = image;
             ImageView.Image = CurrentImage;
         }
-
-        public virtual UIImage ImageForState(UIControlState state) => ForState(images, state);
         public virtual UIImage CurrentImage => ForState(images, State);
-
-        public virtual void SetBackgroundImage(UIImage image, UIControlState forState)
-        {
-            backgroundImages[forState] = image;
-        }
-
-        public virtual UIImage BackgroundImageForState(UIControlState state) => ForState(backgroundImages, state);
-        public virtual UIImage CurrentBackgroundImage => ForState(backgroundImages, State);
 
         public override bool Selected
         {
@@ -170,8 +137,6 @@ namespace UIKit
                 TitleLabel.Text = CurrentTitle;
             }
         }
-
-        public override CGSize SizeThatFits(CGSize size) => TextMeasure.Bounds(CurrentTitle, Font, nfloat.MaxValue).Size;
     }
 
     public delegate bool UITextFieldCondition(UITextField textField);
@@ -225,26 +190,15 @@ namespace UIKit
         public virtual UITextBorderStyle BorderStyle { get; set; }
         public virtual bool SecureTextEntry { get; set; }
         public virtual UIKeyboardType KeyboardType { get; set; }
-        public virtual UIKeyboardAppearance KeyboardAppearance { get; set; }
         public virtual UIReturnKeyType ReturnKeyType { get; set; }
         public virtual UITextAutocapitalizationType AutocapitalizationType { get; set; }
         public virtual UITextAutocorrectionType AutocorrectionType { get; set; }
-        public virtual bool EnablesReturnKeyAutomatically { get; set; }
         public virtual bool AdjustsFontSizeToFitWidth { get; set; }
-        public virtual UIView LeftView { get; set; }
-        public virtual UIView RightView { get; set; }
         public virtual UITextFieldViewMode LeftViewMode { get; set; }
-        public virtual UITextFieldViewMode RightViewMode { get; set; }
-        public virtual UITextFieldViewMode ClearButtonMode { get; set; }
-        public virtual UIImage Background { get; set; }
-        public virtual bool Editing => IsFirstResponder;
-        public override bool CanBecomeFirstResponder => Enabled;
-        public virtual NSObject WeakDelegate { get; set; }
 
         public UITextFieldCondition ShouldReturn { get; set; }
         public UITextFieldCondition ShouldBeginEditing { get; set; }
         public UITextFieldCondition ShouldEndEditing { get; set; }
-        public UITextFieldCondition ShouldClear { get; set; }
         public UITextFieldChange ShouldChangeCharacters { get; set; }
 
         public event EventHandler Started;
@@ -315,23 +269,8 @@ namespace UIKit
 
         public virtual CGSize ContentSize { get; set; }
         public virtual CGPoint ContentOffset { get; set; }
-        public virtual UIEdgeInsets ContentInset { get; set; } = UIEdgeInsets.Zero;
-        public virtual UIEdgeInsets ScrollIndicatorInsets { get; set; } = UIEdgeInsets.Zero;
         public virtual bool ScrollEnabled { get; set; } = true;
-        public virtual bool PagingEnabled { get; set; }
-        public virtual bool Bounces { get; set; } = true;
-        public virtual bool AlwaysBounceVertical { get; set; }
-        public virtual bool AlwaysBounceHorizontal { get; set; }
-        public virtual bool ShowsVerticalScrollIndicator { get; set; } = true;
-        public virtual bool ShowsHorizontalScrollIndicator { get; set; } = true;
-        public virtual nfloat ZoomScale { get; set; } = 1;
-        public virtual nfloat MinimumZoomScale { get; set; } = 1;
-        public virtual nfloat MaximumZoomScale { get; set; } = 1;
-        public virtual UIScrollViewKeyboardDismissMode KeyboardDismissMode { get; set; }
         public virtual UIRefreshControl RefreshControl { get; set; }
-        public virtual bool Dragging => false;
-        public virtual bool Decelerating => false;
-        public Func<UIScrollView, UIView> ViewForZoomingInScrollView { get; set; }
 
         public event EventHandler Scrolled;
         public event EventHandler DecelerationEnded;
@@ -403,13 +342,11 @@ namespace UIKit
         public virtual bool Editable { get; set; } = true;
         public virtual bool Selectable { get; set; } = true;
         public virtual NSRange SelectedRange { get; set; }
-        public virtual UIEdgeInsets TextContainerInset { get; set; } = UIEdgeInsets.Zero;
         public virtual UIKeyboardType KeyboardType { get; set; }
         public virtual UIReturnKeyType ReturnKeyType { get; set; }
         public virtual UITextAutocapitalizationType AutocapitalizationType { get; set; }
         public virtual UITextAutocorrectionType AutocorrectionType { get; set; }
         public virtual bool SecureTextEntry { get; set; }
-        public override bool CanBecomeFirstResponder => Editable;
 
         public UITextViewCondition ShouldBeginEditing { get; set; }
         public UITextViewCondition ShouldEndEditing { get; set; }
@@ -483,13 +420,6 @@ namespace UIKit
         }
 
         public virtual bool On { get; set; }
-        public virtual UIColor OnTintColor { get; set; }
-        public virtual UIColor ThumbTintColor { get; set; }
-
-        public virtual void SetState(bool newState, bool animated)
-        {
-            On = newState;
-        }
     }
 
     public class UISegmentedControl : UIControl
@@ -500,22 +430,11 @@ namespace UIKit
         {
         }
 
-        public UISegmentedControl(params string[] items)
-        {
-            titles.AddRange(items);
-        }
-
         public UISegmentedControl(IntPtr handle) : base(handle)
         {
         }
 
         public virtual nint SelectedSegment { get; set; } = -1;
-        public virtual nint NumberOfSegments => titles.Count;
-
-        public virtual void InsertSegment(string title, nint pos, bool animated)
-        {
-            titles.Insert((int)Math.Min(pos, titles.Count), title);
-        }
 
         public virtual void SetTitle(string title, nint segment)
         {
@@ -524,13 +443,6 @@ namespace UIKit
                 titles.Add(null);
             }
             titles[(int)segment] = title;
-        }
-
-        public virtual string TitleAt(nint segment) => segment < titles.Count ? titles[(int)segment] : null;
-
-        public virtual void RemoveAllSegments()
-        {
-            titles.Clear();
         }
     }
 
@@ -554,10 +466,6 @@ namespace UIKit
         }
 
         public virtual UIImage Image { get; set; }
-        public virtual UIImage HighlightedImage { get; set; }
-        public virtual bool Highlighted { get; set; }
-        public virtual UIImage[] AnimationImages { get; set; }
-        public virtual double AnimationDuration { get; set; }
         public virtual bool IsAnimating { get; private set; }
 
         public override bool UserInteractionEnabled { get; set; } = false;
@@ -597,29 +505,11 @@ namespace UIKit
         {
         }
 
-        public virtual UIView[] ArrangedSubviews => arranged.ToArray();
-        public virtual UILayoutConstraintAxis Axis { get; set; }
-        public virtual nfloat Spacing { get; set; }
-        public virtual UIStackViewDistribution Distribution { get; set; }
-        public virtual UIStackViewAlignment Alignment { get; set; }
-
         public virtual void AddArrangedSubview(UIView view)
         {
             arranged.Remove(view);
             arranged.Add(view);
             AddSubview(view);
-        }
-
-        public virtual void InsertArrangedSubview(UIView view, nuint stackIndex)
-        {
-            arranged.Remove(view);
-            arranged.Insert((int)Math.Min(stackIndex, (nuint)arranged.Count), view);
-            AddSubview(view);
-        }
-
-        public virtual void RemoveArrangedSubview(UIView view)
-        {
-            arranged.Remove(view);
         }
     }
 
@@ -675,13 +565,6 @@ namespace UIKit
         public UIProgressView(IntPtr handle) : base(handle)
         {
         }
-
-        public virtual float Progress { get; set; }
-
-        public virtual void SetProgress(float progress, bool animated)
-        {
-            Progress = progress;
-        }
     }
 
     public class UIPageControl : UIControl
@@ -693,12 +576,7 @@ namespace UIKit
         public UIPageControl(IntPtr handle) : base(handle)
         {
         }
-
-        public virtual nint Pages { get; set; }
         public virtual nint CurrentPage { get; set; }
-        public virtual UIColor PageIndicatorTintColor { get; set; }
-        public virtual UIColor CurrentPageIndicatorTintColor { get; set; }
-        public virtual bool HidesForSinglePage { get; set; }
     }
 
     public class UIDatePicker : UIControl
@@ -717,12 +595,9 @@ namespace UIKit
 
         public virtual NSDate Date { get; set; } = NSDate.Now;
         public virtual UIDatePickerMode Mode { get; set; } = UIDatePickerMode.DateAndTime;
-        public virtual UIDatePickerStyle PreferredDatePickerStyle { get; set; }
         public virtual NSDate MinimumDate { get; set; }
         public virtual NSDate MaximumDate { get; set; }
         public virtual NSTimeZone TimeZone { get; set; }
-        public virtual NSLocale Locale { get; set; }
-        public virtual nint MinuteInterval { get; set; } = 1;
 
         public virtual void SetDate(NSDate date, bool animated)
         {
@@ -748,7 +623,6 @@ namespace UIKit
 
         public virtual UIPickerViewModel Model { get; set; }
         public virtual bool ShowSelectionIndicator { get; set; }
-        public virtual nint NumberOfComponents => Model?.GetComponentCount(this) ?? 0;
 
         public virtual nint RowsInComponent(nint component) => Model?.GetRowsInComponent(this, component) ?? 0;
 
@@ -762,10 +636,6 @@ namespace UIKit
         public virtual void ReloadAllComponents()
         {
         }
-
-        public virtual void ReloadComponent(nint component)
-        {
-        }
     }
 
     public class UIPickerViewModel : NSObject
@@ -777,14 +647,8 @@ namespace UIKit
         public UIPickerViewModel(IntPtr handle) : base(handle)
         {
         }
-
-        public virtual nint GetComponentCount(UIPickerView pickerView) => 1;
         public virtual nint GetRowsInComponent(UIPickerView pickerView, nint component) => 0;
         public virtual string GetTitle(UIPickerView pickerView, nint row, nint component) => null;
-        public virtual NSAttributedString GetAttributedTitle(UIPickerView pickerView, nint row, nint component) => GetTitle(pickerView, row, component) is string title ? new NSAttributedString(title) : null;
-        public virtual UIView GetView(UIPickerView pickerView, nint row, nint component, UIView view) => null;
-        public virtual nfloat GetRowHeight(UIPickerView pickerView, nint component) => 44;
-        public virtual nfloat GetComponentWidth(UIPickerView pickerView, nint component) => 300;
 
         public virtual void Selected(UIPickerView pickerView, nint row, nint component)
         {
@@ -808,11 +672,6 @@ namespace UIKit
         {
             Refreshing = true;
         }
-
-        public virtual void EndRefreshing()
-        {
-            Refreshing = false;
-        }
     }
 
     public class UIBarItem : NSObject
@@ -822,10 +681,6 @@ namespace UIKit
         public virtual bool Enabled { get; set; } = true;
         public virtual nint Tag { get; set; }
         public virtual string AccessibilityIdentifier { get; set; }
-
-        public virtual void SetTitleTextAttributes(UIStringAttributes attributes, UIControlState state)
-        {
-        }
     }
 
     public class UIBarButtonItem : UIBarItem
@@ -900,7 +755,6 @@ namespace UIKit
 
         public virtual UIImage SelectedImage { get; set; }
         public virtual string BadgeValue { get; set; }
-        public virtual UIColor BadgeColor { get; set; }
     }
 
     public class UIToolbar : UIView
@@ -918,9 +772,6 @@ namespace UIKit
         }
 
         public virtual UIBarButtonItem[] Items { get; set; } = new UIBarButtonItem[0];
-        public virtual UIBarStyle BarStyle { get; set; }
-        public virtual bool Translucent { get; set; }
-        public virtual UIColor BarTintColor { get; set; }
 
         public virtual void SetItems(UIBarButtonItem[] items, bool animated)
         {
@@ -937,9 +788,6 @@ namespace UIKit
 
         public virtual UITabBarItem[] Items { get; set; } = new UITabBarItem[0];
         public virtual UITabBarItem SelectedItem { get; set; }
-        public virtual UIColor BarTintColor { get; set; }
-        public virtual UIColor UnselectedItemTintColor { get; set; }
-        public virtual bool Translucent { get; set; }
     }
 
     public class UINavigationItem : NSObject
@@ -954,29 +802,11 @@ namespace UIKit
         }
 
         public virtual string Title { get; set; }
-        public virtual string Prompt { get; set; }
-        public virtual UIView TitleView { get; set; }
         public virtual UIBarButtonItem LeftBarButtonItem { get; set; }
         public virtual UIBarButtonItem RightBarButtonItem { get; set; }
-        public virtual UIBarButtonItem BackBarButtonItem { get; set; }
         public virtual UIBarButtonItem[] LeftBarButtonItems { get; set; }
         public virtual UIBarButtonItem[] RightBarButtonItems { get; set; }
         public virtual bool HidesBackButton { get; set; }
-
-        public virtual void SetHidesBackButton(bool hides, bool animated)
-        {
-            HidesBackButton = hides;
-        }
-
-        public virtual void SetLeftBarButtonItem(UIBarButtonItem item, bool animated)
-        {
-            LeftBarButtonItem = item;
-        }
-
-        public virtual void SetRightBarButtonItem(UIBarButtonItem item, bool animated)
-        {
-            RightBarButtonItem = item;
-        }
 
         internal IEnumerable<UIBarButtonItem> AllItems
         {
@@ -1006,42 +836,11 @@ namespace UIKit
         {
             Frame = new CGRect(0, 44, 390, 44);
         }
-
-        public virtual UIColor BarTintColor { get; set; }
-        public virtual bool Translucent { get; set; } = true;
-        public virtual UIBarStyle BarStyle { get; set; }
-        public virtual UIStringAttributes TitleTextAttributes { get; set; }
-        public virtual UIImage ShadowImage { get; set; }
-        public virtual bool PrefersLargeTitles { get; set; }
         public virtual UINavigationItem TopItem => Owner?.TopViewController?.NavigationItem;
-        public virtual UINavigationItem BackItem => Owner?.ViewControllers.Length > 1 ? Owner.ViewControllers[Owner.ViewControllers.Length - 2].NavigationItem : null;
         public virtual UINavigationItem[] Items => Owner?.ViewControllers.Select(controller => controller.NavigationItem).ToArray() ?? new UINavigationItem[0];
-
-        public virtual void SetBackgroundImage(UIImage image, UIBarMetrics metrics)
-        {
-        }
-    }
-
-    public enum UIBarMetrics
-    {
-        Default,
-        Compact,
-        DefaultPrompt = 101,
-        CompactPrompt
     }
 }
 
 namespace Foundation
 {
-    public class NSLocale : NSObject
-    {
-        public NSLocale(string identifier)
-        {
-            Identifier = identifier;
-        }
-
-        public string Identifier { get; }
-        public static NSLocale CurrentLocale => new NSLocale("en_US");
-        public static NSLocale SystemLocale => new NSLocale("en_US_POSIX");
-    }
 }

@@ -41,61 +41,19 @@ namespace UIKit
         public static UIColor FromRGBA(nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor(red, green, blue, alpha);
         public static UIColor FromRGBA(int red, int green, int blue, int alpha) => new UIColor((nfloat)(red / 255.0), (nfloat)(green / 255.0), (nfloat)(blue / 255.0), (nfloat)(alpha / 255.0));
         public static UIColor FromRGBA(byte red, byte green, byte blue, byte alpha) => FromRGBA((int)red, (int)green, (int)blue, (int)alpha);
-        public static UIColor FromWhiteAlpha(nfloat white, nfloat alpha) => new UIColor(white, white, white, alpha);
-        public static UIColor FromPatternImage(UIImage image) => new UIColor(image);
-        public static UIColor FromHSB(nfloat hue, nfloat saturation, nfloat brightness) => FromHSBA(hue, saturation, brightness, 1);
-
-        public static UIColor FromHSBA(nfloat hue, nfloat saturation, nfloat brightness, nfloat alpha)
-        {
-            double h = hue * 6 % 6;
-            double c = brightness * saturation;
-            double x = c * (1 - Math.Abs(h % 2 - 1));
-            double m = brightness - c;
-            double r = h < 1 ? c : h < 2 ? x : h < 4 ? 0 : h < 5 ? x : c;
-            double g = h < 1 ? x : h < 3 ? c : h < 4 ? x : 0;
-            double b = h < 2 ? 0 : h < 3 ? x : h < 5 ? c : x;
-            return new UIColor((nfloat)(r + m), (nfloat)(g + m), (nfloat)(b + m), alpha);
-        }
 
         public static UIColor Clear => Named("clear", 0, 0, 0, 0);
         public static UIColor White => Named("white", 1, 1, 1);
         public static UIColor Black => Named("black", 0, 0, 0);
         public static UIColor Gray => Named("gray", 0.5, 0.5, 0.5);
         public static UIColor LightGray => Named("lightGray", 2 / 3.0, 2 / 3.0, 2 / 3.0);
-        public static UIColor DarkGray => Named("darkGray", 1 / 3.0, 1 / 3.0, 1 / 3.0);
         public static UIColor Red => Named("red", 1, 0, 0);
-        public static UIColor Green => Named("green", 0, 1, 0);
         public static UIColor Blue => Named("blue", 0, 0, 1);
-        public static UIColor Yellow => Named("yellow", 1, 1, 0);
-        public static UIColor Orange => Named("orange", 1, 0.5, 0);
-        public static UIColor Brown => Named("brown", 0.6, 0.4, 0.2);
-        public static UIColor Purple => Named("purple", 0.5, 0, 0.5);
-        public static UIColor Cyan => Named("cyan", 0, 1, 1);
-        public static UIColor Magenta => Named("magenta", 1, 0, 1);
-        public static UIColor SystemBlue => Named("systemBlue", 0, 0.478, 1);
-        public static UIColor SystemGray => Named("systemGray", 0.557, 0.557, 0.576);
-        public static UIColor GroupTableViewBackgroundColor => Named("groupTableViewBackground", 0.937, 0.937, 0.957);
 
         public UIColor ColorWithAlpha(nfloat alpha) => new UIColor(R, G, B, alpha);
         public CGColor CGColor => new CGColor(R, G, B, Alpha);
 
-        public void GetRGBA(out nfloat red, out nfloat green, out nfloat blue, out nfloat alpha)
-        {
-            red = R;
-            green = G;
-            blue = B;
-            alpha = Alpha;
-        }
-
         public void SetFill()
-        {
-        }
-
-        public void SetStroke()
-        {
-        }
-
-        public void SetColor()
         {
         }
 
@@ -114,28 +72,15 @@ namespace UIKit
         }
 
         public string Name { get; }
-        public string FamilyName => Name;
         public nfloat PointSize { get; }
-        public nfloat LineHeight => (nfloat)(PointSize * 1.2);
-        public nfloat Ascender => (nfloat)(PointSize * 0.9);
-        public nfloat Descender => (nfloat)(-PointSize * 0.3);
 
         public static UIFont FromName(string name, nfloat size) => new UIFont(name, size);
         public static UIFont SystemFontOfSize(nfloat size) => new UIFont(".SFUI-Regular", size);
         public static UIFont SystemFontOfSize(nfloat size, UIFontWeight weight) => new UIFont(".SFUI-" + weight, size);
         public static UIFont BoldSystemFontOfSize(nfloat size) => new UIFont(".SFUI-Bold", size);
-        public static UIFont ItalicSystemFontOfSize(nfloat size) => new UIFont(".SFUI-Italic", size);
         public static nfloat SystemFontSize => 14;
-        public static nfloat LabelFontSize => 17;
         public static UIFont PreferredBody => new UIFont(".SFUI-Regular", 17);
         public static UIFont PreferredHeadline => new UIFont(".SFUI-Semibold", 17);
-        public static UIFont PreferredSubheadline => new UIFont(".SFUI-Regular", 15);
-        public static UIFont PreferredCaption1 => new UIFont(".SFUI-Regular", 12);
-        public static UIFont PreferredCaption2 => new UIFont(".SFUI-Regular", 11);
-        public static UIFont PreferredFootnote => new UIFont(".SFUI-Regular", 13);
-        public static UIFont PreferredTitle1 => new UIFont(".SFUI-Regular", 28);
-
-        public UIFont WithSize(nfloat size) => new UIFont(Name, size);
 
         public override string Description => Name + " " + PointSize;
     }
@@ -183,9 +128,6 @@ namespace UIKit
         public string Name { get; internal set; }
         public string FilePath { get; private set; }
         public CGSize Size { get; internal set; }
-        public nfloat CurrentScale => 1;
-        public UIImageOrientation Orientation => UIImageOrientation.Up;
-        public UIImageRenderingMode RenderingMode { get; private set; }
         public CGImage CGImage => new CGImage((nint)(double)Size.Width, (nint)(double)Size.Height);
         public string AccessibilityIdentifier { get; set; }
 
@@ -209,24 +151,8 @@ namespace UIKit
             return image;
         }
 
-        public static UIImage FromFileUncached(string filename) => FromFile(filename);
-        public static UIImage LoadFromData(NSData data) => data == null ? null : new UIImage(data);
-        public static UIImage LoadFromData(NSData data, nfloat scale) => LoadFromData(data);
-        public static UIImage FromImage(CGImage image) => new UIImage(image);
-        public static UIImage FromImage(CGImage image, nfloat scale, UIImageOrientation orientation) => new UIImage(image);
-
         internal UIImage Copy(CGSize size) => new UIImage { Name = Name, FilePath = FilePath, bytes = bytes, Size = size, AccessibilityIdentifier = AccessibilityIdentifier };
-
-        public UIImage ImageWithRenderingMode(UIImageRenderingMode mode)
-        {
-            var image = Copy(Size);
-            image.RenderingMode = mode;
-            return image;
-        }
-
-        public UIImage CreateResizableImage(UIEdgeInsets capInsets) => Copy(Size);
         public UIImage Scale(CGSize newSize) => Copy(newSize);
-        public UIImage Scale(CGSize newSize, nfloat scaleFactor) => Copy(newSize);
 
         public void Draw(CGRect rect)
         {
@@ -248,7 +174,6 @@ namespace UIKit
         /// <summary>The picked file's bytes, else a blank PNG.</summary>
         public NSData AsJPEG() => NSData.FromArray(bytes ?? BlankPng.Create((int)Math.Max(1, (double)Size.Width), (int)Math.Max(1, (double)Size.Height)));
         public NSData AsJPEG(nfloat compressionQuality) => AsJPEG();
-        public NSData AsPNG() => AsJPEG();
 
         public override string Description => "image " + (Name ?? "blank");
     }
@@ -313,28 +238,9 @@ namespace UIKit
         }
     }
 
+    /// <summary>Nothing is drawn: filling a rectangle leaves no trace.</summary>
     public static class UIGraphics
     {
-        static CGSize contextSize;
-
-        public static void BeginImageContext(CGSize size)
-        {
-            contextSize = size;
-        }
-
-        public static void BeginImageContextWithOptions(CGSize size, bool opaque, nfloat scale)
-        {
-            contextSize = size;
-        }
-
-        public static UIImage GetImageFromCurrentImageContext() => new UIImage { Name = "drawn", Size = contextSize };
-
-        public static CGContext GetCurrentContext() => new CGContext();
-
-        public static void EndImageContext()
-        {
-        }
-
         public static void RectFill(CGRect rect)
         {
         }
@@ -347,52 +253,17 @@ namespace UIKit
         }
 
         public static UIBezierPath FromRect(CGRect rect) => new UIBezierPath { Bounds = rect };
-        public static UIBezierPath FromOval(CGRect rect) => new UIBezierPath { Bounds = rect };
-        public static UIBezierPath FromRoundedRect(CGRect rect, nfloat cornerRadius) => new UIBezierPath { Bounds = rect };
-        public static UIBezierPath FromRoundedRect(CGRect rect, UIRectCorner corners, CGSize radii) => new UIBezierPath { Bounds = rect };
 
         public CGRect Bounds { get; private set; }
         public bool UsesEvenOddFillRule { get; set; }
-        public nfloat LineWidth { get; set; } = 1;
-        public CGPath CGPath => new CGPath();
 
         public void AppendPath(UIBezierPath path)
-        {
-        }
-
-        public void MoveTo(CGPoint point)
-        {
-        }
-
-        public void AddLineTo(CGPoint point)
-        {
-        }
-
-        public void AddArc(CGPoint center, nfloat radius, nfloat startAngle, nfloat endAngle, bool clockWise)
-        {
-        }
-
-        public void ClosePath()
         {
         }
 
         public void Fill()
         {
         }
-
-        public void Stroke()
-        {
-        }
-    }
-
-    [Flags]
-    public enum UIRectCorner : ulong
-    {
-        TopLeft = 1,
-        TopRight = 2,
-        BottomLeft = 4,
-        BottomRight = 8,
-        AllCorners = 15
     }
 
     public class UIScreen : NSObject
@@ -400,8 +271,6 @@ namespace UIKit
         public static UIScreen MainScreen { get; } = new UIScreen();
 
         public CGRect Bounds => new CGRect(0, 0, 390, 844);
-        public nfloat Scale => 3;
-        public nfloat NativeScale => 3;
     }
 
     public class UIDevice : NSObject
@@ -409,12 +278,8 @@ namespace UIKit
         public static UIDevice CurrentDevice { get; } = new UIDevice();
 
         public UIUserInterfaceIdiom UserInterfaceIdiom => UIUserInterfaceIdiom.Phone;
-        public string SystemVersion => "16.0";
-        public string SystemName => "iOS";
         public string Model => "iPhone";
         public string Name => "iOSDevice";
-        public UIDeviceOrientation Orientation => UIDeviceOrientation.Portrait;
-        public NSUuid IdentifierForVendor { get; } = new NSUuid();
 
         public bool CheckSystemVersion(int major, int minor) => major < 16 || (major == 16 && minor == 0);
     }
@@ -449,20 +314,13 @@ namespace UIKit
         }
 
         public NSNotification Notification { get; }
-        public CGRect FrameBegin => UIKeyboard.FrameBeginFromNotification(Notification);
-        public CGRect FrameEnd => UIKeyboard.FrameEndFromNotification(Notification);
-        public double AnimationDuration => 0.25;
-        public UIViewAnimationCurve AnimationCurve => UIViewAnimationCurve.EaseInOut;
     }
 
     /// <summary>The keyboard is never shown on the console device, so its notifications are not posted.</summary>
     public static class UIKeyboard
     {
         public static NSString WillShowNotification { get; } = new NSString("UIKeyboardWillShowNotification");
-        public static NSString DidShowNotification { get; } = new NSString("UIKeyboardDidShowNotification");
         public static NSString WillHideNotification { get; } = new NSString("UIKeyboardWillHideNotification");
-        public static NSString DidHideNotification { get; } = new NSString("UIKeyboardDidHideNotification");
-        public static NSString WillChangeFrameNotification { get; } = new NSString("UIKeyboardWillChangeFrameNotification");
 
         public static double AnimationDurationFromNotification(NSNotification notification) => 0.25;
         public static nint AnimationCurveFromNotification(NSNotification notification) => (nint)(long)UIViewAnimationCurve.EaseInOut;
@@ -472,9 +330,7 @@ namespace UIKit
         public static class Notifications
         {
             public static NSObject ObserveWillShow(EventHandler<UIKeyboardEventArgs> handler) => NSNotificationCenter.DefaultCenter.AddObserver(WillShowNotification, notification => handler(null, new UIKeyboardEventArgs(notification)));
-            public static NSObject ObserveDidShow(EventHandler<UIKeyboardEventArgs> handler) => NSNotificationCenter.DefaultCenter.AddObserver(DidShowNotification, notification => handler(null, new UIKeyboardEventArgs(notification)));
             public static NSObject ObserveWillHide(EventHandler<UIKeyboardEventArgs> handler) => NSNotificationCenter.DefaultCenter.AddObserver(WillHideNotification, notification => handler(null, new UIKeyboardEventArgs(notification)));
-            public static NSObject ObserveDidHide(EventHandler<UIKeyboardEventArgs> handler) => NSNotificationCenter.DefaultCenter.AddObserver(DidHideNotification, notification => handler(null, new UIKeyboardEventArgs(notification)));
         }
     }
 
@@ -483,23 +339,10 @@ namespace UIKit
         public UIFont Font { get; set; }
         public UIColor ForegroundColor { get; set; }
         public UIColor BackgroundColor { get; set; }
-        public UIColor StrokeColor { get; set; }
-        public float StrokeWidth { get; set; }
-        public NSParagraphStyle ParagraphStyle { get; set; }
-        public NSUnderlineStyle UnderlineStyle { get; set; }
-        public NSUnderlineStyle StrikethroughStyle { get; set; }
-        public float KerningAdjustment { get; set; }
-        public NSUrl Link { get; set; }
         public NSDictionary Dictionary => new NSDictionary();
     }
 }
 
 namespace Foundation
 {
-    public class NSUuid : NSObject
-    {
-        readonly Guid value = Guid.NewGuid();
-
-        public string AsString() => value.ToString().ToUpperInvariant();
-    }
 }

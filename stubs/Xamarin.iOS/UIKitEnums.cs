@@ -9,19 +9,13 @@ namespace UIKit
         Normal = 0,
         Highlighted = 1,
         Disabled = 2,
-        Selected = 4,
-        Focused = 8
+        Selected = 4
     }
 
     [Flags]
     public enum UIControlEvent : ulong
     {
         TouchDown = 1,
-        TouchDownRepeat = 2,
-        TouchDragInside = 4,
-        TouchDragOutside = 8,
-        TouchDragEnter = 16,
-        TouchDragExit = 32,
         TouchUpInside = 64,
         TouchUpOutside = 128,
         TouchCancel = 256,
@@ -32,32 +26,22 @@ namespace UIKit
         EditingDidEnd = 262144,
         EditingDidEndOnExit = 524288,
         AllTouchEvents = 4095,
-        AllEditingEvents = 983040,
-        AllEvents = 4294967295
+        AllEditingEvents = 983040
     }
 
     public enum UIButtonType
     {
         Custom,
         System,
-        DetailDisclosure,
-        InfoLight,
-        InfoDark,
-        ContactAdd,
-        Close = 7,
-        RoundedRect = 1
+        Close = 7
     }
 
     [Flags]
     public enum UIViewAutoresizing : ulong
     {
         None = 0,
-        FlexibleLeftMargin = 1,
         FlexibleWidth = 2,
-        FlexibleRightMargin = 4,
-        FlexibleTopMargin = 8,
         FlexibleHeight = 16,
-        FlexibleBottomMargin = 32,
         FlexibleMargins = 45,
         FlexibleDimensions = 18,
         All = 63
@@ -66,53 +50,28 @@ namespace UIKit
     public enum UIViewContentMode
     {
         ScaleToFill,
-        ScaleAspectFit,
-        ScaleAspectFill,
-        Redraw,
-        Center,
+        Center = 4,
         Top,
         Bottom,
         Left,
-        Right,
-        TopLeft,
-        TopRight,
-        BottomLeft,
-        BottomRight
+        Right
     }
 
     public enum UITextAlignment
     {
         Left,
         Center,
-        Right,
-        Justified,
-        Natural
-    }
-
-    public enum UILineBreakMode
-    {
-        WordWrap,
-        CharacterWrap,
-        Clip,
-        HeadTruncation,
-        TailTruncation,
-        MiddleTruncation
+        Right
     }
 
     public enum UITextBorderStyle
     {
-        None,
-        Line,
-        Bezel,
-        RoundedRect
+        None
     }
 
     public enum UITextFieldViewMode
     {
-        Never,
-        WhileEditing,
-        UnlessEditing,
-        Always
+        Always = 3
     }
 
     public enum UITextAutocorrectionType
@@ -124,93 +83,48 @@ namespace UIKit
 
     public enum UITextAutocapitalizationType
     {
-        None,
-        Words,
-        Sentences,
-        AllCharacters
+        None
     }
 
     public enum UIKeyboardType
     {
         Default,
-        ASCIICapable,
-        NumbersAndPunctuation,
-        Url,
-        NumberPad,
-        PhonePad,
-        NamePhonePad,
-        EmailAddress,
-        DecimalPad,
-        Twitter,
-        WebSearch
-    }
-
-    public enum UIKeyboardAppearance
-    {
-        Default,
-        Dark,
-        Light
+        Url = 3,
+        EmailAddress = 7
     }
 
     public enum UIReturnKeyType
     {
         Default,
         Go,
-        Google,
-        Join,
+        Join = 3,
         Next,
-        Route,
-        Search,
+        Search = 6,
         Send,
-        Yahoo,
-        Done,
-        EmergencyCall,
-        Continue
+        Done = 9,
+        Continue = 11
     }
 
     public enum UITableViewStyle
     {
-        Plain,
-        Grouped
+        Plain
     }
 
     public enum UITableViewCellStyle
     {
-        Default,
-        Value1,
-        Value2,
-        Subtitle
+        Default
     }
 
     public enum UITableViewCellSeparatorStyle
     {
         None,
-        SingleLine,
-        SingleLineEtched
-    }
-
-    public enum UITableViewCellSelectionStyle
-    {
-        None,
-        Blue,
-        Gray,
-        Default
+        SingleLine
     }
 
     public enum UITableViewCellAccessory
     {
         None,
-        DisclosureIndicator,
-        DetailDisclosureButton,
-        Checkmark,
-        DetailButton
-    }
-
-    public enum UITableViewCellEditingStyle
-    {
-        None,
-        Delete,
-        Insert
+        Checkmark = 3
     }
 
     public enum UITableViewRowAnimation
@@ -220,24 +134,20 @@ namespace UIKit
         Left,
         Top,
         Bottom,
-        None,
-        Middle,
-        Automatic = 100
+        None
     }
 
     public enum UITableViewScrollPosition
     {
         None,
         Top,
-        Middle,
-        Bottom
+        Bottom = 3
     }
 
     public enum UIAlertActionStyle
     {
         Default,
-        Cancel,
-        Destructive
+        Cancel
     }
 
     public enum UIAlertControllerStyle
@@ -251,31 +161,20 @@ namespace UIKit
         WhiteLarge,
         White,
         Gray,
-        Medium = 100,
-        Large = 101
+        Medium = 100
     }
 
     public enum UIDatePickerMode
     {
         Time,
         Date,
-        DateAndTime,
-        CountDownTimer
-    }
-
-    public enum UIDatePickerStyle
-    {
-        Automatic,
-        Wheels,
-        Compact,
-        Inline
+        DateAndTime
     }
 
     public enum UIBarButtonItemStyle
     {
         Plain,
-        Bordered,
-        Done
+        Done = 2
     }
 
     public enum UIBarButtonSystemItem
@@ -287,264 +186,55 @@ namespace UIKit
         Add,
         FlexibleSpace,
         FixedSpace,
-        Compose,
-        Reply,
-        Action,
-        Organize,
-        Bookmarks,
-        Search,
-        Refresh,
-        Stop,
-        Camera,
-        Trash,
-        Play,
-        Pause,
-        Rewind,
-        FastForward,
-        Undo,
-        Redo
-    }
-
-    public enum UIBarStyle
-    {
-        Default,
-        Black,
-        BlackTranslucent = 2
+        Action = 9,
+        Search = 12,
+        Camera = 15
     }
 
     public enum UIInterfaceOrientation
     {
-        Unknown,
-        Portrait,
-        PortraitUpsideDown,
+        Portrait = 1,
         LandscapeLeft = 4,
         LandscapeRight = 3
     }
 
-    [Flags]
-    public enum UIInterfaceOrientationMask : ulong
-    {
-        Portrait = 2,
-        LandscapeLeft = 16,
-        LandscapeRight = 8,
-        PortraitUpsideDown = 4,
-        Landscape = 24,
-        All = 30,
-        AllButUpsideDown = 26
-    }
-
-    public enum UIDeviceOrientation
-    {
-        Unknown,
-        Portrait,
-        PortraitUpsideDown,
-        LandscapeLeft,
-        LandscapeRight,
-        FaceUp,
-        FaceDown
-    }
-
     public enum UIUserInterfaceIdiom
     {
-        Unspecified = -1,
         Phone,
-        Pad,
-        TV,
-        CarPlay
+        Pad
     }
 
     public enum UIImagePickerControllerSourceType
     {
         PhotoLibrary,
-        Camera,
-        SavedPhotosAlbum
-    }
-
-    public enum UIImageRenderingMode
-    {
-        Automatic,
-        AlwaysOriginal,
-        AlwaysTemplate
-    }
-
-    public enum UIImageOrientation
-    {
-        Up,
-        Down,
-        Left,
-        Right,
-        UpMirrored,
-        DownMirrored,
-        LeftMirrored,
-        RightMirrored
-    }
-
-    public enum UIModalPresentationStyle
-    {
-        FullScreen,
-        PageSheet,
-        FormSheet,
-        CurrentContext,
-        Custom,
-        OverFullScreen,
-        OverCurrentContext,
-        Popover,
-        BlurOverFullScreen,
-        None = -1,
-        Automatic = -2
-    }
-
-    public enum UIModalTransitionStyle
-    {
-        CoverVertical,
-        FlipHorizontal,
-        CrossDissolve,
-        PartialCurl
-    }
-
-    public enum UIStatusBarStyle
-    {
-        Default,
-        LightContent,
-        BlackOpaque = 2,
-        DarkContent = 3
+        Camera
     }
 
     public enum UIViewAnimationCurve
     {
-        EaseInOut,
-        EaseIn,
-        EaseOut,
-        Linear
+        EaseInOut
     }
 
     [Flags]
     public enum UIViewAnimationOptions : ulong
     {
-        LayoutSubviews = 1,
-        AllowUserInteraction = 2,
-        BeginFromCurrentState = 4,
-        Repeat = 8,
-        Autoreverse = 16,
-        CurveEaseInOut = 0,
-        CurveEaseIn = 65536,
-        CurveEaseOut = 131072,
-        CurveLinear = 196608,
-        TransitionNone = 0,
-        TransitionFlipFromLeft = 1048576,
-        TransitionFlipFromRight = 2097152,
-        TransitionCurlUp = 3145728,
-        TransitionCurlDown = 4194304,
-        TransitionCrossDissolve = 5242880,
-        TransitionFlipFromTop = 6291456,
-        TransitionFlipFromBottom = 7340032
-    }
-
-    public enum UILayoutConstraintAxis
-    {
-        Horizontal,
-        Vertical
-    }
-
-    public enum UIStackViewDistribution
-    {
-        Fill,
-        FillEqually,
-        FillProportionally,
-        EqualSpacing,
-        EqualCentering
-    }
-
-    public enum UIStackViewAlignment
-    {
-        Fill,
-        Leading,
-        Top = 1,
-        FirstBaseline,
-        Center,
-        Trailing,
-        Bottom = 5,
-        LastBaseline
-    }
-
-    public enum UIScrollViewKeyboardDismissMode
-    {
-        None,
-        OnDrag,
-        Interactive
-    }
-
-    [Flags]
-    public enum UIRectEdge : ulong
-    {
-        None = 0,
-        Top = 1,
-        Left = 2,
-        Bottom = 4,
-        Right = 8,
-        All = 15
-    }
-
-    [Flags]
-    public enum UIPopoverArrowDirection : ulong
-    {
-        Up = 1,
-        Down = 2,
-        Left = 4,
-        Right = 8,
-        Any = 15,
-        Unknown = ulong.MaxValue
     }
 
     public enum UIFontWeight
     {
-        UltraLight,
-        Thin,
-        Light,
-        Regular,
+        Regular = 3,
         Medium,
-        Semibold,
-        Bold,
-        Heavy,
-        Black
-    }
-
-    public enum UIControlContentHorizontalAlignment
-    {
-        Center,
-        Left,
-        Right,
-        Fill,
-        Leading,
-        Trailing
-    }
-
-    public enum UIControlContentVerticalAlignment
-    {
-        Center,
-        Top,
-        Bottom,
-        Fill
+        Bold = 6,
+        Black = 8
     }
 
     public enum UIGestureRecognizerState
     {
         Possible,
-        Began,
-        Changed,
+        Changed = 2,
         Ended,
         Cancelled,
-        Failed,
         Recognized = 3
-    }
-
-    [Flags]
-    public enum UISwipeGestureRecognizerDirection : ulong
-    {
-        Right = 1,
-        Left = 2,
-        Up = 4,
-        Down = 8
     }
 
     public enum NSLayoutAttribute
@@ -554,30 +244,14 @@ namespace UIKit
         Right,
         Top,
         Bottom,
-        Leading,
-        Trailing,
-        Width,
+        Width = 7,
         Height,
         CenterX,
-        CenterY,
-        Baseline,
-        LastBaseline = 11,
-        FirstBaseline
+        CenterY
     }
 
     public enum NSLayoutRelation
     {
-        LessThanOrEqual = -1,
-        Equal = 0,
-        GreaterThanOrEqual = 1
-    }
-
-    public enum NSTextAlignment
-    {
-        Left,
-        Center,
-        Right,
-        Justified,
-        Natural
+        Equal = 0
     }
 }

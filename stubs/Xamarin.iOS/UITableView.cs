@@ -38,31 +38,11 @@ namespace UIKit
         public virtual UITableViewSource Source { get; set; }
         public virtual nfloat RowHeight { get; set; } = 44;
         public virtual nfloat EstimatedRowHeight { get; set; }
-        public virtual nfloat SectionHeaderHeight { get; set; }
-        public virtual nfloat SectionFooterHeight { get; set; }
-        public virtual nfloat EstimatedSectionHeaderHeight { get; set; }
         public virtual UITableViewCellSeparatorStyle SeparatorStyle { get; set; } = UITableViewCellSeparatorStyle.SingleLine;
-        public virtual UIColor SeparatorColor { get; set; }
         public virtual UIEdgeInsets SeparatorInset { get; set; } = UIEdgeInsets.Zero;
-        public virtual UIView TableHeaderView { get; set; }
-        public virtual UIView TableFooterView { get; set; }
-        public virtual UIView BackgroundView { get; set; }
-        public virtual bool AllowsSelection { get; set; } = true;
-        public virtual bool AllowsMultipleSelection { get; set; }
-        public virtual bool Editing { get; set; }
 
         /// <summary>The first row that the device shows (the scroll position, in rows).</summary>
         public int FirstShownRow { get; internal set; }
-
-        public virtual void RegisterClassForCellReuse(Type cellType, NSString reuseIdentifier)
-        {
-            cellClasses[reuseIdentifier] = cellType;
-        }
-
-        public virtual void RegisterClassForCellReuse(Type cellType, string reuseIdentifier)
-        {
-            cellClasses[reuseIdentifier] = cellType;
-        }
 
         public virtual void RegisterNibForCellReuse(UINib nib, NSString reuseIdentifier)
         {
@@ -81,10 +61,6 @@ namespace UIKit
             return Loader.CreateCell(type, identifier);
         }
 
-        public virtual UITableViewCell DequeueReusableCell(NSString identifier) => DequeueReusableCell((string)identifier);
-        public virtual UITableViewCell DequeueReusableCell(string identifier, NSIndexPath indexPath) => DequeueReusableCell(identifier) ?? new UITableViewCell(UITableViewCellStyle.Default, identifier);
-        public virtual UITableViewCell DequeueReusableCell(NSString identifier, NSIndexPath indexPath) => DequeueReusableCell((string)identifier, indexPath);
-
         public virtual nint NumberOfSections() => Source == null ? 0 : Source.NumberOfSections(this);
         public virtual nint NumberOfRowsInSection(nint section) => Source == null ? 0 : Source.RowsInSection(this, section);
 
@@ -98,52 +74,6 @@ namespace UIKit
             shown.Clear();
         }
 
-        public virtual void ReloadRows(NSIndexPath[] atIndexPaths, UITableViewRowAnimation animation)
-        {
-            foreach (var path in atIndexPaths)
-            {
-                shown.Remove(path);
-            }
-        }
-
-        public virtual void InsertRows(NSIndexPath[] atIndexPaths, UITableViewRowAnimation animation)
-        {
-            shown.Clear();
-        }
-
-        public virtual void DeleteRows(NSIndexPath[] atIndexPaths, UITableViewRowAnimation animation)
-        {
-            shown.Clear();
-        }
-
-        public virtual void InsertSections(NSIndexSet sections, UITableViewRowAnimation animation)
-        {
-            shown.Clear();
-        }
-
-        public virtual void DeleteSections(NSIndexSet sections, UITableViewRowAnimation animation)
-        {
-            shown.Clear();
-        }
-
-        public virtual void BeginUpdates()
-        {
-        }
-
-        public virtual void EndUpdates()
-        {
-        }
-
-        public virtual void SetEditing(bool editing, bool animated)
-        {
-            Editing = editing;
-        }
-
-        public virtual void SelectRow(NSIndexPath indexPath, bool animated, UITableViewScrollPosition scrollPosition)
-        {
-            selected = indexPath;
-        }
-
         public virtual void DeselectRow(NSIndexPath indexPath, bool animated)
         {
             if (indexPath == null || indexPath.Equals(selected))
@@ -151,8 +81,6 @@ namespace UIKit
                 selected = null;
             }
         }
-
-        public virtual NSIndexPath IndexPathForSelectedRow => selected;
 
         public virtual void ScrollToRow(NSIndexPath indexPath, UITableViewScrollPosition atScrollPosition, bool animated)
         {
@@ -170,9 +98,6 @@ namespace UIKit
 
         public virtual NSIndexPath IndexPathForCell(UITableViewCell cell) => shown.FirstOrDefault(pair => pair.Value == cell).Key;
         public virtual UITableViewCell[] VisibleCells => shown.OrderBy(pair => (long)pair.Key.Section).ThenBy(pair => (long)pair.Key.Row).Select(pair => pair.Value).ToArray();
-        public virtual NSIndexPath[] IndexPathsForVisibleRows => shown.Keys.OrderBy(path => (long)path.Section).ThenBy(path => (long)path.Row).ToArray();
-        public virtual NSIndexPath IndexPathForRowAtPoint(CGPoint point) => null;
-        public virtual CGRect RectForRowAtIndexPath(NSIndexPath indexPath) => new CGRect(0, indexPath.Row * RowHeight, Frame.Width, RowHeight);
 
         /// <summary>
         /// The rows the device shows: up to count rows from FirstShownRow on, over all sections; each shown cell
@@ -296,39 +221,9 @@ namespace UIKit
         {
         }
 
-        public virtual void CellDisplayingEnded(UITableView tableView, UITableViewCell cell, NSIndexPath indexPath)
-        {
-        }
-
         public virtual bool ShouldHighlightRow(UITableView tableView, NSIndexPath rowIndexPath) => true;
-        public virtual nfloat GetHeightForRow(UITableView tableView, NSIndexPath indexPath) => tableView.RowHeight;
-        public virtual nfloat EstimatedHeight(UITableView tableView, NSIndexPath indexPath) => tableView.RowHeight;
-        public virtual string TitleForHeader(UITableView tableView, nint section) => null;
-        public virtual string TitleForFooter(UITableView tableView, nint section) => null;
-        public virtual UIView GetViewForHeader(UITableView tableView, nint section) => null;
-        public virtual UIView GetViewForFooter(UITableView tableView, nint section) => null;
-        public virtual nfloat GetHeightForHeader(UITableView tableView, nint section) => 0;
-        public virtual nfloat GetHeightForFooter(UITableView tableView, nint section) => 0;
-        public virtual bool CanEditRow(UITableView tableView, NSIndexPath indexPath) => false;
-        public virtual UITableViewCellEditingStyle EditingStyleForRow(UITableView tableView, NSIndexPath indexPath) => UITableViewCellEditingStyle.None;
-
-        public virtual void CommitEditingStyle(UITableView tableView, UITableViewCellEditingStyle editingStyle, NSIndexPath indexPath)
-        {
-        }
-
-        public virtual void AccessoryButtonTapped(UITableView tableView, NSIndexPath indexPath)
-        {
-        }
 
         public virtual void Scrolled(UIScrollView scrollView)
-        {
-        }
-
-        public virtual void DecelerationEnded(UIScrollView scrollView)
-        {
-        }
-
-        public virtual void DraggingEnded(UIScrollView scrollView, bool willDecelerate)
         {
         }
     }
@@ -377,9 +272,6 @@ namespace UIKit
                 return contentView;
             }
         }
-
-        public virtual UILabel TextLabel => textLabel ?? (textLabel = AddToContent(new UILabel()));
-        public virtual UILabel DetailTextLabel => detailTextLabel ?? (detailTextLabel = AddToContent(new UILabel()));
         public virtual UIImageView ImageView => imageView ?? (imageView = AddToContent(new UIImageView()));
 
         T AddToContent<T>(T view) where T : UIView
@@ -389,26 +281,12 @@ namespace UIKit
         }
 
         public virtual UITableViewCellAccessory Accessory { get; set; }
-        public virtual UIView AccessoryView { get; set; }
-        public virtual UITableViewCellSelectionStyle SelectionStyle { get; set; } = UITableViewCellSelectionStyle.Default;
         public virtual UIEdgeInsets SeparatorInset { get; set; } = UIEdgeInsets.Zero;
-        public virtual UIView BackgroundView { get; set; }
-        public virtual UIView SelectedBackgroundView { get; set; }
         public virtual bool Selected { get; set; }
-        public virtual bool Highlighted { get; set; }
 
         public virtual void SetSelected(bool selected, bool animated)
         {
             Selected = selected;
-        }
-
-        public virtual void SetHighlighted(bool highlighted, bool animated)
-        {
-            Highlighted = highlighted;
-        }
-
-        public virtual void PrepareForReuse()
-        {
         }
     }
 }

@@ -21,10 +21,8 @@ namespace UIKit
         }
 
         public virtual bool IsFirstResponder => Phone.FirstResponder == this;
-        public virtual bool CanBecomeFirstResponder => false;
         public virtual UIView InputView { get; set; }
         public virtual UIView InputAccessoryView { get; set; }
-        public virtual UIResponder NextResponder => null;
 
         public virtual bool BecomeFirstResponder()
         {
@@ -108,18 +106,10 @@ namespace UIKit
         public virtual nint Tag { get; set; }
         public virtual bool UserInteractionEnabled { get; set; } = true;
         public virtual bool ClipsToBounds { get; set; }
-        public virtual bool Opaque { get; set; }
-        public virtual bool MultipleTouchEnabled { get; set; }
-        public virtual bool ExclusiveTouch { get; set; }
         public virtual UIViewAutoresizing AutoresizingMask { get; set; }
-        public virtual bool AutosizesSubviews { get; set; } = true;
         public virtual UIViewContentMode ContentMode { get; set; }
         public virtual bool TranslatesAutoresizingMaskIntoConstraints { get; set; } = true;
-        public virtual CGAffineTransform Transform { get; set; } = CGAffineTransform.MakeIdentity();
-        public virtual UIEdgeInsets LayoutMargins { get; set; }
-        public virtual bool PreservesSuperviewLayoutMargins { get; set; }
         public virtual string AccessibilityIdentifier { get; set; }
-        public virtual string AccessibilityLabel { get; set; }
         public virtual bool IsAccessibilityElement { get; set; }
         public virtual string RestorationIdentifier { get; set; }
         public virtual CALayer Layer => layer ?? (layer = new CALayer());
@@ -137,9 +127,7 @@ namespace UIKit
                 }
             }
         }
-        public virtual NSLayoutConstraint[] Constraints => constraints.ToArray();
         public virtual UIWindow Window => this as UIWindow ?? Superview?.Window;
-        public override UIResponder NextResponder => Superview;
 
         public virtual void AddSubview(UIView view)
         {
@@ -181,12 +169,6 @@ namespace UIKit
         {
             var index = subviews.IndexOf(sibling);
             InsertSubview(view, index < 0 ? 0 : index);
-        }
-
-        public virtual void InsertSubviewAbove(UIView view, UIView sibling)
-        {
-            var index = subviews.IndexOf(sibling);
-            InsertSubview(view, index < 0 ? subviews.Count : index + 1);
         }
 
         public virtual void BringSubviewToFront(UIView view)
@@ -260,32 +242,9 @@ namespace UIKit
             gestureRecognizers.Add(recognizer);
         }
 
-        public virtual void RemoveGestureRecognizer(UIGestureRecognizer recognizer)
-        {
-            gestureRecognizers.Remove(recognizer);
-        }
-
         public virtual void AddConstraint(NSLayoutConstraint constraint)
         {
             constraints.Add(constraint);
-        }
-
-        public virtual void AddConstraints(NSLayoutConstraint[] list)
-        {
-            constraints.AddRange(list);
-        }
-
-        public virtual void RemoveConstraint(NSLayoutConstraint constraint)
-        {
-            constraints.Remove(constraint);
-        }
-
-        public virtual void RemoveConstraints(NSLayoutConstraint[] list)
-        {
-            foreach (var constraint in list)
-            {
-                constraints.Remove(constraint);
-            }
         }
 
         public virtual void SetNeedsLayout()
@@ -296,23 +255,7 @@ namespace UIKit
         {
         }
 
-        public virtual void LayoutSubviews()
-        {
-        }
-
-        public virtual void SetNeedsDisplay()
-        {
-        }
-
         public virtual void UpdateConstraints()
-        {
-        }
-
-        public virtual void SetNeedsUpdateConstraints()
-        {
-        }
-
-        public virtual void UpdateConstraintsIfNeeded()
         {
         }
 
@@ -327,7 +270,6 @@ namespace UIKit
         }
 
         public virtual CGSize SizeThatFits(CGSize size) => frame.Size;
-        public virtual CGSize IntrinsicContentSize => frame.Size;
 
         public virtual bool EndEditing(bool force)
         {
@@ -339,21 +281,13 @@ namespace UIKit
         }
 
         public virtual CGPoint ConvertPointToView(CGPoint point, UIView view) => point;
-        public virtual CGRect ConvertRectToView(CGRect rect, UIView view) => rect;
-        public virtual CGRect ConvertRectFromView(CGRect rect, UIView view) => rect;
 
         public NSLayoutXAxisAnchor LeftAnchor => new NSLayoutXAxisAnchor(this, NSLayoutAttribute.Left);
         public NSLayoutXAxisAnchor RightAnchor => new NSLayoutXAxisAnchor(this, NSLayoutAttribute.Right);
-        public NSLayoutXAxisAnchor LeadingAnchor => new NSLayoutXAxisAnchor(this, NSLayoutAttribute.Leading);
-        public NSLayoutXAxisAnchor TrailingAnchor => new NSLayoutXAxisAnchor(this, NSLayoutAttribute.Trailing);
-        public NSLayoutXAxisAnchor CenterXAnchor => new NSLayoutXAxisAnchor(this, NSLayoutAttribute.CenterX);
         public NSLayoutYAxisAnchor TopAnchor => new NSLayoutYAxisAnchor(this, NSLayoutAttribute.Top);
         public NSLayoutYAxisAnchor BottomAnchor => new NSLayoutYAxisAnchor(this, NSLayoutAttribute.Bottom);
-        public NSLayoutYAxisAnchor CenterYAnchor => new NSLayoutYAxisAnchor(this, NSLayoutAttribute.CenterY);
         public NSLayoutDimension WidthAnchor => new NSLayoutDimension(this, NSLayoutAttribute.Width);
         public NSLayoutDimension HeightAnchor => new NSLayoutDimension(this, NSLayoutAttribute.Height);
-        public UILayoutGuide SafeAreaLayoutGuide => new UILayoutGuide(this);
-        public virtual UIEdgeInsets SafeAreaInsets => UIEdgeInsets.Zero;
 
         public static void Animate(double duration, Action animation)
         {
@@ -367,30 +301,6 @@ namespace UIKit
         }
 
         public static void Animate(double duration, double delay, UIViewAnimationOptions options, Action animation, Action completion)
-        {
-            animation?.Invoke();
-            completion?.Invoke();
-        }
-
-        public static void AnimateNotify(double duration, Action animation, UICompletionHandler completion)
-        {
-            animation?.Invoke();
-            completion?.Invoke(true);
-        }
-
-        public static void AnimateNotify(double duration, double delay, UIViewAnimationOptions options, Action animation, UICompletionHandler completion)
-        {
-            animation?.Invoke();
-            completion?.Invoke(true);
-        }
-
-        public static void AnimateNotify(double duration, double delay, nfloat springWithDampingRatio, nfloat initialSpringVelocity, UIViewAnimationOptions options, Action animation, UICompletionHandler completion)
-        {
-            animation?.Invoke();
-            completion?.Invoke(true);
-        }
-
-        public static void Transition(UIView withView, double duration, UIViewAnimationOptions options, Action animation, Action completion)
         {
             animation?.Invoke();
             completion?.Invoke();
@@ -420,27 +330,14 @@ namespace UIKit
         public static void SetAnimationBeginsFromCurrentState(bool fromCurrentState)
         {
         }
-
-        public static void SetAnimationDelay(double delay)
-        {
-        }
     }
-
-    public delegate void UICompletionHandler(bool finished);
 
     public class UILayoutGuide : NSObject
     {
         readonly UIView owner;
 
-        public UILayoutGuide(UIView owner)
-        {
-            this.owner = owner;
-        }
-
         public NSLayoutXAxisAnchor LeftAnchor => owner.LeftAnchor;
         public NSLayoutXAxisAnchor RightAnchor => owner.RightAnchor;
-        public NSLayoutXAxisAnchor LeadingAnchor => owner.LeadingAnchor;
-        public NSLayoutXAxisAnchor TrailingAnchor => owner.TrailingAnchor;
         public NSLayoutYAxisAnchor TopAnchor => owner.TopAnchor;
         public NSLayoutYAxisAnchor BottomAnchor => owner.BottomAnchor;
         public NSLayoutDimension WidthAnchor => owner.WidthAnchor;
@@ -466,8 +363,6 @@ namespace UIKit
         public virtual bool Enabled { get; set; } = true;
         public virtual bool Selected { get; set; }
         public virtual bool Highlighted { get; set; }
-        public virtual UIControlContentHorizontalAlignment HorizontalAlignment { get; set; }
-        public virtual UIControlContentVerticalAlignment VerticalAlignment { get; set; }
 
         public event EventHandler TouchDown;
         public event EventHandler TouchUpInside;
@@ -486,11 +381,6 @@ namespace UIKit
         public void AddTarget(EventHandler notification, UIControlEvent events)
         {
             targets.Add((notification, events));
-        }
-
-        public void RemoveTarget(EventHandler notification, UIControlEvent events)
-        {
-            targets.RemoveAll(target => target.handler == notification && target.events == events);
         }
 
         /// <summary>Raises the events of one kind, as a touch or an edit would.</summary>
@@ -550,15 +440,11 @@ namespace UIKit
         public bool Enabled { get; set; } = true;
         public bool CancelsTouchesInView { get; set; } = true;
         public UIGestureRecognizerState State { get; internal set; }
-        public Func<UIGestureRecognizer, UIGestureRecognizer, bool> ShouldRecognizeSimultaneously { get; set; }
-        public Func<UIGestureRecognizer, UITouch, bool> ShouldReceiveTouch { get; set; }
 
         public void AddTarget(Action action)
         {
             actions.Add(action);
         }
-
-        public virtual CGPoint LocationInView(UIView view) => view == null ? CGPoint.Empty : view.Bounds.Location;
 
         /// <summary>What a recognised gesture does: runs its targets.</summary>
         internal void Recognize()
@@ -570,10 +456,6 @@ namespace UIKit
             }
             State = UIGestureRecognizerState.Possible;
         }
-    }
-
-    public class UITouch : NSObject
-    {
     }
 
     public class UITapGestureRecognizer : UIGestureRecognizer
@@ -593,48 +475,6 @@ namespace UIKit
 
         public nuint NumberOfTapsRequired { get; set; } = 1;
         public nuint NumberOfTouchesRequired { get; set; } = 1;
-    }
-
-    public class UILongPressGestureRecognizer : UIGestureRecognizer
-    {
-        public UILongPressGestureRecognizer(Action action) : base(action)
-        {
-        }
-
-        public UILongPressGestureRecognizer(Action<UILongPressGestureRecognizer> action)
-        {
-            AddTarget(() => action(this));
-        }
-
-        public double MinimumPressDuration { get; set; }
-    }
-
-    public class UISwipeGestureRecognizer : UIGestureRecognizer
-    {
-        public UISwipeGestureRecognizer(Action action) : base(action)
-        {
-        }
-
-        public UISwipeGestureRecognizer(Action<UISwipeGestureRecognizer> action)
-        {
-            AddTarget(() => action(this));
-        }
-
-        public UISwipeGestureRecognizerDirection Direction { get; set; }
-    }
-
-    public class UIPanGestureRecognizer : UIGestureRecognizer
-    {
-        public UIPanGestureRecognizer(Action action) : base(action)
-        {
-        }
-
-        public UIPanGestureRecognizer(Action<UIPanGestureRecognizer> action)
-        {
-            AddTarget(() => action(this));
-        }
-
-        public CGPoint TranslationInView(UIView view) => CGPoint.Empty;
     }
 
     public class NSLayoutConstraint : NSObject
@@ -657,22 +497,6 @@ namespace UIKit
             return Create(view1, attribute1, relation, null, NSLayoutAttribute.NoAttribute, multiplier, constant);
         }
 
-        public static void ActivateConstraints(NSLayoutConstraint[] constraints)
-        {
-            foreach (var constraint in constraints)
-            {
-                constraint.Active = true;
-            }
-        }
-
-        public static void DeactivateConstraints(NSLayoutConstraint[] constraints)
-        {
-            foreach (var constraint in constraints)
-            {
-                constraint.Active = false;
-            }
-        }
-
         public NSObject FirstItem { get; private set; }
         public NSObject SecondItem { get; private set; }
         public NSLayoutAttribute FirstAttribute { get; private set; }
@@ -682,7 +506,6 @@ namespace UIKit
         public virtual nfloat Constant { get; set; }
         public virtual bool Active { get; set; }
         public virtual float Priority { get; set; } = 1000;
-        public virtual string Identifier { get; set; }
     }
 
     public abstract class NSLayoutAnchor<AnchorType> : NSObject where AnchorType : NSObject
@@ -703,10 +526,6 @@ namespace UIKit
 
         public NSLayoutConstraint ConstraintEqualTo(NSLayoutAnchor<AnchorType> anchor) => To(anchor, NSLayoutRelation.Equal, 0);
         public NSLayoutConstraint ConstraintEqualTo(NSLayoutAnchor<AnchorType> anchor, nfloat constant) => To(anchor, NSLayoutRelation.Equal, constant);
-        public NSLayoutConstraint ConstraintGreaterThanOrEqualTo(NSLayoutAnchor<AnchorType> anchor) => To(anchor, NSLayoutRelation.GreaterThanOrEqual, 0);
-        public NSLayoutConstraint ConstraintGreaterThanOrEqualTo(NSLayoutAnchor<AnchorType> anchor, nfloat constant) => To(anchor, NSLayoutRelation.GreaterThanOrEqual, constant);
-        public NSLayoutConstraint ConstraintLessThanOrEqualTo(NSLayoutAnchor<AnchorType> anchor) => To(anchor, NSLayoutRelation.LessThanOrEqual, 0);
-        public NSLayoutConstraint ConstraintLessThanOrEqualTo(NSLayoutAnchor<AnchorType> anchor, nfloat constant) => To(anchor, NSLayoutRelation.LessThanOrEqual, constant);
     }
 
     public class NSLayoutXAxisAnchor : NSLayoutAnchor<NSLayoutXAxisAnchor>
@@ -730,8 +549,6 @@ namespace UIKit
         }
 
         public NSLayoutConstraint ConstraintEqualTo(nfloat constant) => NSLayoutConstraint.Create(Owner, Attribute, NSLayoutRelation.Equal, 1, constant);
-        public NSLayoutConstraint ConstraintGreaterThanOrEqualTo(nfloat constant) => NSLayoutConstraint.Create(Owner, Attribute, NSLayoutRelation.GreaterThanOrEqual, 1, constant);
-        public NSLayoutConstraint ConstraintLessThanOrEqualTo(nfloat constant) => NSLayoutConstraint.Create(Owner, Attribute, NSLayoutRelation.LessThanOrEqual, 1, constant);
         public NSLayoutConstraint ConstraintEqualTo(NSLayoutDimension anchor, nfloat multiplier, nfloat constant) => NSLayoutConstraint.Create(Owner, Attribute, NSLayoutRelation.Equal, anchor.Owner, anchor.Attribute, multiplier, constant);
         public NSLayoutConstraint ConstraintEqualTo(NSLayoutDimension anchor, nfloat multiplier) => NSLayoutConstraint.Create(Owner, Attribute, NSLayoutRelation.Equal, anchor.Owner, anchor.Attribute, multiplier, 0);
     }

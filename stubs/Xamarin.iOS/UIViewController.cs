@@ -60,11 +60,6 @@ namespace UIKit
         {
         }
 
-        public virtual void LoadViewIfNeeded()
-        {
-            var loaded = View;
-        }
-
         public virtual void ViewDidLoad()
         {
         }
@@ -82,26 +77,6 @@ namespace UIKit
         }
 
         public virtual void ViewDidDisappear(bool animated)
-        {
-        }
-
-        public virtual void ViewWillLayoutSubviews()
-        {
-        }
-
-        public virtual void ViewDidLayoutSubviews()
-        {
-        }
-
-        public virtual void DidReceiveMemoryWarning()
-        {
-        }
-
-        public virtual void WillMoveToParentViewController(UIViewController parent)
-        {
-        }
-
-        public virtual void DidMoveToParentViewController(UIViewController parent)
         {
         }
 
@@ -178,26 +153,9 @@ namespace UIKit
                 return null;
             }
         }
-
-        public virtual UIModalPresentationStyle ModalPresentationStyle { get; set; }
-        public virtual UIModalTransitionStyle ModalTransitionStyle { get; set; }
-        public virtual bool DefinesPresentationContext { get; set; }
-        public virtual bool ProvidesPresentationContextTransitionStyle { get; set; }
-        public virtual bool HidesBottomBarWhenPushed { get; set; }
-        public virtual bool AutomaticallyAdjustsScrollViewInsets { get; set; }
-        public virtual UIRectEdge EdgesForExtendedLayout { get; set; } = UIRectEdge.All;
-        public virtual CGSize PreferredContentSize { get; set; }
         public virtual string RestorationIdentifier { get; set; }
         public virtual UIInterfaceOrientation InterfaceOrientation => UIInterfaceOrientation.Portrait;
-        public virtual UIStatusBarStyle PreferredStatusBarStyle() => UIStatusBarStyle.Default;
-        public virtual bool PrefersStatusBarHidden() => false;
-        public virtual bool ShouldAutorotate() => false;
-        public virtual UIInterfaceOrientationMask GetSupportedInterfaceOrientations() => UIInterfaceOrientationMask.Portrait;
         public virtual UIPopoverPresentationController PopoverPresentationController { get; } = new UIPopoverPresentationController();
-
-        public virtual void SetNeedsStatusBarAppearanceUpdate()
-        {
-        }
 
         public virtual void AddChildViewController(UIViewController childController)
         {
@@ -248,23 +206,6 @@ namespace UIKit
             }
             Phone.AppearDone(viewControllerToPresent, animated);
             completionHandler?.Invoke();
-        }
-
-        public virtual void PresentModalViewController(UIViewController modalViewController, bool animated)
-        {
-            PresentViewController(modalViewController, animated, null);
-        }
-
-        public virtual void ShowViewController(UIViewController viewController, NSObject sender)
-        {
-            if (NavigationController != null)
-            {
-                NavigationController.PushViewController(viewController, true);
-            }
-            else
-            {
-                PresentViewController(viewController, true, null);
-            }
         }
 
         /// <summary>Dismisses what this controller (or its container) presented, else the presented controller it is in.</summary>
@@ -336,8 +277,6 @@ namespace UIKit
     {
         public UIView SourceView { get; set; }
         public CGRect SourceRect { get; set; }
-        public UIBarButtonItem BarButtonItem { get; set; }
-        public UIPopoverArrowDirection PermittedArrowDirections { get; set; }
     }
 
     public class UIStoryboardSegue : NSObject
@@ -372,8 +311,6 @@ namespace UIKit
             controller.Storyboard = this;
             return controller;
         }
-
-        public virtual UIViewController InstantiateInitialViewController() => InstantiateViewController(Name);
     }
 
     /// <summary>No nib file: a nib is the view class with that [Register] name.</summary>
@@ -388,11 +325,6 @@ namespace UIKit
         internal Type ViewType => Loader.FindType(Name);
 
         public static UINib FromName(string name, NSBundle bundle) => new UINib(name);
-
-        public NSObject[] Instantiate(NSObject ownerOrNil, NSDictionary optionsOrNil)
-        {
-            return new NSObject[] { Loader.CreateView(Name, ownerOrNil) };
-        }
     }
 
     public class UINavigationController : UIViewController
@@ -418,8 +350,6 @@ namespace UIKit
         public virtual UINavigationBar NavigationBar => navigationBar;
         public virtual UIToolbar Toolbar => toolbar;
         public virtual bool NavigationBarHidden { get; set; }
-        public virtual bool ToolbarHidden { get; set; } = true;
-        public virtual UIGestureRecognizer InteractivePopGestureRecognizer { get; } = new UIGestureRecognizer();
         public virtual UIViewController TopViewController => ChildViewControllers.LastOrDefault();
         public virtual UIViewController VisibleViewController => TopViewController?.PresentedViewController ?? TopViewController;
 
@@ -432,11 +362,6 @@ namespace UIKit
         public virtual void SetNavigationBarHidden(bool hidden, bool animated)
         {
             NavigationBarHidden = hidden;
-        }
-
-        public virtual void SetToolbarHidden(bool hidden, bool animated)
-        {
-            ToolbarHidden = hidden;
         }
 
         public virtual void SetViewControllers(UIViewController[] controllers, bool animated)
@@ -496,18 +421,6 @@ namespace UIKit
             }
             PopTo(stack[0], animated);
             return stack.Skip(1).ToArray();
-        }
-
-        public virtual UIViewController[] PopToViewController(UIViewController viewController, bool animated)
-        {
-            var stack = ChildViewControllers;
-            var index = Array.IndexOf(stack, viewController);
-            if (index < 0 || index == stack.Length - 1)
-            {
-                return new UIViewController[0];
-            }
-            PopTo(viewController, animated);
-            return stack.Skip(index + 1).ToArray();
         }
 
         void PopTo(UIViewController target, bool animated)
@@ -663,18 +576,10 @@ namespace UIKit
         public UIAlertControllerStyle PreferredStyle { get; private set; }
         public UIAlertAction[] Actions => actions.ToArray();
         public UITextField[] TextFields => textFields.ToArray();
-        public UIAlertAction PreferredAction { get; set; }
 
         public void AddAction(UIAlertAction action)
         {
             actions.Add(action);
-        }
-
-        public void AddTextField(Action<UITextField> configurationHandler)
-        {
-            var field = new UITextField();
-            textFields.Add(field);
-            configurationHandler?.Invoke(field);
         }
 
         /// <summary>A button tapped: the alert goes, then the action's handler runs.</summary>
@@ -721,8 +626,6 @@ namespace UIKit
         public string Title { get; set; }
         public string Message { get; set; }
         public nint CancelButtonIndex { get; set; } = -1;
-        public nint ButtonCount => buttons.Count;
-        public bool Visible => Phone.AlertViews.Contains(this);
 
         public event EventHandler<UIButtonEventArgs> Clicked;
         public event EventHandler<UIButtonEventArgs> Dismissed;
@@ -733,8 +636,6 @@ namespace UIKit
             buttons.Add(title);
             return buttons.Count - 1;
         }
-
-        public string ButtonTitle(nint index) => index >= 0 && index < buttons.Count ? buttons[(int)index] : null;
         internal string[] Buttons => buttons.ToArray();
 
         public void Show()
@@ -768,16 +669,13 @@ namespace UIKit
         public UIImage OriginalImage { get; }
         public UIImage EditedImage { get; internal set; }
         public string MediaType { get; }
-        public NSUrl MediaUrl => null;
         public NSUrl ImageUrl { get; }
-        public NSDictionary Info => new NSDictionary();
     }
 
     /// <summary>The device answers it with an image file of this machine (Phone.PickImage), or cancels it.</summary>
     public class UIImagePickerController : UINavigationController
     {
         public static string[] AvailableMediaTypes(UIImagePickerControllerSourceType sourceType) => new[] { "public.image" };
-        public static bool IsSourceTypeAvailable(UIImagePickerControllerSourceType sourceType) => true;
 
         public UIImagePickerControllerSourceType SourceType { get; set; }
         public string[] MediaTypes { get; set; } = new[] { "public.image" };
@@ -871,11 +769,6 @@ namespace UIKit
                 Phone.Appear(rootViewController, false);
                 Phone.AppearDone(rootViewController, false);
             }
-        }
-
-        public virtual void MakeKeyWindow()
-        {
-            MakeKeyAndVisible();
         }
     }
 }
