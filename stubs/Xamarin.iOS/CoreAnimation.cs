@@ -38,10 +38,6 @@ namespace CoreAnimation
     }
 }
 
-namespace CoreGraphics
-{
-}
-
 namespace Foundation
 {
 }

@@ -106,4 +106,8 @@ namespace MessageUI
 
 namespace MobileCoreServices
 {
+    public static class UTType
+    {
+        public static NSString Image { get; } = new NSString("public.image");
+    }
 }

@@ -7,16 +7,6 @@ using CoreGraphics;
 using Foundation;
 using UIKit;
 
-namespace Microsoft.AppCenter
-{
-    public static class AppCenter
-    {
-        public static void Start(string appSecret, params Type[] services)
-        {
-        }
-    }
-}
-
 namespace Microsoft.AppCenter.Analytics
 {
     public static class Analytics

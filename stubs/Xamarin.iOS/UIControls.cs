@@ -840,7 +840,3 @@ namespace UIKit
         public virtual UINavigationItem[] Items => Owner?.ViewControllers.Select(controller => controller.NavigationItem).ToArray() ?? new UINavigationItem[0];
     }
 }
-
-namespace Foundation
-{
-}

@@ -342,7 +342,3 @@ namespace UIKit
         public NSDictionary Dictionary => new NSDictionary();
     }
 }
-
-namespace Foundation
-{
-}
