@@ -56,7 +56,14 @@ namespace iOSDevice
             {
                 launched.Wait();
                 Phone.WaitIdle();
-                output.Write(Phone.Screen());
+                try
+                {
+                    output.Write(Phone.Screen());
+                }
+                catch (Exception failure)
+                {
+                    output.WriteLine("! the screen can't be shown: " + failure.Message);
+                }
                 output.Flush();
                 Read(input, output);
                 loop.Stop();
@@ -107,8 +114,15 @@ namespace iOSDevice
                 catch (Exception error)
                 {
                     output.WriteLine("! " + (error.InnerException != null && error.Message.StartsWith("The app crashed") ? error.Message + " (" + error.InnerException.GetType().Name + ")" : error.Message));
-                    Phone.WaitIdle();
-                    output.Write(Phone.Screen());
+                    try
+                    {
+                        Phone.WaitIdle();
+                        output.Write(Phone.Screen());
+                    }
+                    catch (Exception failure)
+                    {
+                        output.WriteLine("! the screen can't be shown: " + failure.Message);
+                    }
                 }
                 output.Flush();
             }

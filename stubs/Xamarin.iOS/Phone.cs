@@ -930,7 +930,15 @@ namespace iOSDevice
                 }
                 return;
             }
-            var state = State(view);
+            string state;
+            try
+            {
+                state = State(view);
+            }
+            catch (Exception error)
+            {
+                state = "(failed: " + error.GetType().Name + ")";
+            }
             if (name == null && (state == "\"\"" || state == "0 rows"))
             {
                 state = null;
@@ -946,8 +954,18 @@ namespace iOSDevice
             }
             if (view is UITableView table)
             {
-                var total = table.RowCount;
-                var rows = table.ShowRows(ShownRows);
+                int total;
+                List<(NSIndexPath path, UITableViewCell cell)> rows;
+                try
+                {
+                    total = table.RowCount;
+                    rows = table.ShowRows(ShownRows);
+                }
+                catch (Exception error)
+                {
+                    text.Append(' ', (indent + 1) * 2).AppendLine("(the table's source failed: " + error.GetType().Name + ": " + error.Message + ")");
+                    return;
+                }
                 var first = table.FirstShownRow;
                 for (int i = 0; i < rows.Count; i++)
                 {
