@@ -64,5 +64,5 @@ namespace WorkOrderCloud.Utilities { }
 namespace WorkOrderCloud.Utilities.Extensions { }
 namespace WorkOrderCloud.Utilities.Helper { }
 namespace WorkOrder_iOS { }
-namespace Xamarin.iOS.Views { }
 namespace WorkOrder.AWSS3 { }
+namespace Xamarin.iOS.Views { }

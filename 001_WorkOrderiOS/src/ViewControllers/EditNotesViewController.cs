@@ -6,6 +6,7 @@ using UIKit;
 using WorkOrder.Helpers;
 using WorkOrder.iOS.Controls;
 using WorkOrder.iOS.Helpers;
+using WorkOrder.iOS.Extensions;
 using WorkOrder.iOS.Services;
 using WorkOrder.Models;
 using WorkOrder.Models.SyncModel;
@@ -42,7 +43,7 @@ namespace WorkOrder.iOS.ViewControllers
         public override void ViewDidLoad()
         {
             base.ViewDidLoad();
-            ViewHelper.AdjustStatusBarSetting(ParentViewController);
+            ViewHelpers.AdjustStatusBarSetting(ParentViewController);
             Analytics.TrackEvent("Screen EnitNotesViewController");
             SaveButton.Hidden = true;
             NoteTextView.BackgroundColor = UIColor.White;
@@ -89,7 +90,7 @@ namespace WorkOrder.iOS.ViewControllers
         /// </summary>
         async void TryAgainButtonClicked(object sender, EventArgs e)
         {
-            if (InternetConnection.IsNetConnected() == false)
+            if (Reachability.IsInternetConnectionAvailable() == false)
             {
                 await Task.Delay(500);
                 InvokeOnMainThread(AddNoInternetView);
@@ -127,7 +128,7 @@ namespace WorkOrder.iOS.ViewControllers
         /// </summary>
         async void SomethingWentWrongTryAgainButtonClicked(object sender, EventArgs e)
         {
-            if (InternetConnection.IsNetConnected() == false)
+            if (Reachability.IsInternetConnectionAvailable() == false)
             {
                 await Task.Delay(500);
                 InvokeOnMainThread(AddNoInternetView);
@@ -157,22 +158,19 @@ namespace WorkOrder.iOS.ViewControllers
                 try
                 {
                     GetNoteToEditAsyncCall = true;
-                    var resultData = await ViewModelLocator.WorkOrderDetailsViewModel.GetWorkOrderNotesToEdit(workorderId, entityId);
-                    if (resultData.Success)
+                    var resultData = await AppDelegate.WorkOrderManager.GetWorkOrderNotesToEdit(entityId.Value);
+                    if (resultData.IsSuccess)
                     {
                         NoteTextView.Text = resultData.Data.Note;
-                        CreatedOnLabel.Text = "Created On: " + resultData.Data.CreatedDate.Value.DateTime.Date.ToShortDateString();
+                        CreatedOnLabel.Text = "Created On: " + resultData.Data.CreatedOn.Date.ToShortDateString();
                         // The modified date is shown only when LastModifiedBy is set. Otherwise
                         // the label keeps the "--" placeholder.
-                        if (resultData.Data.LastModifiedBy != null)
+                        if (resultData.Data.UpdatedOn != null)
                         {
-                            LastModifiedLabel.Text = "Modified On: " + resultData.Data.LastModifiedDate.Value.DateTime.Date.ToShortDateString();
+                            LastModifiedLabel.Text = "Modified On: " + resultData.Data.UpdatedOn.Value.Date.ToShortDateString();
                         }
                         else
                             LastModifiedLabel.Text = "Modified On: --";
-                        // Local sync runs only after a successful load.
-                        NewChangesSync syncData = new NewChangesSync();
-                        syncData.SyncNewChangesInApp();
                     }
                     else
                         AddSomethingWentWrongView();
