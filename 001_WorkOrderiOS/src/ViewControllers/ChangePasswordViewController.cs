@@ -169,8 +169,9 @@ namespace WorkOrder.iOS.ViewControllers
                 PerformSegue("Home", this);
                 return;
             }
-            UIAlertHelpers.ShowAlertWithOk(this, Strings.PasswordChangedLabel, null);
+            var navigationController = NavigationController;
             GoBack();
+            UIAlertHelpers.ShowAlertWithOk(navigationController?.TopViewController ?? this, Strings.PasswordChangedLabel, null);
         }
     }
 }
