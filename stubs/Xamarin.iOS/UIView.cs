@@ -99,7 +99,21 @@ namespace UIKit
             set => frame = new CGRect(value.X - frame.Width / 2, value.Y - frame.Height / 2, frame.Width, frame.Height);
         }
 
-        public virtual bool Hidden { get; set; }
+        bool hidden;
+
+        /// <summary>A field that is hidden while it is being edited stops being edited, as in UIKit.</summary>
+        public virtual bool Hidden
+        {
+            get => hidden;
+            set
+            {
+                hidden = value;
+                if (value && Phone.FirstResponder is UIView editing && editing.IsDescendantOfView(this))
+                {
+                    editing.ResignFirstResponder();
+                }
+            }
+        }
         public virtual nfloat Alpha { get; set; } = 1;
         public virtual UIColor BackgroundColor { get; set; }
         public virtual UIColor TintColor { get; set; }
