@@ -570,7 +570,7 @@ namespace iOSDevice
             {
                 var field = (name == null ? FirstResponder : FindOnScreen(name)) as UITextField ?? throw new InvalidOperationException("no text field to return on");
                 field.BecomeFirstResponder();
-                var end = field.ShouldReturn?.Invoke(field) ?? true;
+                field.ShouldReturn?.Invoke(field);
                 field.Raise(UIControlEvent.EditingDidEndOnExit);
             });
         }
@@ -897,7 +897,6 @@ namespace iOSDevice
 
         static string TabTitle(UIViewController controller)
         {
-            var shown = VisibleController(controller);
             return controller.TabBarItem.Title ?? controller.Title ?? (controller is UINavigationController navigation && navigation.ViewControllers.Length > 0 ? navigation.ViewControllers[0].GetType().Name : controller.GetType().Name);
         }
 
