@@ -21,6 +21,37 @@ namespace WorkOrder.iOS.TableSource
             this.workOrderLogsList = workOrderLogsList;
         }
 
+        /// <summary>
+        /// The source of the log screen, which hands the work order's log in afterwards.
+        /// </summary>
+        public WorkOrderLogTableSource(UITableView tableView, ViewControllers.WorkOrderLogViewController workOrderLogViewController, int workOrderId) : this(new List<CompleteActivityLogItem>())
+        {
+        }
+
+        /// <summary>
+        /// The work order's log, one row for each changed field of an entry (one for an entry
+        /// that changed none).
+        /// </summary>
+        public List<WorkOrderLog> WorkOrderActivityLogs
+        {
+            set
+            {
+                workOrderLogsList.Clear();
+                foreach (var log in value)
+                {
+                    if (log.ActivityDetails == null || log.ActivityDetails.Count == 0)
+                    {
+                        workOrderLogsList.Add(new CompleteActivityLogItem { Id = log.Id, CreatedByName = log.CreatedByName, CreatedOn = log.CreatedOn, CurrentDateTime = log.CurrentDateTime, HtmlText = log.HtmlText });
+                        continue;
+                    }
+                    foreach (var detail in log.ActivityDetails)
+                    {
+                        workOrderLogsList.Add(new CompleteActivityLogItem { Id = log.Id, CreatedByName = log.CreatedByName, CreatedOn = log.CreatedOn, CurrentDateTime = log.CurrentDateTime, FieldName = detail.FieldName, OldValue = detail.OldValue, NewValue = detail.NewValue, HtmlText = detail.HtmlText });
+                    }
+                }
+            }
+        }
+
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
         {
             // Deselects at once so the row does not stay highlighted.

@@ -4,6 +4,7 @@ using CoreGraphics;
 using Foundation;
 using UIKit;
 using WorkOrder.iOS.Helpers;
+using WorkOrder.Constants;
 using System.Threading;
 
 namespace WorkOrder.iOS.ViewControllers
@@ -308,6 +309,97 @@ namespace WorkOrder.iOS.ViewControllers
             {
                 View.BringSubviewToFront(loadPop);
             }
+        }
+
+        UILabel titleDark;
+        UIView backButtonContainerView;
+        UILabel emptyView;
+
+        /// <summary>
+        /// The screen's title at the top, made when first used.
+        /// </summary>
+        protected UILabel TitleDark
+        {
+            get
+            {
+                if (titleDark == null)
+                {
+                    titleDark = new UILabel(new CGRect(60, 20, ScreenSize.Width - 120, 44)) { TextAlignment = UITextAlignment.Center };
+                    View.AddSubview(titleDark);
+                }
+                return titleDark;
+            }
+        }
+
+        /// <summary>
+        /// The area of the back button at the top left, made when first used.
+        /// </summary>
+        protected UIView BackButtonContainerView
+        {
+            get
+            {
+                if (backButtonContainerView == null)
+                {
+                    backButtonContainerView = new UIView(new CGRect(0, 20, 60, 44));
+                    View.AddSubview(backButtonContainerView);
+                }
+                return backButtonContainerView;
+            }
+        }
+
+        /// <summary>
+        /// Shows a spinner with the text over the screen while the work runs.
+        /// </summary>
+        protected void ShowProgress(string text)
+        {
+            ActivityIndicator.ShowHud(text);
+        }
+
+        /// <summary>
+        /// Takes the spinner away, then runs what follows.
+        /// </summary>
+        protected void HideProgress(Action then = null)
+        {
+            ActivityIndicator.HideHud();
+            then?.Invoke();
+        }
+
+        protected void ShowMessage(string title, string message, UIImage image)
+        {
+            UIAlertHelpers.ShowAlertWithOk(this, title, message);
+        }
+
+        protected void ShowErrorMessage()
+        {
+            ShowMessage("Oops!", Messages.SomethingWentWrong, null);
+        }
+
+        /// <summary>
+        /// Shows the text in the middle of the screen, where a list has nothing to show.
+        /// </summary>
+        protected void AddEmptyView(string text, bool showOnTop)
+        {
+            ResetView();
+            emptyView = new UILabel(new CGRect(20, ScreenSize.Height / 2 - 30, ScreenSize.Width - 40, 60))
+            {
+                Text = text,
+                Lines = 0,
+                TextAlignment = UITextAlignment.Center
+            };
+            View.AddSubview(emptyView);
+            if (showOnTop)
+            {
+                View.BringSubviewToFront(emptyView);
+            }
+        }
+
+        /// <summary>
+        /// Takes the empty-list text away.
+        /// </summary>
+        protected void ResetView()
+        {
+            emptyView?.RemoveFromSuperview();
+            emptyView = null;
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace WorkOrder.iOS.ViewControllers
 		{
 			base.ViewDidLoad();
 
-			base.StartHookKeyboardManager();
+			base.RegisterForKeyboardNotifications();
 
 			var backButtonGestureListener = new UITapGestureRecognizer((obj) =>
 			{
@@ -42,7 +42,7 @@ namespace WorkOrder.iOS.ViewControllers
 
 			try
 			{
-				var response = await AppDelegate.ActivityLogManager.GetWorkOrderLog(WorkOrderId);
+				var response = await AppDelegate.WorkOrderManager.GetWorkOrderActivityLog(WorkOrderId);
 
 				base.HideProgress();
 
@@ -57,18 +57,18 @@ namespace WorkOrder.iOS.ViewControllers
 				}
 				else if (response == null)
 				{
-					base.ShowOopsModal();
+					base.ShowErrorMessage();
 					AddSomethingWentWrongView();
 				}
 				else
 				{
-					if (response.IsError && response.ErrorType == RestErrorTypes.APIError)
+					if (!response.IsSuccess && response.ErrorType == RestErrorTypes.APIError)
 					{
-						base.ShowMessage("Oops!", response.ErrorMessage, UIImage.FromFile("sad.png"));
+						base.ShowMessage("Oops!", response.Message, UIImage.FromFile("sad.png"));
 						LogTableView.Hidden = true;
 						base.AddEmptyView("No logs found for this work order.", false);
 					}
-					else if (response.IsError && response.ErrorType == RestErrorTypes.Exception || response.ErrorType == RestErrorTypes.None)
+					else if (!response.IsSuccess && (response.ErrorType == RestErrorTypes.Exception || response.ErrorType == RestErrorTypes.None))
 						ShowErrorMessage();
 					else
 					{
@@ -100,7 +100,7 @@ namespace WorkOrder.iOS.ViewControllers
 
 		private void LoaderCancelButtonClick(object sender, EventArgs e)
 		{
-			ProcessesCancellationTokenSource.Cancel();
+			CancellationTokenSource?.Cancel();
 		}
 
 		private void AddNoInternetView()
@@ -123,7 +123,7 @@ namespace WorkOrder.iOS.ViewControllers
 			ResetView();
 			base.ShowProgress("Getting messages...");
 
-			var response = await AppDelegate.ActivityLogManager.GetWorkOrderLog(WorkOrderId);
+			var response = await AppDelegate.WorkOrderManager.GetWorkOrderActivityLog(WorkOrderId);
 
 			base.HideProgress(() =>
 			{
@@ -160,7 +160,7 @@ namespace WorkOrder.iOS.ViewControllers
 
 			try
 			{
-				var response = await AppDelegate.ActivityLogManager.GetWorkOrderLog(WorkOrderId);
+				var response = await AppDelegate.WorkOrderManager.GetWorkOrderActivityLog(WorkOrderId);
 				HideProgress();
 
 				if (response.IsLoginRequired())
@@ -176,15 +176,15 @@ namespace WorkOrder.iOS.ViewControllers
 				}
 				else
 				{
-					if (response.IsError && response.ErrorType == RestErrorTypes.APIError)
+					if (!response.IsSuccess && response.ErrorType == RestErrorTypes.APIError)
 					{
-						ShowMessage("Oops!", response.ErrorMessage, UIImage.FromFile("sad.png"));
+						ShowMessage("Oops!", response.Message, UIImage.FromFile("sad.png"));
 						somethingWentWrongView.RemoveFromSuperview();
 						BackButtonContainerView.Hidden = false;
 						LogTableView.Hidden = true;
 						AddEmptyView("No logs found for this work order.", false);
 					}
-					else if (response.IsError && response.ErrorType == RestErrorTypes.Exception || response.ErrorType == RestErrorTypes.None)
+					else if (!response.IsSuccess && (response.ErrorType == RestErrorTypes.Exception || response.ErrorType == RestErrorTypes.None))
 					{
 						somethingWentWrongView.RemoveFromSuperview();
 						ShowErrorMessage();
