@@ -55,6 +55,11 @@ namespace iOSTests
             Phone.Action("ForgotPasswordButton_TouchUpInside");
             Assert.Equal("ForgotPasswordViewController", TopName);
 
+            Phone.Type("emailAddressTextField", "nobody@harbor.test");
+            Phone.Action("SubmitButton_TouchUpInside");
+            Assert.Contains("No account uses this email address.", Phone.Screen());
+            Assert.False(Phone.Outlet<UIKit.UIButton>("submitButton").Hidden);
+
             Phone.Type("emailAddressTextField", "tom@harbor.test");
             Phone.Action("SubmitButton_TouchUpInside");
 
@@ -84,6 +89,14 @@ namespace iOSTests
 
             Phone.Tap("Sign In");
             Assert.Equal("LoginViewController", TopName);
+
+            Phone.OpenUrl("https://app.example/account/reset/?" + link);
+            Phone.Type("newPasswordTextField", "Other#2025");
+            Phone.Type("confirmPasswordTextField", "Other#2025");
+            Phone.Action("SubmitButton_TouchUpInside");
+            Assert.Contains(WorkOrder.Resources.Strings.PasswordNotChangedLabel, Phone.Screen());
+            Phone.Back();
+
             SignIn("tom@harbor.test", "Fresh#2025");
             Assert.NotNull(Phone.Top.TabBarController);
         }
@@ -96,11 +109,16 @@ namespace iOSTests
 
             Phone.Type("CurrentPasswordTextField", "Temp#2024");
             Phone.Type("NewPasswordTextField", "Nina#2025");
+            Phone.Type("ConfirmPasswordTextField", "Nina#2024");
+            Phone.Action("SaveChangesButton_TouchUpInside");
+            Assert.Contains(Messages.ValidationAlert.PasswordNotSameMessage, Phone.Screen());
+            var nina = Server.Store.Users.Single(u => u.Email == "new@harbor.test");
+            Assert.True(nina.NeedsPasswordReset);
+
             Phone.Type("ConfirmPasswordTextField", "Nina#2025");
             Phone.Action("SaveChangesButton_TouchUpInside");
 
             Assert.NotNull(Phone.Top.TabBarController);
-            var nina = Server.Store.Users.Single(u => u.Email == "new@harbor.test");
             Assert.False(nina.NeedsPasswordReset);
             Assert.Equal("Nina#2025", nina.Password);
         }
