@@ -214,6 +214,7 @@ namespace iOSDevice
                 throw new InvalidOperationException("Storyboard doesn't contain a view controller with identifier '" + identifier + "' (no [Register(\"" + name + "\")] controller in the app)");
             }
             var controller = (UIViewController)Create(type);
+            controller.Storyboard = UIStoryboard.FromName("Main", null);
             if (controller is UITabBarController tabs && Storyboard.Tabs.TryGetValue(name, out var children))
             {
                 tabs.ViewControllers = children.Select(child => (UIViewController)new UINavigationController(CreateController(child))).ToArray();
