@@ -56,6 +56,12 @@ namespace UIKit
 
         public virtual bool IsViewLoaded => view != null;
 
+        /// <summary>Adds a view to this controller's view.</summary>
+        public void Add(UIView view)
+        {
+            View.AddSubview(view);
+        }
+
         public virtual void LoadView()
         {
         }
