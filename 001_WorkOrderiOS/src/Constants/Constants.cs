@@ -3,7 +3,7 @@ namespace WorkOrder.iOS
     /// <summary>
     /// Texts and values the screens share.
     /// </summary>
-    public static class Constants
+    public static partial class Constants
     {
         public const string Photos = "Photos";
         public const string NoActivityLogPresent = "No activity log present.";

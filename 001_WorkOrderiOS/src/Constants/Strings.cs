@@ -5,7 +5,7 @@ namespace WorkOrder.Resources
     /// <summary>
     /// Texts the screens show.
     /// </summary>
-    public static class Strings
+    public static partial class Strings
     {
         public const string Cancel = Messages.CancelKey;
         public const string PasswordChangedLabel = "Your password has been changed.";

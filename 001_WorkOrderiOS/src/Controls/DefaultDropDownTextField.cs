@@ -4,7 +4,7 @@ using UIKit;
 namespace WorkOrder.iOS.Controls
 {
     [Register("DefaultDropDownTextField")]
-    public class DefaultDropDownTextField : UITextField
+    public partial class DefaultDropDownTextField : UITextField
     {
         /// <summary>
         /// Any assignment stores No, so autocorrection cannot be switched on for this field.

@@ -4,7 +4,7 @@ using UIKit;
 namespace WorkOrder.iOS.Controls
 {
     [Register("DropDownTextField")]
-    public class DropDownTextField : FloatLabeledTextField
+    public partial class DropDownTextField : FloatLabeledTextField
     {
         /// <summary>
         /// The setter ignores the assigned value and always stores No, so autocorrection stays off

@@ -11,7 +11,7 @@ namespace WorkOrder.iOS.Controls
     /// or the message of an error that Display shows.
     /// </summary>
     [Register("FloatLabeledTextField")]
-    public class FloatLabeledTextField : UITextField
+    public partial class FloatLabeledTextField : UITextField
     {
         readonly UILabel floatingLabel;
 

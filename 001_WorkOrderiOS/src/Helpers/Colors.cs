@@ -2,7 +2,7 @@ using UIKit;
 
 namespace WorkOrder.iOS.Helpers
 {
-    public static class Colors
+    public static partial class Colors
     {
         public static readonly UIColor TextFieldHeaderColor = UIColor.FromRGB(84, 110, 122);
 

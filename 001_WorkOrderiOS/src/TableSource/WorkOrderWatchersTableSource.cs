@@ -27,6 +27,19 @@ namespace WorkOrder.iOS.TableSource
             this.watchersLists = watchersLists;
         }
 
+        public override nint RowsInSection(UITableView tableview, nint section)
+        {
+            return watchersLists.Count;
+        }
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var cell = (WatchersTableViewCell)tableView.DequeueReusableCell(WatchersTableViewCell.Key);
+            var watcher = watchersLists[indexPath.Row];
+            cell.SetWatcher((watcher.FirstName + " " + watcher.LastName).Trim(), selectedWatchersList != null && selectedWatchersList.Contains(watcher.Id));
+            return cell;
+        }
+
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
         {
             // The row is deselected at once, and the hidden state of the check image records

@@ -424,6 +424,7 @@ namespace WorkOrder.iOS.Views
         /// </summary>
         public override void AwakeFromNib()
         {
+            CreatePickerViews();
             monthlyRepeatOnTextField.EditingDidBegin += DateButton_TouchUpInside;
             closeButton.TouchUpInside += CloseMultipleDatePickerViewButton_TouchUpInside;
             datePickerView.ValueChanged += OnDatePickerDismissedEventHandler;
@@ -558,7 +559,7 @@ namespace WorkOrder.iOS.Views
             DateTime scheduledWorkOrderStartDate;
             // If the start date is missing or unparsable, TryParse leaves DateTime.MinValue, whose
             // Day is 1.
-            DateTime.TryParse(savedWorkOrderRecurringData?.StartsOn, out scheduledWorkOrderStartDate);
+            scheduledWorkOrderStartDate = savedWorkOrderRecurringData?.StartOn ?? DateTime.MinValue;
             if (monthlyRepeatEveryMonthOnTextField.TextField.Text != String.Empty)
             {
                 // If the job's start day has already passed this month, the schedule rolls to next
@@ -605,11 +606,11 @@ namespace WorkOrder.iOS.Views
             // The saved end date is written with its time part trimmed, and before
             // ShowTerminatedView so that the shown section already has its value. If EndsOn is
             // null, ShowTerminatedView(false) clears the field instead.
-            if (workOrderDetailRecurrence?.EndsOn != null)
+            if (workOrderDetailRecurrence?.TerminateOn != null)
             {
-                terminatedOnTextField.TextField.Text = workOrderDetailRecurrence.EndsOn.TrimmingTime();
+                terminatedOnTextField.TextField.Text = workOrderDetailRecurrence.TerminateOn.TrimmingTime();
             }
-            ShowTerminatedView(workOrderDetailRecurrence?.EndsOn != null);
+            ShowTerminatedView(workOrderDetailRecurrence?.TerminateOn != null);
 
             // Heights are recomputed after the sections are shown or hidden, so the constraints
             // match the visible layout.
@@ -726,6 +727,232 @@ namespace WorkOrder.iOS.Views
             terminateRecurringViewHeight = Constants.TerminateRecurringViewHeight;
             recurringViewHeightConstraint?.SetActive(true);
             SetViewConstraints();
+        }
+
+        /// <summary>
+        /// The schedule the panel holds once submitted: weekly days and every N weeks, or monthly days
+        /// and every N months, with the end date; null until then.
+        /// </summary>
+        public WorkOrderAddRecurrenceModel RecurrenceModel { get; set; }
+
+        public UIPageControl introPageControl { get; } = new UIPageControl();
+
+        public UIScrollView IntroScrollView => scrollView;
+
+        List<string> monthsList => Enumerable.Range(1, 12).Select(month => month.ToString()).ToList();
+
+        /// <summary>
+        /// The views no outlet holds: the end-date picker, the month picker and their panel.
+        /// </summary>
+        void CreatePickerViews()
+        {
+            datePickerView = new UIDatePicker { Mode = UIDatePickerMode.Date };
+            monthlyRepeatEveryMonthOnPicker = new UIPickerView();
+            monthlyRepeatEveryMonthOnMonthsList = Enumerable.Range(0, 13).Select(month => month == 0 ? DateTime.Now.ToString(Constants.MonthYearFormat) : new DateTime(DateTime.Now.Year, month, 1).ToString("MMMM")).ToList();
+            selectedRepeatEveryMonthOnDateList = Enumerable.Range(0, 13).ToList();
+            backGroundView = new UIView { Hidden = true };
+            multipleDateSelectionView = new UIView { Hidden = true };
+            multipleDateSelectionView.AddSubview(datePickerView);
+            AddSubview(backGroundView);
+            AddSubview(multipleDateSelectionView);
+            monthlyRepeatEveryMonthOnTextField.InputView = monthlyRepeatEveryMonthOnPicker;
+            terminatedOnTextField.InputView = datePickerView;
+            foreach (var dayButton in DayButtons)
+            {
+                dayButton.TouchUpInside += (sender, e) => RepeatOnButton_TouchUpInside(dayButton);
+            }
+        }
+
+        UIButton[] DayButtons => new[] { sundayCheckboxButton, mondayCheckboxButton, tuesdayCheckboxButton, wednesdayCheckboxButton, thursdayCheckboxButton, fridayCheckboxButton, saturdayCheckboxButton };
+
+        /// <summary>
+        /// Opens the panel over the screen with the schedule given, or empty.
+        /// </summary>
+        public UIView ShowRecurrenceView(WorkOrderAddRecurrenceModel recurrence, nfloat width, nfloat height)
+        {
+            Frame = new CGRect(0, height / 3, width, height * 2 / 3);
+            ResetForm();
+            if (recurrence != null)
+            {
+                var weekly = recurrence.Frequency == (int)global::WorkOrder.Constants.AppConstants.WorkorderRecurringFrequency.Weekly;
+                var days = new[] { recurrence.IsSunday, recurrence.IsMonday, recurrence.IsTuesday, recurrence.IsWednesday, recurrence.IsThursday, recurrence.IsFriday, recurrence.IsSaturday };
+                for (int day = 0; day < days.Length; day++)
+                {
+                    DayButtons[day].Selected = days[day];
+                }
+                repeatEveryTextfield.Text = recurrence.RepeatEveryNWeek?.ToString() ?? string.Empty;
+                ShowWeeklyRecurringView(weekly);
+                ShowMonthlyRecurringView(!weekly);
+                monthlyRepeatOnTextField.TextField.Text = recurrence.RepeatEveryNMonth ?? string.Empty;
+                monthlyRepeatEveryMonthOnTextField.TextField.Text = string.Join(",", recurrence.RepeatEveryMonthOn ?? new List<int>());
+                IsRecurringWeekly = weekly;
+                ShowTerminatedView(recurrence.TerminateOn != null);
+                if (recurrence.TerminateOn != null)
+                {
+                    terminatedOnTextField.TextField.Text = recurrence.TerminateOn.Value.ToString(Constants.InProgressWorkOrdersFilterDateFormat);
+                }
+            }
+            Hidden = false;
+            ShowSubmitButton();
+            return this;
+        }
+
+        public void HideRecurrenceView()
+        {
+            Hidden = true;
+        }
+
+        /// <summary>
+        /// Submit is enabled once the weekly schedule has a day and a number of weeks, or the monthly one
+        /// a number of months and a day of the month.
+        /// </summary>
+        private void ShowSubmitButton()
+        {
+            submitButton.Enabled = IsScheduleComplete();
+            submitButton.BackgroundColor = submitButton.Enabled ? Helpers.Colors.BlueButtonColor : UIColor.FromRGB(209, 209, 209);
+        }
+
+        bool IsScheduleComplete()
+        {
+            if (setWeeklyRecurrenceSwitch.On)
+            {
+                return DayButtons.Any(button => button.Selected) && repeatEveryTextfield.Text.ToInteger() > 0;
+            }
+            if (setMonthlyRecurrenceSwitch.On)
+            {
+                return monthlyRepeatOnTextField.TextField.Text.ToInteger() > 0 && MonthDays().Count > 0;
+            }
+            return false;
+        }
+
+        List<int> MonthDays()
+        {
+            return monthlyRepeatEveryMonthOnTextField.TextField.Text.Split(',').Select(day => day.Trim().ToInteger()).Where(day => day >= 1 && day <= 31).ToList();
+        }
+
+        /// <summary>
+        /// Shows each section's validation message when its part of the schedule is missing.
+        /// </summary>
+        private void menuValidation()
+        {
+            repeatOnValidationLabel.Text = setWeeklyRecurrenceSwitch.On && !DayButtons.Any(button => button.Selected) ? global::WorkOrder.Constants.AppConstants.WeeklyRecurrenceRepeatOnValidationMessage : string.Empty;
+            repeatEveryWeekOnValidationLabel.Text = setWeeklyRecurrenceSwitch.On && repeatEveryTextfield.Text.ToInteger() < 1 ? global::WorkOrder.Constants.AppConstants.WeeklyRecurrenceRepeatEveryValidationMessage : string.Empty;
+            repeatEveryMonthOnValidationLabel.Text = setMonthlyRecurrenceSwitch.On && MonthDays().Count == 0 ? global::WorkOrder.Constants.AppConstants.MonthlyRecurrenceRepeatOnValidationMessage : string.Empty;
+        }
+
+        private void SetViewConstraints()
+        {
+            weeklyRecurrenceViewHeightConstraint.Constant = weeklyRecurrenceView.Hidden ? 0 : recurringWeeklyViewHeight;
+            monthlyRecurrenceViewHeightConstraint.Constant = monthlyRecurrenceView.Hidden ? 0 : recurringMonthlyViewHeight;
+            terminatedOnViewHeightConstraint.Constant = terminatedOnView.Hidden ? 0 : terminateRecurringViewHeight;
+        }
+
+        private NSDate ConvertUTCDateTimeToNSDate(DateTime date)
+        {
+            return (NSDate)DateTime.SpecifyKind(date, DateTimeKind.Utc);
+        }
+
+        private NSDate ConvertDateTimeToNSDate(DateTime date)
+        {
+            return (NSDate)date;
+        }
+
+        partial void SetWeeklyRecurrence_ValueChanged(UISwitch sender)
+        {
+            var on = setWeeklyRecurrenceSwitch.On;
+            IsRecurringWeekly = on;
+            ShowMonthlyRecurringView(false);
+            ShowWeeklyRecurringView(on);
+            if (on && repeatEveryTextfield.Text.ToInteger() < 1)
+            {
+                repeatEveryTextfield.Text = "1";
+            }
+            ShowTerminatedView(on);
+            SetViewConstraints();
+            ShowSubmitButton();
+        }
+
+        partial void SetMonthlyRecurrence_ValueChanged(UISwitch sender)
+        {
+            var on = setMonthlyRecurrenceSwitch.On;
+            IsRecurringWeekly = !on && setWeeklyRecurrenceSwitch.On;
+            ShowWeeklyRecurringView(false);
+            setWeeklyRecurrenceSwitch.On = false;
+            ShowMonthlyRecurringView(on);
+            ShowTerminatedView(on);
+            SetViewConstraints();
+            ShowSubmitButton();
+        }
+
+        partial void RepeatOnButton_TouchUpInside(UIButton sender)
+        {
+            sender.Selected = !sender.Selected;
+            menuValidation();
+            ShowSubmitButton();
+        }
+
+        partial void RepeatEveryCounterIncreaseButton_TouchUpInside(UIButton sender)
+        {
+            repeatEveryTextfield.Text = (repeatEveryTextfield.Text.ToInteger() + 1).ToString();
+            ShowSubmitButton();
+        }
+
+        partial void RepeatEveryCounterDecreaseButton_TouchUpInside(UIButton sender)
+        {
+            repeatEveryTextfield.Text = Math.Max(1, repeatEveryTextfield.Text.ToInteger() - 1).ToString();
+            ShowSubmitButton();
+        }
+
+        /// <summary>
+        /// Keeps the schedule as the model sent with the work order, and tells the screen.
+        /// </summary>
+        partial void SubmitButton_TouchUpInside(UIButton sender)
+        {
+            menuValidation();
+            if (!IsScheduleComplete())
+            {
+                return;
+            }
+            DateTime terminateOn;
+            var recurrence = new WorkOrderAddRecurrenceModel
+            {
+                TerminateOn = DateTime.TryParseExact(terminatedOnTextField.TextField.Text, Constants.InProgressWorkOrdersFilterDateFormat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out terminateOn) ? terminateOn : (DateTime?)null
+            };
+            if (setWeeklyRecurrenceSwitch.On)
+            {
+                recurrence.Frequency = (int)global::WorkOrder.Constants.AppConstants.WorkorderRecurringFrequency.Weekly;
+                recurrence.IsSunday = sundayCheckboxButton.Selected;
+                recurrence.IsMonday = mondayCheckboxButton.Selected;
+                recurrence.IsTuesday = tuesdayCheckboxButton.Selected;
+                recurrence.IsWednesday = wednesdayCheckboxButton.Selected;
+                recurrence.IsThursday = thursdayCheckboxButton.Selected;
+                recurrence.IsFriday = fridayCheckboxButton.Selected;
+                recurrence.IsSaturday = saturdayCheckboxButton.Selected;
+                recurrence.RepeatEveryNWeek = repeatEveryTextfield.Text.ToInteger();
+            }
+            else
+            {
+                recurrence.Frequency = (int)global::WorkOrder.Constants.AppConstants.WorkorderRecurringFrequency.Monthly;
+                recurrence.RepeatEveryMonthOn = MonthDays();
+                recurrence.RepeatEveryNMonth = monthlyRepeatOnTextField.TextField.Text.ToInteger().ToString();
+            }
+            RecurrenceModel = recurrence;
+            Hidden = true;
+            SubmitCustomRecurrence?.Invoke(this, EventArgs.Empty);
+        }
+
+        partial void CancelButton_TouchUpInside(UIButton sender)
+        {
+            RecurrenceModel = null;
+            Hidden = true;
+            CloseRecurrenceView?.Invoke(this, EventArgs.Empty);
+        }
+
+        partial void CloseButton_TouchUpInside(UIButton sender)
+        {
+            RecurrenceModel = null;
+            Hidden = true;
+            CloseRecurrenceView?.Invoke(this, EventArgs.Empty);
         }
         #endregion
 

@@ -17,10 +17,19 @@ namespace WorkOrder.iOS.Views
     {
         #region Private Properties
         WorkOrderWatchersTableSource workOrderWatchersTableSource;
+        List<AddWorkOrderAssigneesList> watchers = new List<AddWorkOrderAssigneesList>();
+        List<string> selectedWatchers = new List<string>();
+        UIActivityIndicatorView loader;
         #endregion
 
         #region Public Properties
         public event EventHandler CloseButtonTouchUpInside;
+
+        public UIButton CloseButton => closeButton;
+
+        public bool HasSearchWatchers { get; set; }
+
+        public UITextField txtWatchersFilter { get; } = new UITextField();
         #endregion
 
         #region Constructors
@@ -68,10 +77,59 @@ namespace WorkOrder.iOS.Views
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateWatchersList(List<AddWorkOrderAssigneesList> watchersList, List<string> selectedWatchersList)
         {
+            watchers = watchersList ?? new List<AddWorkOrderAssigneesList>();
+            selectedWatchers = selectedWatchersList ?? new List<string>();
+            selectedWatchersList = selectedWatchers;
             workOrderWatchersTableSource = watchersList != null ? new WorkOrderWatchersTableSource(watchersList, selectedWatchersList) : new WorkOrderWatchersTableSource(new List<AddWorkOrderAssigneesList>(), null);
             watchersTableView.RegisterNibForCellReuse(WatchersTableViewCell.Nib, WatchersTableViewCell.Key);
             watchersTableView.Source = workOrderWatchersTableSource;
             watchersTableView.ReloadData();
+        }
+
+        /// <summary>
+        /// The view as its nib makes it, with its outlets.
+        /// </summary>
+        public static WatchersListView Create()
+        {
+            return NSBundle.MainBundle.LoadNib("WatchersListView", null, null).GetItem<WatchersListView>(0);
+        }
+
+        public void WorkOrderWatchersLists(List<AddWorkOrderAssigneesList> watchersList, List<string> selectedWatchersList)
+        {
+            UpdateWatchersList(watchersList, new List<string>(selectedWatchersList ?? new List<string>()));
+        }
+
+        /// <summary>
+        /// The ids of the watchers ticked in the list.
+        /// </summary>
+        public List<string> SelectedWatchersList()
+        {
+            return selectedWatchers;
+        }
+
+        /// <summary>
+        /// The names of the watchers with the ids given, as the field shows them.
+        /// </summary>
+        public string GetWatchersFirstName(List<string> watcherIds)
+        {
+            return string.Join(", ", watchers.FindAll(watcher => watcherIds.Contains(watcher.Id)).ConvertAll(watcher => (watcher.FirstName + " " + watcher.LastName).Trim()));
+        }
+
+        public void DisplayLoader(bool show)
+        {
+            if (loader == null)
+            {
+                loader = new UIActivityIndicatorView(UIActivityIndicatorViewStyle.WhiteLarge);
+                AddSubview(loader);
+            }
+            if (show)
+            {
+                loader.StartAnimating();
+            }
+            else
+            {
+                loader.StopAnimating();
+            }
         }
         #endregion
 

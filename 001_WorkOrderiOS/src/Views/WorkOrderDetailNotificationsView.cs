@@ -54,6 +54,21 @@ namespace WorkOrder.iOS.Views
         }
 
         public event EventHandler CloseNotificationView;
+
+        public event EventHandler CloseView
+        {
+            add => CloseNotificationView += value;
+            remove => CloseNotificationView -= value;
+        }
+
+        // What the detail screen did since it opened, which the read receipt tells of.
+        public bool WentToSpecificUnitSectionBool { get; set; }
+        public string UnitName { get; set; }
+        public bool WasTextAddedBool { get; set; }
+        public bool WentWithoutSpecificSectionBool { get; set; }
+        public bool MarkedOrderAsBool { get; set; }
+        public int UpdateWorkOrderStatus { get; set; }
+        public bool SelectedPhotoAddedBool { get; set; }
         #endregion
 
         #region Constructors
@@ -187,6 +202,7 @@ namespace WorkOrder.iOS.Views
             IsReadReceiptSendInAppNotification = false;
             IsEditSendEmailNotification = false;
             IsEditSendInAppNotification = false;
+            readReceiptSendEmailNotificationButton.Selected = true;
             somethingWentWrongView = new SomethingWentWrongView();
             somethingWentWrongView.Frame = new CoreGraphics.CGRect(0, 0, UIScreen.MainScreen.Bounds.Width, UIScreen.MainScreen.Bounds.Height);
             (somethingWentWrongView as SomethingWentWrongView).TryAgainButtonTouchUp += SomethingWentWrongTryAgainButtonClicked;
@@ -217,6 +233,25 @@ namespace WorkOrder.iOS.Views
                 }
             }
         }
+
+        public void ShowReadReceiptNotification()
+        {
+            presentReadReceiptView = true;
+        }
+
+        /// <summary>
+        /// The detail screen the view is opened on; its work order is the one whose settings are sent.
+        /// </summary>
+        public void WillMoveToChild(WorkOrderDetailViewController controller)
+        {
+            workOrderDetailViewController = controller;
+            Frame = controller.View.Bounds;
+        }
+
+        public void DidMoveToParent(WorkOrderDetailViewController controller)
+        {
+            UpdateView(presentReadReceiptView, controller);
+        }
         #endregion
 
         #region Private Helpers
@@ -225,6 +260,7 @@ namespace WorkOrder.iOS.Views
         [GeneratedCode("iOS Designer", "1.0")]
         void CloseButton_TouchUpInside(UIButton sender)
         {
+            SomethingWentWrongTryAgainButtonClicked(sender, EventArgs.Empty);
             CloseNotificationView?.Invoke(this, EventArgs.Empty);
         }
 
@@ -270,25 +306,17 @@ namespace WorkOrder.iOS.Views
         {
             try
             {
-                var workOrderNotificationModel = new WorkOrderNotificationModel()
+                var notificationModel = new
                 {
-                    WorkOrderId = workOrderDetailViewController?.workOrder?.WorkOrderId,
-                    ReadReceiptsEnabled = true,
-                    SendEmailNotification = IsReadReceiptSendEmailNotification,
-                    SendInAppNotification = IsReadReceiptSendInAppNotification,
-                    Template = Core.Constants.ForwardTemplate
+                    WorkOrderId = workOrderDetailViewController?.WorkOrderDetail?.Id,
+                    SendReadReceiptEmailNotifications = IsReadReceiptSendEmailNotification,
+                    SendReadReceiptInAppNotifications = IsReadReceiptSendInAppNotification,
+                    SendEmailNotificationsToWatchers = IsEditSendEmailNotification,
+                    SendInAppNotificationsToWatchers = IsEditSendInAppNotification
                 };
-                if (workOrderDetailViewController.targetedUserSelected != null)
-                {
-                    workOrderNotificationModel.IsMessageForTargetUser = workOrderDetailViewController.targetedUserSelected.IsMarkAsTargetForEveryone;
-                    workOrderNotificationModel.UserIdList = workOrderDetailViewController.targetedUserSelected.SelectedMarkAsTargetUserlist;
-                }
-                var notificationModel = workOrderNotificationModel;
-                var messageResult = await Core.ServiceCaller.WorkOrderService.SendWorkOrderNotificationAsync(notificationModel);
+                var messageResult = await AppDelegate.WorkOrderManager.ChangeNotificationPrefrences(notificationModel);
                 if (messageResult.IsSuccess)
                 {
-                    Super.EnqueueUpdateWorkordersListForMarkingUnread = false;
-                    Super.AutoRefreshHomePageValueEnqueue = false;
                     workOrderDetailViewController.NotificationDelivered();
                 }
                 else

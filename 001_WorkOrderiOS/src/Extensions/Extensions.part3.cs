@@ -1,0 +1,68 @@
+using System;
+using Foundation;
+using UIKit;
+using WorkOrder.iOS.Helpers;
+
+namespace WorkOrder.iOS
+{
+    public static class ViewExtensionsPart3
+    {
+        public static void SetActive(this NSLayoutConstraint constraint, bool active)
+        {
+            constraint.Active = active;
+        }
+
+        public static DateTime ToDateTime(this NSDate date)
+        {
+            return (DateTime)date;
+        }
+
+        /// <summary>
+        /// The same day in the month given (the month's last day where it has fewer days).
+        /// </summary>
+        public static DateTime ChangeMonth(this DateTime date, int month)
+        {
+            return new DateTime(date.Year, month, Math.Min(date.Day, DateTime.DaysInMonth(date.Year, month)));
+        }
+
+        public static string TrimmingTime(this DateTime? date)
+        {
+            return date?.ToString(Constants.InProgressWorkOrdersFilterDateFormat);
+        }
+
+        public static void ScrollToTop(this UIScrollView scrollView)
+        {
+            scrollView.SetContentOffset(new CoreGraphics.CGPoint(0, 0), false);
+        }
+
+        public static int ToInteger(this string text)
+        {
+            return int.TryParse(text, out var value) ? value : 0;
+        }
+
+        public static int ToInteger(this nfloat value)
+        {
+            return (int)value;
+        }
+
+        public static UIImage ImageWithColor(this UIImage image, UIColor color)
+        {
+            return image;
+        }
+
+        public static void SetFonts(this UIButton button)
+        {
+            button.Font = Constants.GetSafeHelveticaFont(14);
+        }
+
+        public static void SetFonts(this UILabel label)
+        {
+            label.Font = Constants.GetSafeHelveticaFont(14);
+        }
+
+        public static void SetFonts(this UITextField field, float size)
+        {
+            field.Font = Constants.GetSafeHelveticaFont(size);
+        }
+    }
+}
