@@ -18,11 +18,12 @@ using Xamarin.Plugins.ImageCropper;
 using Core.Helpers;
 using WorkOrder.iOS.Helpers;
 using WorkOrder.iOS.Controls;
+using Microsoft.AppCenter.Crashes;
 
 namespace WorkOrder.iOS
 {
     [Register("WorkOrderPreviewViewController")]
-    public class WorkOrderPreviewViewController : BaseViewController
+    public partial class WorkOrderPreviewViewController : BaseViewController
     {
         private WorkOrderAddApiModel _workOrderDetail;
         private List<UIImage> _addedImagesList;
@@ -68,7 +69,7 @@ namespace WorkOrder.iOS
                 PreviewCategoryImage.Hidden = true;
                 categoryImageHeightConstraint.Active = false;
                 CategoryheadingHeightCOnstraint.Active = false;
-                if (ApiServices.IsNetworkConnected)
+                if (Reachability.IsInternetConnectionAvailable())
                 {
                     TitleLabel.Text = "PREVIEW";
                     PreiveCategoryHeading.Text = WorkOrderDetail.CategoryName;
@@ -124,7 +125,7 @@ namespace WorkOrder.iOS
                         assigneeLabel.Text = null;
                     }
 
-                    var dueDate = WorkOrderDetail.DueDate.Date;
+                    var dueDate = WorkOrderDetail.DueDate?.Date ?? default(DateTime);
                     var dueDateText = dueDate != default(DateTime) ? dueDate.ToString("MM/dd/yy") : "-";
 
                     duedateLabel.Text = dueDateText;
@@ -147,14 +148,6 @@ namespace WorkOrder.iOS
                     statusLabel.AttributedText = atts;
                     foreach (var img in AddedImagesList)
                     {
-                        UITapGestureRecognizer tapGesture = new UITapGestureRecognizer(tap =>
-                        {
-                            var index = (int)tap.View.Tag;
-                            var frameController = CropImageController.GetController(view: tap.View,
-                                                                                    isReversedAction: true);
-                            frameController.ImageFrame.Image = AddedImagesList[index];
-                            PresentViewController(frameController, true, null);
-                        });
                         UIImageView categoryImageview = new UIImageView
                         {
                             Image = img,
@@ -164,7 +157,6 @@ namespace WorkOrder.iOS
 
                         categoryImageview.TranslatesAutoresizingMaskIntoConstraints = false;
                         categoryImageview.UserInteractionEnabled = true;
-                        categoryImageview.AddGestureRecognizer(tapGesture);
                         var imageHeight = categoryImageview.Image.Size.Height;
                         var imagewidth = (int)categoryImageview.Image.Size.Width;
                         var constant = (imageHeight / imagewidth) * 82;
@@ -173,31 +165,15 @@ namespace WorkOrder.iOS
                         PhotoStackView.AddArrangedSubview(categoryImageview);
                     }
 
-                    if (WorkOrderDetail.AudioPhotoDescription != null)
-                    {
-                        UIView descriptionPlayerView = new UIView();
-                        descriptionPlayerView = AudioPlayerView.GetPlayerView(null, false, true, false);
-                        descriptionPlayerView.ContentMode = UIViewContentMode.ScaleToFill;
-                        descriptionPlayerView.BackgroundColor = UIColor.FromRGB(239, 239, 244);
-                        descriptionPlayerView.TranslatesAutoresizingMaskIntoConstraints = false;
-                        descriptionPlayerView.Layer.CornerRadius = 8;
-                        var bytes = new Byte[WorkOrderDetail.AudioPhotoDescription.Length];
-                        WorkOrderDetail.AudioPhotoDescription.Seek(0, SeekOrigin.Begin);
-                        WorkOrderDetail.AudioPhotoDescription.Read(bytes, 0, (int)WorkOrderDetail.AudioPhotoDescription.Length);
-                        Playerhelper.AudioPath = IOServices.SaveAudioByteArrayToFile(bytes);
-                        PhotoStackView.AddArrangedSubview(descriptionPlayerView);
-                        descriptionPlayerView.HeightAnchor.ConstraintEqualTo(50).Active = true;
-                        descriptionPlayerView.WidthAnchor.ConstraintEqualTo(82).Active = true;
-                    }
                     photoStackViewHeightConstraint.Constant = 82;
                     if (WorkOrderDetail.Email == null && WorkOrderDetail.Phone == null)
                         categoryToFollowUpAssigneeConstraint.Constant = 10;
                     locationIconImage.Image = new UIImage("icons-location-1.png");
-                    if (AddedImagesList.Count + (WorkOrderDetail.AudioPhotoDescription != null ? 1 : 0) >= 4)
+                    if (AddedImagesList.Count >= 4)
                     {
                         imageContainerHeightConstraint.Constant = 180;
                     }
-                    else if (AddedImagesList.Count + (WorkOrderDetail.AudioPhotoDescription != null ? 1 : 0) == 0)
+                    else if (AddedImagesList.Count == 0)
                     {
                         imageContainerHeightConstraint.Active = false;
                     }
@@ -205,9 +181,9 @@ namespace WorkOrder.iOS
                     {
                         imageContainerHeightConstraint.Constant = 88;
                     }
-                    var photoExistsText = AddedImagesList.Count + (WorkOrderDetail.AudioPhotoDescription != null ? 1 : 0) > 1 ? "PHOTOS" : "PHOTO";
+                    var photoExistsText = AddedImagesList.Count > 1 ? "PHOTOS" : "PHOTO";
                     photosLabel.Text = photoExistsText;
-                    var photoCountText = (AddedImagesList.Count + (WorkOrderDetail.AudioPhotoDescription != null ? 1 : 0)).ToString();
+                    var photoCountText = (AddedImagesList.Count).ToString();
                     photoCountLabel.Text = photoCountText;
                 }
                 else
@@ -227,7 +203,7 @@ namespace WorkOrder.iOS
                 SomethingWentWrongView.Hidden = true;
                 NoInternetView.Hidden = false;
                 DisplayAlert("Error", webException.Message);
-                IOServices.TrackException("catch - ViewDidLoad - WorkOrderPreview", webException);
+                Crashes.TrackError(webException);
             }
             catch (Exception ex)
             {
@@ -235,7 +211,7 @@ namespace WorkOrder.iOS
                 SomethingWentWrongView.Hidden = true;
                 NoInternetView.Hidden = false;
                 DisplayAlert("Error", ex.Message);
-                IOServices.TrackException("catch - ViewDidLoad - WorkOrderPreview", ex);
+                Crashes.TrackError(ex);
             }
 
             #endregion catch
@@ -256,16 +232,16 @@ namespace WorkOrder.iOS
         {
             try
             {
-                if (ApiServices.IsNetworkConnected)
+                if (Reachability.IsInternetConnectionAvailable())
                 {
-                    var result = await ApiServices.PostWorkOrderImages(image);
+                    var result = await AppDelegate.WorkOrderManager.UploadImage(image.AsJPEG().ToArray());
                     if (result.Data is null)
                     {
                         isImageUploadingFailed = true;
                     }
                     else
                     {
-                        uploadedImages.Add(new SendAddedPhoto { FileName = result.Data.FileName, ContentType = result.Data.ContentType });
+                        uploadedImages.Add(new SendAddedPhoto { Id = result.Data.ID, FileName = result.Data.FileName, OriginalFileName = result.Data.FileName });
                     }
                 }
                 else
@@ -280,7 +256,7 @@ namespace WorkOrder.iOS
             {
                 DisplaySomethingWentWrong();
                 DisplayAlert("Error", "Please try again later.");
-                IOServices.TrackException("catch - ViewDidLoad - WorkOrderPreview", webEx);
+                Crashes.TrackError(webEx);
             }
             catch (Exception ex)
             {
@@ -288,7 +264,7 @@ namespace WorkOrder.iOS
                 SomethingWentWrongView.Hidden = true;
                 NoInternetView.Hidden = false;
                 DisplayAlert("Error", ex.Message);
-                IOServices.TrackException("catch - PostWorkOrderImages - WorkOrderPreview", ex);
+                Crashes.TrackError(ex);
             }
 
             #endregion catch
@@ -316,7 +292,7 @@ namespace WorkOrder.iOS
                 SomethingWentWrongView.Hidden = true;
                 NoInternetView.Hidden = false;
                 DisplayAlert("Error", ex.Message);
-                IOServices.TrackException("catch - LoaderCancelButtonClick - WorkOrderPreview", ex);
+                Crashes.TrackError(ex);
             }
 
             #endregion catch
@@ -343,7 +319,7 @@ namespace WorkOrder.iOS
         {
             DisplayLoader();
             await Task.Delay(1000);
-            if (ApiServices.IsNetworkConnected)
+            if (Reachability.IsInternetConnectionAvailable())
             {
                 NoInternetView.Hidden = true;
                 SomethingWentWrongView.Hidden = true;
@@ -379,7 +355,7 @@ namespace WorkOrder.iOS
         {
             DisplayLoader();
             await Task.Delay(1000);
-            if (ApiServices.IsNetworkConnected)
+            if (Reachability.IsInternetConnectionAvailable())
             {
                 NoInternetView.Hidden = true;
                 SomethingWentWrongView.Hidden = true;
@@ -414,22 +390,23 @@ namespace WorkOrder.iOS
                         await PostWorkOrderImages(image);
                     }
                     WorkOrderDetail.AttachedImages = uploadedImages;
-                    var result = await ApiServices.PostWorkOrderAdd(WorkOrderDetail);
+                    var result = await AppDelegate.WorkOrderManager.AddWorkOrder(WorkOrderDetail);
 
                     BeginInvokeOnMainThread(async () =>
                     {
                         if (result.Data != null)
                         {
-                            var checkStatus = result.ErrorCode;
+                            var checkStatus = result.IsSuccess ? 0 : 1;
                             switch (checkStatus)
                             {
                                 case 0:
                                     System.Threading.Thread.Sleep(2000);
                                     LoaderView.LoaderLine.Hidden = false;
                                     LoaderView.LoaderIcon = "icons_success";
-                                    LoadingOverlay.RunAnimation();
+                                    LoaderView.RunAnimation();
                                     await Task.Delay(2000);
                                     LoaderView.Hidden = true;
+                                    OpenWorkOrderDetail(result.Data);
                                     break;
 
                                 case 1:
@@ -441,9 +418,10 @@ namespace WorkOrder.iOS
                                     var defaultAction = UIAlertAction.Create("Default", UIAlertActionStyle.Default, async alert =>
                                     {
                                         LoaderView.LoaderIcon = "icons_success";
-                                        LoadingOverlay.RunAnimation();
+                                        LoaderView.RunAnimation();
                                         await Task.Delay(2000);
                                         LoaderView.Hidden = true;
+                                        OpenWorkOrderDetail(result.Data);
                                     });
                                     DisplayAlert("Success", "Work Order Added Successfully.", defaultAction);
                                     break;
@@ -464,7 +442,7 @@ namespace WorkOrder.iOS
             {
                 DisplaySomethingWentWrong();
                 DisplayAlert("Error", exception.Message);
-                IOServices.TrackException("catch - CreateButton_TouchedUp - WorkOrderPreview", exception);
+                Crashes.TrackError(exception);
             }
 
             #endregion catch

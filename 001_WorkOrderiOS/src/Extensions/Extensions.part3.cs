@@ -35,6 +35,14 @@ namespace WorkOrder.iOS
             scrollView.SetContentOffset(new CoreGraphics.CGPoint(0, 0), false);
         }
 
+        /// <summary>
+        /// The text with its first letter in upper case and the rest in lower case.
+        /// </summary>
+        public static string ToUpperFirst(this string text)
+        {
+            return string.IsNullOrEmpty(text) ? string.Empty : char.ToUpperInvariant(text[0]) + text.Substring(1).ToLowerInvariant();
+        }
+
         public static int ToInteger(this string text)
         {
             return int.TryParse(text, out var value) ? value : 0;
