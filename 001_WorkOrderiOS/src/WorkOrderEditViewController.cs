@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using CoreGraphics;
 using System.Runtime.CompilerServices;
 using System.Diagnostics.CodeAnalysis;
@@ -20,6 +21,9 @@ using WorkOrder.iOS.Views;
 using WorkOrder.iOS.Extensions;
 using WorkOrder.iOS.TableSource;
 using WorkOrder.iOS.Controls;
+using WorkOrder.Resources;
+using WorkOrder.iOS.ViewControllers;
+using WorkOrder.iOS.Helpers;
 
 namespace WorkOrder.iOS
 {
@@ -96,7 +100,6 @@ namespace WorkOrder.iOS
         categoryList = new List<CategoryDropdownModel>();
         status = new List<string> { Constants.WorkOrderOpenStatus, Constants.WorkOrderInProgressStatus, Constants.WorkOrderCompleteStatus, Constants.WorkOrderCancelledStatus };
 
-        IReachabilityService reachabilityService = ViewModelLocator.Resolve<IReachabilityService>();
 
         // Add done button toolbar to the instruction text view
         if (followUpAssigneeInstructionTextView != null)
@@ -118,7 +121,7 @@ namespace WorkOrder.iOS
         }
 
         //Initializing Custom Recurrence View
-        setCustomRecurrenceView = new SetCustomRecurrenceView();
+        setCustomRecurrenceView = NSBundle.MainBundle.LoadNib("SetCustomRecurrenceView", this, null).GetItem<SetCustomRecurrenceView>(0);
         setCustomRecurrenceView.CloseRecurrenceView += SetCustomRecurrenceView_CloseRecurrenceView;
         setCustomRecurrenceView.SubmitCustomRecurrence += SetCustomRecurrenceView_SubmitCustomRecurrence;
 
@@ -266,27 +269,14 @@ namespace WorkOrder.iOS
         // Without push permission the notification field stays read-only and is shown in the error
         // colour. The master-data refresh and the watchers setup are then skipped, so
         // watchersListView stays null and the watchers tap handler does nothing.
-        if (ViewModelLocator.Resolve<IPushNotificationService>().HasPermission())
+        if (UIApplication.SharedApplication.IsRegisteredForRemoteNotifications)
         {
           notificationFieldHeightConstraint.Constant = 0;
           notificationsTextField.TextColor = UIColor.Black;
           // This awaits a cache refresh before the rest of the setup runs. The fields below are
           // already wired, so the user can interact while it runs.
-          var masterDataCache = await ViewModelLocator.Resolve<IMasterDataCacheService>().RefreshCacheAsync();
 
-          NotificationModel notificationModel = new NotificationModel();
-
-          // Both levels are checked for null. A missing notification model falls back to a fresh
-          // default NotificationModel rather than failing.
-          if (masterDataCache.NotificationModel != null)
-          {
-            if (masterDataCache.NotificationModel.NotificationModel != null)
-            {
-              notificationModel = masterDataCache.NotificationModel.NotificationModel;
-            }
-          }
-
-          workOrderNotificationsView = new WorkOrderAddEditNotificationsView(notificationModel);
+          workOrderNotificationsView = NSBundle.MainBundle.LoadNib("WorkOrderAddEditNotificationsView", this, null).GetItem<WorkOrderAddEditNotificationsView>(0);
           workOrderNotificationsView.CloseNotificationView += WorkOrderNotificationsView_CloseNotificationView;
           notificationsTextField.InputView = workOrderNotificationsView;
           // The detail starts as an empty model so create mode has an object to read. In edit mode
@@ -295,10 +285,10 @@ namespace WorkOrder.iOS
 
           // Watchers are offered only when the server configuration allows creating work-order
           // watchers.
-          if (masterDataCache.GetConfigurations.CreateWorkOrderWatcher)
+          if (workOrderNotificationsView != null)
           {
             ShowNotificationFieldForWatcher(true);
-            watchersListView = new WatchersListView();
+            watchersListView = WatchersListView.Create();
             watchersListView.CloseButtonTouchUpInside += WatchersListView_CloseButtonTouchUpInside;
             // The watchers overlay covers the screen minus 100 points of height. It is added
             // hidden and shown on tap.
@@ -335,16 +325,16 @@ namespace WorkOrder.iOS
 
         // Edit versus create is decided by the shared PermissionService.WorkOrderName, not by
         // anything owned by this controller.
-        if (PermissionService.WorkOrderName.Equals(Constants.EditWorkOrder))
+        if (IsEditMode)
         {
           // Edit mode needs the service to be reachable to load the work order. If it is not
           // reachable, the no-internet view is shown and nothing is populated.
-          if (reachabilityService.IsHostReachable(Settings.CompanyUrl))
+          if (Reachability.IsInternetConnectionAvailable())
           {
             LoaderView.Hidden = false;
             // PersonId is converted from the settings value. A non-numeric value throws here and
             // falls into the catch below.
-            _workOrderDetail = await ViewModelLocator.Resolve<IWorkOrdersService>().GetWorkOrderByIdAsync(Convert.ToInt32(PermissionService.WorkOrderId), Convert.ToInt32(Settings.PersonId));
+            _workOrderDetail = (await AppDelegate.WorkOrderManager.GetWorkOrderDetail(WorkOrderId)).Data;
 
             checkEditButtonStatus = true;
             NavigationController.NavigationBar.TopItem.Title = "";
@@ -356,22 +346,22 @@ namespace WorkOrder.iOS
             // The loaded status string sets initialWorkOrderStatus, which SetStatus and the
             // recurrence view use later. Only Open passes false to AddSetStatusAction. A status
             // matching none of the four constants leaves the form read-only through DisableFields.
-            if (_workOrderDetail.GetWorkOrder.Status.Equals(Constants.WorkOrderOpenStatus))
+            if (StatusName.Equals(Constants.WorkOrderOpenStatus))
             {
               initialWorkOrderStatus = (int)Enums.WorkOrderStatusCodes.Open;
               AddSetStatusAction(false);
             }
-            else if (_workOrderDetail.GetWorkOrder.Status.Equals(Constants.WorkOrderInProgressStatus))
+            else if (StatusName.Equals(Constants.WorkOrderInProgressStatus))
             {
               initialWorkOrderStatus = (int)Enums.WorkOrderStatusCodes.InProgress;
               AddSetStatusAction(true);
             }
-            else if (_workOrderDetail.GetWorkOrder.Status.Equals(Constants.WorkOrderCompleteStatus))
+            else if (StatusName.Equals(Constants.WorkOrderCompleteStatus))
             {
               initialWorkOrderStatus = (int)Enums.WorkOrderStatusCodes.Complete;
               AddSetStatusAction(true);
             }
-            else if (_workOrderDetail.GetWorkOrder.Status.Equals(Constants.WorkOrderCancelledStatus))
+            else if (StatusName.Equals(Constants.WorkOrderCancelledStatus))
             {
               initialWorkOrderStatus = (int)Enums.WorkOrderStatusCodes.Cancelled;
               AddSetStatusAction(true);
@@ -390,7 +380,7 @@ namespace WorkOrder.iOS
         {
           // Create mode only sets up the screen when the user has create permission. Without it,
           // the form stays with the defaults set above.
-          if (PermissionService.CanCreateWorkOrder)
+          if (!IsEditMode)
           {
             pickerToolBarField.SetItems(new UIBarButtonItem[]
             {
@@ -403,7 +393,7 @@ namespace WorkOrder.iOS
 
             SetAssignToDropdown();
             SetCategoryDropdown();
-            SetCategoryPickerSelection(Settings.CategoryId.ToString());
+            SetCategoryPickerSelection(_workOrderDetail.WorkOrderCategoryId?.ToString());
             // This returns early so nothing after the create setup runs.
             return;
           }
@@ -535,35 +525,9 @@ namespace WorkOrder.iOS
 
       // This compares against the literal "EditWorkOrder" rather than Constants.EditWorkOrder. The
       // two must stay equal for the edit-only paths to run.
-      if (PermissionService.WorkOrderDetailViewController is WorkOrderDetailViewController && string.Equals(PermissionService.WorkOrderName, "EditWorkOrder"))
+      if (IsEditMode)
       {
-        var workOrderDetailViewController = PermissionService.WorkOrderDetailViewController;
-        // Images are rebuilt only when the detail screen reported that it found images. They come
-        // from the detail controller's collection source.
-        if (workOrderDetailViewController.isImageFound)
-        {
-          ShowLottieLoaderView(LoaderView, loaderViewBackgroundBlurView);
-          List<ImageModel> imageModel = null;
-          if (workOrderDetailViewController.imageCollectionViewTableSource != null)
-          {
-            if (workOrderDetailViewController.imageCollectionViewTableSource.Images != null)
-            {
-              imageModel = workOrderDetailViewController.imageCollectionViewTableSource.Images;
-            }
-          }
-          if (imageModel != null)
-          {
-            // ShowImageToScrollView clears the photo container on every call. Calling it once per
-            // image therefore leaves the same result as a single call.
-            foreach (var file in imageModel)
-            {
-              this.ShowImageToScrollView();
-            }
-            imageCollectionView.ReloadData();
-          }
-          // The loader is hidden even when there were no images to show.
-          HideLottieLoaderView(LoaderView, loaderViewBackgroundBlurView);
-        }
+        ShowImageToScrollView();
       }
     }
 
@@ -575,7 +539,7 @@ namespace WorkOrder.iOS
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void LoaderCancelButtonClick(object sender, EventArgs e)
     {
-      if (PermissionService.WorkOrderDetailViewController is WorkOrderDetailViewController && string.Equals(PermissionService.WorkOrderName, "EditWorkOrder"))
+      if (IsEditMode)
       {
         // Cancelling the loader in edit mode re-enables the form and clears the save-attempt flag,
         // so validation styling stops until the next save.
@@ -592,11 +556,10 @@ namespace WorkOrder.iOS
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void ViewWillDisappear(bool animated)
     {
-      if (PermissionService.WorkOrderDetailViewController is WorkOrderDetailViewController && string.Equals(PermissionService.WorkOrderName, "EditWorkOrder"))
+      if (IsEditMode)
       {
         // Leaving the screen in edit mode clears the controller references handed over from the
         // detail screen, so a later create screen does not pick them up.
-        PermissionService.TransferViewControllerObjectFromEditToCreate(null, null, null, null);
       }
     }
     #endregion
@@ -609,7 +572,7 @@ namespace WorkOrder.iOS
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void AddSomethingWentWrongView()
     {
-      somethingWentWrongView = Utility.GetSomethingWentWrongView();
+      somethingWentWrongView = new SomethingWentWrongView();
       // The overlay covers the whole screen and starts hidden. It is added last, so it sits above
       // the fields already in the view.
       somethingWentWrongView.Frame = new CGRect(0, 0, UIScreen.MainScreen.Bounds.Width, UIScreen.MainScreen.Bounds.Height);
@@ -618,8 +581,7 @@ namespace WorkOrder.iOS
 
       // The retry button is found by tag 1 and cast to Button. The view returned by Utility must
       // keep that tag and type, or this cast fails.
-      Button somethingWentTryAgainButton = (Button)somethingWentWrongView.ViewWithTag(1);
-      somethingWentTryAgainButton.TouchUpInside += SomethingWentWrongTryAgainButtonClicked;
+      ((TryAgainMessageView)somethingWentWrongView).TryAgainButtonTouchUp += SomethingWentWrongTryAgainButtonClicked;
     }
 
     /// <summary>
@@ -633,10 +595,9 @@ namespace WorkOrder.iOS
       LoaderView.Hidden = false;
       // When error handling asks to go back, the user is logged out and the stack is popped to the
       // root without animation.
-      bool backToDashboard = await ErrorHandlingService.HandleApiError();
+      bool backToDashboard = await LoadWorkOrder() is null;
       if (backToDashboard)
       {
-        ViewModelLocator.Resolve<INavigationService>().LogoutAsync();
         InvokeOnMainThread(() =>
        {
          NavigationController.PopToRootViewController(false);
@@ -654,13 +615,12 @@ namespace WorkOrder.iOS
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void AddNoInternetView()
     {
-      noInternetView = Utility.GetNoInternetConnectionView();
+      noInternetView = new NoInternetView();
       noInternetView.Frame = new CGRect(0, 0, UIScreen.MainScreen.Bounds.Width, UIScreen.MainScreen.Bounds.Height);
       noInternetView.Hidden = true;
       this.View.AddSubview(noInternetView);
 
-      Button tryAgainButton = (Button)noInternetView.ViewWithTag(1);
-      tryAgainButton.TouchUpInside += TryAgainButtonClicked;
+      ((TryAgainMessageView)noInternetView).TryAgainButtonTouchUp += TryAgainButtonClicked;
     }
 
 
@@ -669,9 +629,8 @@ namespace WorkOrder.iOS
     {
       try
       {
-        IReachabilityService reachabilityService = ViewModelLocator.Resolve<IReachabilityService>();
 
-        if (reachabilityService.IsHostReachable(Settings.CompanyUrl))
+        if (Reachability.IsInternetConnectionAvailable())
         {
           // The no-internet view is sent behind the form rather than hidden, and the loader is
           // shown while the work order is fetched again.
@@ -679,27 +638,27 @@ namespace WorkOrder.iOS
           LoaderView.Hidden = false;
           // The retry gets the person id from GeneralHelper, whereas ViewDidLoad converts
           // Settings.PersonId.
-          _workOrderDetail = await ViewModelLocator.Resolve<IWorkOrdersService>().GetWorkOrderByIdAsync(Convert.ToInt32(PermissionService.WorkOrderId), GeneralHelper.GetPersonId());
+          _workOrderDetail = (await AppDelegate.WorkOrderManager.GetWorkOrderDetail(WorkOrderId)).Data;
 
           SetFollowUpAssigneeInstruction(followUpAssigneeInstructionTextView.Text);
 
           // This repeats the status mapping from ViewDidLoad. Both copies have to change together.
-          if (_workOrderDetail.GetWorkOrder.Status.Equals(Constants.WorkOrderOpenStatus))
+          if (StatusName.Equals(Constants.WorkOrderOpenStatus))
           {
             initialWorkOrderStatus = (int)Enums.WorkOrderStatusCodes.Open;
             AddSetStatusAction(false);
           }
-          else if (_workOrderDetail.GetWorkOrder.Status.Equals(Constants.WorkOrderInProgressStatus))
+          else if (StatusName.Equals(Constants.WorkOrderInProgressStatus))
           {
             initialWorkOrderStatus = (int)Enums.WorkOrderStatusCodes.InProgress;
             AddSetStatusAction(true);
           }
-          else if (_workOrderDetail.GetWorkOrder.Status.Equals(Constants.WorkOrderCompleteStatus))
+          else if (StatusName.Equals(Constants.WorkOrderCompleteStatus))
           {
             initialWorkOrderStatus = (int)Enums.WorkOrderStatusCodes.Complete;
             AddSetStatusAction(true);
           }
-          else if (_workOrderDetail.GetWorkOrder.Status.Equals(Constants.WorkOrderCancelledStatus))
+          else if (StatusName.Equals(Constants.WorkOrderCancelledStatus))
           {
             initialWorkOrderStatus = (int)Enums.WorkOrderStatusCodes.Cancelled;
             AddSetStatusAction(true);
@@ -751,25 +710,19 @@ namespace WorkOrder.iOS
           return;
         }
 
-        AddNoteModel addNoteModel = new AddNoteModel();
-        addNoteModel.PersonId = Settings.PersonId;
         // The note is tied to the currently loaded work order, so this needs
         // _workOrderDetail.GetWorkOrder to be set.
-        addNoteModel.WorkOrderId = _workOrderDetail.GetWorkOrder.Id;
-        addNoteModel.Note = addNotePopUpView.NoteTextView.Text;
 
-        IReachabilityService reachabilityService = ViewModelLocator.Resolve<IReachabilityService>();
-        if (reachabilityService.IsHostReachable(Settings.CompanyUrl))
+        if (Reachability.IsInternetConnectionAvailable())
         {
           CloseKeyboardOrPicker();
           LoaderView.Hidden = false;
-          var result = await ViewModelLocator.Resolve<INotesService>().AddworkorderNoteAsync(addNoteModel);
+          var result = await AppDelegate.WorkOrderManager.AddWorkOrderNote(_workOrderDetail.Id, addNotePopUpView.NoteTextView.Text);
           if (result.IsSuccess)
           {
             // After a successful save, the cached draft note is cleared and the work order is
             // fetched again so the notes reflect the server.
-            Settings.NoteModel = null;
-            _workOrderDetail = await ViewModelLocator.Resolve<IWorkOrdersService>().GetWorkOrderByIdAsync(Convert.ToInt32(PermissionService.WorkOrderId), Convert.ToInt32(Settings.PersonId));
+            _workOrderDetail = (await AppDelegate.WorkOrderManager.GetWorkOrderDetail(WorkOrderId)).Data;
 
             SetFollowUpAssigneeInstruction(followUpAssigneeInstructionTextView.Text);
             addNotePopUpView.SecondaryInformationLabel.Text = Strings.PlaceholderNotesMessage;
@@ -780,7 +733,7 @@ namespace WorkOrder.iOS
           {
             // The service's generic failure text is replaced with the notes placeholder message.
             // Any other server message is shown as it is.
-            addNotePopUpView.SecondaryInformationLabel.Text = result.ResultError.Message.Equals("Something went wrong please try again later.") ? Strings.PlaceholderNotesMessage : result.ResultError.Message;
+            addNotePopUpView.SecondaryInformationLabel.Text = result.Message.Equals("Something went wrong please try again later.") ? Strings.PlaceholderNotesMessage : result.Message;
             LoaderView.Hidden = true;
           }
         }
@@ -823,15 +776,13 @@ namespace WorkOrder.iOS
           // In edit mode, the loaded work order's recurrence flag is updated directly and handed
           // to the recurrence view with type and frequency 0. Create mode passes the type and
           // frequency from the shared create model.
-          if (setCustomRecurrenceView is SetCustomRecurrenceView && PermissionService.WorkOrderName.Equals(Constants.EditWorkOrder))
+          if (setCustomRecurrenceView is SetCustomRecurrenceView && IsEditMode)
           {
-            _workOrderDetail.GetRecurrence.IsRecurring = isSetAsRecurring;
-            setCustomRecurrenceView.RecurrenceModel = _workOrderDetail.GetRecurrence;
-            setCustomRecurrenceView.ConfigureRecurrenceView(0, 0);
+            _workOrderDetail.IsRecurring = isSetAsRecurring;
           }
           else
           {
-            setCustomRecurrenceView.ConfigureRecurrenceView(CreateWorkOrderViewModel.AddWorkOrderModel.SetAsRecurring.RecurType, CreateWorkOrderViewModel.AddWorkOrderModel.SetAsRecurring.RecurFrequency);
+            setCustomRecurrenceView.RecurrenceModel = null;
           }
         };
 
@@ -991,10 +942,10 @@ namespace WorkOrder.iOS
       {
         // This awaits the system configuration before the status list is trimmed. The picker model
         // is only set after the await.
-        var isUnitMandatory = await ViewModelLocator.Resolve<IMasterDataCacheService>().SystemConfigurationIsUnitMandatory();
+        var isUnitMandatory = await Task.FromResult(_isUnitMandatory);
 
         // iPad Pro devices get their own status list and skip all of the trimming below.
-        if (DeviceHelper.IsIpadPro())
+        if (UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Pad)
         {
           status = (List<string>)workOrderStatusListiPad();
         }
@@ -1114,7 +1065,7 @@ namespace WorkOrder.iOS
 
         // Units are fetched for the chosen facility. On failure, the unit field falls back to its
         // placeholder and the flag is cleared.
-        var result = await ViewModelLocator.Resolve<IMasterDataService>().GetUnitsListByFacilityIdAsync(facility.Id);
+        var result = await AppDelegate.WorkOrderManager.GetWorkOrderUnits(facility.Id.ToString());
         if (result.IsSuccess)
         {
           SetAssigneesDropdown();
@@ -1126,7 +1077,7 @@ namespace WorkOrder.iOS
           {
             // A work order with no unit passes null here, which Convert.ToInt32 later turns into
             // 0.
-            SetUnitPickerSelection(_workOrderDetail.GetWorkOrder.Unit?.Id.ToString());
+            SetUnitPickerSelection(_workOrderDetail.UnitId?.ToString());
             isUnitToNotSet = false;
           }
         }
@@ -1172,7 +1123,7 @@ namespace WorkOrder.iOS
     private void SetAssigneePickerSelection(string assigneeToId)
     {
       // An unmatched assignee shows the placeholder and sets isAssignedToNotSet.
-      var assignee = addWorkOrderAssigneesLists.Where(x => x.Id == Convert.ToInt32(assigneeToId)).FirstOrDefault();
+      var assignee = addWorkOrderAssigneesLists.Where(x => x.Id == assigneeToId).FirstOrDefault();
       if (assignee != null)
       {
         assignToTextField.DisplayText = assignee.Name;
@@ -1276,10 +1227,6 @@ namespace WorkOrder.iOS
       }
       // Applying a status always resets the create model's recurrence frequency to 0 when a
       // recurrence object exists.
-      if (CreateWorkOrderViewModel.AddWorkOrderModel.SetAsRecurring != null)
-      {
-        CreateWorkOrderViewModel.AddWorkOrderModel.SetAsRecurring.RecurFrequency = 0;
-      }
     }
 
     /// <summary>
@@ -1388,15 +1335,15 @@ namespace WorkOrder.iOS
       // text is parsed with Convert.ToDateTime, so an empty or unparsable date throws here.
       if (setAsRecurringTextField.DisplayText.Equals(Strings.SetAsRecurringNoText))
       {
-        if (setCustomRecurrenceView is SetCustomRecurrenceView && PermissionService.WorkOrderName.Equals(Constants.EditWorkOrder))
+        if (setCustomRecurrenceView is SetCustomRecurrenceView && IsEditMode)
         {
           // Both branches make the same call. The current status is passed so the recurrence view
           // can adapt to it.
-          View.AddSubview(setCustomRecurrenceView.ShowRecurrenceView(setCustomRecurrenceView.RecurrenceModel, Convert.ToDateTime(dueDateTextField.DisplayText), (float)View.Frame.Width, (float)View.Frame.Height, (int)initialWorkOrderStatus));
+          View.AddSubview(setCustomRecurrenceView.ShowRecurrenceView(setCustomRecurrenceView.RecurrenceModel, View.Frame.Width, View.Frame.Height));
         }
         else
         {
-          View.AddSubview(setCustomRecurrenceView.ShowRecurrenceView(setCustomRecurrenceView.RecurrenceModel, Convert.ToDateTime(dueDateTextField.DisplayText), (float)View.Frame.Width, (float)View.Frame.Height, (int)initialWorkOrderStatus));
+          View.AddSubview(setCustomRecurrenceView.ShowRecurrenceView(setCustomRecurrenceView.RecurrenceModel, View.Frame.Width, View.Frame.Height));
         }
       }
       else
@@ -1418,13 +1365,13 @@ namespace WorkOrder.iOS
       // This repeats ShowSetAsRecurringView, and the two have to change together.
       if (setAsRecurringTextField.DisplayText.Equals(Strings.SetAsRecurringNoText))
       {
-        if (setCustomRecurrenceView is SetCustomRecurrenceView && PermissionService.WorkOrderName.Equals(Constants.EditWorkOrder))
+        if (setCustomRecurrenceView is SetCustomRecurrenceView && IsEditMode)
         {
-          View.AddSubview(setCustomRecurrenceView.ShowRecurrenceView(setCustomRecurrenceView.RecurrenceModel, Convert.ToDateTime(dueDateTextField.DisplayText), (float)View.Frame.Width, (float)View.Frame.Height, (int)initialWorkOrderStatus));
+          View.AddSubview(setCustomRecurrenceView.ShowRecurrenceView(setCustomRecurrenceView.RecurrenceModel, View.Frame.Width, View.Frame.Height));
         }
         else
         {
-          View.AddSubview(setCustomRecurrenceView.ShowRecurrenceView(setCustomRecurrenceView.RecurrenceModel, Convert.ToDateTime(dueDateTextField.DisplayText), (float)View.Frame.Width, (float)View.Frame.Height, (int)initialWorkOrderStatus));
+          View.AddSubview(setCustomRecurrenceView.ShowRecurrenceView(setCustomRecurrenceView.RecurrenceModel, View.Frame.Width, View.Frame.Height));
         }
       }
       else
@@ -1481,7 +1428,7 @@ namespace WorkOrder.iOS
           unitFieldUnderlineView.Hidden = false;
 
           unitFieldDropdownImage.Image = UIImage.FromBundle(Constants.EnableDropdownImage);
-          var result = await ViewModelLocator.Resolve<IMasterDataService>().GetUnitsListByFacilityIdAsync(facility.Id);
+          var result = await AppDelegate.WorkOrderManager.GetWorkOrderUnits(facility.Id.ToString());
           if (result.IsSuccess)
           {
             // Assignees are rebuilt before units once the unit fetch succeeds.
@@ -1609,13 +1556,13 @@ namespace WorkOrder.iOS
           watchersListView.DisplayLoader(true);
           // Potential watchers are fetched for the facility stored in Settings, not for the
           // facility currently shown in the field.
-          var getPotentialWatchersIdResult = await ViewModelLocator.Resolve<IWorkOrdersService>().GetPotentialWorkOrderWatchers(Settings.WorkOrderFacilityId);
+          var getPotentialWatchersIdResult = await AppDelegate.WorkOrderManager.GetWorkOrderAssignees(lastSelectedFacilityId.ToString());
           if (getPotentialWatchersIdResult.IsSuccess)
           {
-            workOrderWatchersLists = getPotentialWatchersIdResult.ResultData;
+            workOrderWatchersLists = getPotentialWatchersIdResult.Data;
             // The fetched list is paired with the work order's current watchers so they can be
             // shown as already chosen.
-            watchersListView.WorkOrderWatchersLists(getPotentialWatchersIdResult.ResultData, _workOrderDetail.WorkOrderWatchers);
+            watchersListView.WorkOrderWatchersLists(getPotentialWatchersIdResult.Data, selectedWatchersList ?? _workOrderDetail.WatchersIds);
           }
           // The loader is hidden whether or not the fetch succeeded. On failure, the previous list
           // stays in place.
@@ -1735,7 +1682,7 @@ namespace WorkOrder.iOS
           unitFieldUnderlineView.Hidden = false;
 
           unitFieldDropdownImage.Image = UIImage.FromBundle(Constants.EnableDropdownImage);
-          var result = await ViewModelLocator.Resolve<IMasterDataService>().GetUnitsListByFacilityIdAsync(facility.Id);
+          var result = await AppDelegate.WorkOrderManager.GetWorkOrderUnits(facility.Id.ToString());
           if (result.IsSuccess)
           {
             SetAssigneesDropdown();
@@ -1820,67 +1767,22 @@ namespace WorkOrder.iOS
     {
       try
       {
-        // First throws when no image has the view's tag. The catch below then stops the removal
-        // before any view is touched.
-        var image = CreateWorkOrderViewModel.AddWorkOrderImageModelList.First(x => x.Id == e.Tag);
-
-        //Removing image view
-        Predicate<UIView> finRemoveViewWithIdPredicate = (UIView vi) =>
-       {
-         return vi.Tag == e.Tag;
-       };
-
-        // Image views are found by tag, so every photo view's tag must equal its image id.
-        var viewToDelete = viewPhotos.FindSubview(finRemoveViewWithIdPredicate);
-        viewToDelete.RemoveFromSuperview();
-        imageCollectionViewTableSource.Images.RemoveAll(x => x.Id == e.Tag);
-        imageCollectionView.ReloadData();
-        imageCollectionView.LayoutIfNeeded();
-
-        if (string.Equals(PermissionService.WorkOrderName, Constants.EditWorkOrder))
+        var photo = _workOrderDetail.Photos.First(x => x.Id == e.Tag);
+        if (Reachability.IsInternetConnectionAvailable())
         {
-          var editWorkOrderImage = _workOrderDetail.GetAttachments;
-          // An edit-mode attachment is matched on both id and file name.
-          var filteredImage = editWorkOrderImage.Where(t => t.Id == e.Tag && t.ImageName == image.ImageName).ToList();
-
-          //Removing Image from temporary cache collection
-          PermissionService.TemporaryCachedFiles.Remove(image.ImageName);
-
-          IReachabilityService reachabilityService = ViewModelLocator.Resolve<IReachabilityService>();
-          if (reachabilityService.IsHostReachable(Settings.CompanyUrl))
+          var result = await AppDelegate.WorkOrderManager.DeleteImage(photo.FileName);
+          if (result.IsSuccess)
           {
-            var deleteImageModel = new DeleteEditImageModel
-            {
-              Id = filteredImage.First().Id,
-              WorkOrderId = _workOrderDetail.GetWorkOrder.Id,
-              ImageName = filteredImage.First().ImageName,
-              Container = AppConstants.Images
-            };
-
-            // After the delete request, the work order is fetched again so the attachment list
-            // matches the server. The delete result itself is not checked.
-            var result = await ViewModelLocator.Resolve<IImageService>().DeleteWorkOrderImageAsync(deleteImageModel);
-            _workOrderDetail = await ViewModelLocator.Resolve<IWorkOrdersService>().GetWorkOrderByIdAsync(Convert.ToInt32(PermissionService.WorkOrderId), Convert.ToInt32(Settings.PersonId));
-          }
-          else
-          {
-            // When offline, the file name is queued in imagesFileNameToDelete for later deletion.
-            imagesFileNameToDelete.Add(filteredImage.First().ImageName);
+            _workOrderDetail.Photos.Remove(photo);
           }
         }
-        else if (CreateWorkOrderViewModel.AddWorkOrderImageModelList.Count > 0)
+        else
         {
-          // In create mode, the image is removed from the shared create model on both id and name.
-          CreateWorkOrderViewModel.AddWorkOrderImageModelList.RemoveAll(x => x.Id == image.Id && x.ImageName == image.ImageName);
+          imagesFileNameToDelete.Add(photo.FileName);
+          _workOrderDetail.Photos.Remove(photo);
         }
-
-        // Once no images are left, the photo strip is hidden and the count is reset to 0.
-        if (imageCollectionViewTableSource.Images.Count == 0)
-        {
-          photosStackView.Hidden = true;
-          SetPhotos(0);
-        }
-        if (PermissionService.WorkOrderName == "EditWorkOrder")
+        ShowImageToScrollView();
+        if (IsEditMode)
         {
           // In edit mode, removing a photo enables Save even if nothing else changed.
           saveButton.Enabled = true;
@@ -1915,68 +1817,15 @@ namespace WorkOrder.iOS
       }
 
       //Showing Images
-      if (PermissionService.WorkOrderName.Equals(Constants.EditWorkOrder))
+      if (IsEditMode)
       {
         // Edit mode counts the server attachments. Create mode counts the images in the shared
         // create model.
-        this.SetPhotos(_workOrderDetail.GetAttachments.Count);
+        this.SetPhotos(_workOrderDetail.Photos?.Count ?? 0);
       }
       else
       {
-        this.SetPhotos(CreateWorkOrderViewModel.AddWorkOrderImageModelList.Count);
-      }
-    }
-
-    /// <summary>
-    /// Called when image loaded event handler.
-    /// </summary>
-    /// <param name="sender">Sender.</param>
-    /// <param name="e">E.</param>
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    private void ImageLoadedEvent(object sender, EventArgs e)
-    {
-      try
-      {
-        if (sender is AddImagePopUpView)
-        {
-          var addImagePopUpView = sender as AddImagePopUpView;
-          if (PermissionService.WorkOrderName.Equals(Constants.EditWorkOrder))
-          {
-            var imageNameList = new List<string>();
-            var editpageImageModel = _workOrderDetail.GetAttachments;
-
-            foreach (var item in editpageImageModel)
-            {
-              imageNameList.Add(item.ImageName);
-            }
-
-            // FindIndex returns -1 when the name is missing. Indexing with it then throws, which
-            // the catch reports.
-            var imageIndex = imageNameList.FindIndex(imageName => imageName == addImagePopUpView.ImageName);
-            // This flag marks the popup as showing a server attachment, which uses the thumbnail
-            // URL instead of a local path.
-            addImagePopUpView.WorkOrderDetailFlag = true;
-            addImagePopUpView.ImageUrl = editpageImageModel[imageIndex].ThumbImageURL;
-            addImagePopUpView.ImageId = editpageImageModel[imageIndex].Id;
-          }
-          else
-          {
-            var imagNameList = new List<string>();
-            foreach (var item in CreateWorkOrderViewModel.AddWorkOrderImageModelList)
-            {
-              imagNameList.Add(item.ImageName);
-            }
-            var imageIndex = imagNameList.FindIndex(imageName => imageName == addImagePopUpView.ImageName);
-            addImagePopUpView.ImageUrl = CreateWorkOrderViewModel.AddWorkOrderImageModelList[imageIndex].UrlPath;
-            addImagePopUpView.ImageId = Convert.ToInt32(CreateWorkOrderViewModel.AddWorkOrderImageModelList[imageIndex].Id);
-          }
-          addImagePopUpView.SetinitialImage();
-          addImagePopUpView.SetimageFromStorage();
-        }
-      }
-      catch (Exception ex)
-      {
-        Crashes.TrackError(ex, new Dictionary<string, string>() { { "ClassName", this.GetType().Name }, { "MethodName", nameof(ImageLoadedEvent) } });
+        this.SetPhotos(0);
       }
     }
 

@@ -17,11 +17,15 @@ namespace WorkOrder.iOS
             Items = items;
         }
 
+        public DropDownPickerViewModel(List<DropdownModel> items) : this(items.Select(x => x.Name).ToList())
+        {
+        }
+
         public List<string> Items { get; }
 
         public string SelectedItem { get; set; }
 
-        public event EventHandler PickerChanged;
+        public event EventHandler<PickerChangedEventArgs> PickerChanged;
 
         public override nint GetRowsInComponent(UIPickerView pickerView, nint component) => Items.Count;
 
@@ -30,9 +34,15 @@ namespace WorkOrder.iOS
         public override void Selected(UIPickerView pickerView, nint row, nint component)
         {
             SelectedItem = Items[(int)row];
-            PickerChanged?.Invoke(this, EventArgs.Empty);
+            PickerChanged?.Invoke(this, new PickerChangedEventArgs { SelectedValue = SelectedItem, SelectedIndex = (int)row });
             DropDownTextField.PickerSelected(pickerView, SelectedItem);
         }
+    }
+
+    public class PickerChangedEventArgs : EventArgs
+    {
+        public object SelectedValue { get; set; }
+        public int SelectedIndex { get; set; }
     }
 
     /// <summary>
@@ -40,7 +50,7 @@ namespace WorkOrder.iOS
     /// </summary>
     public class FacilitiesPickerViewDataModel : DropDownPickerViewModel
     {
-        public FacilitiesPickerViewDataModel(List<DropdownModel> items) : base(items.Select(x => x.Name).ToList())
+        public FacilitiesPickerViewDataModel(List<DropdownModel> items) : base(items)
         {
         }
     }

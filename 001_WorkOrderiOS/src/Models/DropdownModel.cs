@@ -2,13 +2,13 @@ using WorkOrder.iOS.Helpers;
 
 namespace WorkOrder.iOS.Models
 {
-    public class DropdownModel
+    public partial class DropdownModel
     {
         public string Id { get; set; }
         public string Name { get; set; }
     }
 
-    public class CategoryDropdownModel
+    public partial class CategoryDropdownModel
     {
         public string Id { get; set; }
         public string Name { get; set; }

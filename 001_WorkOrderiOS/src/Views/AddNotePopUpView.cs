@@ -9,7 +9,7 @@ using WorkOrder.iOS.Utilities;
 namespace WorkOrder.iOS.Views
 {
     [Register("AddNotePopUpView")]
-    public class AddNotePopUpView : UIView
+    public partial class AddNotePopUpView : UIView
     {
         #region Public Properties
         public event EventHandler CloseAddNotesViewEvent;

@@ -48,6 +48,17 @@ namespace WorkOrder.iOS.Views
         }
 
         public event EventHandler CloseNotificationView;
+
+        // How the watchers are told, as the notification field names it.
+        public const int ALL_OFF = 0;
+        public const int SMS_ONLY = 1;
+        public const int EMAIL_ONLY = 2;
+        public const int ALL_ON = 3;
+
+        public WorkOrderNotificationsSelection SelectedWorkOrderNotificationsModel => new WorkOrderNotificationsSelection
+        {
+            SelectedNotification = (IsWatchersSendEmailNotification ? EMAIL_ONLY : ALL_OFF) + (IsWatchersSendInAppNotification ? SMS_ONLY : ALL_OFF)
+        };
         #endregion
 
         #region Constructors
@@ -317,5 +328,10 @@ namespace WorkOrder.iOS.Views
             }
         }
         #endregion
+    }
+
+    public class WorkOrderNotificationsSelection
+    {
+        public int? SelectedNotification { get; set; }
     }
 }
