@@ -36,6 +36,9 @@ namespace UIKit
 
         public virtual bool CanOpenUrl(NSUrl url) => url != null && !string.IsNullOrEmpty(url.Scheme);
 
+        /// <summary>The device's user allows notifications, as UNUserNotificationCenter.RequestAuthorization answers.</summary>
+        public virtual bool IsRegisteredForRemoteNotifications => true;
+
         /// <summary>Sent to the first responder: resignFirstResponder ends editing, as the keyboard's hiding does.</summary>
         public virtual bool SendAction(Selector action, NSObject target, NSObject sender, UIEvent forEvent)
         {

@@ -672,6 +672,11 @@ namespace UIKit
         {
             Refreshing = true;
         }
+
+        public virtual void EndRefreshing()
+        {
+            Refreshing = false;
+        }
     }
 
     public class UIBarItem : NSObject
