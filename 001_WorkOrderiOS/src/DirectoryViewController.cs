@@ -1,6 +1,7 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using CoreGraphics;
 using Foundation;
 using WorkOrder.Models;
@@ -47,6 +48,7 @@ namespace WorkOrder.iOS
             base.ViewDidLoad();
 
             AddNoInternetView();
+            AddSomethingWentWrongView();
 
             DirectoryTableView.Layer.CornerRadius = 5;
             SearchView.Layer.BorderWidth = .5f;
@@ -61,6 +63,8 @@ namespace WorkOrder.iOS
             noInternetView.Hidden = true;
             directoryList = new DirectoryApiModel();
             directoryList.Data = new List<DirectoryDataListModel>();
+            directoryTableSource = new DirectoryTableSource(directoryList.Data, this);
+            DirectoryTableView.Source = directoryTableSource;
             GetFilterDataAndFilterTable();
         }
 
@@ -87,8 +91,8 @@ namespace WorkOrder.iOS
         }
         private void LoaderCancelButtonClick(object sender, EventArgs e)
         {
-            CancelToken = new System.Threading.CancellationToken(true);
-            Loader.Loading.Dismiss();
+            CancellationTokenSource?.Cancel();
+            CommonMethods.HideLoading();
         }
         public override void ViewWillDisappear(bool animated)
         {
@@ -114,14 +118,14 @@ namespace WorkOrder.iOS
         internal void CallVendor(DirectoryDataListModel callItem)
         {
 
-            PhoneCallHelper.ConvertNumberIfVirtual(new PhoneCallOptions(this, callItem));
+            callItem.CellPhone.SanitizeNumber().CallNumber();
         }
 
         internal void EmailVendor(DirectoryDataListModel emailItem)
         {
-            if(emailItem != null && !string.IsNullOrEmpty(emailItem.EmailAddress))
+            if(emailItem != null && !string.IsNullOrEmpty(emailItem.Email))
             {
-                NavigationController.PresentViewController(CommonMethods.MailController(emailItem.EmailAddress), true, null);
+                NavigationController.PresentViewController(CommonMethods.MailController(emailItem.Email), true, null);
             }        
         }
 
@@ -146,11 +150,12 @@ namespace WorkOrder.iOS
             try
             {
                 applyFIlterBtnClick = true;
-                if (NetworkStatus.IsConnected())
+                if (Reachability.IsInternetConnectionAvailable())
                 {
                     DirectoryTableView.ScrollRectToVisible(new CGRect(1, 1, 1, 1), true);
-                    FilterModel.DirectoryFilterModel.AverageCostRangeId = e;
+                    vendorTypeId = e < 0 ? FilterModel.DefaultVendorTypeId : e;
                     FilterModel.DirectoryFilterModel.VendorTypeId = vendorTypeId;
+                    FilterView.HidePopUp(500, false);
                     CommonMethods.ShowLoading();
                     await GetAllDirectories(FilterModel.DirectoryFilterModel,0);
                 }
@@ -176,76 +181,14 @@ namespace WorkOrder.iOS
             try
             {
                 filterPopupResetBtnClick = true;
-                if (NetworkStatus.IsConnected())
+                if (Reachability.IsInternetConnectionAvailable())
                 {
-                    FilterModel.DirectoryFilterModel.AverageCostRangeId = FilterModel.DefaultAverageCostRangeId;
+                    vendorTypeId = FilterModel.DefaultVendorTypeId;
                     FilterModel.DirectoryFilterModel.VendorTypeId = FilterModel.DefaultVendorTypeId;
-                    FilterModel.DirectoryFilterModel.CompletionCountRangeIdLowerBound = FilterModel.DefaultZero;
-                    FilterModel.DirectoryFilterModel.CompletionCountRangeIdUpperBound = FilterModel.DefaultInfinity;
-                    FilterModel.DirectoryFilterModel.WorkOrderPaidCountRangeIdLowerBound = FilterModel.DefaultZero;
-                    FilterModel.DirectoryFilterModel.WorkOrderPaidCountRangeIdUpperBound = FilterModel.DefaultInfinity;
-                    FilterModel.DirectoryFilterModel.OverallCountRangeIdLowerBound = FilterModel.DefaultZero;
-                    FilterModel.DirectoryFilterModel.OverallCountRangeIdUpperBound = FilterModel.DefaultInfinity;
-                    FilterModel.DirectoryFilterModel.RatingCountRangeIdLowerBound = FilterModel.DefaultZero;
-                    FilterModel.DirectoryFilterModel.RatingCountRangeIdUpperBound = FilterModel.DefaultInfinity;
-                    FilterModel.DirectoryFilterModel.VendorScoreCountRangeIdLowerBound = FilterModel.DefaultVendorScore;
-                    FilterModel.DirectoryFilterModel.VendorScoreCountRangeIdUpperBound = FilterModel.DefaultInfinity;
-                    FilterModel.DirectoryFilterModel.PriceOptimizerCountRangeIdLowerBound = FilterModel.DefaultPriceOptimizer;
-                    FilterModel.DirectoryFilterModel.PriceOptimizerCountRangeIdUpperBound = FilterModel.DefaultInfinity;
-
-                    var filterSelectionView = FilterView.Subviews[FilterView.Subviews.Length - 1] as DirectoryFilterView;
-                    filterSelectionView.VendorTypeSelectionView.FilterBtn.SetTitle(RenewalResource.VendorTypeAll, UIControlState.Normal);
-
-                    filterSelectionView.AverageWorkorderCostSelectionView.Minimum = FilterModel.DefaultZero;
-                    filterSelectionView.AverageWorkorderCostSelectionView.Maximum = 300;
-                    filterSelectionView.AverageWorkorderCostSelectionView.LowerValue = 0;
-                    filterSelectionView.AverageWorkorderCostSelectionView.UpperValue = 300;
-                    filterSelectionView.AverageWorkorderCostSelectionView.AttributedText = CommonMethods.FilterLabelName(RenewalResource.AverageWorkOrderCost + " " + RenewalResource.LowerBoundDefaultAvg + " - " + RenewalResource.UpperBoundDefaultAvg + "+");
-
-                    filterSelectionView.CompletedCountSelectionView.Minimum = FilterModel.DefaultZero;
-                    filterSelectionView.CompletedCountSelectionView.Maximum = 300;
-                    filterSelectionView.CompletedCountSelectionView.LowerValue = 0;
-                    filterSelectionView.CompletedCountSelectionView.UpperValue = 300;
-                    filterSelectionView.CompletedCountSelectionView.AttributedText = CommonMethods.FilterLabelName(RenewalResource.CompletedWorkOrders + " #" + FilterModel.DefaultZero + " - #" + FilterModel.DefaultInfinity + "+");
-
-                    filterSelectionView.PaidCountSelectionView.Minimum = FilterModel.DefaultZero;
-                    filterSelectionView.PaidCountSelectionView.Maximum = 300;
-                    filterSelectionView.PaidCountSelectionView.LowerValue = 0;
-                    filterSelectionView.PaidCountSelectionView.UpperValue = 300;
-                    filterSelectionView.PaidCountSelectionView.AttributedText = CommonMethods.FilterLabelName(RenewalResource.PaidWorkOrders + " #" + FilterModel.DefaultZero + " - #" + FilterModel.DefaultInfinity + "+");
-
-                    filterSelectionView.AllCountSelectionView.Minimum = FilterModel.DefaultZero;
-                    filterSelectionView.AllCountSelectionView.Maximum = 300;
-                    filterSelectionView.AllCountSelectionView.LowerValue = 0;
-                    filterSelectionView.AllCountSelectionView.UpperValue = 300;
-                    filterSelectionView.AllCountSelectionView.AttributedText = CommonMethods.FilterLabelName(RenewalResource.AllWorkOrders + " #" + FilterModel.DefaultZero + " - #" + FilterModel.DefaultInfinity + "+");
-
-                    filterSelectionView.RatingsCountSelectionView.Minimum = FilterModel.DefaultZero;
-                    filterSelectionView.RatingsCountSelectionView.Maximum = 300;
-                    filterSelectionView.RatingsCountSelectionView.LowerValue = 0;
-                    filterSelectionView.RatingsCountSelectionView.UpperValue = 300; 
-                    filterSelectionView.RatingsCountSelectionView.AttributedText = CommonMethods.FilterLabelName(RenewalResource.RatingsCount + " #" + FilterModel.DefaultZero + " - #" + FilterModel.DefaultInfinity + "+");
-
-                    filterSelectionView.VendorScoreSelectionView.Minimum = FilterModel.DefaultZero;
-                    filterSelectionView.VendorScoreSelectionView.Maximum = 300;
-                    filterSelectionView.VendorScoreSelectionView.LowerValue = (decimal)FilterModel.DefaultVendorScore;
-                    filterSelectionView.VendorScoreSelectionView.UpperValue = (decimal)FilterModel.DefaultInfinity;
-                    filterSelectionView.VendorScoreSelectionView.AttributedText = CommonMethods.FilterLabelName(RenewalResource.VendorScore + " " + FilterModel.DefaultVendorScore + " - " + FilterModel.DefaultInfinity + "+");
-
-                    filterSelectionView.PriceOptimizerPercentCountSelectionView.Minimum = FilterModel.DefaultPriceOptimizer;
-                    filterSelectionView.PriceOptimizerPercentCountSelectionView.Maximum = 300;
-                    filterSelectionView.PriceOptimizerPercentCountSelectionView.LowerValue = FilterModel.DefaultPriceOptimizer;
-                    filterSelectionView.PriceOptimizerPercentCountSelectionView.UpperValue = (decimal)FilterModel.DefaultInfinity;
-                    filterSelectionView.PriceOptimizerPercentCountSelectionView.AttributedText = CommonMethods.FilterLabelName(RenewalResource.PriceOptimizerTitle + " " + FilterModel.DefaultPriceOptimizer + " - " + FilterModel.DefaultInfinity + "+");
+                    vendorTypesList.ForEach(vendorType => vendorType.IsChecked = false);
+                    FilterView.UpdateVendorsTypeList(vendorTypesList);
 
                     FilterView.FilterResetButton.Hidden = true;
-
-                    CommonMethods.ShowLoading();
-                    await GetAllDirectories(FilterModel.DirectoryFilterModel,0);
-                    if (directoryList.Data.Count > 0)
-                    {
-                        DirectoryTableView.ScrollRectToVisible(new CGRect(1, 1, 1, 1), true);
-                    }
                 }
                 else
                 {
@@ -258,6 +201,79 @@ namespace WorkOrder.iOS
             }
         }
 
+        /// <summary>
+        /// The address of the vendor whose detail opens; the directory's vendors carry none.
+        /// </summary>
+        internal string fomateAdress { get; set; }
+
+        /// <summary>
+        /// True while a page of vendors is being fetched.
+        /// </summary>
+        internal bool IsLoadingPage { get; private set; }
+
+        DirectoryFilterView FilterView { get; set; }
+
+        /// <summary>
+        /// Fetches the vendors from start on (0 replaces the list, more adds the next page) with the filter's search and type.
+        /// </summary>
+        internal async Task GetAllDirectories(DirectoryFilterModel filter, int start)
+        {
+            IsLoadingPage = true;
+            filter.Start = start;
+            filter.Limit = listPaginationLimit;
+            filter.CompanyId = Convert.ToInt32(AppDelegate.SharedPreferences.CompanyId ?? "0");
+            var result = await AppDelegate.DirectoryManager.GetDirectoryList(filter);
+            CommonMethods.HideLoading();
+            DirectoryTableView.RefreshControl?.EndRefreshing();
+            IsLoadingPage = false;
+            if (!result.IsSuccess || result.Data?.Data == null)
+            {
+                if (Reachability.IsInternetConnectionAvailable())
+                    somethingWentWrongView.Hidden = false;
+                else
+                    noInternetView.Hidden = false;
+                return;
+            }
+            if (start == 0)
+                directoryList.Data.Clear();
+            directoryList.Data.AddRange(result.Data.Data);
+            FilteredRecord = result.Data.recordsFiltered;
+            directoryTableSource.UpdateDataSource(directoryList.Data);
+            DirectoryTableView.ReloadData();
+            if (directoryList.Data.Count == 0)
+                AddEmptyView("No vendors found.", true);
+            else
+                ResetView();
+        }
+
+        /// <summary>
+        /// Fetches the vendor types and makes the filter popup with them, an "All" row first.
+        /// </summary>
+        async void GetFilterDataAndFilterTable()
+        {
+            var result = await AppDelegate.DirectoryManager.GetVendorTypesList();
+            vendorTypesList = result.IsSuccess && result.Data != null ? result.Data : new List<VendorTypeListModel>();
+            vendorTypesList.Insert(0, new VendorTypeListModel { Key = Settings.SelectAllVendorTypeIds, Value = "All" });
+            FilterView = NSBundle.MainBundle.LoadNib("DirectoryFilterView", this, null).GetItem<DirectoryFilterView>(0);
+            FilterView.Frame = View.Bounds;
+            FilterView.Hidden = true;
+            FilterView.ApplyFilterButtonTouchedUp = FilterViewApplyFilterButtonTouchedUp;
+            FilterView.CancelButtonTouchUpInside = FilterViewCancelButtonTouchUpInside;
+            FilterView.ResetButtonTouchUpInside = FilterViewResetButtonTouchUpInside;
+            FilterView.UpdateVendorsTypeList(vendorTypesList);
+            View.AddSubview(FilterView);
+        }
+
+        /// <summary>
+        /// Opens the vendor-type filter popup.
+        /// </summary>
+        Task FilterBtnClick(bool animated, bool isRenewalDirectory)
+        {
+            FilterView.Hidden = false;
+            View.BringSubviewToFront(FilterView);
+            return Task.CompletedTask;
+        }
+
         [Outlet]
         [GeneratedCode("iOS Designer", "1.0")]
         UITableView DirectoryTableView { get; set; }
@@ -268,7 +284,7 @@ namespace WorkOrder.iOS
 
         [Outlet]
         [GeneratedCode("iOS Designer", "1.0")]
-        UITextField SearchTextField { get; set; }
+        internal UITextField SearchTextField { get; set; }
 
         [Outlet]
         [GeneratedCode("iOS Designer", "1.0")]
@@ -278,7 +294,7 @@ namespace WorkOrder.iOS
         [GeneratedCode("iOS Designer", "1.0")]
         private void CloseBtn_TouchedUp(UIButton sender)
         {
-            ViewController.NavigationController.PopViewController(true);
+            NavigationController.PopViewController(true);
         }
 
         [Action("FilterButton_TouchUpInside:")]
@@ -292,14 +308,13 @@ namespace WorkOrder.iOS
         [GeneratedCode("iOS Designer", "1.0")]
         private async void SearchBtn_TouchedUp(UIButton sender)
         {
-            ViewController.NavigationController.ResignFirstResponder();
+            NavigationController.ResignFirstResponder();
             searchBtnClick = true;
-            if (NetworkStatus.IsConnected())
+            if (Reachability.IsInternetConnectionAvailable())
             {
                 searchKey = SearchTextField.Text;
                 directoryList.Data = new List<DirectoryDataListModel>();
-                FilterModel.DirectoryFilterModel.Search = searchKey;
-                FilterModel.DirectoryFilterModel.MarketId = CommonMethods.MarketUserSelected;
+                FilterModel.DirectoryFilterModel.FilterKey = searchKey;
                 FilterModel.DirectoryFilterModel.VendorTypeId = vendorTypeId;
                 CommonMethods.ShowLoading();
                 await GetAllDirectories(FilterModel.DirectoryFilterModel,0);

@@ -20,6 +20,8 @@ using System.Collections.Generic;
 using WorkOrder.Models.ServerResponses;
 using Xam.Plugins.ImageCropper;
 using System.Linq;
+using WorkOrder.iOS.Helpers;
+using WorkOrder.Resources;
 
 namespace WorkOrder.iOS
 {
@@ -38,8 +40,9 @@ namespace WorkOrder.iOS
             base.ViewDidLoad();
             // Removing before adding keeps a single subscription if ViewDidLoad runs again for the
             // same loader.
-            profileLoader.CancelButton.TouchUpInside -= LoaderCancelButtonClick;
-            profileLoader.CancelButton.TouchUpInside += LoaderCancelButtonClick;
+            CancelButtonTap -= LoaderCancelButtonClick;
+            CancelButtonTap += LoaderCancelButtonClick;
+            _ = CallGetProfileApiAsync();
         }
 
         public override async void ViewDidAppear(bool animated)
@@ -47,22 +50,23 @@ namespace WorkOrder.iOS
             // Read before the request so the failure path has a picker to work with;
             // SetTimezoneDropdown replaces it with a new picker on success.
             timezonePicker = timezoneTextField.InputView as UIPickerView;
-            profileLoader.FadeIn();
+            ShowProgress(string.Empty);
             base.ViewDidAppear(animated);
 
-            TimezonesRestApiManager manager = new TimezonesRestApiManager();
-            IRestResult<List<TimezonesListResponseModel>> apiResult = await manager.GetTimezonesList();
+            CancellationTokenSource = new System.Threading.CancellationTokenSource();
+            IRestResult<List<TimezonesListResponseModel>> apiResult = await AppDelegate.ProfileManager.GetTimezonesListAsync(CancellationTokenSource);
+            HideProgress();
 
             if (apiResult.IsSuccess)
             {
-                this.SetTimezoneDropdown(apiResult.ResultModel);
+                this.SetTimezoneDropdown(apiResult.Data);
             }
             else
             {
                 // On a failed list request the profile's stored label is shown and treated as
                 // valid, so saving is not blocked when the list is unavailable.
                 isTimezoneValid = true;
-                timezoneTextField.Text = ProfileModel.TimezoneLabel;
+                timezoneTextField.Text = ProfileModel.TimeZone;
                 // Null sender and args are passed; the handler reads timezonePicker.Model, so it
                 // relies on the picker taken from the text field's InputView in ViewDidAppear
                 // already having a DropdownPickerViewModel.
@@ -74,8 +78,7 @@ namespace WorkOrder.iOS
         {
             // A fresh manager is created only to call CancelToken, so cancelling the pending list
             // request depends on that token being shared between manager instances.
-            TimezonesRestApiManager manager = new TimezonesRestApiManager();
-            manager.CancelToken();
+            CancellationTokenSource?.Cancel();
         }
 
         public override void ViewWillDisappear(bool animated)
@@ -89,23 +92,23 @@ namespace WorkOrder.iOS
             if (selectedTimezone == null)
             {
                 DropdownModel curitem = picker.Model.GetItem(picker, 0) as DropdownModel;
-                timezoneTextField.Text = curitem.Label;
+                timezoneTextField.Text = curitem.Name;
             }
             base.ViewWillDisappear(animated);
         }
 
         void SetTimezoneDropdown(List<TimezonesListResponseModel> timezonesList)
         {
-            preferredTimezonesList = timezonesList.Select(t => new DropdownModel(t.ID, t.LabelEnglish)).ToList();
+            preferredTimezonesList = timezonesList.Select(t => new DropdownModel { Id = t.StandardName, Name = t.DropdownText }).ToList();
             var id = GetPreferredTimezoneId();
             // Throws if no item in the server list has the profile's TimezoneValue, because First
             // has no default; the picker's initial selection below uses GetPreferredTimezoneId
             // instead, so the two can point at different items.
-            timezoneTextField.Text = preferredTimezonesList.First(t => t.Value == ProfileModel.TimezoneValue).Label;
+            timezoneTextField.Text = preferredTimezonesList.First(t => t.Id == ProfileModel.TimeZone).Name;
             TypedValueModel<List<DropdownModel>> pickerModels = new TypedValueModel<List<DropdownModel>>(preferredTimezonesList);
 
             this.timezonePicker = new UIPickerView(new CGRect(0, 0, 0, 0));
-            this.timezonePicker.Model = new DropdownPickerViewModel(pickerModels, preferredTimezonesList.FirstOrDefault(x => x.Value == id));
+            this.timezonePicker.Model = new DropdownPickerViewModel(pickerModels, preferredTimezonesList.FirstOrDefault(x => x.Id == id));
             this.timezonePicker.ShowSelectionIndicator = true;
             this.timezonePicker.BackgroundColor = CommonHelper.GetUIColorFromHexString("#F8F8F8");
             this.timezoneTextField.InputView = this.timezonePicker;
@@ -123,11 +126,11 @@ namespace WorkOrder.iOS
 
             if (selection != null)
             {
-                var preferredTimezoneItem = this.preferredTimezonesList.FirstOrDefault(x => x.Value == selection.Value);
+                var preferredTimezoneItem = this.preferredTimezonesList.FirstOrDefault(x => x.Id == selection.Id);
 
                 if (preferredTimezoneItem != null)
                 {
-                    this.timezoneTextField.Text = preferredTimezoneItem.Label;
+                    this.timezoneTextField.Text = preferredTimezoneItem.Name;
 
                     var id = GetPreferredTimezoneId();
                     // The "none" entry can be selected but keeps the field invalid and shows the
@@ -151,7 +154,7 @@ namespace WorkOrder.iOS
 
         void SetPreferredTimezonePickerSelection(string id)
         {
-            var preferredTimezoneId = preferredTimezonesList.FirstOrDefault(x => x.Value == id);
+            var preferredTimezoneId = preferredTimezonesList.FirstOrDefault(x => x.Id == id);
 
             if (preferredTimezoneId != null)
             {
@@ -185,7 +188,7 @@ namespace WorkOrder.iOS
                 foreach (var subview in View.Subviews)
                     subview.RemoveFromSuperview();
 
-                noInternetView = new BaseView().Init("BaseCustomView", "NoInternet");
+                noInternetView = new NoInternetView();
 
                 var viewWidth = UIScreen.MainScreen.Bounds.Width;
                 var viewHeight = UIScreen.MainScreen.Bounds.Height;
@@ -193,7 +196,7 @@ namespace WorkOrder.iOS
                 noInternetView.Frame = new CGRect(x: 0, y: 0, width: viewWidth, height: viewHeight);
 
 
-                UIView noInternetDetailView = (UIView)noInternetView.FindViewWithTag(1);
+                UIView noInternetDetailView = ((NoInternetView)noInternetView).Label;
 
                 // The detail box is 130 points narrower than the screen and 130 high, centred; on
                 // a 375×667 screen it is 245×130 at (65, 268.5).
@@ -207,7 +210,7 @@ namespace WorkOrder.iOS
 
                 // Tag 4 is the retry button inside the detail view (tag 1) of the loaded layout;
                 // the casts throw if the layout lacks them.
-                UIButton tryAgainButton = (UIButton)noInternetDetailView.FindViewWithTag(4);
+                UIButton tryAgainButton = ((NoInternetView)noInternetView).TryAgainButton;
                 tryAgainButton.TouchUpInside -= TryAgainButtonClicked;
                 tryAgainButton.TouchUpInside += TryAgainButtonClicked;
 
@@ -217,7 +220,7 @@ namespace WorkOrder.iOS
             NavigationView.Hidden = false;
             ScrollView.Hidden = true;
             noInternetView.Hidden = false;
-            profileLoader.Hidden = true;
+            HideProgress();
             if (somethingWentWrongView != null)
                 somethingWentWrongView.Hidden = true;
         }
@@ -227,7 +230,7 @@ namespace WorkOrder.iOS
             // Input is blocked while the profile request runs so a second tap cannot start another
             // one; it is re-enabled whatever the outcome.
             View.UserInteractionEnabled = false;
-            profileLoader.Hidden = false;
+            ShowProgress(string.Empty);
             noInternetView.Hidden = true;
 
             if (Reachability.IsInternetConnectionAvailable())
@@ -252,7 +255,7 @@ namespace WorkOrder.iOS
                 foreach (var subview in View.Subviews)
                     subview.RemoveFromSuperview();
 
-                somethingWentWrongView = new BaseView().Init("BaseCustomView", "SomethingWentWrong");
+                somethingWentWrongView = new SomethingWentWrongView();
 
                 var viewWidth = UIScreen.MainScreen.Bounds.Width;
                 var viewHeight = UIScreen.MainScreen.Bounds.Height;
@@ -260,7 +263,7 @@ namespace WorkOrder.iOS
                 somethingWentWrongView.Frame = new CGRect(x: 0, y: 0, width: viewWidth, height: viewHeight);
 
 
-                UIView somethingWentWrongDetailView = (UIView)somethingWentWrongView.FindViewWithTag(1);
+                UIView somethingWentWrongDetailView = ((SomethingWentWrongView)somethingWentWrongView).Label;
 
                 var detailViewWidth = UIScreen.MainScreen.Bounds.Width - 130;
                 var detailViewHeight = 130;
@@ -270,7 +273,7 @@ namespace WorkOrder.iOS
 
                 somethingWentWrongDetailView.Frame = new CGRect(x: xPos, y: yPos, width: detailViewWidth, height: detailViewHeight);
 
-                UIButton tryAgainButton = (UIButton)somethingWentWrongDetailView.FindViewWithTag(4);
+                UIButton tryAgainButton = ((SomethingWentWrongView)somethingWentWrongView).TryAgainButton;
                 tryAgainButton.TouchUpInside -= SomethingWentWrongTryAgainButtonClicked;
                 tryAgainButton.TouchUpInside += SomethingWentWrongTryAgainButtonClicked;
 
@@ -281,14 +284,14 @@ namespace WorkOrder.iOS
             ScrollView.Hidden = true;
             if (noInternetView != null)
                 noInternetView.Hidden = true;
-            profileLoader.Hidden = true;
+            HideProgress();
             somethingWentWrongView.Hidden = false;
         }
 
         async void SomethingWentWrongTryAgainButtonClicked(object sender, EventArgs e)
         {
             View.UserInteractionEnabled = false;
-            profileLoader.Hidden = false;
+            ShowProgress(string.Empty);
             somethingWentWrongView.Hidden = true;
 
             if (Reachability.IsInternetConnectionAvailable())

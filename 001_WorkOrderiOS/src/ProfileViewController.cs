@@ -13,6 +13,11 @@ using System.Linq;
 using WorkOrder.iOS.Views;
 using WorkOrder.AWSS3;
 using WorkOrder.iOS.Controls;
+using WorkOrder.iOS.Helpers;
+using WorkOrder.Core.Helpers;
+using WorkOrder.Helpers;
+using Microsoft.AppCenter.Analytics;
+using SDWebImage;
 
 namespace WorkOrder.iOS
 {
@@ -62,7 +67,7 @@ namespace WorkOrder.iOS
 			Initialize();
 			AddNoInternetView();
 			AddSomethingWentWrongView();
-			AppCenter.TrackEvent(TrackConstant.MyProfile, TrackConstant.MyProfile + " " + Settings.CustomerTenant);
+			Analytics.TrackEvent("My Profile");
 		}
 
 		// Add No Internet View
@@ -70,7 +75,7 @@ namespace WorkOrder.iOS
 		{
 			this.noInternetView = new NoInternetView(this.container.Frame, this.TryAgainButtonClicked);
 			this.noInternetView.Hidden = true;
-			this.NoInternetConnectionView = this.noInternetView;
+			ServiceConstants.NoInternetConnectionView = (NoInternetView)this.noInternetView;
 			this.Add(this.noInternetView);
 		}
 
@@ -84,7 +89,10 @@ namespace WorkOrder.iOS
 		public override void ViewDidAppear(bool animated)
 		{
 			base.ViewDidAppear(animated);
-			if (UploadProfileService.Instance == null || UploadProfileService.Instance.uploadInProcess == false)
+			// Back from the edit screen: the profile is shown as saved.
+			if (ProfileModel != null && !isEditingProfileImage)
+				GetProfileDataAndNotificationCount();
+			if (!isEditingProfileImage)
 			{
 				HideCustomNavigationBarContainerView();
 				if (backGroundView != null)
@@ -109,30 +117,31 @@ namespace WorkOrder.iOS
 
 		async void GetProfileDataAndNotificationCount()
 		{
-			if (AppDelegate.IsConnected)
+			if (Reachability.IsInternetConnectionAvailable())
 			{
-				var profile = await ProfileService.GetProfileDetails();
+				profileId = AppDelegate.SharedPreferences.NameId;
+				var profile = await AppDelegate.LoginManager.GetProfile(profileId);
 				ProfileModel = profile.Data;
 
 				if (ProfileModel != null)
 				{
 					this.container.Hidden = false;
 					ActivityIndicatorView.StopAnimating();
-                    NameLabel.Text = ProfileModel.data.name;
+                    NameLabel.Text = ProfileModel.Name;
                     
 
-					EmailLabel.Text = HtmlUtility.ConvertHtmlEntityToUnohiredString( ProfileModel.data.email);
-					ContactLabel.Text = HtmlUtility.ConvertHtmlEntityToUnohiredString(ProfileModel.data.phone);
-					timeZoneTextField.Text = HtmlUtility.ConvertHtmlEntityToUnohiredString(ProfileModel.data.customer.timezone);
-					var profileImage = (ProfileModel.data.profile_image != null || ProfileModel.data.profile_image != "") ? ProfileModel.data.profile_image : null;
+					EmailLabel.Text = System.Net.WebUtility.HtmlDecode( ProfileModel.Email);
+					ContactLabel.Text = System.Net.WebUtility.HtmlDecode(ProfileModel.Phone);
+					timeZoneTextField.Text = System.Net.WebUtility.HtmlDecode(ProfileModel.TimeZone);
+					var profileImage = (ProfileModel.ProfileImage != null || ProfileModel.ProfileImage != "") ? ProfileModel.ProfileImage : null;
 					SetProfileImage(profileImage);
 				}
 				else
 				{
 					if (uploadImageCall == false)
 					{
-						AppCenter.TrackEvent(TrackConstant.GetProfileInfo, TrackConstant.GetProfileInfo + " " + Settings.CustomerTenant);
-						var getProfileData = await ProfileService.GetProfile();
+						Analytics.TrackEvent("Get Profile Info");
+						var getProfileData = await AppDelegate.LoginManager.GetProfile(profileId);
 						if (!getProfileData.IsSuccess)
 						{
 							this.container.Hidden = true;
@@ -141,17 +150,13 @@ namespace WorkOrder.iOS
 						}
 						else
 						{
-							profileId = getProfileData.Data;
+							ProfileModel = getProfileData.Data;
 
-
-							var profile2 = await ProfileService.GetProfileDetails();
-							ProfileModel = profile2.Data;
-
-							NameLabel.Text = ProfileModel.data.name;
-							EmailLabel.Text = HtmlUtility.ConvertHtmlEntityToUnohiredString(ProfileModel.data.email);
-							ContactLabel.Text = HtmlUtility.ConvertHtmlEntityToUnohiredString(ProfileModel.data.phone);
-							timeZoneTextField.Text = HtmlUtility.ConvertHtmlEntityToUnohiredString(ProfileModel.data.customer.timezone);
-							var profileImage = (ProfileModel.data.profile_image != null || ProfileModel.data.profile_image != "") ? ProfileModel.data.profile_image : null;
+							NameLabel.Text = ProfileModel.Name;
+							EmailLabel.Text = System.Net.WebUtility.HtmlDecode(ProfileModel.Email);
+							ContactLabel.Text = System.Net.WebUtility.HtmlDecode(ProfileModel.Phone);
+							timeZoneTextField.Text = System.Net.WebUtility.HtmlDecode(ProfileModel.TimeZone);
+							var profileImage = (ProfileModel.ProfileImage != null || ProfileModel.ProfileImage != "") ? ProfileModel.ProfileImage : null;
 							SetProfileImage(profileImage);
 						}
 						this.container.Hidden = false;
@@ -159,32 +164,19 @@ namespace WorkOrder.iOS
 					}
 				}
 
-				AppCenter.TrackEvent(TrackConstant.GetProfileNotificationPreference, TrackConstant.GetProfileNotificationPreference + " " + Settings.CustomerTenant);
-				var notificationPreferences = await ProfileService.GetProfileNotificationPreference(getNotificationCall);
-				if (notificationPreferences.IsSuccess)
-					notificationPrefrenceTextField.Text = notificationPreferences.Data;
+				Analytics.TrackEvent("Get Profile Notification Preference");
+				var notificationPreferences = ProfileModel;
+				if (notificationPreferences != null)
+					notificationPrefrenceTextField.Text = string.Join(", ", new[] { notificationPreferences.SendEmailNotification ? "Email" : null, notificationPreferences.SendInAppNotification ? "In-app" : null }.Where(text => text != null).DefaultIfEmpty("None"));
 				else
 				{
-					bool checkFrom = notificationPreferences.ErrorMessage.Contains("403");
-					bool a;
-
-					if (checkFrom != false)
-						a = true;
-					else
-						a = false;
-
-
-					if (a == true)
-					{
-						notificationPrefrenceTextField.Text = notificationPreferences.ErrorMessage;
-						getNotificationCall = true;
-					}
-					else
-					{
-						getNotificationCall = true;
-					}
+					getNotificationCall = true;
 				}
 
+			}
+			else
+			{
+				this.noInternetView.Hidden = false;
 			}
 		}
 
@@ -224,7 +216,6 @@ namespace WorkOrder.iOS
             }
 
 
-            AddAccountBalanceBarButtonItem();
 
 			GetProfileDataAndNotificationCount();
 		}
@@ -234,7 +225,7 @@ namespace WorkOrder.iOS
 		{
 			this.somethingWentWrongView = new SomethingWentWrongView(this.container.Frame, this.SomethingWentWrongTryAgainButtonClicked);
 			this.somethingWentWrongView.Hidden = true;
-			this.SomethingWentWrongView = this.somethingWentWrongView;
+			ServiceConstants.SomethingWentWrongView = (SomethingWentWrongView)this.somethingWentWrongView;
 			this.Add(this.somethingWentWrongView);
 		}
 
@@ -300,7 +291,7 @@ namespace WorkOrder.iOS
 		[GeneratedCode("iOS Designer", "1.0")]
 		void EditProfileBtn_TouchedUp(UIKit.UIButton sender)
 		{
-            EditProfileViewController controller = this.Storyboard.InstantiateViewController("EditProfileViewController") as EditProfileViewController;
+            ProfileEditViewController controller = this.Storyboard.InstantiateViewController("EditProfileViewController") as ProfileEditViewController;
             controller.ProfileModel = ProfileModel;
 			if (controller != null)
 			{
@@ -323,7 +314,7 @@ namespace WorkOrder.iOS
             timeZoneTextField.EnableDoneOnKeyBoard();
 			if (this.somethingWentCall)
 			{
-				SetProfileImage(ProfileModel.data.profile_image != null ? ProfileModel.data.profile_image : null);
+				SetProfileImage(ProfileModel.ProfileImage != null ? ProfileModel.ProfileImage : null);
 				this.somethingWentCall = false;
 			}
 
@@ -340,7 +331,7 @@ namespace WorkOrder.iOS
 			_backGroundView.TranslatesAutoresizingMaskIntoConstraints = false;
 			this.backGroundView = _backGroundView;
 			this.View.AddSubview(this.backGroundView);
-            AddMediaView _AddMediaView = new AddMediaView();
+            AddMediaView _AddMediaView = NSBundle.MainBundle.LoadNib("AddMediaView", this, null).GetItem<AddMediaView>(0);
             _AddMediaView.AutoresizingMask = (UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight);
 			this.addMediaView = _AddMediaView;
 			this.mediaDialogView = this.addMediaView;
@@ -348,8 +339,8 @@ namespace WorkOrder.iOS
 			this.mediaDialogView.TranslatesAutoresizingMaskIntoConstraints = false;
 			this.mediaDialogView.WillMoveToSuperview(backGroundView);
 			this.mediaDialogView.MovedToSuperview();
-			this.mediaDialogView.CancelButton.TouchUpInside += this.MediaDialogViewCancelButtonTouchUpInside;
-			this.mediaDialogView.ImagePicked += this.MediaDialogViewImagePicked;
+			this.mediaDialogView.CancelButtonTouchUpInside = this.MediaDialogViewCancelButtonTouchUpInside;
+			this.mediaDialogView.ImagePicked = this.MediaDialogViewImagePicked;
 			this.backGroundView.Add(this.mediaDialogView);
 			this.backGroundView.See();
 			this.ThreeDots_bg.Hidden = true;
@@ -391,6 +382,7 @@ namespace WorkOrder.iOS
             Directory.CreateDirectory(path);
             profileImagePath = path + "/" + Guid.NewGuid().ToString() + ".jpeg";
             await SaveImageAsync(img, profileImagePath);
+            await UploadProfileImageAsync();
 		}
 
         #region SaveImageFromPhotosToAppTemporaryLocation
@@ -433,19 +425,19 @@ namespace WorkOrder.iOS
 					this.MyprfileImage.Hidden = false;
 					this.ProfileEditButton.Hidden = true;
 
-                    this.MyprfileImage.SetImage(imageUrl);
+                    this.MyprfileImage.SetImage(new NSUrl(imageUrl));
 				}
 				catch (Exception e)
 				{
 					if (e is System.Net.Http.HttpRequestException)
 					{
-						this.noInternetView.Hidden = Reachability.IsHostReachable(AppDelegate.NoInternetText);
+						this.noInternetView.Hidden = Reachability.IsInternetConnectionAvailable();
 						this.somethingWentWrongView.Hidden = true;
 						this.somethingWentCall = true;
 					}
 					else
 					{
-						this.somethingWentWrongView.Hidden = Reachability.IsHostReachable(AppDelegate.SomethingWentWrongText);
+						this.somethingWentWrongView.Hidden = Reachability.IsInternetConnectionAvailable();
 						this.noInternetView.Hidden = true;
 						this.somethingWentCall = true;
 					}
@@ -463,39 +455,20 @@ namespace WorkOrder.iOS
 				{
 					if (e is HttpRequestException)
 					{
-						this.noInternetView.Hidden = Reachability.IsHostReachable(AppDelegate.NoInternetText);
+						this.noInternetView.Hidden = Reachability.IsInternetConnectionAvailable();
 						this.somethingWentWrongView.Hidden = true;
 						this.somethingWentCall = true;
 					}
 					else
 					{
-						this.somethingWentWrongView.Hidden = Reachability.IsHostReachable(AppDelegate.SomethingWentWrongText);
+						this.somethingWentWrongView.Hidden = Reachability.IsInternetConnectionAvailable();
 						this.noInternetView.Hidden = true;
 						this.somethingWentCall = true;
 					}
 				}
 			}
 
-			var fileNametemp = Path.GetFileName(profileImagePath);
-            var fileServerPath = string.Format("{0}/{1}/{2}/{3}", Settings.CustomerTenant.Trim(), "profile_image", profileId, fileNametemp);
-           var fileLocalPath= AWSHelper.Instance.getDownloadedFilePathAWS(fileServerPath);
-			UploadProfileService.Instance = null;
-			UploadProfileService.Instance = new UploadProfileService();
-            try
-            {
-                var uploadProfileImage =  await AWSHelper.Instance.UploadFileToS3Async(fileLocalPath, fileServerPath,false,null,true);
-                if (uploadProfileImage.IsSuccess)
-                {
-                    FileInfo fileInfo = new FileInfo(fileLocalPath);
-                    fileInfo.Delete();
-
-                    await UploadProfileService.Instance.UpdateProfile(profileId, fileServerPath);
-                }
-            }
-            catch (Exception ea)
-            {
-
-            }
+			await UploadProfileImageAsync();
 
             this.isEditingProfileImage = false;
 			this.NavigationController.SetNavigationBarHidden(false, false);
@@ -503,13 +476,77 @@ namespace WorkOrder.iOS
 				this.backGroundView.Hidden = true;
 		}
 
+		/// <summary>
+		/// Sends the picked image (saved at profileImagePath) as the user's new avatar, then shows the profile again.
+		/// </summary>
+		async System.Threading.Tasks.Task UploadProfileImageAsync()
+		{
+			if (string.IsNullOrEmpty(profileImagePath) || !File.Exists(profileImagePath))
+			{
+				return;
+			}
+			var uploadProfileImage = await AppDelegate.WorkOrderManager.UploadImageProfile(profileId, File.ReadAllBytes(profileImagePath));
+			if (uploadProfileImage.IsSuccess)
+			{
+				File.Delete(profileImagePath);
+				profileImagePath = null;
+				GetProfileDataAndNotificationCount();
+			}
+			else
+			{
+				ShowErrorMessage();
+			}
+		}
+
+		/// <summary>
+		/// Forgets the signed-in user (token and preferences) and goes back to the login screen.
+		/// </summary>
+		void Logout()
+		{
+			var preferences = AppDelegate.SharedPreferences;
+			preferences.JwtToken = null;
+			preferences.RememberMe = false;
+			preferences.CompanyId = null;
+			preferences.CreatorName = null;
+			preferences.CreatorEmail = null;
+			preferences.NameId = null;
+			preferences.Role = null;
+			preferences.TimeZoneOffSet = null;
+			AppSecurity.Token = null;
+			var loginViewController = UIStoryboard.FromName("LoginSignupStoryboard", null).InstantiateViewController("LoginViewController");
+			UIApplication.SharedApplication.KeyWindow.RootViewController = new UINavigationController(loginViewController);
+		}
+
+		void HideNoIntenetView() => this.noInternetView.Hidden = true;
+
+		void ShowSomethingWentWrongView() => this.somethingWentWrongView.Hidden = false;
+
+		void HideSomethingWentWrongView() => this.somethingWentWrongView.Hidden = true;
+
+		void ShowCustomNavigationBar() => this.NavigationController.SetNavigationBarHidden(false, false);
+
+		void HideCustomNavigationBarContainerView()
+		{
+			if (this.backGroundView != null)
+				this.backGroundView.Hidden = true;
+		}
+
+		[Outlet]
+		UIActivityIndicatorView ActivityIndicatorView { set; get; }
+
+		[Outlet]
+		UIButton BackButton { set; get; }
+
+		[Outlet]
+		UIView ThreeDots_bg { set; get; }
+
 		[Action("LogoutBtn_TouchedUp:")]
 		[GeneratedCode("iOS Designer", "1.0")]
 		void LogoutBtn_TouchedUp(UIKit.UIButton sender)
 		{
 			ActivityIndicatorView.StartAnimating();
-			AppCenter.TrackEvent(TrackConstant.LogOut, TrackConstant.LogOut + " " + Settings.CustomerTenant);
-			ProfileService.Logout();
+			Analytics.TrackEvent("Log Out");
+			Logout();
 		}
 
 		[Outlet]

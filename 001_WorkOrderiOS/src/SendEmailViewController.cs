@@ -44,6 +44,11 @@ namespace WorkOrder.iOS {
         public string EmailText { private get; set; }
         public bool CheckGetWorkOrderSummaryCall { private get; set; } = false;
 
+        /// <summary>
+        /// The one address an e-mail to a vendor goes to; the work order's recipients are not used then.
+        /// </summary>
+        public string ReceiverEmail { private get; set; }
+
         #endregion
         #region Override Methods
         /// <summary>
@@ -57,20 +62,19 @@ namespace WorkOrder.iOS {
             toLabel.Hidden = reportIssueEmailFieldDropdownImageWidthConstraint.Active = emailFieldDropdownImage.Hidden = true;
             EmailLabel.TouchUpInside += EmailLabel_TouchUpInside;
             DescriptionTextField.Font = UIFont.BoldSystemFontOfSize(DescriptionTextField.Font.PointSize);
-            using (var _workOrderViewModal = new WorkOrderModel(null))
+            if (ReceiverEmail != null)
             {
-                var companyId = string.IsNullOrWhiteSpace(PreferenceUtility.Get(LocalConstants.KeyCompanyId)) ? "0" : PreferenceUtility.Get(LocalConstants.KeyCompanyId);
-                var isNetConnected = Methods.CheckNetworkConnection();
+                WorkOrderTitle.Text = ReceiverEmail;
+                return;
+            }
+            {
+                var companyId = string.IsNullOrWhiteSpace(AppDelegate.SharedPreferences.CompanyId) ? "0" : AppDelegate.SharedPreferences.CompanyId;
+                var isNetConnected = Reachability.IsInternetConnectionAvailable();
                 if (isNetConnected)
                 {
-                    var request = new AssignDropDownRequest()
-                    {
-                        FacilityId = FacilityId
-                    };
-
                     if (CheckGetWorkOrderSummaryCall)
                     {
-                        var workOrderSummaryResult = await _workOrderViewModal.GetWorkOrderSummaryAsync(Convert.ToInt32(companyId), WorkOrderId, Settings.LangId);
+                        var workOrderSummaryResult = await AppDelegate.DirectoryManager.GetWorkOrderSummary(WorkOrderId);
                         if (workOrderSummaryResult != null)
                         {
                             if (workOrderSummaryResult.IsSuccess)
@@ -86,7 +90,7 @@ namespace WorkOrder.iOS {
                             AddSomethingWentWrongView();
                     }
 
-                    var AssignedUserResult = await _workOrderViewModal.GetDropDownListAsync(Convert.ToInt32(companyId), LocalConstants.PanelType, request);
+                    var AssignedUserResult = await AppDelegate.DirectoryManager.GetAssignedUsersList(FacilityId);
                     if (AssignedUserResult != null)
                     {
                         if (AssignedUserResult.IsSuccess)
@@ -99,13 +103,14 @@ namespace WorkOrder.iOS {
                     else
                         AddSomethingWentWrongView();
 
-                    var isTechnicianResult = await _workOrderViewModal.GetIsTechnicianOrHasPermissionAsync(Convert.ToInt32(companyId), Settings.UserId, Settings.LangId, FacilityId);
+                    var isTechnicianResult = await AppDelegate.DirectoryManager.GetComapnyUser(companyId);
+                    var facilityUserResult = await AppDelegate.DirectoryManager.GetFacilityUser(FacilityId);
                     if (isTechnicianResult != null)
                     {
                         if (isTechnicianResult.IsSuccess)
                         {
-                            comapanyUserModel = isTechnicianResult.Data.ComapanyUserModel;
-                            facilityUserModel = isTechnicianResult.Data.FacilityUserModel;
+                            comapanyUserModel = isTechnicianResult.Data;
+                            facilityUserModel = facilityUserResult.Data;
                         }
                         else
                             AddSomethingWentWrongView();
@@ -116,51 +121,53 @@ namespace WorkOrder.iOS {
 
                     if (comapanyUserModel != null)
                     {
-                        var _adminResult = await _workOrderViewModal.IsAdminAsync(comapanyUserModel.CompanyId, comapanyUserModel.FacilityId, comapanyUserModel.UserId);
-                        if (_adminResult != null)
+                        // The signed-in user is an admin when the company's account owner.
+                        var _adminResult = comapanyUserModel.UserId == AppDelegate.SharedPreferences.NameId;
                         {
-                            if (_adminResult.IsSuccess)
                             {
-                                if (_adminResult.Data || (!(comapanyUserModel.IsTechnician)))
+                                if (_adminResult || (!(comapanyUserModel.IsTechnician)))
                                 {
                                     reportIssueEmailFieldDropdownImageWidthConstraint.Constant = 20;
                                     toLabel.Hidden = reportIssueEmailFieldDropdownImageWidthConstraint.Active = emailFieldDropdownImage.Hidden = false;
                                 }
                             }
                         }
-                        else
-                            AddSomethingWentWrongView();
                     }
                     else
                         AddSomethingWentWrongView();
 
                     if (facilityUserModel != null)
                     {
-                        if ((facilityUserModel.CanChangeTaskStatus == FacilityUserModelExtension.FacilityUserModelHasPermission) ||
-                            (facilityUserModel.CanCreateTask == FacilityUserModelExtension.FacilityUserModelHasPermission) ||
-                            (facilityUserModel.CanEditTask == FacilityUserModelExtension.FacilityUserModelHasPermission))
+                        // The facility's property manager may choose the recipients.
+                        if (facilityUserModel.Id == AppDelegate.SharedPreferences.NameId)
                         {
                             reportIssueEmailFieldDropdownImageWidthConstraint.Constant = 20;
                             toLabel.Hidden = reportIssueEmailFieldDropdownImageWidthConstraint.Active = emailFieldDropdownImage.Hidden = false;
                         }
                     }
-                    else
-                        AddSomethingWentWrongView();
-
-                    RemoveLoader();
+                    HideProgress();
                 }
                 else
                     AddNoInternetView();
             }
         }
 
-        private void EmailLabel_TouchUpInside()
+        private void EmailLabel_TouchUpInside(object sender, EventArgs e)
         {
             backGroundView = new UIView()
             {
                 BackgroundColor = UIColor.Black,
                 Alpha = 0.6f
             };
+            if (reportIssueEmailsListView == null)
+            {
+                selectedUsersList = new List<string>();
+                reportIssueEmailsListView = NSBundle.MainBundle.LoadNib("ReportIssueEmailsListView", this, null).GetItem<ReportIssueEmailsListView>(0);
+                reportIssueEmailsListView.CloseButtonTouchUpInside += EmailListView_CloseButtonTouchUpInside;
+                reportIssueEmailsListView.UpdateWatchersList(assignedUserList ?? new List<AssignedUserModel>(), selectedUsersList);
+                View.AddSubview(backGroundView);
+                View.AddSubview(reportIssueEmailsListView);
+            }
             backGroundView.Hidden = reportIssueEmailsListView.Hidden = toLabel.Hidden;
         }
 
@@ -175,28 +182,28 @@ namespace WorkOrder.iOS {
         }
         private void LoaderCancelButtonClick(object sender, EventArgs e)
         {
-            RemoveLoaderViews();
+            HideProgress();
         }
         private void AddNoInternetView()
         {
-            noInternetView = new View.NoInternetView(View.Frame, TryAgainButtonClicked);
+            noInternetView = new NoInternetView(View.Frame, TryAgainButtonClicked);
             View.AddSubview(noInternetView);
         }
         private async void TryAgainButtonClicked(object sender, EventArgs e)
         {
             RemoveNoInternetView();
-            ShowLoader();
+            ShowProgress(string.Empty);
             ViewDidLoad();
         }
         private void AddSomethingWentWrongView()
         {
-            somethingWentWrongView = new View.SomethingWentWrongView(View.Frame, SomethingWentWrongTryAgainButtonClicked);
+            somethingWentWrongView = new SomethingWentWrongView(View.Frame, SomethingWentWrongTryAgainButtonClicked);
             View.AddSubview(somethingWentWrongView);
         }
         private async void SomethingWentWrongTryAgainButtonClicked(object sender, EventArgs e)
         {
             RemoveSomethingWentWrongView();
-            ShowLoader();
+            ShowProgress(string.Empty);
             ViewDidLoad();
         }
 
@@ -251,6 +258,9 @@ namespace WorkOrder.iOS {
         UIButton CancelBtn { get; set; }
 
         [Outlet]
+        UIButton EmailLabel { get; set; }
+
+        [Outlet]
         [GeneratedCode ("iOS Designer", "1.0")]
         UIKit.UITextView DescriptionTextField { get; set; }
 
@@ -286,10 +296,15 @@ namespace WorkOrder.iOS {
         [GeneratedCode ("iOS Designer", "1.0")]
         async void SendEmailBtn_TouchedUp (UIButton sender)
         {
-            if (Methods.CheckNetwork())
+            if (Reachability.IsInternetConnectionAvailable())
             {
+                if (ReceiverEmail != null)
+                {
+                    await SendSingleEmail();
+                    return;
+                }
 
-                ShowLoader();
+                ShowProgress(string.Empty);
 
                 var selectedReceiver = new List<RecieverModel>();
                 if (assignedUserList.Count == 1)
@@ -322,7 +337,7 @@ namespace WorkOrder.iOS {
                 string reportIssueResult;
                 try
                 {
-                    reportIssueResult = await ApiServices.PostWebServicesDataAsync(Settings.ReportIssueEmail, new SendEmailModel()
+                    reportIssueResult = (await AppDelegate.DirectoryManager.SendEmail(new SendEmailModel()
                     {
                         Receivers = selectedReceiver,
 
@@ -332,7 +347,7 @@ namespace WorkOrder.iOS {
 
                         WorkOrderId = ((WorkOrderId == 0) ? null : WorkOrderId.ToString())
 
-                    });
+                    })).Data;
                 }
                 catch (Exception ex)
                 {
@@ -341,7 +356,7 @@ namespace WorkOrder.iOS {
                     #endregion
                 }
 
-                RemoveLoader();
+                HideProgress();
                 if (!string.IsNullOrEmpty(reportIssueResult))
                 {
                     string emailTime;
@@ -363,6 +378,33 @@ namespace WorkOrder.iOS {
                 }
                 DismissViewController(true, null);
             }
+        }
+
+        /// <summary>
+        /// Sends the one e-mail to ReceiverEmail from the signed-in user, then closes.
+        /// </summary>
+        async System.Threading.Tasks.Task SendSingleEmail()
+        {
+            ShowProgress(string.Empty);
+            var result = await AppDelegate.DirectoryManager.SendSingleEmail(new SendSingleEmailModel()
+            {
+                SenderName = AppDelegate.SharedPreferences.CreatorName,
+                SenderEmail = AppDelegate.SharedPreferences.CreatorEmail,
+                Receiver = ReceiverEmail,
+                Subject = SubjectTextField.Text,
+                Body = DescriptionTextField.Text
+            });
+            HideProgress();
+            SettingsChange(string.Empty, result.IsSuccess ? "Email sent" : "Send Email failed");
+            DismissViewController(true, null);
+        }
+
+        /// <summary>
+        /// Tells the user how the sending went, on the screen that stays once this one closes.
+        /// </summary>
+        void SettingsChange(string title, string message)
+        {
+            ActivityIndicator.ShowSuccessWithStatus(message);
         }
 
         private void RemoveNoInternetView()

@@ -22,7 +22,7 @@ namespace WorkOrderApi
     public class RecoverReq { public string Email; }
     public class ResetReq { public string Key, Secret, NewPassword, NewPasswordConfirm; }
     public class PasswordReq { public string CurrentPassword, NewPassword, ConfirmPassword; }
-    public class ProfileReq { public string FirstName, LastName, Email, Phone, TimeZone; }
+    public class ProfileReq { public string FirstName, LastName, Email, Phone, TimeZone; public bool? SendEmailNotification, SendInAppNotification; }
 
     public static partial class Program
     {
@@ -113,7 +113,8 @@ namespace WorkOrderApi
         {
             id = u.Id, userId = u.Id, firstName = u.FirstName, lastName = u.LastName, name = u.Name, email = u.Email, phone = u.Phone,
             role = u.Role, companyId = s.Company.Id, companyName = s.Company.Name, timeZone = u.TimeZone,
-            timeZoneOffset = s.TimeZoneOffset(u.TimeZone), profileImage = u.ProfileImage, createdOn = u.CreatedOn
+            timeZoneOffset = s.TimeZoneOffset(u.TimeZone), profileImage = u.ProfileImage, createdOn = u.CreatedOn,
+            sendEmailNotification = u.SendEmailNotification, sendInAppNotification = u.SendInAppNotification
         };
 
         /// <summary>Keeps an uploaded photo in memory and gives the URL that serves it.</summary>
@@ -181,6 +182,8 @@ namespace WorkOrderApi
                 u.Email = r.Email?.Trim() ?? u.Email;
                 u.Phone = r.Phone ?? u.Phone;
                 u.TimeZone = r.TimeZone ?? u.TimeZone;
+                u.SendEmailNotification = r.SendEmailNotification ?? u.SendEmailNotification;
+                u.SendInAppNotification = r.SendInAppNotification ?? u.SendInAppNotification;
                 return Results.Json(Profile(s, u));
             });
             api.MapPost("/Account/change-password", (HttpContext c, PasswordReq r) =>

@@ -21,6 +21,7 @@ namespace WorkOrderApi
         public string Id, Email, Password, FirstName, LastName, Phone, Role, TimeZone, ProfileImage, ResetKey, ResetSecret;
         public List<int> FacilityIds = new List<int>();
         public bool NeedsPasswordReset, IsInactive;
+        public bool SendEmailNotification = true, SendInAppNotification = true;
         public DateTime CreatedOn;
         public string Name => FirstName + " " + LastName;
     }

@@ -33,7 +33,7 @@ namespace WorkOrder.iOS.TableCell
 
         [Outlet]
         [GeneratedCode("iOS Designer", "1.0")]
-        private UIButton CheckboxButton { set; get; }
+        internal UIButton CheckboxButton { set; get; }
 
         [Outlet]
         [GeneratedCode("iOS Designer", "1.0")]

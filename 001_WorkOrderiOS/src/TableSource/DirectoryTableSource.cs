@@ -1,6 +1,7 @@
 using Foundation;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UIKit;
 using MessageUI;
 using WorkOrder.Models;
@@ -71,23 +72,44 @@ namespace WorkOrder.iOS.TableSource
             directoryViewController.NavigationController.PushViewController(directoryDetailPageViewController, true);
         }
 
+        public override nint RowsInSection(UITableView tableview, nint section)
+        {
+            return directoryList?.Count ?? 0;
+        }
+
+        /// <summary>
+        /// A vendor's row: name, type and phone, with its call and e-mail buttons.
+        /// </summary>
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var cell = (DirectoryTableViewCell)tableView.DequeueReusableCell("DirectoryTableViewCell");
+            var vendor = directoryList[indexPath.Row];
+            cell.Title = vendor.Name;
+            cell.DirectoryDescription = string.Join(" | ", new[] { vendor.Type, vendor.Email, vendor.CellPhone }.Where(text => !string.IsNullOrEmpty(text)));
+            cell.ProfileImageView = null;
+            cell.Tag = indexPath.Row;
+            cell.CallBtnTouchedUp = (sender, e) => CallButtonTouchUpInside(cell, e);
+            cell.EmailBtnTouchedUp = (sender, e) => EmailButtonTouchUpInside(cell, e);
+            return cell;
+        }
+
         #endregion
         #region TableviewEvents
 
         /// <summary>
-        /// The button's Tag holds the row index into directoryList, so tags must be reset whenever
-        /// the list changes.
+        /// The sender (the row's cell) has the row index into directoryList as its Tag, so tags
+        /// must be reset whenever the list changes.
         /// </summary>
         private void EmailButtonTouchUpInside(object sender, EventArgs e)
         {
-            var buttonTag = ((UIButton)sender).Tag;
+            var buttonTag = ((UIView)sender).Tag;
             var vendorDetailModel = directoryList[(int)buttonTag];
             GeneralUtility.ComposeMailPresentingViewController(new MFMailComposeViewController(), directoryViewController, vendorDetailModel.Email);
         }
 
         private void CallButtonTouchUpInside(object sender, EventArgs e)
         {
-            var buttonTag = ((UIButton)sender).Tag;
+            var buttonTag = ((UIView)sender).Tag;
             var vendorDetailModel = directoryList[(int)buttonTag];
             vendorDetailModel.CellPhone.SanitizeNumber().CallNumber();
         }
@@ -105,30 +127,19 @@ namespace WorkOrder.iOS.TableSource
                 cell.SeparatorInset = new UIEdgeInsets(0, 0, 0, (float)(UIScreen.MainScreen.Bounds.Width));
             }
             // Paging runs only when no load is already in progress and the search field is empty,
-            // so filtered results never fetch more pages.
-            if (!directoryViewController.directoryList.IsLoading)
+            // so filtered results never fetch more pages. The last row fetches the next page while
+            // the server holds more vendors than the list.
+            if (!directoryViewController.IsLoadingPage)
             {
                 await Task.Delay(10);
-                if (directoryList != null && directoryList.Count > 0 && String.IsNullOrEmpty(directoryViewController.searchTextField.Text))
+                if (directoryList != null && directoryList.Count > 0 && String.IsNullOrEmpty(directoryViewController.SearchTextField.Text))
                 {
-                    int index = directoryList.FindIndex((obj) =>
-                     {
-                         return obj.VendorId == directoryViewController.directoryList.VendorId;
-                     });
-
-                     // Fetches the next page when the found vendor is the last row and the local
-                     // list is longer than the count in the controller's directoryList. The next
-                     // start index is index + 1, so a 20-row list passes 20.
-                     if (index + 1 == directoryList.Count && directoryList.Count > directoryViewController.directoryList.Count)
+                    if (indexPath.Row + 1 == directoryList.Count && directoryList.Count < directoryViewController.FilteredRecord)
                     {
-                       await directoryViewController.RefreshDirecotryListData(directoryViewController.DirectoryPageModel.Radius, directoryViewController.DirectoryPageModel.Longitude, directoryViewController.DirectoryPageModel.Latitude, index + 1);
+                       await directoryViewController.GetAllDirectories(FilterModel.DirectoryFilterModel, directoryList.Count);
                     }
                 }
             }
-            // Always runs, so the indicator is dismissed and loading is cleared even when no page
-            // is requested.
-            directoryViewController.DismissActivityIndicator();
-            directoryViewController.directoryList.IsLoading = false;
         }
         #endregion
     }

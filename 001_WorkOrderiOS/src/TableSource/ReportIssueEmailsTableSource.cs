@@ -26,6 +26,25 @@ namespace WorkOrder.iOS.TableSource
             this.reportIssueEmailsList = emailsLists;
         }
 
+        public override nint RowsInSection(UITableView tableview, nint section)
+        {
+            return reportIssueEmailsList?.Count ?? 0;
+        }
+
+        /// <summary>
+        /// A user's row: name and e-mail, checked when the user is picked.
+        /// </summary>
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var cell = (WatchersTableViewCell)tableView.DequeueReusableCell(WatchersTableViewCell.Key);
+            var user = reportIssueEmailsList[indexPath.Row];
+            var picked = selectedEmailsList.Contains(user.Id);
+            cell.WatchersName = $"{user.FirstName} {user.LastName} <{user.Email}>";
+            cell.SelectImg.Hidden = !picked;
+            cell.Accessory = picked ? UITableViewCellAccessory.Checkmark : UITableViewCellAccessory.None;
+            return cell;
+        }
+
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
         {
             tableView.DeselectRow(indexPath, true);
@@ -47,6 +66,7 @@ namespace WorkOrder.iOS.TableSource
                     this.selectedEmailsList.Remove(reportIssueEmailsList[indexPath.Row].Id);
                 }
             }
+            tableView.ReloadData();
         }
     }
 }

@@ -12,6 +12,7 @@ using WorkOrder.iOS.Controls;
 using WorkOrder.Models;
 using WorkOrder.Resx;
 using WorkOrder.Services;
+using WorkOrder.iOS.Helpers;
 using WorkOrder.ViewModels;
 using static WorkOrder.Core.Helpers.ServiceConstants;
 
@@ -27,7 +28,7 @@ namespace WorkOrder.iOS.ViewControllers
 
 		bool notesButtonClick = false;
 
-		public DirectoryDetailPageViewController() : base(nameof(DirectoryDetailPageViewController), null)
+		public DirectoryDetailPageViewController() : base()
 		{
 		}
 
@@ -35,13 +36,22 @@ namespace WorkOrder.iOS.ViewControllers
 		/// The property is write-only. It must be set before the controller appears, because
 		/// Initialize reads it and passes it on to the notes screen.
 		/// </summary>
+		public bool IsVendorAddressAvailable { get; set; }
+
+		/// <summary>
+		/// The vendor's id as the lists hand it on; the same as DirectoryId.
+		/// </summary>
+		public string VendorId {
+			set {directoryId = Convert.ToInt32(value);}
+		}
+
 		public int DirectoryId {
 			set {directoryId = value;}
 		}
 		
 		public override void ViewDidLoad()
 		{
-			TrackPage(nameof(DirectoryDetailPageViewController));
+			Analytics.TrackEvent(nameof(DirectoryDetailPageViewController));
 			base.ViewDidLoad();
 		}
 
@@ -65,7 +75,7 @@ namespace WorkOrder.iOS.ViewControllers
 		/// </summary>
 		private async void TryAgainButtonClicked(object sender, EventArgs e)
 		{
-			UserDialogs.Instance.ShowLoading(string.Empty);
+			ShowProgress(string.Empty);
 			await Task.Delay(1000);
 			if (IsNetConnected)
 			{
@@ -74,8 +84,8 @@ namespace WorkOrder.iOS.ViewControllers
 			}
 			else
 			{
-				UserDialogs.Instance.HideLoading();
-				UserDialogs.Instance.Alert(Alerts.AlertMessage_NoInternet);
+				HideProgress();
+				ShowMessage(string.Empty, I18N.NoInternetError, null);
 			}
 		}
 
@@ -86,17 +96,17 @@ namespace WorkOrder.iOS.ViewControllers
 		/// </summary>
 		public override async void ViewDidAppear(bool animated)
 		{
-			UserDialogs.Instance.ShowLoading(string.Empty);
+			ShowProgress(string.Empty);
 			await Task.Delay(2000);
 			base.ViewDidAppear(animated);
-			UserDialogs.Instance.ShowLoading(string.Empty, MaskType.Black);
+			ShowProgress(string.Empty);
 			Initialize();
 		}
 
 		private void LoaderCancelButtonClick(object sender, EventArgs e)
 		{
-			UserDialogs.Instance.ShowLoading(string.Empty);
-			DependencyService.Get<IConnectivityService>().CancelMethods();
+			ShowProgress(string.Empty);
+			CancellationTokenSource?.Cancel();
 		}
 
 		/// <summary>
@@ -127,7 +137,7 @@ namespace WorkOrder.iOS.ViewControllers
 		/// </summary>
 		private async void SomethingWentWrongTryAgainButtonClicked(object sender, EventArgs e)
 		{
-			UserDialogs.Instance.ShowLoading(string.Empty);
+			ShowProgress(string.Empty);
 			await Task.Delay(1000);
 			if (IsNetConnected)
 			{
@@ -136,50 +146,50 @@ namespace WorkOrder.iOS.ViewControllers
 			}
 			else
 			{
-				UserDialogs.Instance.HideLoading();
-				UserDialogs.Instance.Alert(Alerts.AlertMessage_NoInternet);
+				HideProgress();
+				ShowMessage(string.Empty, I18N.NoInternetError, null);
 			}
 		}
 
 		private async void Initialize()
 		{
 			// Only a timeout or no-internet result is handled before Success is checked.
-			var result = await DependencyService.Get<IDirectoryService>().GetDirectoryDetail(directoryId);
+			var result = await AppDelegate.DirectoryManager.GetDirectoryDetail(directoryId);
 
 			if (result.ServiceError == RestResultErrorTypes.TimeOutResult)
 			{
-				UserDialogs.Instance.HideLoading();
-				UserDialogs.Instance.Alert(Alerts.RequestTimedOut);
+				HideProgress();
+				ShowMessage(string.Empty, I18N.SomethingWentWrong, null);
 				return;
 			}
 			if (result.ServiceError == RestResultErrorTypes.NoInternet)
 			{
 				AddNoInternetView();
-				UserDialogs.Instance.HideLoading();
-				UserDialogs.Instance.Alert(Alerts.AlertMessage_NoInternet);
+				HideProgress();
+				ShowMessage(string.Empty, I18N.NoInternetError, null);
 				return;
 			}
-			if (result.Success == true)
+			if (result.IsSuccess == true)
 			{
-				UserDialogs.Instance.HideLoading();
+				HideProgress();
 
 				directoryDetailModel = result.Data;
 				if (directoryDetailModel != null)
 				{
 					// Facilities are fetched for the contact's ClientId and are later matched
 					// against AssignedFacilityIds.
-					var facilityResult = await DependencyService.Get<IFacilityService>().GetFacilities(directoryDetailModel.ClientId);
+					var facilityResult = await AppDelegate.WorkOrderManager.GetWorkOrderFacilities(directoryDetailModel.ClientId.ToString());
 					if (facilityResult.ServiceError == RestResultErrorTypes.TimeOutResult)
 					{
-						UserDialogs.Instance.HideLoading();
-						UserDialogs.Instance.Alert(Alerts.RequestTimedOut);
+						HideProgress();
+						ShowMessage(string.Empty, I18N.SomethingWentWrong, null);
 						return;
 					}
 					if (facilityResult.ServiceError == RestResultErrorTypes.NoInternet)
 					{
 						AddNoInternetView();
-						UserDialogs.Instance.HideLoading();
-						UserDialogs.Instance.Alert(Alerts.AlertMessage_NoInternet);
+						HideProgress();
+						ShowMessage(string.Empty, I18N.NoInternetError, null);
 						return;
 					}
 					facilitiesList = facilityResult.Data;
@@ -258,7 +268,7 @@ namespace WorkOrder.iOS.ViewControllers
 				{
 					// If the single id matches no facility, FirstOrDefault gives null and the text
 					// view is left empty.
-					facilityAssociatedTextView.Text = facilitiesList.Where(f => { return f.FacilityId == directoryDetailModel.AssignedFacilityIds[0]; }).Select(fl => { return fl.FacilityName; }).FirstOrDefault();
+					facilityAssociatedTextView.Text = facilitiesList.Where(f => { return f.Id == directoryDetailModel.AssignedFacilityIds[0]; }).Select(fl => { return fl.Name; }).FirstOrDefault();
 					facilityAssociatedTextView.TextColor = Colors.TextFieldText;
 				}
 				else if (directoryDetailModel.AssignedFacilityIds.Length > 1)
@@ -267,7 +277,7 @@ namespace WorkOrder.iOS.ViewControllers
 					// 7] matching "North" and "South" give "North, South". An id with no matching
 					// facility yields null, which string.Join writes as an empty entry, giving
 					// something like "North, ".
-					facilityAssociatedTextView.Text = string.Join(", ", directoryDetailModel.AssignedFacilityIds.ToList().Select(assignedFacilityId => facilitiesList.Where(f => f.FacilityId == assignedFacilityId).Select(fl => fl.FacilityName).FirstOrDefault()).ToArray());
+					facilityAssociatedTextView.Text = string.Join(", ", directoryDetailModel.AssignedFacilityIds.ToList().Select(assignedFacilityId => facilitiesList.Where(f => f.Id == assignedFacilityId).Select(fl => fl.Name).FirstOrDefault()).ToArray());
 					facilityAssociatedTextView.TextColor = Colors.TextFieldText;
 				}
 
@@ -289,11 +299,11 @@ namespace WorkOrder.iOS.ViewControllers
 				// As with attachments, the thumbnail URL wins over the full avatar URL. The
 				// placeholder icon shows until the download finishes.
 				var urlString = result.Data.AvatarThumbnailUrl ?? result.Data.AvatarUrl;
-				UrlString imageUrl = new UrlString(urlString);
+				NSUrl imageUrl = urlString == null ? null : new NSUrl(urlString);
 				if (imageUrl != null)
 				{
 					UIImage profileIcon = null;
-					var image = DependencyService.Get<IIconManager>().PlaceholderIcon;
+					var image = UIImage.FromBundle("placeholder").CGImage;
 					if (image != null)
 					{
 						profileIcon = new UIImage(image);
@@ -326,11 +336,11 @@ namespace WorkOrder.iOS.ViewControllers
 				// The thumbnail is preferred, and the full URL is used only when no thumbnail URL
 				// is present.
 				var urlString = attachment.AttachmentThumbnailUrl ?? attachment.AttachmentUrl;
-				var attachmentUrl = new UrlString(urlString);
+				var attachmentUrl = urlString == null ? null : new NSUrl(urlString);
 				if (attachmentUrl != null)
 				{
 					UIImage previewImage = null;
-					var image = DependencyService.Get<IIconManager>().PlaceholderIcon;
+					var image = UIImage.FromBundle("placeholder").CGImage;
 					if (image != null)
 					{
 						previewImage = new UIImage(image);
@@ -368,8 +378,8 @@ namespace WorkOrder.iOS.ViewControllers
 		/// </summary>
 		private void NavigateToAddNotesViewController()
 		{
-			var viewController = new AddNotesViewController();
-			viewController.DirectoryId = directoryId;
+			var viewController = new WorkOrderNotesViewController();
+			viewController.EntityId = directoryId;
 			// The flag is set before the push because pushing triggers ViewWillDisappear, which
 			// reads it to decide whether to keep the shared details list.
 			notesButtonClick = true;

@@ -58,7 +58,7 @@ namespace WorkOrder.iOS.Views
         public override void AwakeFromNib()
         {
             base.AwakeFromNib();
-            directoryFilterTableSource = new DirectoryFilterTableSource();
+            directoryFilterTableSource = new DirectoryFilterTableSource(vendorTypesList);
             // Rows are fixed at 53 points and scrolling is off, so every vendor type must fit in
             // the table's height. For example, 6 types need 318 points.
             FilterTypeTableView.RowHeight = 53;
@@ -74,6 +74,16 @@ namespace WorkOrder.iOS.Views
 			this.directoryFilterTableSource.UpdateData(vendorTypesList);
 			FilterTypeTableView.ReloadData();
             
+        }
+
+        public UIButton FilterResetButton => ResetButton;
+
+        /// <summary>
+        /// Closes the popup.
+        /// </summary>
+        public void HidePopUp(int duration, bool animated)
+        {
+            Hidden = true;
         }
 
         [Action("ApplyFilterButton_TouchUpInside:")]

@@ -28,17 +28,19 @@ namespace WorkOrder.iOS.Views
             base.AwakeFromNib();
         }
 
+        partial void CloseButton_TouchUpInside(UIButton sender)
+        {
+            CloseButtonTouchUpInside?.Invoke(this, EventArgs.Empty);
+        }
+
         public void UpdateWatchersList(List<AssignedUserModel> assignedUsersList, List<string> selectedWatchersList)
         {
-            // Each user becomes a fresh model whose last argument marks them as already watching
-            // when their email is in the selected list. A null selected list leaves everyone
-            // unmarked. The match is on exact email text.
-            var watchersList = assignedUsersList.Select(x => new AssignedUserModel(x.UserGuid, x.UserEmail, DALConstants.ReportIssueWatchersNotFound, x.SelectedUserType, (selectedWatchersList != null && selectedWatchersList.Contains(x.UserEmail)) ? DALConstants.ReportIssueWatchersFound : DALConstants.ReportIssueWatchersNotFound)).ToList();
+            // The rows show as picked the users whose ids are in the selected list; the table
+            // source adds and removes ids in that same list.
+            var watchersList = assignedUsersList.ToList();
             // A new table source is built on every call. Its event handlers are attached only to
             // this new instance.
-            reportIssueEmailsTableSource = new ReportIssueEmailsTableSource(watchersList);
-            reportIssueEmailsTableSource.ShowHideOverlappingContainer += HandlerNotifyShowHideOverlappingContainer;
-            reportIssueEmailsTableSource.SelectedWatchers += HandlerSelectedWatchers;
+            reportIssueEmailsTableSource = new ReportIssueEmailsTableSource(watchersList, selectedWatchersList);
             optionsTableView.Source = reportIssueEmailsTableSource;
             optionsTableView.SeparatorStyle = UITableViewCellSeparatorStyle.None;
             // Reload only after the source is set, so that the table shows the rebuilt list.

@@ -6,6 +6,8 @@ namespace WorkOrder.Models
     public class DirectoryDataListModel
     {
         public int VendorId { get; set; }
+        public string Name { get; set; }
+        public string Type { get; set; }
         public string Email { get; set; }
         public string CellPhone { get; set; }
     }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace WorkOrder.Models
 {
     /// <summary>
@@ -18,5 +20,8 @@ namespace WorkOrder.Models
         public string InsurancePolicyNumber { get; set; }
         public string ExpirationDate { get; set; }
         public int[] AssignedFacilityIds { get; set; }
+        public List<DirectoryDetailAttachment> Attachments { get; set; }
+        public string AvatarUrl { get; set; }
+        public string AvatarThumbnailUrl { get; set; }
     }
 }

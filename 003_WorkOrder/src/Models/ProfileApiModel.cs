@@ -6,6 +6,19 @@ namespace WorkOrder.Models
     public class ProfileApiModel
     {
         public string TimeZoneOffset { get; set; }
+        public string Id { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string Name { get; set; }
+        public string Email { get; set; }
+        public string Phone { get; set; }
+        /// <summary>
+        /// The standard name of the user's time zone, as the time-zone list gives it.
+        /// </summary>
+        public string TimeZone { get; set; }
+        public string ProfileImage { get; set; }
+        public bool SendEmailNotification { get; set; }
+        public bool SendInAppNotification { get; set; }
 
         // The reset-password request of the iOS app.
         public string Key { get; set; }
