@@ -86,5 +86,17 @@ namespace WorkOrder.iOS.Controls
     public partial class FloatLabeledTextField
     {
         public UIFont LabelFont { get; set; }
+
+        public UIColor BorderColor
+        {
+            get => LineColor;
+            set => LineColor = value;
+        }
+
+        public UIColor SelectedTitleColor
+        {
+            get => SelectedPlaceholderColor;
+            set => SelectedPlaceholderColor = value;
+        }
     }
 }

@@ -28,6 +28,11 @@ namespace WorkOrder.iOS
             public string Text => category.Name;
 
             public string Category => category.Name;
+
+            /// <summary>
+            /// The colour code the category's icon is drawn in.
+            /// </summary>
+            public string Color => Constants.Name.GreyColor;
         }
     }
 }

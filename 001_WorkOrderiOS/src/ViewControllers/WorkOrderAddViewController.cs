@@ -17,6 +17,8 @@ using WorkOrder.Services;
 using WorkOrder_iOS;
 using CoreAnimation;
 using CoreGraphics;
+using static WorkOrder.iOS.Helpers.Reachability;
+using ThemePickerView = WorkOrder.iOS.Controls.DropDownTextField;
 
 namespace WorkOrder.iOS.ViewControllers
 {
@@ -60,7 +62,7 @@ namespace WorkOrder.iOS.ViewControllers
         AddWorkOrderCategoriesList selectedCategory;
         public async override void ViewDidLoad()
         {
-            workOrderNotificationsView = new WorkOrderAddEditNotificationsView();
+            workOrderNotificationsView = NSBundle.MainBundle.LoadNib("WorkOrderAddEditNotificationsView", this, null).GetItem<WorkOrderAddEditNotificationsView>(0);
             workOrderNotificationsView.CloseNotificationView += WorkOrderNotificationsView_CloseNotificationView;
             FollowUpAssigneeInstrictionTextView.Layer.BorderWidth = .10f;
             FollowUpAssigneeInstrictionTextView.Layer.CornerRadius = 5;
@@ -72,6 +74,7 @@ namespace WorkOrder.iOS.ViewControllers
             dueDateDatePickerView.Mode = UIDatePickerMode.DateAndTime;
 
             base.ViewDidLoad();
+            WireFields();
             backGroundView = new UIView { BackgroundColor = Colors.BackgroundColor };
             View.InsertSubviewBelow(backGroundView, View.Subviews[View.Subviews.Length - 4]);
             SetFonts();
@@ -100,19 +103,13 @@ namespace WorkOrder.iOS.ViewControllers
             {
                 ShowLoader();
                 //Get Assignee 
-                var filterPayload = new AssigneesFilterPayload();
-                filterPayload.userId = 0;
-                if (DataManager.GetWorkOrderFilterDecription != null)
-                {
-                    filterPayload.filterCondition = DataManager.GetWorkOrderFilterDecription;
-                }
-                var restResult = await RestService.GetData<List<AddWorkOrderAssigneesList>>(Constants.AppendGetFilterAssigneesUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(filterPayload));
-                if (restResult.ResultType == RestResultType.Success)
+                var restResult = await AssigneesOfFacility(SelectedFacilityId());
+                if (restResult.IsSuccess)
                 {
                     _ = GetFacilitiesAsync();
                     _ = DeleteAllTempAttachments();
                     assigneesList = new List<DropdownModel>();
-                    addWorkOrderAssigneesLists = restResult.ResultValue;
+                    addWorkOrderAssigneesLists = restResult.Data;
                     addWorkOrderAssigneesLists = addWorkOrderAssigneesLists.OrderBy(x => x.Name).ToList();
                     if (addWorkOrderWatchersLists == null)
                         addWorkOrderWatchersLists = addWorkOrderAssigneesLists.ToList<AddWorkOrderAssigneesList>();
@@ -124,27 +121,21 @@ namespace WorkOrder.iOS.ViewControllers
                     }
                     SetFollowUpAssigneeDropdown(followUpAssigneesList);
                 }
-                //Get Category
-                CategoryPayload categoryPayloadModel = new CategoryPayload();
-                categoryPayloadModel.labelName = "CATEGORIES";
-                var restResultForCategory = await RestService.GetData<List<AddWorkOrderCategoriesList>>(Constants.AppendGetCategoryUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(categoryPayloadModel));
-                if (restResultForCategory.ResultType == RestResultType.Success && restResultForCategory.Success)
+                var restResultForCategory = await AppDelegate.WorkOrderManager.GetWorkOrderCategories(AppDelegate.SharedPreferences.CompanyId, false, true);
+                if (restResultForCategory.IsSuccess)
                 {
-                    addWorkOrderCategoryList = restResultForCategory.ResultValue;
+                    addWorkOrderCategoryList = restResultForCategory.Data;
                     categoryList = new List<CategoryDropdownModel>();
                     addWorkOrderCategoryList = addWorkOrderCategoryList.OrderBy(x => x.Text).ToList();
-                    var loggedInCategories = DataManager.GetUser.EnvironmentConfigurations._workOrder.Categories;
-                    loggedInCategories = loggedInCategories.OrderBy(x => x.Name).ToList();
-                    foreach (CategoriesAssignee loggedInCategory in loggedInCategories)
+                    foreach (var user in addWorkOrderCategoryList)
                     {
-                        var user = addWorkOrderCategoryList.Where(x => x.CategoryId == loggedInCategory.Value.ToInteger()).FirstOrDefault();
                         if (user != null)
                         {
                             CategoryDropdownModel itemToAdd = new CategoryDropdownModel() { Code = user.CategoryId.ToString(), Name = user.Text, Color = user.Color };
                             categoryList.Add(itemToAdd);
                         }
                     }
-                    var workOrderFilterModel = DataManager.GetWorkOrderFilterModelData;
+                    var workOrderFilterModel = GetWorkOrderFilterModelData;
                     if (workOrderFilterModel != null)
                     {
                         if (workOrderFilterModel.FilterCategoryId > 0)
@@ -160,55 +151,24 @@ namespace WorkOrder.iOS.ViewControllers
                             }
                         }
                     }
-                    SetFullData.WorkOrderCategoriesList = restResultForCategory.ResultValue;
+                    WorkOrderCategoriesList = restResultForCategory.Data;
                 }
-                else if (restResultForCategory.StatusCode == HttpStatusCode.NotFound)
+                else if (restResultForCategory.StatusCode == (int)HttpStatusCode.NotFound)
                 {
                     AddSomethingWentWrongView();
                 }
-                else if (restResultForCategory.StatusCode == HttpStatusCode.Forbidden)
+                else if (restResultForCategory.StatusCode == (int)HttpStatusCode.Forbidden)
                 {
-                    TokenExpireHelper.TokenExpireLogout();
+                    TokenExpireLogout();
                 }
             }
             else
             {
-                //Get Category Name If No Internet
-                var user = DataManager.GetLoginUser();
-                var restResult = JsonService.Deserialize<RestResult<List<AddWorkOrderCategoriesList>>>(user.WorkOrderCategoriesListStoredKey);
-                addWorkOrderCategoryList = restResult.ResultValue;
-                categoryList = new List<CategoryDropdownModel>();
-                addWorkOrderCategoryList = addWorkOrderCategoryList.OrderBy(x => x.Text).ToList();
-                var loggedInCategories = DataManager.GetUser.EnvironmentConfigurations._workOrder.Categories;
-                loggedInCategories = loggedInCategories.OrderBy(x => x.Name).ToList();
-                foreach (CategoriesAssignee loggedInCategory in loggedInCategories)
-                {
-                    var userCategory = addWorkOrderCategoryList.Where(x => x.CategoryId == loggedInCategory.Value.ToInteger()).FirstOrDefault();
-                    if (userCategory != null)
-                    {
-                        CategoryDropdownModel itemToAdd = new CategoryDropdownModel() { Code = userCategory.CategoryId.ToString(), Name = userCategory.Text, Color = userCategory.Color };
-                        categoryList.Add(itemToAdd);
-                    }
-                }
-                var workOrderFilterModel = DataManager.GetWorkOrderFilterModelData;
-                if (workOrderFilterModel != null)
-                {
-                    if (workOrderFilterModel.FilterCategoryId > 0)
-                    {
-                        CategoryDropdownModel categoryFilter = new CategoryDropdownModel();
-                        categoryFilter = categoryList.Where(x => x.Code == workOrderFilterModel.FilterCategoryId.ToString()).FirstOrDefault();
-                        if (categoryFilter != null)
-                        {
-                            CategoryDropdownModel itemToRemove = new CategoryDropdownModel() { Code = workOrderFilterModel.FilterCategoryId.ToString(), Name = workOrderFilterModel.FilterCategory, Color = categoryFilter.Color };
-                            categoryList.Remove(itemToRemove);
-                            CategoryDropdownModel itemToAdd = new CategoryDropdownModel() { Code = workOrderFilterModel.FilterCategoryId.ToString(), Name = workOrderFilterModel.FilterCategory, Color = categoryFilter.Color };
-                            categoryList.Insert(0, itemToAdd);
-                        }
-                    }
-                }
+                AddNoInternetView();
             }
-            selectedCategory = DataManager.GetSelectedCategory;
-            if (DataManager.WorkOrderSelectedModelData != null)
+            SetCategoryDropdown();
+            selectedCategory = GetSelectedCategory;
+            if (WorkOrderSelectedModelData != null)
             {
                 CategoryDropdownModel model = new CategoryDropdownModel();
                 if (selectedCategory != null)
@@ -217,27 +177,26 @@ namespace WorkOrder.iOS.ViewControllers
                 }
                 CategoryTextFiled.Text = model != null ? model.Name : selectedCategory.Text;
                 this.CategoryTextFiled.LeftViewImage = Controls.IconFont.DrawTextIconImage("\xf02c", Constants.Color(model != null ? model.Color : selectedCategory.Color));
-                titleTextField.Text = DataManager.WorkOrderSelectedModelData.WorkOrderTitle;
+                titleTextField.Text = WorkOrderSelectedModelData.WorkOrderTitle;
                 assigneeFieldUnderlineImage.Hidden = true;
                 assignToFieldDropdownImage.Hidden = true;
                 assignToTextField.Font = UIFont.SystemFontOfSize(UIFont.SystemFontSize, UIFontWeight.Regular);
                 assignToTextField.TextColor = UIColor.Black;
                 assignToFieldIconImage.Hidden = true;
-                assignToTextField.Text = DataManager.WorkOrderSelectedModelData.AssigneeName;
+                assignToTextField.Text = WorkOrderSelectedModelData.AssigneeName;
             }
         }
 
         void FollowUpAssigneeInstrictionTextView_Changed(object sender, EventArgs e)
         {
             NSRange range = new NSRange(Instructions.Length - 1, 0);
-            lblFollowUpAssigneeInstruction.AdjustsFontSizeToFitWidth = false;
             lblFollowUpAssigneeInstruction.ScrollRangeToVisible(range);
         }
         private void TextChangedEvent(NSNotification notifcation)
         {
-            if (notifcation.Object is UITextField && (notifcation.Object as UITextField).Tag == 0)
+            if (notifcation.Object is FloatLabeledTextField && (notifcation.Object as UITextField).Tag == 0)
             {
-                var notification = notifcation.Object as UITextField;
+                var notification = notifcation.Object as FloatLabeledTextField;
                 if (!string.IsNullOrEmpty(notification.Text))
                 {
                     notification.BorderColor = Constants.Color(Colors.BorderColor);
@@ -271,18 +230,12 @@ namespace WorkOrder.iOS.ViewControllers
             {
                 ShowLoader();
                 //Get Assignee 
-                var filterPayload = new AssigneesFilterPayload();
-                filterPayload.userId = 0;
-                if (DataManager.GetWorkOrderFilterDecription != null)
-                {
-                    filterPayload.filterCondition = DataManager.GetWorkOrderFilterDecription;
-                }
-                var restResult = await RestService.GetData<List<AddWorkOrderAssigneesList>>(Constants.AppendGetFilterAssigneesUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(filterPayload));
-                if (restResult.ResultType == RestResultType.Success)
+                var restResult = await AssigneesOfFacility(SelectedFacilityId());
+                if (restResult.IsSuccess)
                 {
                     _ = GetFacilitiesAsync();
                     assigneesList = new List<DropdownModel>();
-                    addWorkOrderAssigneesLists = restResult.ResultValue;
+                    addWorkOrderAssigneesLists = restResult.Data;
                     addWorkOrderAssigneesLists = addWorkOrderAssigneesLists.OrderBy(x => x.Name).ToList();
                     if (addWorkOrderWatchersLists == null)
                         addWorkOrderWatchersLists = addWorkOrderAssigneesLists.ToList<AddWorkOrderAssigneesList>();
@@ -294,27 +247,21 @@ namespace WorkOrder.iOS.ViewControllers
                     }
                     SetFollowUpAssigneeDropdown(followUpAssigneesList);
                 }
-                //Get Category
-                CategoryPayload categoryPayloadModel = new CategoryPayload();
-                categoryPayloadModel.labelName = "CATEGORIES";
-                var restResultForCategory = await RestService.GetData<List<AddWorkOrderCategoriesList>>(Constants.AppendGetCategoryUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(categoryPayloadModel));
-                if (restResultForCategory.ResultType == RestResultType.Success)
+                var restResultForCategory = await AppDelegate.WorkOrderManager.GetWorkOrderCategories(AppDelegate.SharedPreferences.CompanyId, false, true);
+                if (restResultForCategory.IsSuccess)
                 {
-                    addWorkOrderCategoryList = restResultForCategory.ResultValue;
+                    addWorkOrderCategoryList = restResultForCategory.Data;
                     categoryList = new List<CategoryDropdownModel>();
                     addWorkOrderCategoryList = addWorkOrderCategoryList.OrderBy(x => x.Text).ToList();
-                    var loggedInCategories = DataManager.GetUser.EnvironmentConfigurations._workOrder.Categories;
-                    loggedInCategories = loggedInCategories.OrderBy(x => x.Name).ToList();
-                    foreach (CategoriesAssignee loggedInCategory in loggedInCategories)
+                    foreach (var user in addWorkOrderCategoryList)
                     {
-                        var user = addWorkOrderCategoryList.Where(x => x.CategoryId == loggedInCategory.Value.ToInteger()).FirstOrDefault();
                         if (user != null)
                         {
                             CategoryDropdownModel itemToAdd = new CategoryDropdownModel() { Code = user.CategoryId.ToString(), Name = user.Text, Color = user.Color };
                             categoryList.Add(itemToAdd);
                         }
                     }
-                    var workOrderFilterModel = DataManager.GetWorkOrderFilterModelData;
+                    var workOrderFilterModel = GetWorkOrderFilterModelData;
                     if (workOrderFilterModel != null)
                     {
                         if (workOrderFilterModel.FilterCategoryId > 0)
@@ -330,7 +277,7 @@ namespace WorkOrder.iOS.ViewControllers
                             }
                         }
                     }
-                    SetFullData.WorkOrderCategoriesList = restResultForCategory.ResultValue;
+                    WorkOrderCategoriesList = restResultForCategory.Data;
                     if ((this.uploadedImages.Count == this.addedImagesList.Count) && JTMaterialSpinnerView != null)
                     {
                         CreateWorkOrderWithoutImage();
@@ -341,7 +288,7 @@ namespace WorkOrder.iOS.ViewControllers
                         CreateWorkOrder();
                     }
                 }
-                else if (restResultForCategory.StatusCode == HttpStatusCode.NotFound)
+                else if (restResultForCategory.StatusCode == (int)HttpStatusCode.NotFound)
                 {
                     AddSomethingWentWrongView();
                     ActivityLabel.Hidden = true;
@@ -356,9 +303,9 @@ namespace WorkOrder.iOS.ViewControllers
                     this.watchersLabel.UserInteractionEnabled = true;
                     this.HideLoader();
                 }
-                else if (restResultForCategory.StatusCode == HttpStatusCode.Forbidden)
+                else if (restResultForCategory.StatusCode == (int)HttpStatusCode.Forbidden)
                 {
-                    TokenExpireHelper.TokenExpireLogout();
+                    TokenExpireLogout();
                 }
             }
             else
@@ -385,8 +332,7 @@ namespace WorkOrder.iOS.ViewControllers
             ActivityLabel.Hidden = true;
             lockView.Hidden = true;
             loaderCancelButton.Hidden = true;
-            httpTokenRequest.SetApiRequestDelegate(this);
-            string watchersNames = string.Empty;
+                        string watchersNames = string.Empty;
             if (selectedWatchersList.Count <= 3)
             {
                 for (int i = 0; i < selectedWatchersList.Count; i++)
@@ -435,7 +381,6 @@ namespace WorkOrder.iOS.ViewControllers
 
         public override void ViewWillDisappear(Boolean animated)
         {
-            httpTokenRequest.SetApiRequestDelegate(null);
             base.ViewWillDisappear(animated);
         }
         private void OnDatePickerDismissedEventHandler(object sender, EventArgs e)
@@ -447,13 +392,12 @@ namespace WorkOrder.iOS.ViewControllers
         {
             if (somethingWentWrongView == null)
             {
-                somethingWentWrongView = SomethingWentWrong.CreateNib(new CGRect(((float)UIScreen.MainScreen.Bounds.Width / 4) - 8, ((float)UIScreen.MainScreen.Bounds.Height / 4) + 32, View.Frame.Width / 2 + 16, View.Frame.Height / 2 - 32));
+                somethingWentWrongView = new SomethingWentWrongView(new CGRect(((float)UIScreen.MainScreen.Bounds.Width / 4) - 8, ((float)UIScreen.MainScreen.Bounds.Height / 4) + 32, View.Frame.Width / 2 + 16, View.Frame.Height / 2 - 32), SomethingWentWrongTryAgainButtonClicked);
                 somethingWentWrongView.BackgroundColor = UIColor.White;
                 somethingWentWrongView.Layer.CornerRadius = 5;
                 View.AddSubview(somethingWentWrongView);
                 somethingWentWrongView.Hidden = true;
                 backGroundView.Hidden = true;
-                (somethingWentWrongView as SomethingWentWrong).TryAgainClicked += SomethingWentWrongTryAgainButtonClicked;
             }
         }
         private async void SomethingWentWrongTryAgainButtonClicked(object sender, EventArgs e)
@@ -462,18 +406,12 @@ namespace WorkOrder.iOS.ViewControllers
             {
                 ShowLoader();
                 //Get Assignee 
-                var filterPayload = new AssigneesFilterPayload();
-                filterPayload.userId = 0;
-                if (DataManager.GetWorkOrderFilterDecription != null)
-                {
-                    filterPayload.filterCondition = DataManager.GetWorkOrderFilterDecription;
-                }
-                var restResult = await RestService.GetData<List<AddWorkOrderAssigneesList>>(Constants.AppendGetFilterAssigneesUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(filterPayload));
-                if (restResult.ResultType == RestResultType.Success)
+                var restResult = await AssigneesOfFacility(SelectedFacilityId());
+                if (restResult.IsSuccess)
                 {
                     _ = GetFacilitiesAsync();
                     assigneesList = new List<DropdownModel>();
-                    addWorkOrderAssigneesLists = restResult.ResultValue;
+                    addWorkOrderAssigneesLists = restResult.Data;
                     addWorkOrderAssigneesLists = addWorkOrderAssigneesLists.OrderBy(x => x.Name).ToList();
                     if (addWorkOrderWatchersLists == null)
                         addWorkOrderWatchersLists = addWorkOrderAssigneesLists.ToList<AddWorkOrderAssigneesList>();
@@ -485,27 +423,21 @@ namespace WorkOrder.iOS.ViewControllers
                     }
                     SetFollowUpAssigneeDropdown(followUpAssigneesList);
                 }
-                //Get Category
-                CategoryPayload categoryPayloadModel = new CategoryPayload();
-                categoryPayloadModel.labelName = "CATEGORIES";
-                var restResultForCategory = await RestService.GetData<List<AddWorkOrderCategoriesList>>(Constants.AppendGetCategoryUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(categoryPayloadModel));
-                if (restResultForCategory.ResultType == RestResultType.Success)
+                var restResultForCategory = await AppDelegate.WorkOrderManager.GetWorkOrderCategories(AppDelegate.SharedPreferences.CompanyId, false, true);
+                if (restResultForCategory.IsSuccess)
                 {
-                    addWorkOrderCategoryList = restResultForCategory.ResultValue;
+                    addWorkOrderCategoryList = restResultForCategory.Data;
                     categoryList = new List<CategoryDropdownModel>();
                     addWorkOrderCategoryList = addWorkOrderCategoryList.OrderBy(x => x.Text).ToList();
-                    var loggedInCategories = DataManager.GetUser.EnvironmentConfigurations._workOrder.Categories;
-                    loggedInCategories = loggedInCategories.OrderBy(x => x.Name).ToList();
-                    foreach (CategoriesAssignee loggedInCategory in loggedInCategories)
+                    foreach (var user in addWorkOrderCategoryList)
                     {
-                        var user = addWorkOrderCategoryList.Where(x => x.CategoryId == loggedInCategory.Value.ToInteger()).FirstOrDefault();
                         if (user != null)
                         {
                             CategoryDropdownModel itemToAdd = new CategoryDropdownModel() { Code = user.CategoryId.ToString(), Name = user.Text, Color = user.Color };
                             categoryList.Add(itemToAdd);
                         }
                     }
-                    var workOrderFilterModel = DataManager.GetWorkOrderFilterModelData;
+                    var workOrderFilterModel = GetWorkOrderFilterModelData;
                     if (workOrderFilterModel != null)
                     {
                         if (workOrderFilterModel.FilterCategoryId > 0)
@@ -536,7 +468,7 @@ namespace WorkOrder.iOS.ViewControllers
                         CreateWorkOrder();
                     }
                 }
-                else if (restResultForCategory.StatusCode == HttpStatusCode.NotFound)
+                else if (restResultForCategory.StatusCode == (int)HttpStatusCode.NotFound)
                 {
                     AddSomethingWentWrongView();
                     ActivityLabel.Hidden = true;
@@ -551,9 +483,9 @@ namespace WorkOrder.iOS.ViewControllers
                     this.watchersLabel.UserInteractionEnabled = true;
                     this.HideLoader();
                 }
-                else if (restResultForCategory.StatusCode == HttpStatusCode.Forbidden)
+                else if (restResultForCategory.StatusCode == (int)HttpStatusCode.Forbidden)
                 {
-                    TokenExpireHelper.TokenExpireLogout();
+                    TokenExpireLogout();
                 }
             }
             else
@@ -593,22 +525,22 @@ namespace WorkOrder.iOS.ViewControllers
             CategoryDropdownModel selectedCategoryItem = categoryList.Where(x => x.Name == value).FirstOrDefault();
             if(selectedCategoryItem!= null)
             {
-                DataManager.SetCategorySelection = selectedCategoryItem;
+                SetCategorySelection = selectedCategoryItem;
                 selectedCategory = addWorkOrderCategoryList.Where(x => x.Text == value).FirstOrDefault();
             }        
             ValidityLogicForPicker(pickerView.TextField, code, Constants.CategoryField);
-            if (DataManager.WorkOrderSelectedModelData != null)
+            if (WorkOrderSelectedModelData != null)
             {
                 if (assigneesList != null)
                 {
-                    var list = addWorkOrderAssigneesLists.Where(x => x.UserId.ToString() == DataManager.WorkOrderSelectedModelData.AssigneeId).FirstOrDefault();
+                    var list = addWorkOrderAssigneesLists.Where(x => x.UserId.ToString() == WorkOrderSelectedModelData.AssigneeId).FirstOrDefault();
                     if (list != null)
                     {
-                        DropdownModel itemToRemove = new DropdownModel() { Code = DataManager.WorkOrderSelectedModelData.AssigneeId.ToString(), Name = DataManager.WorkOrderSelectedModelData.AssigneeName };
+                        DropdownModel itemToRemove = new DropdownModel() { Code = WorkOrderSelectedModelData.AssigneeId.ToString(), Name = WorkOrderSelectedModelData.AssigneeName };
                         assigneesList.Remove(itemToRemove);
                     }
-                    SetFullData.selectedAssigneesList = assigneesList.Where(x => !x.Name.Contains("Requestor")).ToList();
-                    var assignees = SetFullData.SelectedFilterAssigneeList;
+                    selectedAssigneesList = assigneesList.Where(x => !x.Name.Contains("Requestor")).ToList();
+                    var assignees = SelectedFilterAssigneeList;
                     if (assignees != null)
                     {
                         var filterAssignees = assignees.Where(x => x.CategoryFilters != null && x.CategoryFilters.Count > 0).ToList();
@@ -619,21 +551,21 @@ namespace WorkOrder.iOS.ViewControllers
                                 var filterCategory = assigneesFilterListModel.CategoryFilters.Where(x => x.CategoryId == selectedCategory.CategoryId).FirstOrDefault();
                                 if (filterCategory != null)
                                 {         
-                                    var isAssigneeExist = SetFullData.selectedAssigneesList.Where(x => x.Name.Contains(assigneesFilterListModel.FullName)).FirstOrDefault();
+                                    var isAssigneeExist = selectedAssigneesList.Where(x => x.Name.Contains(assigneesFilterListModel.FullName)).FirstOrDefault();
                                     if (isAssigneeExist == null)
                                     {
                                         DropdownModel itemToAdd = new DropdownModel() { Code = assigneesFilterListModel.UserId.ToString(), Name = assigneesFilterListModel.FullName };
-                                        SetFullData.selectedAssigneesList.Add(itemToAdd);                                        
+                                        selectedAssigneesList.Add(itemToAdd);                                        
                                     }
                                 }
                             }
                         }
                     }
-                    SetAssigneePickerSelection(DataManager.WorkOrderSelectedModelData.AssigneeId.ToString());
+                    SetAssigneePickerSelection(WorkOrderSelectedModelData.AssigneeId.ToString());
                 }
                 DisableFollowUpAssigneeInstructionField(true);
             }
-            var workOrderSelectedModelData = DataManager.WorkOrderSelectedModelData;
+            var workOrderSelectedModelData = WorkOrderSelectedModelData;
             if (workOrderSelectedModelData != null)
             {
                 if(selectedCategoryItem != null)
@@ -670,15 +602,25 @@ namespace WorkOrder.iOS.ViewControllers
         }
         private void SetFollowUpAssigneeDropdown(List<DropdownModel> followUpAssigneesList)
         {
+            SetPickerView(assignToPicker, (assigneesList ?? new List<DropdownModel>()).Select(x => x.Name).ToList(), assignToTextField);
+            SetPickerView(followUpAssigneePicker, (followUpAssigneesList ?? new List<DropdownModel>()).Select(x => x.Name).ToList(), followUpAssigneeTextField);
         }
         private void SetPriority()
         {
+            priorities = WorkOrder.Constants.AppConstants.PriorityList.Skip(1).ToList();
+            SetPickerView(priorityPicker, priorities, priorityTextField);
         }
         private void TitleTextField_EditingChanged(object sender, EventArgs e)
         {
+            isTitleValid = titleTextField.Text.Trim().Length > 0;
+            titleValidationErrorLabel.Text = isTitleValid ? string.Empty : "Title is required";
+            titleValidationErrorLabel.Hidden = isTitleValid;
         }
         private void DescriptionTextField_EditingChanged(object sender, EventArgs e)
         {
+            isDescriptionValid = descriptionTextField.Text.Trim().Length > 0;
+            descriptionValidationErrorLabel.Text = isDescriptionValid ? string.Empty : "Description is required";
+            descriptionValidationErrorLabel.Hidden = isDescriptionValid;
         }
         private void OnSetAsRecurringTextDissmissedEventHandler(object sender, EventArgs e)
         {
@@ -695,19 +637,11 @@ namespace WorkOrder.iOS.ViewControllers
             //Unit
             unitTextField.Text = "";
             CheckUnitValidation(unitTextField, "");
-            var filterPayload = new AssigneesFilterPayload();
-            filterPayload.FacilityId = code.ToInteger();
-            filterPayload.categoryId = 0;
-            filterPayload.userId = 0;
-            if (DataManager.GetWorkOrderFilterDecription != null)
-            {
-                filterPayload.filterCondition = DataManager.GetWorkOrderFilterDecription;
-            }
-            var restResult = await RestService.GetData<List<AddWorkOrderAssigneesList>>(Constants.AppendGetFilterAssigneesUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(filterPayload));
-            if (restResult.ResultType == RestResultType.Success)
+            var restResult = await AssigneesOfFacility(SelectedFacilityId());
+            if (restResult.IsSuccess)
             {
                 assigneesList = new List<DropdownModel>();
-                addWorkOrderAssigneesLists = restResult.ResultValue;
+                addWorkOrderAssigneesLists = restResult.Data;
                 addWorkOrderAssigneesLists = addWorkOrderAssigneesLists.OrderBy(x => x.Name).ToList();
                 if (addWorkOrderWatchersLists == null)
                     addWorkOrderWatchersLists = addWorkOrderAssigneesLists.ToList<AddWorkOrderAssigneesList>();
@@ -721,45 +655,40 @@ namespace WorkOrder.iOS.ViewControllers
             }
 
 
-            FacilityPayloadModel facilityPayload = new FacilityPayloadModel();
-            facilityPayload.facilityId = (int)addWorkOrderFacilitiesList.Where(x => x.Name == value).Select(x => x.FacilityId).FirstOrDefault();
 
-            var restResultForUnits = await RestService.GetData<List<AddWorkOrderUnitsList>>(Constants.AppendGetCreateWorkOrderUnitsUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(facilityPayload));
-            if (restResultForUnits.ResultType == RestResultType.Success)
+            var restResultForUnits = await AppDelegate.WorkOrderManager.GetWorkOrderUnits(code);
+            if (restResultForUnits.IsSuccess)
             {
-                GetCreateWorkOrderUnits(restResultForUnits.ResultValue);
+                GetCreateWorkOrderUnits(restResultForUnits.Data);
                 assignToFieldDropdownImage.Hidden = false;
                 assignToTextField.Font = Constants.GetSafeHelveticaFont(14);
                 assignToTextField.TextColor = Constants.Color(Colors.prussianBlue);
                 assignToFieldDropdownImage.UserInteractionEnabled = true;
                 assignToFieldIconImage.Hidden = false;
                 assignToFieldIconImage.UserInteractionEnabled = true;
-                DataManager.ReverseWorkOrder = 0;               
+                ReverseWorkOrder = 0;               
             }
-            else if(restResultForUnits.StatusCode == HttpStatusCode.NotFound)
+            else if(restResultForUnits.StatusCode == (int)HttpStatusCode.NotFound)
             {
                 addWorkOrderUnitsList = new List<AddWorkOrderUnitsList>();
             }
-            else if (restResultForUnits.StatusCode == HttpStatusCode.Forbidden)
+            else if (restResultForUnits.StatusCode == (int)HttpStatusCode.Forbidden)
             {
-                TokenExpireHelper.TokenExpireLogout();
+                TokenExpireLogout();
             }
             setFacilityFunctionCall = false;
-            if (DataManager.WorkOrderSelectedModelData != null)
+            if (WorkOrderSelectedModelData != null)
             {
-                var workOrderSelectedModelData = DataManager.WorkOrderSelectedModelData;
+                var workOrderSelectedModelData = WorkOrderSelectedModelData;
                 if ((int)(addWorkOrderFacilitiesList.Where(x => x.Name == value).Select(x => x.FacilityId).FirstOrDefault()) == workOrderSelectedModelData.FacilityId)
                 {
                     AddWorkOrderAssigneesList addWorkOrderAssigneesListForName = addWorkOrderAssigneesLists.Where(x => x.UserId.ToString() == workOrderSelectedModelData.AssigneeId).FirstOrDefault();
                     if (addWorkOrderAssigneesListForName == null)
                     {
-                        AssigneesFilterPayload assigneesFilterPayload = new AssigneesFilterPayload();
-                        assigneesFilterPayload.FacilityId = workOrderSelectedModelData.FacilityId;
-                        assigneesFilterPayload.userId = workOrderSelectedModelData.AssigneeId.ToInteger();
-                        var restResultAssignee = await RestService.GetData<List<AddWorkOrderAssigneesList>>(Constants.AppendGetFilterAssigneesUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(assigneesFilterPayload));
-                        if(restResultAssignee.ResultType == RestResultType.Success && restResultAssignee.Success)
+                        var restResultAssignee = await AppDelegate.WorkOrderManager.GetWorkOrderAssignees(workOrderSelectedModelData.FacilityId.ToString());
+                        if(restResultAssignee.IsSuccess)
                         {
-                            addWorkOrderAssigneesLists = restResultAssignee.ResultValue;
+                            addWorkOrderAssigneesLists = restResultAssignee.Data;
                             addWorkOrderAssigneesLists = addWorkOrderAssigneesLists.Distinct().OrderBy(x => x.Name).ToList();
                             if (addWorkOrderWatchersLists == null)
                                 addWorkOrderWatchersLists = addWorkOrderAssigneesLists.ToList<AddWorkOrderAssigneesList>();
@@ -771,9 +700,9 @@ namespace WorkOrder.iOS.ViewControllers
                                 followUpAssigneesList = assigneesList.ToList<DropdownModel>();
                             }
                         }
-                        else if (restResultAssignee.StatusCode == HttpStatusCode.Forbidden)
+                        else if (restResultAssignee.StatusCode == (int)HttpStatusCode.Forbidden)
                         {
-                            TokenExpireHelper.TokenExpireLogout();
+                            TokenExpireLogout();
                         }
 
                     }
@@ -802,50 +731,40 @@ namespace WorkOrder.iOS.ViewControllers
             {
                 unitTextField.Text = "";
                 CheckUnitValidation(unitTextField, "");
-                FacilityPayloadModel facilityPayload = new FacilityPayloadModel();
-                facilityPayload.assigneeId = (int)addWorkOrderAssigneesLists.Where(x => x.UserId.ToString() == code).Select(x => x.UserId).FirstOrDefault();
-                var restResultForFacilities = await RestService.GetData<List<AddWorkOrderFacilitiesList>>(Constants.AppendGetFilterFacilitiesUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(facilityPayload));
-                if (restResultForFacilities.ResultType == RestResultType.Success)
+                var restResultForFacilities = await AppDelegate.WorkOrderManager.GetWorkOrderFacilities(AppDelegate.SharedPreferences.CompanyId);
+                if (restResultForFacilities.IsSuccess)
                 {
-                    addWorkOrderFacilitiesList = restResultForFacilities.ResultValue;
+                    addWorkOrderFacilitiesList = restResultForFacilities.Data;
                     facilitiesList = addWorkOrderFacilitiesList.Select(x => new DropdownModel { Code = x.FacilityId.ToString(), Name = x.FacilityName }).ToList().OrderBy(x => x.Name).ToList();                      
                 }
-                else if (restResultForFacilities.StatusCode == HttpStatusCode.Forbidden)
+                else if (restResultForFacilities.StatusCode == (int)HttpStatusCode.Forbidden)
                 {
-                    TokenExpireHelper.TokenExpireLogout();
+                    TokenExpireLogout();
                 }
-                DataManager.ReverseWorkOrder = 0;
+                ReverseWorkOrder = 0;
                 assigneeFieldUnderlineImage.Hidden = false;
             }
 
-            if (DataManager.WorkOrderSelectedModelData != null)
+            if (WorkOrderSelectedModelData != null)
             {
-                var workOrderSelectedModelData = DataManager.WorkOrderSelectedModelData;                
+                var workOrderSelectedModelData = WorkOrderSelectedModelData;                
                 SetFollowUpAssigneePickerSelection(workOrderSelectedModelData.FollowUpAssigneeId.ToString());
                 followUpAssigneeInstructionTextView.Text = workOrderSelectedModelData.FollowUpAssigneeInstruction;
-                DataManager.WorkOrderSelectedModelData = null;
+                WorkOrderSelectedModelData = null;
                 DisableFollowUpAssigneeInstructionField(false);
             }
             else if (!string.IsNullOrEmpty(code))
             {
-                CategoryPayloadModel categoryPayloadModel = new CategoryPayloadModel();
-                categoryPayloadModel.CategoryIds = new List<CategoryIdPayloadModel>();
-                if(selectedCategory != null)
-                {
-                    CategoryIdPayloadModel categoryIdPayloadModel = new CategoryIdPayloadModel();
-                    categoryIdPayloadModel.CategoryId = selectedCategory.CategoryId;
-                    categoryPayloadModel.CategoryIds.Add(categoryIdPayloadModel);
-                }
 
-                var restResultForFollowUpAssignees = await RestService.GetData<List<AddWorkOrderAssigneesList>>(Constants.AppendGetFollowUpAssigneesUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(categoryPayloadModel));
-                if (restResultForFollowUpAssignees.ResultType == RestResultType.Success)
+                var restResultForFollowUpAssignees = await AssigneesOfFacility(SelectedFacilityId());
+                if (restResultForFollowUpAssignees.IsSuccess)
                 {
-                    followUpAssigneesList = restResultForFollowUpAssignees.ResultValue.Select(x => new DropdownModel { Code = x.UserId.ToString(), Name = x.Name }).ToList();
+                    followUpAssigneesList = restResultForFollowUpAssignees.Data.Select(x => new DropdownModel { Code = x.UserId.ToString(), Name = x.Name }).ToList();
                     followUpAssigneesList = followUpAssigneesList.OrderBy(x => x.Name).ToList();
                 }
-                else if (restResultForFollowUpAssignees.StatusCode == HttpStatusCode.Forbidden)
+                else if (restResultForFollowUpAssignees.StatusCode == (int)HttpStatusCode.Forbidden)
                 {
-                    TokenExpireHelper.TokenExpireLogout();
+                    TokenExpireLogout();
                 }
                 followUpAssigneeFieldDropdownImage.Hidden = false;
                 followUpAssigneeFieldDropdownImage.UserInteractionEnabled = true;
@@ -853,7 +772,7 @@ namespace WorkOrder.iOS.ViewControllers
                 followUpAssigneeFieldIconImage.UserInteractionEnabled = true;
             }
             SetFollowUpAssigneeDropdown(followUpAssigneesList);
-            var followUpAssigneeInstruction = DataManager.GetFollowUpAssigneeInstruction;
+            var followUpAssigneeInstruction = GetFollowUpAssigneeInstruction;
             if (followUpAssigneeInstruction == null)
             {
                 var rows = Constants.GetMutableAttributedString();
@@ -868,11 +787,11 @@ namespace WorkOrder.iOS.ViewControllers
             string value = pickerView.TextField.Text;
             string code = followUpAssigneesList.Where(x => x.Name == value).Select(x => x.Code).FirstOrDefault();
             ValidityLogicForPicker(pickerView.TextField, code, Constants.AssignToField);
-            var workOrderSelectedModelData = DataManager.WorkOrderSelectedModelData;
+            var workOrderSelectedModelData = WorkOrderSelectedModelData;
             if (workOrderSelectedModelData != null)
             {
-                var followUpAssigneeInstruction = DataManager.GetFollowUpAssigneeInstruction;
-                if (!string.IsNullOrEmpty(followUpAssigneeInstruction) && code == DataManager.WorkOrderSelectedModelData.FollowUpAssigneeId.ToString())
+                var followUpAssigneeInstruction = GetFollowUpAssigneeInstruction;
+                if (!string.IsNullOrEmpty(followUpAssigneeInstruction) && code == WorkOrderSelectedModelData.FollowUpAssigneeId.ToString())
                 {
                     FollowUpAssigneeInstrictionTextView_Changed(sender, e);
                     followUpAssigneeInstructionTextView.Text = followUpAssigneeInstruction;
@@ -886,7 +805,7 @@ namespace WorkOrder.iOS.ViewControllers
             }
             else
             {
-                var followUpAssigneeInstruction = DataManager.GetFollowUpAssigneeInstruction;
+                var followUpAssigneeInstruction = GetFollowUpAssigneeInstruction;
                 if (!string.IsNullOrEmpty(followUpAssigneeInstruction))
                 {
                     FollowUpAssigneeInstrictionTextView_Changed(sender, e);
@@ -939,6 +858,8 @@ namespace WorkOrder.iOS.ViewControllers
         }
         private void SetPriorityPickerSelection(int priorityCode)
         {
+            priorityPicker.Select(priorityCode - 1, 0, true);
+            priorityTextField.Text = priorities[priorityCode - 1];
         }
 
         private void SetFonts()
@@ -1046,76 +967,41 @@ namespace WorkOrder.iOS.ViewControllers
             }
             else
             {
-                AlertHelper.AlertWithTitle("The allowed number of attachments for this record is 5", this);
+                ShowMessage(string.Empty, "The allowed number of attachments for this record is 5", null);
             }
         }
         private async void MediaDialogViewImagePicked(object sender, UIImage originalImage)
         {
-            PhotoStackDashboardViewController addPhotoStackView = new PhotoStackDashboardViewController();
             mediaDialogView.DimissView = true;
-            if (photoImageView != null)
+            if (addedImagesList.Count >= 5)
             {
-                foreach (var subview in photoImageView)
-                {
-                    if (subview.Hidden)
-                    {
-                        subview.Image = originalImage;
-                        subview.Hidden = false;
-                        break;
-                    }
-                }
-                int i = 0;
-                foreach (var s in photoImageView)
-                {
-                    if (s.Hidden == false)
-                    {
-                        i++;
-                    }
-                }
-                if (i == 1)
-                {
-                    photoStackView.Hidden = false;
-                }
+                return;
             }
-            instructionsLabel.Text = String.Format("{0} of 5 attachments added", (addedImagesList.Count + 1));
-
-            if (instructionsLabel.Text == "1 of 5 attachments added")
-            {
-                photoStackView.Hidden = false;
-                addedImagesList.Add(originalImage);
-                var count = addedImagesList.Count;
-                for (var i = 1; i <= count; i++)
-                {
-                    var view = (UIImageView)addPhotoStackView.VettingImage.ViewWithTag(i);
-                    view.Image = addedImagesList[i - 1];
-                    UIView blackView = (UIView)addPhotoStackView.VettingImageBackView.ViewWithTag(i);
-                    blackView.Hidden = false;
-                    UITapGestureRecognizer singleTap = new UITapGestureRecognizer(() => OnClickAddedImage(view, addedImagesList))
-                    {
-                        NumberOfTouchesRequired = 1,
-                    };
-                    view.AddGestureRecognizer(singleTap);
-                    view.UserInteractionEnabled = true;
-                }
-            }
-            else if ((addedImagesList.Count) <= 4)
-            {
-                addedImagesList.Add(originalImage);
-            }
+            addedImagesList.Add(originalImage);
+            var imageView = new UIImageView(originalImage) { Tag = addedImagesList.Count };
+            var removeButton = new UIButton(UIButtonType.System) { Tag = addedImagesList.Count };
+            removeButton.SetTitle("Remove photo " + addedImagesList.Count, UIControlState.Normal);
+            removeButton.TouchUpInside += (removeSender, removeEvent) => RemoveAddedImageClicked(removeButton, imageView);
+            addPhotoStackView.AddArrangedSubview(imageView);
+            addPhotoStackView.AddArrangedSubview(removeButton);
+            photosCountLabel.Text = String.Format("{0} of 5 attachments added", addedImagesList.Count);
             mediaDialogView.DismissMediaView();
             if (Reachability.IsHostReachable(localWifi))
             {
-                var restResult = await RestService.UploadImage<AddPhoto>(Constants.AppendUploadPhoto, DataManager.GetUser.AccessToken, originalImage);
-                if (restResult.ResultType == RestResultType.Success)
+                var restResult = await AppDelegate.WorkOrderManager.UploadImage(originalImage.AsJPEG().ToArray());
+                if (restResult.IsSuccess)
                 {
-                    AddPhoto photoResult = restResult.ResultValue;
-                    uploadedImages.Add(photoResult.SendAddedPhoto);
-
-                    Console.WriteLine(photoResult);
+                    AddPhoto photoResult = restResult.Data;
+                    originalImage.AccessibilityIdentifier = photoResult.FileName;
+                    uploadedImages.Add(new SendAddedPhoto { Id = photoResult.ID, FileName = photoResult.FileName, OriginalFileName = photoResult.FileName });
                 }
-                else if(restResult.StatusCode == HttpStatusCode.Forbidden)
+                else if (restResult.StatusCode == (int)HttpStatusCode.Unauthorized)
                 {
-                    TokenExpireHelper.TokenExpireLogout();
+                    TokenExpireLogout();
+                }
+                else
+                {
+                    isImageUploadingFailed = true;
                 }
             }
             else
@@ -1132,36 +1018,14 @@ namespace WorkOrder.iOS.ViewControllers
 
         private void RemoveAddedImageClicked(object sender, UIView e)
         {
-            int index = 0;
-            string thumnailId = string.Empty;
-            if ((int)e.Tag == 1)
-            {
-                thumnailId = photoImageView[0].Image.AccessibilityIdentifier;
-                index = (int)e.Tag - 1;
-            }
-            else if ((int)e.Tag == 2)
-            {
-                thumnailId = photoImageView[1].Image.AccessibilityIdentifier;
-                index = (int)e.Tag - 1;
-            }
-            else if ((int)e.Tag == 3)
-            {
-                thumnailId = photoImageView[2].Image.AccessibilityIdentifier;
-                index = (int)e.Tag - 1;
-            }
-            else if ((int)e.Tag == 4)
-            {
-                thumnailId = photoImageView[3].Image.AccessibilityIdentifier;
-                index = (int)e.Tag - 1;
-            }
-            else if ((int)e.Tag == 5)
-            {
-                thumnailId = photoImageView[4].Image.AccessibilityIdentifier;
-                index = (int)e.Tag - 1;
-            }
+            var index = addPhotoStackView.Subviews.ToList().IndexOf(e) / 2;
             var data = addedImagesList.ElementAt(index);
             addedImagesList.RemoveAt(index);
-            var namesToRemove = uploadedImages.FindAll(item => item.DocumentId == data.AccessibilityIdentifier);
+            e.RemoveFromSuperview();
+            (sender as UIView)?.RemoveFromSuperview();
+            photosCountLabel.Text = String.Format("{0} of 5 attachments added", addedImagesList.Count);
+            var thumnailId = data.AccessibilityIdentifier;
+            var namesToRemove = uploadedImages.FindAll(item => item.FileName == thumnailId);
             namesToRemove.ForEach(item => uploadedImages.Remove(item));
 
             if (Reachability.IsHostReachable(localWifi))
@@ -1416,7 +1280,7 @@ namespace WorkOrder.iOS.ViewControllers
         {
             this.View.EndEditing(true);
             mediaDialogView.Hidden = true;
-            setCustomRecurrenceView = SetCustomRecurrence.CreateNib();
+            setCustomRecurrenceView = NSBundle.MainBundle.LoadNib("SetCustomRecurrenceView", this, null).GetItem<SetCustomRecurrenceView>(0);
             var height = (float)UIScreen.MainScreen.Bounds.Height;
             var width = (float)UIScreen.MainScreen.Bounds.Width;
             var height2 = View.Frame.Height;
@@ -1486,19 +1350,11 @@ namespace WorkOrder.iOS.ViewControllers
                 //Unit
                 unitTextField.Text = "";
                 CheckUnitValidation(unitTextField, "");
-                var filterPayload = new AssigneesFilterPayload();
-                filterPayload.FacilityId = code.ToInteger();
-                filterPayload.categoryId = 0;
-                filterPayload.userId = 0;
-                if (DataManager.GetWorkOrderFilterDecription != null)
-                {
-                    filterPayload.filterCondition = DataManager.GetWorkOrderFilterDecription;
-                }
-                var restResult = await RestService.GetData<List<AddWorkOrderAssigneesList>>(Constants.AppendGetFilterAssigneesUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(filterPayload));
-                if (restResult.ResultType == RestResultType.Success)
+                var restResult = await AssigneesOfFacility(SelectedFacilityId());
+                if (restResult.IsSuccess)
                 {
                     assigneesList = new List<DropdownModel>();
-                    addWorkOrderAssigneesLists = restResult.ResultValue;
+                    addWorkOrderAssigneesLists = restResult.Data;
                     addWorkOrderAssigneesLists = addWorkOrderAssigneesLists.OrderBy(x => x.Name).ToList();
                     foreach (AddWorkOrderAssigneesList addWorkOrderAssigneesList in addWorkOrderAssigneesLists)
                     {
@@ -1508,24 +1364,22 @@ namespace WorkOrder.iOS.ViewControllers
                     }
                     SetFollowUpAssigneeDropdown(followUpAssigneesList);
                 }
-                else if (restResult.StatusCode == HttpStatusCode.NotFound)
+                else if (restResult.StatusCode == (int)HttpStatusCode.NotFound)
                 {
                     assigneesList = new List<DropdownModel>();
                     assigneeFieldUnderlineImage.Hidden = true;
                     SetFollowUpAssigneeDropdown(assigneesList);
                 }
-                else if (restResult.StatusCode == HttpStatusCode.Forbidden)
+                else if (restResult.StatusCode == (int)HttpStatusCode.Forbidden)
                 {
-                    TokenExpireHelper.TokenExpireLogout();
+                    TokenExpireLogout();
                 }
 
-                FacilityPayloadModel facilityPayload = new FacilityPayloadModel();
-                facilityPayload.facilityId = (int)addWorkOrderFacilitiesList.Where(x => x.Name == value).Select(x => x.FacilityId).FirstOrDefault();
 
-                var restResultForUnits = await RestService.GetData<List<AddWorkOrderUnitsList>>(Constants.AppendGetCreateWorkOrderUnitsUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(facilityPayload));
-                if (restResultForUnits.ResultType == RestResultType.Success)
+                var restResultForUnits = await AppDelegate.WorkOrderManager.GetWorkOrderUnits(code);
+                if (restResultForUnits.IsSuccess)
                 {
-                    GetCreateWorkOrderUnits(restResultForUnits.ResultValue);
+                    GetCreateWorkOrderUnits(restResultForUnits.Data);
                     assignToFieldDropdownImage.Hidden = false;
                     assignToTextField.Font = Constants.GetSafeHelveticaFont(14);
                     assignToTextField.TextColor = Constants.Color(Colors.prussianBlue);
@@ -1533,30 +1387,27 @@ namespace WorkOrder.iOS.ViewControllers
                     assignToFieldIconImage.Hidden = false;
                     assignToFieldIconImage.UserInteractionEnabled = true;
                 }
-                else if (restResultForUnits.StatusCode == HttpStatusCode.NotFound)
+                else if (restResultForUnits.StatusCode == (int)HttpStatusCode.NotFound)
                 {
                     addWorkOrderUnitsList = new List<AddWorkOrderUnitsList>();
                 }
-                else if (restResultForUnits.StatusCode == HttpStatusCode.Forbidden)
+                else if (restResultForUnits.StatusCode == (int)HttpStatusCode.Forbidden)
                 {
-                    TokenExpireHelper.TokenExpireLogout();
+                    TokenExpireLogout();
                 }
                 setFacilityFunctionCall = false;
-                if (DataManager.WorkOrderSelectedModelData != null)
+                if (WorkOrderSelectedModelData != null)
                 {
-                    var workOrderSelectedModelData = DataManager.WorkOrderSelectedModelData;
+                    var workOrderSelectedModelData = WorkOrderSelectedModelData;
                     if ((int)(addWorkOrderFacilitiesList.Where(x => x.Name == value).Select(x => x.FacilityId).FirstOrDefault()) == workOrderSelectedModelData.FacilityId)
                     {
                         AddWorkOrderAssigneesList addWorkOrderAssigneesListForName = addWorkOrderAssigneesLists.Where(x => x.UserId.ToString() == workOrderSelectedModelData.AssigneeId).FirstOrDefault();
                         if (addWorkOrderAssigneesListForName == null)
                         {
-                            AssigneesFilterPayload assigneesFilterPayload = new AssigneesFilterPayload();
-                            assigneesFilterPayload.FacilityId = workOrderSelectedModelData.FacilityId;
-                            assigneesFilterPayload.userId = workOrderSelectedModelData.AssigneeId.ToInteger();
-                            var restResultAssignee = await RestService.GetData<List<AddWorkOrderAssigneesList>>(Constants.AppendGetFilterAssigneesUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(assigneesFilterPayload));
-                            if (restResultAssignee.ResultType == RestResultType.Success)
+                            var restResultAssignee = await AppDelegate.WorkOrderManager.GetWorkOrderAssignees(workOrderSelectedModelData.FacilityId.ToString());
+                            if (restResultAssignee.IsSuccess)
                             {
-                                addWorkOrderAssigneesLists = restResultAssignee.ResultValue;
+                                addWorkOrderAssigneesLists = restResultAssignee.Data;
                                 addWorkOrderAssigneesLists = addWorkOrderAssigneesLists.Distinct().OrderBy(x => x.Name).ToList();
                                 assigneesList = new List<DropdownModel>();
                                 foreach (AddWorkOrderAssigneesList addWorkOrderAssigneesList in addWorkOrderAssigneesLists)
@@ -1567,9 +1418,9 @@ namespace WorkOrder.iOS.ViewControllers
                                 }
                                 SetFollowUpAssigneeDropdown(followUpAssigneesList);
                             }
-                            else if (restResultAssignee.StatusCode == HttpStatusCode.Forbidden)
+                            else if (restResultAssignee.StatusCode == (int)HttpStatusCode.Forbidden)
                             {
-                                TokenExpireHelper.TokenExpireLogout();
+                                TokenExpireLogout();
                             }
                         }
                     }
@@ -1605,48 +1456,38 @@ namespace WorkOrder.iOS.ViewControllers
                 {
                     unitTextField.Text = "";
                     CheckUnitValidation(unitTextField, "");
-                    FacilityPayloadModel facilityPayload = new FacilityPayloadModel();
-                    facilityPayload.assigneeId = (int)addWorkOrderAssigneesLists.Where(x => x.UserId.ToString() == code).Select(x => x.UserId).FirstOrDefault();
 
-                    var restResultForFacilities = await RestService.GetData<List<AddWorkOrderFacilitiesList>>(Constants.AppendGetFilterFacilitiesUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(facilityPayload));
-                    if (restResultForFacilities.ResultType == RestResultType.Success)
+                    var restResultForFacilities = await AppDelegate.WorkOrderManager.GetWorkOrderFacilities(AppDelegate.SharedPreferences.CompanyId);
+                    if (restResultForFacilities.IsSuccess)
                     {
-                        addWorkOrderFacilitiesList = restResultForFacilities.ResultValue;
+                        addWorkOrderFacilitiesList = restResultForFacilities.Data;
                         facilitiesList = addWorkOrderFacilitiesList.Select(x => new DropdownModel { Code = x.FacilityId.ToString(), Name = x.FacilityName }).ToList().OrderBy(x => x.Name).ToList();                       
                     }
-                    else if (restResultForFacilities.StatusCode == HttpStatusCode.Forbidden)
+                    else if (restResultForFacilities.StatusCode == (int)HttpStatusCode.Forbidden)
                     {
-                        TokenExpireHelper.TokenExpireLogout();
+                        TokenExpireLogout();
                     }
-                    DataManager.ReverseWorkOrder = 0;
+                    ReverseWorkOrder = 0;
                 }
-                if (DataManager.WorkOrderSelectedModelData != null)
+                if (WorkOrderSelectedModelData != null)
                 {
-                    var workOrderSelectedModelData = DataManager.WorkOrderSelectedModelData;
+                    var workOrderSelectedModelData = WorkOrderSelectedModelData;
                     SetFollowUpAssigneePickerSelection(workOrderSelectedModelData.FollowUpAssigneeId.ToString());
                     followUpAssigneeInstructionTextView.Text = workOrderSelectedModelData.FollowUpAssigneeInstruction;
-                    DataManager.WorkOrderSelectedModelData = null;
+                    WorkOrderSelectedModelData = null;
                     DisableFollowUpAssigneeInstructionField(false);
                 }
                 else if (!string.IsNullOrEmpty(code))
                 {
-                    CategoryPayloadModel categoryPayloadModel = new CategoryPayloadModel();
-                    categoryPayloadModel.CategoryIds = new List<CategoryIdPayloadModel>();
-                    if (selectedCategory != null)
+                    var restResultForFollowUpAssignees = await AssigneesOfFacility(SelectedFacilityId());
+                    if (restResultForFollowUpAssignees.IsSuccess)
                     {
-                        CategoryIdPayloadModel categoryIdPayloadModel = new CategoryIdPayloadModel();
-                        categoryIdPayloadModel.CategoryId = selectedCategory.CategoryId;
-                        categoryPayloadModel.CategoryIds.Add(categoryIdPayloadModel);
-                    }
-                    var restResultForFollowUpAssignees = await RestService.GetData<List<AddWorkOrderAssigneesList>>(Constants.AppendGetFollowUpAssigneesUrl, DataManager.GetUser.AccessToken, JsonService.Serialize(categoryPayloadModel));
-                    if (restResultForFollowUpAssignees.ResultType == RestResultType.Success)
-                    {
-                        followUpAssigneesList = restResultForFollowUpAssignees.ResultValue.Select(x => new DropdownModel { Code = x.UserId.ToString(), Name = x.Name }).ToList();
+                        followUpAssigneesList = restResultForFollowUpAssignees.Data.Select(x => new DropdownModel { Code = x.UserId.ToString(), Name = x.Name }).ToList();
                         followUpAssigneesList = followUpAssigneesList.OrderBy(x => x.Name).ToList();
                     }
-                    else if (restResultForFollowUpAssignees.StatusCode == HttpStatusCode.Forbidden)
+                    else if (restResultForFollowUpAssignees.StatusCode == (int)HttpStatusCode.Forbidden)
                     {
-                        TokenExpireHelper.TokenExpireLogout();
+                        TokenExpireLogout();
                     }
                     followUpAssigneeFieldDropdownImage.Hidden = false;
                     followUpAssigneeFieldDropdownImage.UserInteractionEnabled = true;
@@ -1654,7 +1495,7 @@ namespace WorkOrder.iOS.ViewControllers
                     followUpAssigneeFieldIconImage.UserInteractionEnabled = true;
                 }
                 SetFollowUpAssigneeDropdown(followUpAssigneesList);
-                var followUpAssigneeInstruction = DataManager.GetFollowUpAssigneeInstruction;
+                var followUpAssigneeInstruction = GetFollowUpAssigneeInstruction;
                 if (followUpAssigneeInstruction == null)
                 {
                     var rows = Constants.GetMutableAttributedString();
@@ -1693,8 +1534,8 @@ namespace WorkOrder.iOS.ViewControllers
                 var value = followUpAssigneeTextField.Text;
                 string code = followUpAssigneesList.Where(x => x.Name == value).Select(x => x.Code).FirstOrDefault();
                 ValidityLogicForPicker(followUpAssigneeTextField, code, Constants.AssignToField);
-                var followUpAssigneeInstruction = DataManager.GetFollowUpAssigneeInstruction;
-                if (!string.IsNullOrEmpty(followUpAssigneeInstruction) && code == DataManager.WorkOrderSelectedModelData.FollowUpAssigneeId.ToString())
+                var followUpAssigneeInstruction = GetFollowUpAssigneeInstruction;
+                if (!string.IsNullOrEmpty(followUpAssigneeInstruction) && code == WorkOrderSelectedModelData.FollowUpAssigneeId.ToString())
                 {
                     FollowUpAssigneeInstrictionTextView_Changed(sender, e);
                     followUpAssigneeInstructionTextView.Text = followUpAssigneeInstruction;
@@ -1708,7 +1549,7 @@ namespace WorkOrder.iOS.ViewControllers
             }
             else
             {
-                var followUpAssigneeInstruction = DataManager.GetFollowUpAssigneeInstruction;
+                var followUpAssigneeInstruction = GetFollowUpAssigneeInstruction;
                 if (!string.IsNullOrEmpty(followUpAssigneeInstruction))
                 {
                     FollowUpAssigneeInstrictionTextView_Changed(sender, e);
@@ -1744,18 +1585,18 @@ namespace WorkOrder.iOS.ViewControllers
                 var value = CategoryTextFiled.Text;
                 string code = categoryList.Where(x => x.Name == value).Select(x => x.Code).FirstOrDefault();
                 ValidityLogicForPicker(CategoryTextFiled, code, Constants.CategoryField);
-                if (DataManager.WorkOrderSelectedModelData != null)
+                if (WorkOrderSelectedModelData != null)
                 {
                     if (assigneesList != null)
                     {
-                        var list = addWorkOrderAssigneesLists.Where(x => x.UserId.ToString() == DataManager.WorkOrderSelectedModelData.AssigneeId).FirstOrDefault();
+                        var list = addWorkOrderAssigneesLists.Where(x => x.UserId.ToString() == WorkOrderSelectedModelData.AssigneeId).FirstOrDefault();
                         if (list != null)
                         {
-                            DropdownModel itemToRemove = new DropdownModel() { Code = DataManager.WorkOrderSelectedModelData.AssigneeId.ToString(), Name = DataManager.WorkOrderSelectedModelData.AssigneeName };
+                            DropdownModel itemToRemove = new DropdownModel() { Code = WorkOrderSelectedModelData.AssigneeId.ToString(), Name = WorkOrderSelectedModelData.AssigneeName };
                             assigneesList.Remove(itemToRemove);
                         }
-                        SetFullData.selectedAssigneesList = assigneesList.Where(x => !x.Name.Contains("Requestor")).ToList();
-                        var assignees = SetFullData.SelectedFilterAssigneeList;
+                        selectedAssigneesList = assigneesList.Where(x => !x.Name.Contains("Requestor")).ToList();
+                        var assignees = SelectedFilterAssigneeList;
                         if (assignees != null)
                         {
                             var filterAssignees = assignees.Where(x => x.CategoryFilters != null && x.CategoryFilters.Count > 0).ToList();
@@ -1766,17 +1607,17 @@ namespace WorkOrder.iOS.ViewControllers
                                     var filterCategory = assigneesFilterListModel.CategoryFilters.Where(x => x.CategoryId == selectedCategory.CategoryId).FirstOrDefault();
                                     if (filterCategory != null)
                                     {
-                                        var isAssigneeExist = SetFullData.selectedAssigneesList.Where(x => x.Name.Contains(assigneesFilterListModel.FullName)).FirstOrDefault();
+                                        var isAssigneeExist = selectedAssigneesList.Where(x => x.Name.Contains(assigneesFilterListModel.FullName)).FirstOrDefault();
                                         if (isAssigneeExist == null)
                                         {
                                             DropdownModel itemToAdd = new DropdownModel() { Code = assigneesFilterListModel.UserId.ToString(), Name = assigneesFilterListModel.FullName };
-                                            SetFullData.selectedAssigneesList.Add(itemToAdd);
+                                            selectedAssigneesList.Add(itemToAdd);
                                         }
                                     }
                                 }
                             }
                         }
-                        SetAssigneePickerSelection(DataManager.WorkOrderSelectedModelData.AssigneeId.ToString());
+                        SetAssigneePickerSelection(WorkOrderSelectedModelData.AssigneeId.ToString());
                     }
                     DisableFollowUpAssigneeInstructionField(true);
                 }
@@ -1785,7 +1626,7 @@ namespace WorkOrder.iOS.ViewControllers
         private void NotificationsTextField_EditingDidBegin(object sender, EventArgs e)
         {
             notificationsTextField.ResignFirstResponder();
-            workOrderNotificationsView = new WorkOrderAddEditNotificationsView();
+            workOrderNotificationsView = NSBundle.MainBundle.LoadNib("WorkOrderAddEditNotificationsView", this, null).GetItem<WorkOrderAddEditNotificationsView>(0);
             workOrderNotificationsView.CloseNotificationView += WorkOrderNotificationsView_CloseNotificationView;
 
             backGroundView.Hidden = false;
@@ -1842,7 +1683,7 @@ namespace WorkOrder.iOS.ViewControllers
                     }
                 }
                 watchersListView.Frame = frame;
-                watchersListView.SelectedWatchersList = SetFullData.AddWatcherList;
+                watchersListView.WorkOrderWatchersLists(addWorkOrderWatchersLists, selectedWatcherIds);
             }
             else
             {
@@ -1858,18 +1699,18 @@ namespace WorkOrder.iOS.ViewControllers
                 var value = CategoryTextFiled.Text;
                 string code = categoryList.Where(x => x.Name == value).Select(x => x.Code).FirstOrDefault();
                 ValidityLogicForPicker(CategoryTextFiled, code, Constants.CategoryField);
-                if (DataManager.WorkOrderSelectedModelData != null)
+                if (WorkOrderSelectedModelData != null)
                 {
                     if (assigneesList != null)
                     {
-                        var list = addWorkOrderAssigneesLists.Where(x => x.UserId.ToString() == DataManager.WorkOrderSelectedModelData.AssigneeId).FirstOrDefault();
+                        var list = addWorkOrderAssigneesLists.Where(x => x.UserId.ToString() == WorkOrderSelectedModelData.AssigneeId).FirstOrDefault();
                         if (list != null)
                         {                           
-                            DropdownModel itemToRemove = new DropdownModel() { Code = DataManager.WorkOrderSelectedModelData.AssigneeId.ToString(), Name = DataManager.WorkOrderSelectedModelData.AssigneeName };
+                            DropdownModel itemToRemove = new DropdownModel() { Code = WorkOrderSelectedModelData.AssigneeId.ToString(), Name = WorkOrderSelectedModelData.AssigneeName };
                             assigneesList.Remove(itemToRemove);
                         }
-                        SetFullData.selectedAssigneesList = assigneesList.Where(x => !x.Name.Contains("Requestor")).ToList();
-                        var assignees = SetFullData.SelectedFilterAssigneeList;
+                        selectedAssigneesList = assigneesList.Where(x => !x.Name.Contains("Requestor")).ToList();
+                        var assignees = SelectedFilterAssigneeList;
                         if(assignees != null)
                         {
                             var filterAssignees = assignees.Where(x => x.CategoryFilters != null && x.CategoryFilters.Count > 0).ToList();
@@ -1880,17 +1721,17 @@ namespace WorkOrder.iOS.ViewControllers
                                     var filterCategory = assigneesFilterListModel.CategoryFilters.Where(x => x.CategoryId == selectedCategory.CategoryId).FirstOrDefault();
                                     if(filterCategory != null)
                                     {
-                                        var isAssigneeExist =  SetFullData.selectedAssigneesList.Where(x => x.Name.Contains(assigneesFilterListModel.FullName)).FirstOrDefault();
+                                        var isAssigneeExist =  selectedAssigneesList.Where(x => x.Name.Contains(assigneesFilterListModel.FullName)).FirstOrDefault();
                                         if (isAssigneeExist == null)
                                         {
                                             DropdownModel itemToAdd = new DropdownModel() { Code = assigneesFilterListModel.UserId.ToString(), Name = assigneesFilterListModel.FullName };
-                                            SetFullData.selectedAssigneesList.Add(itemToAdd);
+                                            selectedAssigneesList.Add(itemToAdd);
                                         }
                                     }
                                 }
                             }
                         }
-                        SetAssigneePickerSelection(DataManager.WorkOrderSelectedModelData.AssigneeId.ToString());
+                        SetAssigneePickerSelection(WorkOrderSelectedModelData.AssigneeId.ToString());
                     }
                     DisableFollowUpAssigneeInstructionField(true);
                 }
@@ -1898,30 +1739,17 @@ namespace WorkOrder.iOS.ViewControllers
         }
         private void WatchersListView_CloseButtonTouchUpInside(object sender, EventArgs e)
         {
-            var label = watchersListView.Subviews[1].Subviews[0].ViewWithTag(3) as UILabel;
-            var names = label.Text;
-            string name = names.ToString();
-            if (!string.IsNullOrEmpty(name))
+            selectedWatcherIds = watchersListView.SelectedWatchersList();
+            var name = watchersListView.GetWatchersFirstName(selectedWatcherIds);
+            selectedWatchersList = name.Split(new[] { ", " }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            watchersLabel.Text = name;
+            if (string.IsNullOrEmpty(name))
             {
-                if (name.Substring((name.Length - 1), 1) == ",")
-                {
-                    SetWatchersName(name.Substring(0, (name.Length - 1)));
-                }
-                else
-                {
-                    SetWatchersName(name);
-                }
-                watchersListView.Hidden = true;
-                backGroundView.Hidden = true;
-                watchersListView.txtWatchersFilter.Text = string.Empty;
+                watchersLabel.AttributedText = new NSAttributedString(Constants.Name.Watchers, Constants.HelveticaFont(14.0f, UIColor.LightGray));
             }
-            else
-            {
-                SetWatchersName(string.Empty);
-                watchersListView.Hidden = true;
-                backGroundView.Hidden = true;
-                watchersListView.txtWatchersFilter.Text = string.Empty;
-            }
+            watchersListView.Hidden = true;
+            backGroundView.Hidden = true;
+            watchersListView.txtWatchersFilter.Text = string.Empty;
         }
 
         [Outlet]

@@ -28,6 +28,8 @@ namespace WorkOrder.iOS.Views
 
         public UIView LoaderLine { get; } = new UIView { Hidden = true };
 
+        public UILabel ActivityLabel { get; } = new UILabel { Hidden = true };
+
         /// <summary>
         /// The name of the image shown when the work is done.
         /// </summary>
@@ -41,6 +43,7 @@ namespace WorkOrder.iOS.Views
         {
             AddSubview(spinner);
             AddSubview(LoaderLine);
+            AddSubview(ActivityLabel);
             AddSubview(icon);
             AddSubview(LoaderCancelBtn);
             spinner.StartAnimating();

@@ -757,6 +757,11 @@ namespace WorkOrder.iOS.Views
             AddSubview(multipleDateSelectionView);
             monthlyRepeatEveryMonthOnTextField.InputView = monthlyRepeatEveryMonthOnPicker;
             terminatedOnTextField.InputView = datePickerView;
+            setWeeklyRecurrenceSwitch.ValueChanged += (sender, e) => SetWeeklyRecurrence_ValueChanged(setWeeklyRecurrenceSwitch);
+            setMonthlyRecurrenceSwitch.ValueChanged += (sender, e) => SetMonthlyRecurrence_ValueChanged(setMonthlyRecurrenceSwitch);
+            monthlyRepeatOnTextField.EditingChanged += (sender, e) => ShowSubmitButton();
+            monthlyRepeatEveryMonthOnTextField.EditingChanged += (sender, e) => ShowSubmitButton();
+            repeatEveryTextfield.EditingChanged += (sender, e) => ShowSubmitButton();
             foreach (var dayButton in DayButtons)
             {
                 dayButton.TouchUpInside += (sender, e) => RepeatOnButton_TouchUpInside(dayButton);
