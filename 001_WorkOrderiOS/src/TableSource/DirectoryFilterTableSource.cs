@@ -11,7 +11,7 @@ using WorkOrder.Models;
 namespace WorkOrder.iOS.TableSource
 {
     /// <summary>
-    /// Table source for the vendor-type filter. The entry whose Id equals
+    /// Table source for the vendor-type filter. The entry whose Key equals
     /// Settings.SelectAllVendorTypeIds is the select-all row, and the other rows follow it.
     /// </summary>
     public class DirectoryFilterTableSource : UITableViewSource
