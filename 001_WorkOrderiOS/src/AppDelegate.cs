@@ -12,7 +12,7 @@ namespace WorkOrder.iOS
 	/// The Register name is what the Objective-C runtime uses to find this delegate class.
 	/// </summary>
 	[Register("AppDelegate")]
-	public class AppDelegate : UIApplicationDelegate
+	public partial class AppDelegate : UIApplicationDelegate
 	{
 		UIWindow window;
 		private const string ResetPasswordURL = "app.example/account/reset/";

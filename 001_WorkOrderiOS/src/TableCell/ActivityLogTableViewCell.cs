@@ -7,6 +7,21 @@ namespace WorkOrder.iOS.TableCell
     [Register("ActivityLogTableViewCell")]
     public class ActivityLogTableViewCell : UITableViewCell
     {
+        public string Title
+        {
+            set => TitleLabel.Text = value;
+        }
+
+        public string Description
+        {
+            set => DescriptionLabel.Text = value;
+        }
+
+        public string Time
+        {
+            set => TimeLabel.Text = value;
+        }
+
         // Outlets
 
         [Outlet]

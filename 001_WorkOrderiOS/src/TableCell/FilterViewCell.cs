@@ -7,6 +7,11 @@ namespace WorkOrder.iOS.TableCell
     [Register("FilterViewCell")]
     public partial class FilterViewCell : UITableViewCell
     {
+        public string FilterListName
+        {
+            set => Categoryname.Text = value;
+        }
+
         [Outlet]
         private UILabel categoryTypeLabel { set; get; }
 

@@ -12,6 +12,16 @@ namespace WorkOrder.iOS.TableCell
 
         public EventHandler<string> MenuBtnTouchedUp { get; set; }
 
+        public string Description
+        {
+            set => DescriptionLabel.Text = value;
+        }
+
+        public string Time
+        {
+            set => TimeLabel.Text = value;
+        }
+
         // Outlets
 
         [Outlet]

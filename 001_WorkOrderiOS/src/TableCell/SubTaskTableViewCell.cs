@@ -2,6 +2,7 @@ using Foundation;
 using System;
 using UIKit;
 using WorkOrder.iOS.Controls;
+using WorkOrder.Models.ServerResponses;
 
 namespace WorkOrder.iOS.TableCell
 {
@@ -34,6 +35,24 @@ namespace WorkOrder.iOS.TableCell
         /// Event for touch up on the Delete button
         /// </summary>
         public event EventHandler<int> DeleteSubTaskButtonTouchedUpInside;
+
+        public string SubTaskDescription
+        {
+            set => subTaskDescriptionLabel.Text = value;
+        }
+
+        public string UnitName
+        {
+            set => unitNameLabel.Text = value;
+        }
+
+        /// <summary>
+        /// The check box shows the sub-task's state (Open or Closed).
+        /// </summary>
+        public SubTaskState State
+        {
+            set => subtaskChangeStateCheckboxButton.SetTitle(value.ToString(), UIControlState.Normal);
+        }
 
         #endregion
 
@@ -68,16 +87,15 @@ namespace WorkOrder.iOS.TableCell
         [Action("SubTaskChangeStateCheckboxButton_TouchUpInside:")]
         void SubTaskChangeStateCheckboxButton_TouchUpInside(NSObject sender)
         {
-            var mView = sender as CardView;
-            // Subscribers get the id read from the sender, not from the card view, and the sender
-            // is this cell.
+            var mView = subtaskView;
+            // Subscribers get the id the card view holds, and the sender is this cell.
             SubTaskChangeStateButtonTouchedUpInside?.Invoke(this, mView.SubtaskId);
         }
 
         [Action("EditSubTaskButton_TouchUpInside:")]
         void EditSubTaskButton_TouchUpInside(NSObject sender)
         {
-            var mView = sender as CardView;
+            var mView = subtaskView;
             EditSubTaskButtonTouchedUpInside?.Invoke(this, mView.SubtaskId);
         }
 
@@ -88,7 +106,7 @@ namespace WorkOrder.iOS.TableCell
         [Action("DeleteButton_TouchUpInside:")]
         void DeleteButton_TouchUpInside(NSObject sender)
         {
-            var mView = sender as CardView;
+            var mView = subtaskView;
             DeleteSubTaskButtonTouchedUpInside?.Invoke(this, mView.SubtaskId);
         }
 

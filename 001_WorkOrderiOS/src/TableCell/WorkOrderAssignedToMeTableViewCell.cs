@@ -75,6 +75,15 @@ namespace WorkOrder.iOS.TableCell
             set => PriorityLabel.TextColor = value;
         }
 
+        public string ClosedOn
+        {
+            set => closedOnValueLabel.Text = value;
+        }
+
+        public UILabel ClosedOnLabel => closedOnLabel;
+
+        public NSLayoutConstraint ClosedOnLabelHeightConstraint => closedOnLabelHeightConstraint;
+
         // Outlets
 
         [Outlet]

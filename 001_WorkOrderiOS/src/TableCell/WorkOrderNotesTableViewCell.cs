@@ -20,6 +20,11 @@ namespace WorkOrder.iOS.TableCell
             set => TimeLabel.Text = value;
         }
 
+        public string Notes
+        {
+            set => NotesLabel.Text = value;
+        }
+
         //Events
         public event EventHandler EditButtonTouchedUpInside;
 

@@ -16,6 +16,8 @@ using WorkOrder.ViewModels;
 using SDWebImage;
 using WorkOrder.Service;
 using WorkOrder.Models.ServerRequests;
+using WorkOrder.Constants;
+using WorkOrder.Helpers;
 
 namespace WorkOrder.iOS.TableSource
 {
@@ -72,6 +74,22 @@ namespace WorkOrder.iOS.TableSource
                 cell.SeparatorInset = new UIEdgeInsets(0, 0, 0, (float)(UIScreen.MainScreen.Bounds.Width));
             }
             await Task.Delay(10);
+            // The last row of the last section asks for the next page.
+            if (indexPath.Section == sectionHeaderList.Count - 1 && indexPath.Row == tableItem[sectionHeaderList[indexPath.Section]].Count - 1)
+            {
+                activityLogViewController.LoadNextPage();
+            }
+        }
+
+        public override nint NumberOfSections(UITableView tableView) => sectionHeaderList.Count;
+
+        public override nint RowsInSection(UITableView tableview, nint section) => tableItem[sectionHeaderList[(int)section]].Count;
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var cell = (ActivityLogTableViewCell)tableView.DequeueReusableCell(nameof(ActivityLogTableViewCell));
+            GetLogDescription(tableItem[sectionHeaderList[indexPath.Section]][indexPath.Row], cell, indexPath);
+            return cell;
         }
 
         #region Delegate Method
@@ -82,40 +100,20 @@ namespace WorkOrder.iOS.TableSource
             // back from the pushed screen.
             tableView.CellAt(indexPath).SetSelected(false, true);
             var activityLogModel = tableItem?[sectionHeaderList[indexPath.Section]][indexPath.Row];
-            // Rows whose IsFrom is false are not tappable and open nothing.
-            if (!tableItem[sectionHeaderList[indexPath.Section]][indexPath.Row].IsFrom)
+            // A row of a deleted work order or vendor opens nothing.
+            if (activityLogModel.ActionType == (int)AppConstants.ActivityLogActionTypeEnum.Delete)
                 return;
-            // Branch order matters: an "Estimate Approval" status wins over job type 14, while job
-            // type 16 skips this branch and gets its own below.
-            if (activityLogModel.WorkOrderStatus == "Estimate Approval" && activityLogModel.JobType != 16)
-            {
-                WorkOrderDetailViewController workOrderDetailViewController = (WorkOrderDetailViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("WorkOrderDetailViewController");
-                workOrderDetailViewController.fomateAdress = activityLogModel.Address_Address;
-                workOrderDetailViewController.WorkOrderId = activityLogModel.WorkOrderId.ToString();
-                activityLogViewController.NavigationController.PushViewController(workOrderDetailViewController, true);
-            }
-            else if (activityLogModel.JobType == 14 || activityLogModel.WorkorderType == 14)
+            if (activityLogModel.EntityType == (int)AppConstants.ActivityLogEntityType.Vendor)
             {
                 DirectoryDetailPageViewController directoryDetailPageViewController = (DirectoryDetailPageViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("DirectoryDetailPageViewController");
-                directoryDetailPageViewController.VendorId = $"{activityLogModel.WorkOrderId}";
+                directoryDetailPageViewController.VendorId = activityLogModel.EntityId;
                 activityLogViewController.NavigationController.PushViewController(directoryDetailPageViewController, true);
-            }
-            else if (activityLogModel.JobType == 16)
-            {
-                WorkOrderDetailViewController workOrderDetailViewController = (WorkOrderDetailViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("WorkOrderDetailViewController");
-                workOrderDetailViewController.fomateAdress = activityLogModel.Address_Address;
-                workOrderDetailViewController.WorkOrderId = activityLogModel.WorkOrderId.ToString();
-                workOrderDetailViewController.JobType = $"{activityLogModel.JobType}";
-                activityLogViewController.NavigationController.PushViewController(workOrderDetailViewController, true);
             }
             else
             {
                 WorkOrderDetailViewController workOrderDetailViewController =
                    (WorkOrderDetailViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("WorkOrderDetailViewController");
-                workOrderDetailViewController.IsComingFromHistory = true;
-                workOrderDetailViewController.fomateAdress = activityLogModel.Address_Address;
-                workOrderDetailViewController.WorkOrderId = $"{activityLogModel.WorkOrderId}";
-                workOrderDetailViewController.JobType = $"{activityLogModel.JobType}";
+                workOrderDetailViewController.WorkOrderId = int.Parse(activityLogModel.EntityId);
                 activityLogViewController.NavigationController.PushViewController(workOrderDetailViewController, true);
             }
         }
@@ -124,7 +122,11 @@ namespace WorkOrder.iOS.TableSource
         
         private void GetLogDescription(ActivityLogModel activityLogModel, ActivityLogTableViewCell cell, NSIndexPath indexPath)
         {
-          
+            cell.Title = $"{activityLogModel.EntityTypeName} {activityLogModel.EntityValue}";
+            cell.Description = string.IsNullOrEmpty(activityLogModel.FieldName)
+                ? $"{activityLogModel.CreatedByName}: {activityLogModel.ActionTypeName}"
+                : $"{activityLogModel.CreatedByName}: {activityLogModel.ActionTypeName} {activityLogModel.FieldName} {activityLogModel.OldValue} -> {activityLogModel.NewValue}";
+            cell.Time = activityLogModel.CreatedOn.GetDateTime();
         }
         #endregion
         #endregion

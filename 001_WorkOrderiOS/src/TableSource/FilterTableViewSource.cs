@@ -17,6 +17,7 @@ using WorkOrder.Services.Assignee;
 using WorkOrder.Services.Facility;
 using WorkOrder.Models;
 using WorkOrder.iOS.ViewControllers;
+using WorkOrder.iOS.TableCell;
 
 namespace WorkOrder.iOS.TableSource
 {
@@ -27,16 +28,16 @@ namespace WorkOrder.iOS.TableSource
     /// </summary>
     public class FilterTableViewSource : UITableViewSource
     {
-        readonly List<AddWorkOrderCategoriesList> filterCategoryList;
-        readonly List<AddWorkOrderFacilitiesList> filterFacilityList;
-        readonly List<AddWorkOrderAssigneesList> filterAssigneesList;
-        readonly List<CreatedByUserModel> filterCreatedByUsersList;
+        List<AddWorkOrderCategoriesList> filterCategoryList;
+        List<AddWorkOrderFacilitiesList> filterFacilityList;
+        List<AddWorkOrderAssigneesList> filterAssigneesList;
+        List<CreatedByUserModel> filterCreatedByUsersList;
         /// <summary>
         /// Static, so every instance shares one filter list and a new instance replaces the lists
         /// of the previous one.
         /// </summary>
         static List<FilterViewSubModel> _filterList;
-        private readonly UITableView table;
+        private UITableView table;
         /// <summary>
         /// One open flag per section; its length must match the seven sections or the reset loop
         /// and SectionOpenClose go out of range.
@@ -64,8 +65,129 @@ namespace WorkOrder.iOS.TableSource
             // Order matters: CreateStatusAndPriorityList creates _filterList with sections 0 and
             // 1, and the other two methods append to it.
             CreateStatusAndPriorityList();
+            CreateCategoryAndFacilityFilterList();
             CreateAssigneeFilterList();
             CreateCreatorIdFilterList();
+            workOrderViewController.filterList = _filterList;
+        }
+
+        /// <summary>
+        /// FilterView's source: its lists come with UpdateData.
+        /// </summary>
+        public FilterTableViewSource()
+        {
+        }
+
+        /// <summary>
+        /// Builds the sections again from the lists, with nothing checked.
+        /// </summary>
+        public void UpdateData(List<AddWorkOrderCategoriesList> filterCategoryList,
+                               List<AddWorkOrderFacilitiesList> filterFacilityList,
+                               List<AddWorkOrderAssigneesList> filterAssigneesList,
+                               List<CreatedByUserModel> filterCreatedByUsersList,
+                               WorkOrderViewController workOrderViewController)
+        {
+            this.filterCategoryList = filterCategoryList ?? new List<AddWorkOrderCategoriesList>();
+            this.filterFacilityList = filterFacilityList ?? new List<AddWorkOrderFacilitiesList>();
+            this.filterAssigneesList = filterAssigneesList ?? new List<AddWorkOrderAssigneesList>();
+            this.filterCreatedByUsersList = filterCreatedByUsersList ?? new List<CreatedByUserModel>();
+            this.workOrderViewController = workOrderViewController;
+            CreateStatusAndPriorityList();
+            CreateCategoryAndFacilityFilterList();
+            CreateAssigneeFilterList();
+            CreateCreatorIdFilterList();
+            workOrderViewController.filterList = _filterList;
+            table?.ReloadData();
+        }
+
+        public override nint NumberOfSections(UITableView tableView)
+        {
+            table = tableView;
+            return _filterList?.Count ?? 0;
+        }
+
+        public override nint RowsInSection(UITableView tableview, nint section) => _filterList[(int)section].workOrderFilterListModels.Count;
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var cell = (FilterViewCell)tableView.DequeueReusableCell(nameof(FilterViewCell));
+            var element = _filterList[indexPath.Section].workOrderFilterListModels[indexPath.Row];
+            cell.FilterListName = element.FilterListName;
+            cell.Accessory = element.IsCheckMarkVisible ? UITableViewCellAccessory.Checkmark : UITableViewCellAccessory.None;
+            return cell;
+        }
+
+        public List<AppConstants.WorkOrderPriority> GetSelectedWorkOrderPriorityList()
+        {
+            var priorities = new[] { AppConstants.WorkOrderPriority.Low, AppConstants.WorkOrderPriority.Medium, AppConstants.WorkOrderPriority.High };
+            return CheckedRows(EnumControllersType.Priority).Select(row => priorities[row - 1]).ToList();
+        }
+
+        /// <summary>
+        /// The Delayed row names no status the server keeps, so it adds none.
+        /// </summary>
+        public List<AppConstants.WorkOrderStatus> GetSelectedWorkOrderStatusList()
+        {
+            var statuses = new[] { AppConstants.WorkOrderStatus.InProgress, AppConstants.WorkOrderStatus.OnHold, AppConstants.WorkOrderStatus.Closed, AppConstants.WorkOrderStatus.NotStarted };
+            return CheckedRows(EnumControllersType.Status).Where(row => row <= statuses.Length).Select(row => statuses[row - 1]).ToList();
+        }
+
+        public List<int?> GetSelectedWorkOrderCategoryIdList() => CheckedElements(EnumControllersType.Category).Select(x => x.Id).ToList();
+
+        public List<int?> GetSelectedWorkOrderFacilityIdList() => CheckedElements(EnumControllersType.Facility).Select(x => x.Id).ToList();
+
+        public List<int?> GetSelectedWorkOrderUnitIdList() => CheckedElements(EnumControllersType.Unit).Select(x => x.Id).ToList();
+
+        public List<string> GetSelectedWorkOrderAssigneeIdList() => CheckedElements(EnumControllersType.Assignees).Select(x => x.UserId).ToList();
+
+        public List<string> GetSelectedWorkOrderCreatedByIDList() => CheckedElements(EnumControllersType.CreatedBy).Select(x => x.UserId).ToList();
+
+        /// <summary>
+        /// The checked rows of a section, its "All ..." row left out.
+        /// </summary>
+        List<WorkOrderFilterListModel> CheckedElements(EnumControllersType section)
+        {
+            return _filterList[(int)section].workOrderFilterListModels.Skip(1).Where(x => x.IsCheckMarkVisible).ToList();
+        }
+
+        List<int> CheckedRows(EnumControllersType section)
+        {
+            var rows = _filterList[(int)section].workOrderFilterListModels;
+            return Enumerable.Range(1, Math.Max(rows.Count - 1, 0)).Where(row => rows[row].IsCheckMarkVisible).ToList();
+        }
+
+        /// <summary>
+        /// The unit section holds the units of the checked facilities.
+        /// </summary>
+        async void LoadUnitsOfCheckedFacilities()
+        {
+            var facilityIds = GetSelectedWorkOrderFacilityIdList().Select(id => id.ToString()).ToList();
+            var units = new List<WorkOrderFilterListModel>
+            {
+                new WorkOrderFilterListModel
+                {
+                    FilterListName = "All Units",
+                    Color = "#252525",
+                    OnClick = (x) =>
+                    {
+                        ResetButtonTouchUp(null, null);
+                    }
+                }
+            };
+            if (facilityIds.Count > 0)
+            {
+                var unitsResult = await AppDelegate.WorkOrderManager.GetWorkOrderUnitsForFilter(facilityIds);
+                foreach (var unitOfFacility in unitsResult.Data ?? new List<AddWorkOrderUnitsList>())
+                {
+                    units.Add(new WorkOrderFilterListModel
+                    {
+                        Id = unitOfFacility.Id,
+                        FilterListName = unitOfFacility.Name
+                    });
+                }
+            }
+            _filterList[(int)EnumControllersType.Unit].workOrderFilterListModels = units;
+            table?.ReloadData();
         }
 
         /// <summary>
@@ -88,12 +210,10 @@ namespace WorkOrder.iOS.TableSource
                     _filterList[1].workOrderFilterListModels[0].IsCheckMarkVisible = true;
                 if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.OnHold))
                     _filterList[1].workOrderFilterListModels[1].IsCheckMarkVisible = true;
-                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.Completed))
+                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.Closed))
                     _filterList[1].workOrderFilterListModels[2].IsCheckMarkVisible = true;
-                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.Pending))
+                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.NotStarted))
                     _filterList[1].workOrderFilterListModels[3].IsCheckMarkVisible = true;
-                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.Delayed))
-                    _filterList[1].workOrderFilterListModels[4].IsCheckMarkVisible = true;
             }
             if (workOrderListPriorityFilter.Count > 0)
             {
@@ -125,39 +245,39 @@ namespace WorkOrder.iOS.TableSource
                         _filterList[3].workOrderFilterListModels[i].IsCheckMarkVisible = true;
                         // One request per checked facility, awaited in turn. Id.Value throws if a
                         // facility row has a null Id.
-                        var getCompanyUnitsByFacilityIdResult = await ServiceContainer.Resolve<IWorkOrderService>().GetCompanyUnitsByFacilityId
+                        var getCompanyUnitsByFacilityIdResult = await AppDelegate.WorkOrderManager.GetWorkOrderUnitsForFilter
                                                                                    (new List<string> { _filterList[3].workOrderFilterListModels[i].Id.Value.ToString() });
                         // This reuses the assignee list field as a scratch list for units, so the
                         // field no longer holds the assignee rows after this point.
                         workOrderFilterAssigneesLists = new List<WorkOrderFilterListModel>();
-                        if (getCompanyUnitsByFacilityIdResult.StatusCode == 200 && getCompanyUnitsByFacilityIdResult.ResultData.Count > 0)
+                        if (getCompanyUnitsByFacilityIdResult.StatusCode == 200 && getCompanyUnitsByFacilityIdResult.Data.Count > 0)
                         {
-                            foreach (var units in getCompanyUnitsByFacilityIdResult.ResultData)
+                            foreach (var units in getCompanyUnitsByFacilityIdResult.Data)
                             {
                                 workOrderFilterAssigneesLists.Add(new WorkOrderFilterListModel
                                 {
-                                    Id = units.WorkOrderUnitId,
-                                    FilterListName = units.Unit,
-                                    IsCheckMarkVisible = workOrderUnitIdFilter.Contains(units.WorkOrderUnitId) ? true : false
+                                    Id = units.Id,
+                                    FilterListName = units.Name,
+                                    IsCheckMarkVisible = workOrderUnitIdFilter.Contains(units.Id) ? true : false
                                 });
                             }
                         }
                         // The unit section is replaced for each matching facility, so with several
                         // facilities checked only the last one's units remain. Checked units are
                         // sorted to the top.
-                        _filterList[4].workOrderFilterListModels = new List<WorkOrderFilterListModel>();
-                        _filterList[4].workOrderFilterListModels =
+                        _filterList[(int)EnumControllersType.Unit].workOrderFilterListModels = new List<WorkOrderFilterListModel>();
+                        _filterList[(int)EnumControllersType.Unit].workOrderFilterListModels =
                             workOrderFilterAssigneesLists.OrderByDescending(x => x.IsCheckMarkVisible).ToList();
                     }
                 }
             }
 
-            if (_filterList[5].workOrderFilterListModels.Count > 0 && workOrderAssigneeIdFilter.Count > 0)
+            if (_filterList[(int)EnumControllersType.Assignees].workOrderFilterListModels.Count > 0 && workOrderAssigneeIdFilter.Count > 0)
             {
-                for (int i = 0; i < _filterList[5].workOrderFilterListModels.Count; i++)
+                for (int i = 0; i < _filterList[(int)EnumControllersType.Assignees].workOrderFilterListModels.Count; i++)
                 {
-                    if (workOrderAssigneeIdFilter.Contains(_filterList[5].workOrderFilterListModels[i].UserId))
-                        _filterList[5].workOrderFilterListModels[i].IsCheckMarkVisible = true;
+                    if (workOrderAssigneeIdFilter.Contains(_filterList[(int)EnumControllersType.Assignees].workOrderFilterListModels[i].UserId))
+                        _filterList[(int)EnumControllersType.Assignees].workOrderFilterListModels[i].IsCheckMarkVisible = true;
                 }
             }
 
@@ -220,12 +340,15 @@ namespace WorkOrder.iOS.TableSource
             if (indexPath.Section == 3)
             {
                 ResetFacilityDependentFields();
+                workOrderFilterViewSubModel[selectedRow].IsCheckMarkVisible = true;
+                LoadUnitsOfCheckedFacilities();
             }
             else if (workOrderFilterViewSubModel.Count > 0 && selectedRow < workOrderFilterViewSubModel.Count
                 && indexPath.Section < _filterList.Count)
             {
                 workOrderFilterViewSubModel[selectedRow].IsCheckMarkVisible = true;
             }
+            table.ReloadData();
         }
 
         /// <summary>
@@ -450,6 +573,50 @@ namespace WorkOrder.iOS.TableSource
         }
 
         /// <summary>
+        /// Appends the category and facility sections (2 and 3), each with its "All ..." row first.
+        /// </summary>
+        private void CreateCategoryAndFacilityFilterList()
+        {
+            var categories = new List<WorkOrderFilterListModel>
+            {
+                new WorkOrderFilterListModel
+                {
+                    FilterListName = "All Categories",
+                    Color = "#252525",
+                    OnClick = (x) =>
+                    {
+                        ResetButtonTouchUp(null, null);
+                    }
+                }
+            };
+            categories.AddRange(filterCategoryList.Select(category => new WorkOrderFilterListModel
+            {
+                Id = category.Id,
+                FilterListName = category.Name
+            }));
+            _filterList.Add(new FilterViewSubModel { workOrderFilterListModels = categories });
+
+            var facilities = new List<WorkOrderFilterListModel>
+            {
+                new WorkOrderFilterListModel
+                {
+                    FilterListName = "All Facilities",
+                    Color = "#252525",
+                    OnClick = (x) =>
+                    {
+                        ResetButtonTouchUp(null, null);
+                    }
+                }
+            };
+            facilities.AddRange(filterFacilityList.Select(facility => new WorkOrderFilterListModel
+            {
+                Id = facility.Id,
+                FilterListName = facility.Name
+            }));
+            _filterList.Add(new FilterViewSubModel { workOrderFilterListModels = facilities });
+        }
+
+        /// <summary>
         /// Appends the assignee section at index 4, inserts its "All" entry at the front, then
         /// appends an empty section at index 5 and assigns an empty list to the Unit index.
         /// </summary>
@@ -462,8 +629,8 @@ namespace WorkOrder.iOS.TableSource
                 {
                     workOrderFilterAssigneesLists.Add(new WorkOrderFilterListModel
                     {
-                        FilterListName = assginee.Name,
-                        UserId = assginee.UserId
+                        FilterListName = assginee.FirstName + " " + assginee.LastName,
+                        UserId = assginee.Id
                     });
                 }
             }
@@ -487,7 +654,18 @@ namespace WorkOrder.iOS.TableSource
             });
 
             _filterList.Add(new FilterViewSubModel());
-            _filterList[(int)EnumControllersType.Unit].workOrderFilterListModels = new List<WorkOrderFilterListModel>();
+            _filterList[(int)EnumControllersType.Unit].workOrderFilterListModels = new List<WorkOrderFilterListModel>
+            {
+                new WorkOrderFilterListModel
+                {
+                    FilterListName = "All Units",
+                    Color = "#252525",
+                    OnClick = (x) =>
+                    {
+                        ResetButtonTouchUp(null, null);
+                    }
+                }
+            };
         }
 
         /// <summary>
@@ -503,7 +681,7 @@ namespace WorkOrder.iOS.TableSource
                 {
                     workOrderFilterCreatedByUsersList.Add(new WorkOrderFilterListModel
                     {
-                        FilterListName = creator.Name,
+                        FilterListName = creator.FirstName + " " + creator.LastName,
                         UserId = creator.Id
                     });
                 }
@@ -527,13 +705,17 @@ namespace WorkOrder.iOS.TableSource
     }
 
     /// <summary>
-    /// Wrapper holding one section's rows. The property has only a setter.
+    /// Wrapper holding one section's rows.
     /// </summary>
     class FilterViewSubModel : AddWorkOrderCategoriesList
     {
         List<WorkOrderFilterListModel> wr;
         public List<WorkOrderFilterListModel> workOrderFilterListModels
         {
+            get
+            {
+                return wr;
+            }
             set
             {
                 wr = value;

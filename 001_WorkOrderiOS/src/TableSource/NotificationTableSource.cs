@@ -14,6 +14,7 @@ using WorkOrder.iOS.Classes;
 using WorkOrder.iOS.ViewControllers;
 using WorkOrder.Models.ServerRequests;
 using WorkOrder.Models.ServerResponses;
+using WorkOrder.Helpers;
 
 namespace WorkOrder.iOS.TableSource
 {
@@ -69,56 +70,35 @@ namespace WorkOrder.iOS.TableSource
             // Only the null-conditional on the list guards here; a null entry would still throw on
             // the next line.
             var workOrder = notificationList?[indexPath.Row];
-            if (workOrder.IsDirectMessage)
+            // A vendor's notification opens the vendor; any other the work order it names.
+            if (workOrder.NotificationType.StartsWith("Vendor", StringComparison.OrdinalIgnoreCase))
             {
-                WorkOrderDetailViewController workOrderDetailViewController =
-                (WorkOrderDetailViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("WorkOrderDetailViewController");
-                workOrderDetailViewController.IsFromDirectMessage = true;
-                workOrderDetailViewController.fomateAdress = workOrder.Address_Address;
-                workOrderDetailViewController.WorkOrderId = $"{workOrder.WorkOrderId}";
-                notificationViewController.NavigationController.PushViewController(workOrderDetailViewController, true);
+                DirectoryDetailPageViewController directoryDetailPageViewController = (DirectoryDetailPageViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("DirectoryDetailPageViewController");
+                directoryDetailPageViewController.VendorId = workOrder.EntityId;
+                notificationViewController.NavigationController.PushViewController(directoryDetailPageViewController, true);
             }
             else
             {
-                var activityLogModel = new ActivityLogModel()
-                {
-                    JobType = workOrder.JobType,
-                    WorkOrderStatus = workOrder.WorkOrderStatus,
-                    Address_Address = workOrder.Address_Address,
-                    WorkOrderId =  workOrder.WorkOrderId ?? 0
-                };
-                if (activityLogModel.WorkOrderStatus == "Estimate Approval" && activityLogModel.JobType != 16)
-                {
-                    WorkOrderDetailViewController workOrderDetailViewController = (WorkOrderDetailViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("WorkOrderDetailViewController");
-                    workOrderDetailViewController.fomateAdress = activityLogModel.Address_Address;
-                    workOrderDetailViewController.WorkOrderId = activityLogModel.WorkOrderId.ToString();
-                    notificationViewController.NavigationController.PushViewController(workOrderDetailViewController, true);
-                }
-                else if (activityLogModel.JobType == 14 || activityLogModel.WorkorderType == 14)
-                {
-                    DirectoryDetailPageViewController directoryDetailPageViewController = (DirectoryDetailPageViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("DirectoryDetailPageViewController");
-                    directoryDetailPageViewController.VendorId = $"{activityLogModel.WorkOrderId}";
-                    notificationViewController.NavigationController.PushViewController(directoryDetailPageViewController, true);
-                }
-                else if (activityLogModel.JobType == 16)
-                {
-                    WorkOrderDetailViewController workOrderDetailViewController = (WorkOrderDetailViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("WorkOrderDetailViewController");
-                    workOrderDetailViewController.fomateAdress = activityLogModel.Address_Address;
-                    workOrderDetailViewController.WorkOrderId = activityLogModel.WorkOrderId.ToString();
-                    workOrderDetailViewController.JobType = $"{activityLogModel.JobType}";
-                    notificationViewController.NavigationController.PushViewController(workOrderDetailViewController, true);
-                }
-                else
-                {
-                    WorkOrderDetailViewController workOrderDetailViewController =
-                       (WorkOrderDetailViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("WorkOrderDetailViewController");
-                    workOrderDetailViewController.IsComingFromHistory = true;
-                    workOrderDetailViewController.fomateAdress = activityLogModel.Address_Address;
-                    workOrderDetailViewController.WorkOrderId = $"{activityLogModel.WorkOrderId}";
-                    workOrderDetailViewController.JobType = $"{activityLogModel.JobType}";
-                    notificationViewController.NavigationController.PushViewController(workOrderDetailViewController, true);
-                }
+                WorkOrderDetailViewController workOrderDetailViewController =
+                   (WorkOrderDetailViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("WorkOrderDetailViewController");
+                workOrderDetailViewController.WorkOrderId = int.Parse(workOrder.EntityId);
+                notificationViewController.NavigationController.PushViewController(workOrderDetailViewController, true);
             }
+        }
+
+        public override nint RowsInSection(UITableView tableview, nint section) => notificationList.Count;
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var cell = (NotificationTableViewCell)tableView.DequeueReusableCell(nameof(NotificationTableViewCell));
+            var notification = notificationList[indexPath.Row];
+            cell.NotificationId = notification.Id;
+            cell.Description = notification.Content;
+            cell.Time = notification.CreatedOn.GetDateTime();
+            // A notification read is shown checked.
+            cell.Accessory = notification.IsRead ? UITableViewCellAccessory.Checkmark : UITableViewCellAccessory.None;
+            cell.MenuBtnTouchedUp = Cell_MenuButtonTouchUpInside;
+            return cell;
         }
 
        
@@ -145,7 +125,7 @@ namespace WorkOrder.iOS.TableSource
             transparentView.AddGestureRecognizer(normalTap);
 
             var heightDynamic = 210;
-            if (GeneralUtility.IsPad())
+            if (UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Pad)
                 heightDynamic = 210;
 
             // The menu is 200 wide and centred: its x is half the screen width minus 100. Its y is
@@ -166,16 +146,16 @@ namespace WorkOrder.iOS.TableSource
         private async void ReadButton_TouchUpInside(object sender, EventArgs e)
         {
             transparentView.RemoveFromSuperview();            
-            var responseObjects = await httpProvider.MarkNotificationAsReadAsync(new MarkReadDataModel{ NotificationId = $"{notificationViewController.notificationId}" });
-            if (responseObjects==true)
+            var responseObjects = await AppDelegate.NotificationManager.MarkNotificationAsReaded($"{notificationViewController.notificationId}");
+            if (responseObjects.IsSuccess)
             {
                 // rowSelected and notificationId come from the view controller and must point to
                 // the same notification, or a different row gets updated.
                 notificationList[notificationViewController.rowSelected].IsRead = true;
                 notificationViewController.notiticationTableView.ReloadData();
                 var message = "Notification marked as read";
-                Helpers.NotificationSelectedActions(notificationViewController.notificationModel);
-                GeneralUtility.ShowAlertMessage(notificationViewController, message, true);
+                notificationViewController.UpdateNotificationCount();
+                UIAlertHelpers.ShowAlertWithOk(notificationViewController, string.Empty, message);
             }
         }
 
@@ -188,11 +168,12 @@ namespace WorkOrder.iOS.TableSource
             notificationList.RemoveAt(notificationViewController.rowSelected);
             notificationViewController.notiticationTableView.ReloadData();
             transparentView.RemoveFromSuperview();
-            var responseObjectsDelete = await httpProvider.DeleteNotificationAsync(new MarkReadDataModel { NotificationId = $"{notificationViewController.notificationId}" });
-            if (responseObjectsDelete)
+            var responseObjectsDelete = await AppDelegate.NotificationManager.NotificationRemoveAssignee($"{notificationViewController.notificationId}");
+            if (responseObjectsDelete.IsSuccess)
             {
                 var message = "Notification deleted";
-                GeneralUtility.ShowAlertMessage(notificationViewController, message, true);
+                notificationViewController.UpdateNotificationCount();
+                UIAlertHelpers.ShowAlertWithOk(notificationViewController, string.Empty, message);
             }
         }
         private void CloseButton_TouchUpInside(object sender, EventArgs e)
@@ -200,8 +181,15 @@ namespace WorkOrder.iOS.TableSource
             transparentView.RemoveFromSuperview();
         }
 
+        /// <summary>
+        /// A row's menu button opens the menu of its notification.
+        /// </summary>
         private void Cell_MenuButtonTouchUpInside(object sender, string notificationId)
         {
+            notificationViewController.rowSelected = notificationList.FindIndex(notification => notification.Id == notificationId);
+            notificationViewController.notificationId = notificationId;
+            notificationViewController.notificationModel = notificationList[notificationViewController.rowSelected];
+            AddMenuView(notificationId, notificationViewController.rowSelected);
         }
 
         /// <summary>

@@ -37,10 +37,42 @@ namespace WorkOrder.iOS.TableSource
             this.workOrderSubTasks = workOrderSubTasks;
         }
 
+        public override nint RowsInSection(UITableView tableview, nint section) => workOrderSubTasks.Count;
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var cell = (SubTaskTableViewCell)tableView.DequeueReusableCell(nameof(SubTaskTableViewCell));
+            var subTask = workOrderSubTasks[indexPath.Row];
+            cell.SubTaskId = subTask.Id;
+            cell.SubTaskDescription = subTask.Task;
+            cell.UnitName = subTask.UnitName;
+            cell.State = subTask.State;
+            cell.SubTaskChangeStateButtonTouchedUpInside -= Cell_SubTaskChangeStateButtonTouchedUpInside;
+            cell.SubTaskChangeStateButtonTouchedUpInside += Cell_SubTaskChangeStateButtonTouchedUpInside;
+            cell.EditSubTaskButtonTouchedUpInside -= Cell_EditSubTaskButtonTouchedUpInside;
+            cell.EditSubTaskButtonTouchedUpInside += Cell_EditSubTaskButtonTouchedUpInside;
+            cell.DeleteSubTaskButtonTouchedUpInside -= Cell_DeleteSubTaskButtonTouchedUpInside;
+            cell.DeleteSubTaskButtonTouchedUpInside += Cell_DeleteSubTaskButtonTouchedUpInside;
+            return cell;
+        }
+
+        /// <summary>
+        /// The cell that holds the view which raised an event (the cell itself raises them).
+        /// </summary>
+        static UIView TopParentView(object sender)
+        {
+            var view = sender as UIView;
+            while (view != null && !(view is UITableViewCell))
+            {
+                view = view.Superview;
+            }
+            return view;
+        }
+
         void Cell_SubTaskChangeStateButtonTouchedUpInside(object sender, int subtaskId)
         {
             // Change the current status of the subtask
-            this.workOrderDetailViewController.ChangeSubTaskStateOnWorkOrder(subtaskId);
+            this.workOrderDetailViewController.ChangeSubTaskState(subtaskId);
         }
 
         void Cell_EditSubTaskButtonTouchedUpInside(object sender, int subtaskId)
@@ -72,7 +104,7 @@ namespace WorkOrder.iOS.TableSource
             // which is responsible for hiding it.
             loadingOverlay = new LoadingOverlay(UIScreen.MainScreen.Bounds, Resources.Strings.Loading);
             workOrderDetailViewController.View.Add(loadingOverlay);
-            this.workOrderDetailViewController.DeleteSubTaskFromWorkOrder(subtaskId, loadingOverlay);
+            this.workOrderDetailViewController.DeleteSubTask(subtaskId, loadingOverlay);
 
             // The cell that hosts this subStasks view
             SubTaskTableViewCell subTaskTableViewCell = (SubTaskTableViewCell)TopParentView(sender);

@@ -7,6 +7,8 @@ using WorkOrder.Models;
 using Foundation;
 using UIKit;
 using WorkOrder.iOS.Helpers;
+using WorkOrder.Constants;
+using WorkOrder.Managers;
 
 namespace WorkOrder.iOS.TableSource
 {
@@ -25,6 +27,59 @@ namespace WorkOrder.iOS.TableSource
             this.workOrderViewController = workOrderViewController;
         }
 
+        readonly int totalCount;
+        readonly int paginationLimit;
+        WorkOrderManager workOrderManager;
+        WorkOrderFilterModel filterModel;
+        bool isLoadingNextPage;
+
+        /// <summary>
+        /// The first page, with the count of all the rows the list's filter matches.
+        /// </summary>
+        public WorkOrderAssignedToMeTableSource(WorkOrderViewController owner, List<WorkOrderList> workOrderList, int totalCount, int count, int start, int limit, WorkOrderViewController workOrderViewController)
+            : this(workOrderList ?? new List<WorkOrderList>(), workOrderViewController)
+        {
+            this.totalCount = totalCount;
+            paginationLimit = limit;
+        }
+
+        public List<WorkOrderList> WorkOrderAssignedToMeList => workOrderList;
+
+        /// <summary>
+        /// The rows after the first page come from the manager, a page at a time, as the last row
+        /// shows.
+        /// </summary>
+        public void HttpPaginationWorkOrderAssignedToMeList(WorkOrderManager workOrderManager, int start, int limit)
+        {
+            this.workOrderManager = workOrderManager;
+        }
+
+        /// <summary>
+        /// The next pages keep the filter and search of the first one.
+        /// </summary>
+        public void HttpWorkOrderAssignedToMeFilterResult(int recordsFiltered, int start, int limit)
+        {
+            filterModel = workOrderViewController.CreateFilterModel(start, limit);
+        }
+
+        public override nint RowsInSection(UITableView tableview, nint section) => workOrderList.Count;
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var cell = (WorkOrderAssignedToMeTableViewCell)tableView.DequeueReusableCell(nameof(WorkOrderAssignedToMeTableViewCell));
+            var workOrder = workOrderList[indexPath.Row];
+            cell.ID = "#" + workOrder.Id;
+            cell.Name = workOrder.Title;
+            cell.AssingedToMeDescription = workOrder.Description;
+            cell.Facility = workOrder.FacilityName;
+            cell.Location = workOrder.UnitName;
+            cell.Status = AppConstants.StatusList[workOrder.WorkOrderStatus];
+            cell.Priority = AppConstants.PriorityList[workOrder.WorkOrderPriority];
+            cell.ClosedOn = workOrder.ClosedOn?.GetDate();
+            HideClosedOnField(cell, workOrder.ClosedOn == null);
+            return cell;
+        }
+
         /// <summary>
         /// Replaces the list reference only; the caller must reload the table for rows to change.
         /// </summary>
@@ -40,18 +95,29 @@ namespace WorkOrder.iOS.TableSource
 
             // The controller comes from the storyboard by its class name, so the storyboard
             // identifier must match it.
-            var workOrderDetailViewController = StoryboardContainer.GetStoryboard(StoryBoard.WorkOrder).InstantiateViewController(nameof(WorkOrderDetailViewController)) as WorkOrderDetailViewController;
-            // The image cache is shared with the list controller rather than rebuilt per detail
-            // screen.
-            workOrderDetailViewController.SetImagesCache(workOrderViewController.ImagesCache);
+            var workOrderDetailViewController = UIStoryboard.FromName(AppStrings.WorkOrderStoryboard, null).InstantiateViewController(nameof(WorkOrderDetailViewController)) as WorkOrderDetailViewController;
             workOrderDetailViewController.WorkOrderList = workOrder;
 
             // Requires the list controller to sit inside a navigation controller.
             workOrderViewController.NavigationController.PushViewController(workOrderDetailViewController, true);
         }
 
-        public override void WillDisplay(UITableView tableView, UITableViewCell cell, NSIndexPath indexPath)
+        public override async void WillDisplay(UITableView tableView, UITableViewCell cell, NSIndexPath indexPath)
         {
+            if (indexPath.Row != workOrderList.Count - 1 || workOrderList.Count >= totalCount || workOrderManager == null || filterModel == null || isLoadingNextPage)
+            {
+                return;
+            }
+            isLoadingNextPage = true;
+            filterModel.Start = workOrderList.Count;
+            filterModel.Limit = paginationLimit;
+            var result = await workOrderManager.GetWorkOrderListAssignedToMe(filterModel);
+            isLoadingNextPage = false;
+            if (result.IsSuccess && result.Data?.Data != null)
+            {
+                workOrderList.AddRange(result.Data.Data);
+                tableView.ReloadData();
+            }
         }
 
         private void HideClosedOnField(WorkOrderAssignedToMeTableViewCell cell, bool hide)

@@ -10,6 +10,7 @@ using WorkOrder.iOS.Extensions;
 using WorkOrder.iOS.TableCell;
 using WorkOrder.iOS.ViewControllers;
 using WorkOrder.Models;
+using WorkOrder.Helpers;
 
 namespace WorkOrder.iOS.TableSource
 {
@@ -63,13 +64,75 @@ namespace WorkOrder.iOS.TableSource
             }
         }
 
+        public List<NoteApiModel> WorkOrderNotesList
+        {
+            set
+            {
+                UpdateData(value);
+                IsLoaded = true;
+            }
+        }
+
+        public List<DirectoryGetNotesModel> DirectoryNotesList
+        {
+            set
+            {
+                UpdateData(value);
+                IsLoaded = true;
+            }
+        }
+
+        /// <summary>
+        /// True once a list of notes was handed in.
+        /// </summary>
+        public bool IsLoaded { get; private set; }
+
+        UITableView notesTableView;
+
+        bool IsWorkOrderNotes => workOrderNotesList != null;
+
+        public override nint RowsInSection(UITableView tableview, nint section) => IsWorkOrderNotes ? workOrderNotesList.Count : vendorNotesList?.Count ?? 0;
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            notesTableView = tableView;
+            var cell = (WorkOrderNotesTableViewCell)tableView.DequeueReusableCell(nameof(WorkOrderNotesTableViewCell));
+            if (IsWorkOrderNotes)
+            {
+                var note = workOrderNotesList[indexPath.Row];
+                cell.CreatedBy = note.CreatedByName;
+                cell.Time = note.CreatedOn.GetDateTime();
+                cell.Notes = note.Note;
+            }
+            else
+            {
+                var note = vendorNotesList[indexPath.Row];
+                cell.CreatedBy = note.CreatedByName;
+                cell.Time = note.CreatedOn.GetDateTime();
+                cell.Notes = note.Note;
+            }
+            cell.EditButtonTouchedUpInside -= Cell_EditButtonTouchedUpInside;
+            cell.EditButtonTouchedUpInside += Cell_EditButtonTouchedUpInside;
+            return cell;
+        }
+
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
         {
             tableView.DeselectRow(indexPath, true);
         }
 
+        /// <summary>
+        /// Opens the note of the cell in the note editor.
+        /// </summary>
         void Cell_EditButtonTouchedUpInside(object sender, EventArgs e)
         {
+            var indexPath = notesTableView?.IndexPathForCell((UITableViewCell)sender);
+            if (indexPath == null)
+            {
+                return;
+            }
+            int noteId = IsWorkOrderNotes ? workOrderNotesList[indexPath.Row].Id : vendorNotesList[indexPath.Row].Id;
+            workOrderNotesViewController.EditNote(noteId);
         }
     }
 }

@@ -7,6 +7,7 @@ using WorkOrder.Business;
 using WorkOrder.iOS.Helpers;
 using WorkOrder.iOS.TableSource;
 using WorkOrder.Service;
+using WorkOrder.Constants;
 
 namespace WorkOrder.iOS.ViewControllers
 {
@@ -36,7 +37,7 @@ namespace WorkOrder.iOS.ViewControllers
         /// <summary>
         /// Falls back to month/day/year with slashes when no date format preference has been saved.
         /// </summary>
-        public readonly string dateFormat = AppPreferences.IsDateFormat ?? DateFormat.MDYSlashes;
+        public readonly string dateFormat = AppConstants.DueDateFormat;
         /// <summary>
         /// Write-only: a caller that already holds logs sets them before the view loads, so
         /// ViewDidLoad skips the first server fetch.
@@ -68,6 +69,7 @@ namespace WorkOrder.iOS.ViewControllers
             base.ViewDidLoad();
 
             AddNoInternetView();
+            AddSomethingWentWrongView();
 
             // Runs when the base controller executes its block. With no logs yet it fetches the
             // first page; otherwise it only refreshes the count label.
@@ -79,11 +81,20 @@ namespace WorkOrder.iOS.ViewControllers
                     {
                         // The first call passes offset 0, so this returns at most the first 25
                         // records plus the server's total count.
-                        var res = await new ActivityLogServices().GetWorkOrderActivityLogs(AppPreferences.ActivityLogNodeId, offset, listPaginationLimit);
+                        var res = await AppDelegate.ActivityLogManager.GetActivityLog(offset, listPaginationLimit);
+                        var countResult = await AppDelegate.ActivityLogManager.GetTotalActivityLogCount();
+                        if (!res.IsSuccess || !countResult.IsSuccess)
+                        {
+                            somethingWentWrongView.Hidden = false;
+                            return;
+                        }
                         // Goes through the property setter, so the next run of the block takes the
                         // else branch and shows the count.
-                        workOrderLogs = res.Content;
-                        TotalActivityLogCount = res.TotalCount;
+                        workOrderLogs = res.Data;
+                        TotalActivityLogCount = countResult.Data;
+                        offset = _localWorkOrderLogs.Count;
+                        ShowRecordCount();
+                        ReloadTableData();
                     }
                 }
                 else
@@ -103,7 +114,38 @@ namespace WorkOrder.iOS.ViewControllers
                 // Example text: "Records: 25 of 112" when 25 of 112 records are loaded.
                 recordCountLabel.Text = "Records: " + _localWorkOrderLogs.Count + " of " + _totalActivityLogCount;
                 recordCountLabel.SizeToFit();
-            } 
+            }
+            noInternetView.Hidden = CheckInternetConnection();
+        }
+
+        void ShowRecordCount()
+        {
+            recordCountLabel.Hidden = false;
+            recordCountLabel.Text = "Records: " + _localWorkOrderLogs.Count + " of " + _totalActivityLogCount;
+            recordCountLabel.SizeToFit();
+        }
+
+        bool isLoadingNextPage;
+
+        /// <summary>
+        /// The next page of the log, once the last row shows and more records are on the server.
+        /// </summary>
+        internal async void LoadNextPage()
+        {
+            if (isLoadingNextPage || _localWorkOrderLogs == null || _localWorkOrderLogs.Count >= _totalActivityLogCount)
+            {
+                return;
+            }
+            isLoadingNextPage = true;
+            var res = await AppDelegate.ActivityLogManager.GetActivityLog(offset, listPaginationLimit);
+            isLoadingNextPage = false;
+            if (res.IsSuccess && res.Data != null)
+            {
+                _localWorkOrderLogs.AddRange(res.Data);
+                offset = _localWorkOrderLogs.Count;
+                ShowRecordCount();
+                ReloadTableData();
+            }
         }
 
         private void AddNoInternetView()
@@ -148,7 +190,7 @@ namespace WorkOrder.iOS.ViewControllers
 
         private async void TryAgainButtonClicked(object sender, EventArgs e)
         {
-            CheckInternetConnection();
+            noInternetView.Hidden = CheckInternetConnection();
         }
 
         public async override void ViewWillAppear(bool animated)
@@ -194,14 +236,18 @@ namespace WorkOrder.iOS.ViewControllers
 
         private async void SomethingWentWrongTryAgainButtonClicked(object sender, EventArgs e)
         {
-            CheckInternetConnection();
+            somethingWentWrongView.Hidden = true;
+            noInternetView.Hidden = CheckInternetConnection();
         }
 
         private void ReloadTableData()
         {
             // Builds a new source from the current list each time rather than updating the old one
             // in place.
-            activityLogTableSource = new ActivityLogTableSource(_localWorkOrderLogs);
+            // The rows are grouped by the day they were written, newest first.
+            headers = _localWorkOrderLogs.Select(log => log.CreatedOn.ToString(dateFormat)).Distinct().ToList();
+            tableItem = headers.ToDictionary(header => header, header => _localWorkOrderLogs.Where(log => log.CreatedOn.ToString(dateFormat) == header).ToList());
+            activityLogTableSource = new ActivityLogTableSource(tableItem, headers, this);
             ActivityLogTableView.Source = activityLogTableSource;
             // Rows size to their content; 160 is only the estimate used before layout.
             ActivityLogTableView.RowHeight = UITableView.AutomaticDimension;

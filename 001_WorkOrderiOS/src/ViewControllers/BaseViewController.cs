@@ -9,7 +9,7 @@ using System.Threading;
 
 namespace WorkOrder.iOS.ViewControllers
 {
-    public class BaseViewController : UIViewController
+    public partial class BaseViewController : UIViewController
     {
         LoadingOverlay loadPop;
         protected UIView ViewToCenterOnKeyboardShown;

@@ -4,6 +4,9 @@ using Foundation;
 using UIKit;
 using WorkOrder.iOS.Helpers;
 using WorkOrder.Models;
+using System.Collections.Generic;
+using WorkOrder.Constants;
+using WorkOrder.iOS.TableSource;
 
 namespace WorkOrder.iOS.ViewControllers
 {
@@ -37,6 +40,34 @@ namespace WorkOrder.iOS.ViewControllers
         public void DismissActivityIndicator()
         {
             ActivityIndicator.HideHud();
+        }
+
+        const int notificationPageSize = 50;
+
+        /// <summary>
+        /// The notifications are fetched each time the tab shows.
+        /// </summary>
+        public override async void ViewDidAppear(bool animated)
+        {
+            base.ViewDidAppear(animated);
+            IsLoading = true;
+            var result = await AppDelegate.NotificationManager.GetActiveNotificationList(notificationPageSize, 0);
+            IsLoading = false;
+            var notifications = result.Data ?? new List<NotificationApiModel>();
+            notiticationTableView.Source = new NotificationTableSource(notifications, this);
+            notiticationTableView.ReloadData();
+            if (!result.IsSuccess)
+            {
+                TableMessageHelper.DisplayMessage(notiticationTableView, Messages.SomethingWentWrong);
+            }
+            else if (notifications.Count == 0)
+            {
+                TableMessageHelper.DisplayMessage(notiticationTableView, "There are no notifications.");
+            }
+            else
+            {
+                TableMessageHelper.HideMessage(notiticationTableView);
+            }
         }
 
         [Outlet]

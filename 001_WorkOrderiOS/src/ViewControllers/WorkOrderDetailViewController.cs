@@ -19,6 +19,8 @@ using Xam.Plugins.ImageCropper.iOS;
 using ObjCRuntime;
 using System.Threading.Tasks;
 using WorkOrder.Models.ServerResponses.WorkOrderTech;
+using WorkOrder.iOS.Helpers;
+using WorkOrder.Constants;
 
 namespace WorkOrder.iOS.ViewControllers
 {
@@ -75,7 +77,7 @@ namespace WorkOrder.iOS.ViewControllers
         int prioritySelectedFromChangePriorityPopup;
         string noteToAddForOnHold;
 
-        public override void ViewDidLoad()
+        public override async void ViewDidLoad()
         {
             try
             {
@@ -88,12 +90,14 @@ namespace WorkOrder.iOS.ViewControllers
                 // cover the navigation bar as well.
                 noInternetView = ReusableMethods.AddNoInternetPopupView(this);
                 noInternetView.AddCoverView(UIApplication.SharedApplication.KeyWindow);
+                ((TryAgainMessageView)noInternetView).TryAgainButtonTouchUp += TryAgainButtonClicked;
                 somethingWentWrongView = ReusableMethods.AddSomethingWentWrongPopupView(this);
                 somethingWentWrongView.AddCoverView(UIApplication.SharedApplication.KeyWindow);
+                ((TryAgainMessageView)somethingWentWrongView).TryAgainButtonTouchUp += SomethingWentWrongTryAgainButtonClicked;
                 TitleLabel.Font = ChecklistFonts.GetFontForString("medium", TitleLabel.Font.PointSize);
                 WorkOrderLabel.Font = ChecklistFonts.GetFontForString("regular", WorkOrderLabel.Font.PointSize);
 
-                Initialize();
+                await ProcessLoaderDialog();
                 // The reopen button is collapsed to zero width and made untappable after
                 // Initialize. Whatever Hidden value Initialize sets, it cannot be seen or tapped.
                 reopenButtonWidthConstraint.Constant = 0;
@@ -152,14 +156,9 @@ namespace WorkOrder.iOS.ViewControllers
             base.ViewDidAppear(animated);
             // WorkOrderList.isBack marks a return from a pushed screen. It is cleared first so
             // this block runs once per return.
-            if (WorkOrderList.isBack == true)
+            if (isBack == true)
             {
-                WorkOrderList.isBack = false;
-                // The notes, log and photo counts are each raised by one before the screen
-                // reloads.
-                WorkOrderDetail.NotesCount = WorkOrderDetail.NotesCount + 1;
-                WorkOrderDetail.Attachments = WorkOrderDetail.Attachments + 1;
-                WorkOrderDetail.DamageCount = WorkOrderDetail.DamageCount + 1;
+                isBack = false;
                 if (noInternetView != null)
                 {
                     noInternetView.HideView();
@@ -198,7 +197,7 @@ namespace WorkOrder.iOS.ViewControllers
             base.ViewDidDisappear(animated);
             // When going back, the overlays are left as they are; ViewDidAppear handles them on
             // the next return.
-            if (WorkOrderList.isBack == false)
+            if (isBack == false)
             {
                 if (noInternetView != null)
                 {
@@ -251,17 +250,17 @@ namespace WorkOrder.iOS.ViewControllers
                 workOrderDetailHeaderView.Delegate = this;
                 // On Hold shows both Edit and reopen. Closed hides Edit and shows reopen. Any
                 // other status shows Edit only, and the header status is not set by this block.
-                if (WorkOrderDetail.Status == "On Hold")
+                if (WorkOrderStatusText == "On Hold")
                 {
                     EditButton.Hidden = false;
                     reopenButton.Hidden = false;
-                    workOrderDetailHeaderView.SetValuesForStatus(WorkOrderDetail.Status);
+                    workOrderDetailHeaderView.SetValuesForStatus(WorkOrderStatusText);
                 }
-                else if (WorkOrderDetail.Status == "Closed")
+                else if (WorkOrderStatusText == "Closed")
                 {
                     EditButton.Hidden = true;
                     reopenButton.Hidden = false;
-                    workOrderDetailHeaderView.SetValuesForStatus(WorkOrderDetail.Status);
+                    workOrderDetailHeaderView.SetValuesForStatus(WorkOrderStatusText);
                 }
                 else
                 {
@@ -269,22 +268,20 @@ namespace WorkOrder.iOS.ViewControllers
                     reopenButton.Hidden = true;
                 }
                 // A null assignee is shown as an empty string before SetValues fills in the rest.
-                if (WorkOrderDetail.AssignedTo == null)
+                if (WorkOrderDetail.AssignedToName == null)
                 {
                     workOrderDetailHeaderView.SetValuesForAssignedTo("");
                 }
                 workOrderDetailHeaderView.SetValues(WorkOrderDetail);
                 workOrderDetailHeaderView.AddSubtaskButtonClick += WorkOrderDetailHeaderView_AddSubtaskButtonClick;
                 workOrderDetailHeaderView.NotificationButtonClick += WorkOrderDetailHeaderView_NotificationButtonClick;
-                // The screen works on the same list object the detail model holds, not on a copy.
-                WorkOrderSubTasks = WorkOrderDetail.WorkOrderSubTasks;
 
                 workOrderDetailFooterView = Xibs.WorkOrderDetailFooterView;
                 workOrderDetailFooterView.Delegate = this;
-                workOrderDetailFooterView.NumberOfPhotosAdded = WorkOrderDetail.DamageCount;
-                workOrderDetailFooterView.NumberOfNotes = WorkOrderDetail.NotesCount;
-                workOrderDetailFooterView.NumberOfLogs = WorkOrderDetail.Attachments;
-                workOrderDetailFooterView.LogsButtonClicked += WorkOrderDetailFooterView_LogButtonClicked;
+                workOrderDetailFooterView.NumberOfPhotosAdded = WorkOrderDetail.Photos?.Count ?? 0;
+                workOrderDetailFooterView.NumberOfNotes = numberOfNotes;
+                workOrderDetailFooterView.NumberOfLogs = numberOfLogs;
+                workOrderDetailFooterView.LogButtonClicked += WorkOrderDetailFooterView_LogButtonClicked;
                 workOrderDetailFooterView.AddPhotosButtonClicked += WorkOrderDetailFooterView_AddPhotosButtonClicked;
                 workOrderDetailFooterView.NoteButtonClicked += WorkOrderDetailFooterView_NoteButtonClicked;
 
@@ -302,6 +299,14 @@ namespace WorkOrder.iOS.ViewControllers
                 workOrderDetailHeaderView.TicketPriorityLabel.AddGestureRecognizer(priorityLabelGesture);
                 var priorityButtonGesture = new UITapGestureRecognizer(PriorityLabelTapped);
                 workOrderDetailHeaderView.TicketPriorityButton.AddGestureRecognizer(priorityButtonGesture);
+
+                View.AddSubview(workOrderDetailHeaderView);
+                View.AddSubview(workOrderDetailFooterView);
+                mediaDialogView = NSBundle.MainBundle.LoadNib("AddMediaView", this, null).GetItem<AddMediaView>(0);
+                mediaDialogView.ImagePicked = MediaDialogViewImagePicked;
+                mediaDialogView.CancelButtonTouchUpInside = MediaDialogViewCancelButtonTouchUpInside;
+                mediaDialogView.Hidden = true;
+                View.AddSubview(mediaDialogView);
             }
             catch
             {
@@ -324,7 +329,7 @@ namespace WorkOrder.iOS.ViewControllers
                     transparentView.Hidden = false;
                 transparentView = ReusableMethods.AddTransparentView(this);
                 //BASE-354
-                ReusableMethods.AddChangeWorkOrderStatusPopUpView(this, transparentView, WorkOrderDetail.Status == "On Hold" ? 0 : WorkOrderDetail.Status == "Pending" ? 1 : 2);
+                ReusableMethods.AddChangeWorkOrderStatusPopUpView(this, transparentView, WorkOrderStatusText == "On Hold" ? 0 : WorkOrderStatusText == "Pending" ? 1 : 2);
                 transparentView.BackgroundColor = UIColor.Black.ColorWithAlpha((nfloat)(0.25));
             }
             catch
@@ -338,7 +343,7 @@ namespace WorkOrder.iOS.ViewControllers
                 // This string must match the storyboard file name exactly as it is spelled.
                 UIStoryboard storyboard = UIStoryboard.FromName("Manintenance", null);
                 WorkOrderDetailViewController controller = (WorkOrderDetailViewController)storyboard.InstantiateViewController("WorkOrderDetail");
-                AppDelegate.myParentController.NavigationController.PushViewController(controller, true);
+                NavigationController.PushViewController(controller, true);
             }
             catch
             {
@@ -351,7 +356,7 @@ namespace WorkOrder.iOS.ViewControllers
             try{
                 UIStoryboard storyboard = UIStoryboard.FromName("Manintenance", null);
                 WorkOrderDetailViewController controller = (WorkOrderDetailViewController)storyboard.InstantiateViewController("WorkOrderDetail");
-                AppDelegate.myParentController.NavigationController.PushViewController(controller, true);
+                NavigationController.PushViewController(controller, true);
             }
             catch
             {
@@ -376,7 +381,7 @@ namespace WorkOrder.iOS.ViewControllers
                 }
                 // Low is 0, Medium is 1, and anything else is 2. The popup reuses the overlay last
                 // created by the status tap, which is null if status was never tapped.
-                ReusableMethods.AddChangeWorkOrderPriorityPopUpView(this, transparentView, WorkOrderDetail.Priority == "Low" ? 0 : WorkOrderDetail.Priority == "Medium" ? 1 : 2);
+                ReusableMethods.AddChangeWorkOrderPriorityPopUpView(this, transparentView, WorkOrderPriorityText == "Low" ? 0 : WorkOrderPriorityText == "Medium" ? 1 : 2);
             }
             catch{
                 UpdateAppLog(1020, "ios_crashed", "WorkOrderDetailViewController > PriorityButton_TouchUpInside", "");
@@ -416,22 +421,23 @@ namespace WorkOrder.iOS.ViewControllers
                         UpdateAppLog(0, "normal_flow", "Change_SubTask_Before_Get_API", "");
                         // Done flips to Open, and any other state flips to Done, so repeated taps
                         // toggle between those two values.
-                        SubTaskState subTaskState = WorkOrderSubTasks[i].Status == SubTaskState.Done ? SubTaskState.Open : SubTaskState.Done;
+                        SubTaskState subTaskState = WorkOrderSubTasks[i].State == SubTaskState.Closed ? SubTaskState.Open : SubTaskState.Closed;
                         // The state is changed on the local object before the update call, so the
                         // request sends the new value.
-                        workOrderSubTask.Status = subTaskState;
+                        workOrderSubTask.State = subTaskState;
                         UpdateAppLog(0, "normal_flow", "Change_SubTask_Before_UpdateWorkorderSubTask", "");
-                        await WorkOrderSubTaskService.UpdateWorkorderSubTaskAsync(workOrderSubTask);
+                        var changeStateResult = await AppDelegate.WorkOrderManager.ChangeWorkOrderSubTaskState(workOrderSubTask.Id, subTaskState);
                         UpdateAppLog(0, "normal_flow", "Change_SubTask_Before_GetWorkOrderSubtaskDetailService", "");
-                        await WorkOrderSubTaskService.GetWorkOrderSubtaskDetailService(workOrderSubTask.WorkOrderId);
-                        // After the server round trip, the detail and the subtask list are
-                        // reloaded from the local database. The table then shows the stored state,
-                        // not the object edited above.
-                        WorkOrderDetail = SqLiteDatabase.GetjobLocationIdData(workOrderSubTask.WorkOrderId);
-                        WorkOrderSubTasks = WorkOrderDetail.WorkOrderSubTasks;
+                        // After the server round trip, the subtask list is reloaded from the
+                        // server. The table then shows the stored state, not the object edited
+                        // above.
+                        await ReloadSubTasks();
+                        if (!changeStateResult.IsSuccess)
+                        {
+                            AddSomethingWentWrongView();
+                        }
                         UpdateAppLog(0, "normal_flow", "Change_SubTask_Before_showtoast", "");
-                        ReusableMethods.ShowToastMessage(subTaskState == SubTaskState.Done ? "Subtask marked complete" : "Subtask marked incomplete", View);
-                        await AppDelegate.Instance.AppStateViewModel.UpdateSyncStateAsync();
+                        ReusableMethods.ShowToastMessage(subTaskState == SubTaskState.Closed ? "Subtask marked complete" : "Subtask marked incomplete", View);
                         // A new table source is built over the reloaded list, because the old
                         // source still holds the list that was replaced.
                         subTaskTableSource = new SubTaskTableSource(WorkOrderSubTasks, this);
@@ -474,6 +480,8 @@ namespace WorkOrder.iOS.ViewControllers
                         // This is set before the popup is built, so the popup opens with the
                         // "Update" header and button text.
                         changingSubtaskId = subtaskId;
+                        subtaskDescription = WorkOrderSubTasks[i].Task;
+                        subtaskSelectedUnitId = WorkOrderSubTasks[i].UnitId;
                         ShowAddSubTaskPopup();
                         editWorkorderSubTaskInProgress = false;
                         UpdateAppLog(0, "normal_flow", "Edit_SubTask_Complete", "");
@@ -486,7 +494,7 @@ namespace WorkOrder.iOS.ViewControllers
             }
         }
 
-        internal async void DeleteSubTask(int subtaskId)
+        internal async void DeleteSubTask(int subtaskId, LoadingOverlay loadingOverlay = null)
         {
 #pragma warning disable CS4014, CS0618
             try
@@ -508,21 +516,19 @@ namespace WorkOrder.iOS.ViewControllers
                     if (WorkOrderSubTasks[i].Id == subtaskId)
                     {
                         AppDelegate.subTaskDeletedIndex = 1;
-                        WorkOrderSubTasks[i].IsSelected = false;
-                        await WorkOrderSubTaskService.DeleteWorkorderSubTask(WorkOrderSubTasks[i].Id);
-                        // The work order id is read from the entry at i in the old list before
-                        // that list is replaced just below.
-                        WorkOrderDetail = SqLiteDatabase.GetjobLocationIdData(WorkOrderSubTasks[i].WorkOrderId);
-                        WorkOrderSubTasks = WorkOrderDetail.WorkOrderSubTasks;
-                        // Removes the entry at the same index i from the list that was just
-                        // reloaded from the database.
-                        WorkOrderSubTasks.Remove(WorkOrderSubTasks[i]);
+                        var deleteResult = await AppDelegate.WorkOrderManager.DeleteWorkOrderSubTask(WorkOrderSubTasks[i].Id);
+                        // The list comes again from the server, without the deleted sub-task.
+                        await ReloadSubTasks();
+                        loadingOverlay?.Hide();
+                        if (!deleteResult.IsSuccess)
+                        {
+                            AddSomethingWentWrongView();
+                        }
                         subTaskTableSource = new SubTaskTableSource(WorkOrderSubTasks, this);
                         workOrderSubtaskTableView.Source = subTaskTableSource;
                         workOrderSubtaskTableView.ReloadData();
                         ReusableMethods.ShowProgressBar();
-                        ReusableMethods.ShowToastMessage("Subtask deleted", View);
-                        await AppDelegate.Instance.AppStateViewModel.UpdateSyncStateAsync();
+                        ReusableMethods.ShowToastMessage(deleteResult.IsSuccess ? "Subtask deleted" : Messages.SomethingWentWrong, View);
                         UpdateAppLog(0, "normal_flow", "Delete_SubTask_IOS_Complete", "");
                         break;
                     }
@@ -565,9 +571,9 @@ namespace WorkOrder.iOS.ViewControllers
             try
             {
                 var storyBoard = UIStoryboard.FromName("ImageGallery", null);
-                var imageGalleryViewController = (ImageGalleryViewController)storyBoard.InstantiateViewController("ImageGallery");
-                AppDelegate.myParentController.NavigationController.NavigationBarHidden = false;
-                AppDelegate.myParentController.NavigationController.PushViewController(imageGalleryViewController, true);
+                var imageGalleryViewController = storyBoard.InstantiateViewController("ImageGallery");
+                NavigationController.NavigationBarHidden = false;
+                NavigationController.PushViewController(imageGalleryViewController, true);
             }
             catch{
                 UpdateAppLog(1025, "ios_crashed", "WorkOrderDetailViewController > ImageLoadedEvent", "");
@@ -606,22 +612,21 @@ namespace WorkOrder.iOS.ViewControllers
                     {
                         View.BackgroundColor = UIColor.White;
                         addEditSubtaskPopUpView = (AddEditSubtaskPopUpView)Xibs.AddEditSubtaskPopUpView;
+                        addEditSubtaskPopUpView.UpdateDataInView(UnitsInFacility, changingSubtaskId, subtaskSelectedUnitId, subtaskDescription);
                         addEditSubtaskPopUpView.DescriptionText.Text = subtaskDescription;
                         addEditSubtaskPopUpView.TextChanged();
                         // A null changingSubtaskId means add; any value means update that subtask.
                         // The same test picks the log tags further down.
                         addEditSubtaskPopUpView.HeaderLabel.Text = changingSubtaskId == null ? "Add Subtask" : "Update Subtask";
-                        addEditSubtaskPopUpView.BottomButtonLabel.Text = changingSubtaskId == null ? "ADD SUBTASK" : "UPDATE SUBTASK";
+                        addEditSubtaskPopUpView.BottomButtonTitle = changingSubtaskId == null ? "ADD SUBTASK" : "UPDATE SUBTASK";
                         // A fresh popup instance comes from Xibs each time, and the handlers are
                         // attached to that instance.
-                        addEditSubtaskPopUpView.CloseBtn.TouchUpInside += AddEditSubtaskPopUpView_CloseAddEditSubtaskViewEvent;
-                        addEditSubtaskPopUpView.AddEditSubtaskButtonClicked += AddEditSubtaskPopUpView_AddEditSubtaskButtonClickedEvent;
+                        addEditSubtaskPopUpView.CloseAddEditSubtaskViewEvent += AddEditSubtaskPopUpView_CloseAddEditSubtaskViewEvent;
+                        addEditSubtaskPopUpView.AddEditSubtaskButtonClickedEvent += AddEditSubtaskPopUpView_AddEditSubtaskButtonClickedEvent;
                         var Frame = UIApplication.SharedApplication.KeyWindow.Frame;
                         // The popup is sized to the key window, not to this view, so it covers the
                         // whole screen.
                         addEditSubtaskPopUpView.Frame = UIApplication.SharedApplication.KeyWindow.Frame;
-                        addEditSubtaskPopUpView.userInteractionPopUpView.Layer.CornerRadius = 16;
-                        addEditSubtaskPopUpView.userInteractionPopUpView.ClipsToBounds = true;
                         View.Add(addEditSubtaskPopUpView);
                     }
                 }
@@ -647,7 +652,7 @@ namespace WorkOrder.iOS.ViewControllers
             }
         }
 
-        void AddEditSubtaskPopUpView_AddEditSubtaskButtonClickedEvent(object sender, bool isEditing)
+        async void AddEditSubtaskPopUpView_AddEditSubtaskButtonClickedEvent(object sender, bool isEditing)
         {
             #pragma warning disable CS4014
             //BASE-162 Start - Unit Id is used to add subtask and Unit Name is added to the UI.
@@ -676,37 +681,42 @@ namespace WorkOrder.iOS.ViewControllers
                 if (subtaskSelectedUnitId != 0)
                 {
                     UpdateAppLog(0, "normal_flow", changingSubtaskId == null ? "Add_SubTask_Before_GetUnitsInFacility" : "Update_SubTask_Before_GetUnitsInFacility", "");
-                    UnitsInFacility = WorkOrderSubTaskService.GetUnitsInFacility();
                     if (UnitsInFacility.Count != 0)
                     {
                         UpdateAppLog(0, "normal_flow", changingSubtaskId == null ? "Add_SubTask_Before_Find_Unit_Name" : "Update_SubTask_Before_Find_Unit_Name", "");
                         // Find returns the first unit whose Id matches the selected id.
                         subtaskSelectedUnitName = UnitsInFacility.Find(item => item.Id == subtaskSelectedUnitId).Name;
 
-                        workOrderNotificationsView.WentToSpecificUnitSectionBool = true;
-                        workOrderNotificationsView.UnitName = subtaskSelectedUnitName;
-                        workOrderNotificationsView.WasTextAddedBool = true;
+                        workOrderNotificationsView?.WentToSpecificUnitSectionBool = true;
+                        workOrderNotificationsView?.UnitName = subtaskSelectedUnitName;
+                        workOrderNotificationsView?.WasTextAddedBool = true;
                         showReadReceiptNotification = true;
 
                     }
                     UpdateAppLog(0, "normal_flow", changingSubtaskId == null ? "Add_SubTask_Before_Complete" : "Update_SubTask_Before_Complete", "");
                 }
 
+                var subTaskResult = changingSubtaskId == null
+                    ? (IRestResult)await AppDelegate.WorkOrderManager.AddWorkOrderSubTask(WorkOrderDetail.Id, subtaskSelectedUnitId, subtaskDescription)
+                    : await AppDelegate.WorkOrderManager.EditWorkOrderSubTask(changingSubtaskId.Value, subtaskSelectedUnitId, subtaskDescription);
+                await ReloadSubTasks();
+                ReusableMethods.ShowToastMessage(subTaskResult.IsSuccess ? (changingSubtaskId == null ? "Subtask added" : "Subtask updated") : subTaskResult.Message ?? Messages.SomethingWentWrong, View);
+
                 // Add and update set different notification flags. Both set
                 // showReadReceiptNotification, which the next opening of the notifications view
                 // reads.
                 if ((changingSubtaskId == null))
                 {
-                    workOrderNotificationsView.WentWithoutSpecificSectionBool = true;
-                    workOrderNotificationsView.WasTextAddedBool = true;
+                    workOrderNotificationsView?.WentWithoutSpecificSectionBool = true;
+                    workOrderNotificationsView?.WasTextAddedBool = true;
                     showReadReceiptNotification = true;
                 }
                 else
                 {
-                    workOrderNotificationsView.WentWithoutSpecificSectionBool = true;
-                    workOrderNotificationsView.MarkedOrderAsBool = true;
+                    workOrderNotificationsView?.WentWithoutSpecificSectionBool = true;
+                    workOrderNotificationsView?.MarkedOrderAsBool = true;
                     // 0 is passed as the status to show for an updated subtask.
-                    workOrderNotificationsView.UpdateWorkOrderStatus = 0;
+                    workOrderNotificationsView?.UpdateWorkOrderStatus = 0;
                     showReadReceiptNotification = true;
                 }
             }
@@ -721,15 +731,10 @@ namespace WorkOrder.iOS.ViewControllers
             try
             {
                 UIStoryboard storyboard = UIStoryboard.FromName("WorkOrder", null);
-                ActivityLogTableViewController activityLogViewController = (ActivityLogTableViewController)storyboard.InstantiateViewController("ActivityLog");
+                WorkOrderLogViewController activityLogViewController = (WorkOrderLogViewController)storyboard.InstantiateViewController("ActivityLog");
                 activityLogViewController.WorkOrderId = WorkOrderDetail.Id;
-                activityLogViewController.WorkOrderSubject = WorkOrderDetail.Title;
-                activityLogViewController.UnitName = WorkOrderDetail.UnitName;
-                activityLogViewController.FacilityId = (int)WorkOrderDetail.FacilityId;
-                activityLogViewController.Fid = (int)WorkOrderDetail.FacilityId;
-                activityLogViewController.FacilityName = WorkOrderDetail.FacilityName;
-                activityLogViewController.TicketNumber = WorkOrderDetail.TicketNumber;
-                AppDelegate.myParentController.NavigationController.PushViewController(activityLogViewController, true);
+                isBack = true;
+                NavigationController.PushViewController(activityLogViewController, true);
             }
             catch{
                 UpdateAppLog(1030, "ios_crashed", "WorkOrderDetailViewController > WorkOrderDetailFooterView_LogButtonClicked", "");
@@ -741,9 +746,11 @@ namespace WorkOrder.iOS.ViewControllers
             try
             {
                 UIStoryboard storyboard = UIStoryboard.FromName("WorkOrder", null);
-                OrderNoteViewController orderNotesViewControler = (OrderNoteViewController)storyboard.InstantiateViewController("OrderNote");
-                orderNotesViewControler.Id = WorkOrderDetail.Id;               
-                AppDelegate.myParentController.NavigationController.PushViewController(orderNotesViewControler, true);
+                WorkOrderNotesViewController orderNotesViewControler = (WorkOrderNotesViewController)storyboard.InstantiateViewController("OrderNote");
+                orderNotesViewControler.EntityId = WorkOrderDetail.Id;
+                orderNotesViewControler.IsWorkOrderId = true;
+                isBack = true;
+                NavigationController.PushViewController(orderNotesViewControler, true);
             }
             catch{
                 UpdateAppLog(1031, "ios_crashed", "WorkOrderDetailViewController > WorkOrderDetailFooterView_NoteButtonClicked", "");
@@ -845,13 +852,13 @@ namespace WorkOrder.iOS.ViewControllers
                 #pragma warning disable CS4014, CS0618
                 UpdateAppLog(0, "normal_flow", "Image_Upload_IOS", "");
                 UpdateAppLog(0, "normal_flow", "Before_API_Call", "");
-                var response = await ApiService.Instance.SendWorkOrderPhotoApiResponseServer(image, WorkOrderDetail.Id);
+                var response = await AppDelegate.WorkOrderManager.UploadImageWithWorkOrderID(WorkOrderDetail.Id, image.AsJPEG().ToArray());
                 UpdateAppLog(0, "normal_flow", "After_API_Call", "");
                 // A null Result counts as a failed upload. The header is restored, and
                 // checkUploadImage records the failure.
-                if (response.Result != null)
+                if (response.IsSuccess)
                 {
-                    // This call is not awaited, so the upload handler finishes while the sync
+                    // This call is not awaited, so the upload handler finishes while the reload
                     // below is still running.
                     SendNotificationStatus();
                 }
@@ -860,8 +867,9 @@ namespace WorkOrder.iOS.ViewControllers
                     UnderLine.Alpha = 1;
                     TitleLabel.Hidden = false;
                     WorkOrderLabel.Hidden = false;
-                    workOrderNotificationsView.RemoveFromSuperview();
+                    workOrderNotificationsView?.RemoveFromSuperview();
                     checkUploadImage = true;
+                    AddSomethingWentWrongView();
                     UpdateAppLog(0, "data", "Photo_Upload_Failed", "");
                 }
 
@@ -881,17 +889,13 @@ namespace WorkOrder.iOS.ViewControllers
                     UnderLine.Alpha = 1;
                     TitleLabel.Hidden = false;
                     WorkOrderLabel.Hidden = false;
-                    workOrderNotificationsView.WentWithoutSpecificSectionBool = true;
-                    workOrderNotificationsView.SelectedPhotoAddedBool = true;
+                    workOrderNotificationsView?.WentWithoutSpecificSectionBool = true;
+                    workOrderNotificationsView?.SelectedPhotoAddedBool = true;
                     showReadReceiptNotification = true;
-                    await AppDelegate.Instance.AppStateViewModel.UpdateSyncStateAsync();
                     UpdateAppLog(0, "normal_flow", "After_UpdateSyncStateAsync", "");
 
-                    // Waits 5 seconds after the sync state update before a full synchronize is
-                    // requested.
-                    await Task.Delay(5000);
-
-                    var response1 = await ApiService.Instance.SynchronizeAsync();
+                    // The work order is fetched again, with the photo just added.
+                    await ProcessLoaderDialog();
             }
             catch{
                 UpdateAppLog(1033, "ios_crashed", "WorkOrderDetailViewController > SendNotificationStatus", "");
@@ -934,7 +938,7 @@ namespace WorkOrder.iOS.ViewControllers
                 }
                 // A new notifications view is built each time it opens, so flags set on an earlier
                 // instance do not carry over.
-                workOrderNotificationsView = new WorkOrderDetailNotificationsView();
+                workOrderNotificationsView = NSBundle.MainBundle.LoadNib("WorkOrderDetailNotificationsView", this, null).GetItem<WorkOrderDetailNotificationsView>(0);
                 // The read receipt appears only if an add, update or photo action earlier set the
                 // flag.
                 if (showReadReceiptNotification)

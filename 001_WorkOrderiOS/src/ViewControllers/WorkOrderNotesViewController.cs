@@ -33,7 +33,7 @@ namespace WorkOrder.iOS.ViewControllers
 		{
 			base.ViewDidLoad();
 
-			base.StartHookKeyboardManager();
+			base.RegisterForKeyboardNotifications();
 
 			var backButtonGestureListener = new UITapGestureRecognizer((obj) =>
 			{
@@ -42,26 +42,14 @@ namespace WorkOrder.iOS.ViewControllers
 			});
 
 			BackButtonContainerView.AddGestureRecognizer(backButtonGestureListener);
-			workOrderNotesTableSource = new WorkOrderNotesTableSource(NotesTableView, this, EntityId);
+			workOrderNotesTableSource = new WorkOrderNotesTableSource(null, this);
 			NotesTableView.Source = workOrderNotesTableSource;
 
 			// NOTES COUNT
 			if (IsWorkOrderId)
 				CountLabel.Text = "0 / " + noteMaximumLimit;
 			else
-			{
-				if (AppDelegate.SharedPreferences.GetIntData(Constants.Preference_DirectorySearchResultType) == SearchResultType.Person.GetHashCode())
-				{
-					if (AppDelegate.SharedPreferences.GetIntData(Constants.Preference_DirectoryPersonType) == PersonType.Contact.GetHashCode())
-						CountLabel.Text = "0 / 200";
-					else
-						CountLabel.Text = "0 / 64000";
-				}
-				else if (AppDelegate.SharedPreferences.GetIntData(Constants.Preference_DirectorySearchResultType) == SearchResultType.Organization.GetHashCode())
-					CountLabel.Text = "0 / 64000";
-				else if (AppDelegate.SharedPreferences.GetIntData(Constants.Preference_DirectorySearchResultType) == SearchResultType.Pin.GetHashCode() || AppDelegate.SharedPreferences.GetIntData(Constants.Preference_DirectorySearchResultType) == SearchResultType.Count.GetHashCode())
-					CountLabel.Text = "0 / 255";
-			}
+				CountLabel.Text = "0 / " + noteMaximumLimit;
 
 			base.ShowProgress("Getting notes...");
 
@@ -75,8 +63,7 @@ namespace WorkOrder.iOS.ViewControllers
 					response = await AppDelegate.WorkOrderManager.GetWorkOrderNotes(EntityId);
 				else
 				{
-					var notesApiModel = new { Id = EntityId };
-					response = await AppDelegate.DirectoryManager.GetNotesAsync(notesApiModel);
+					response = await AppDelegate.DirectoryManager.GetVendorNotesList(EntityId);
 				}
 
 				hasNotesList = true;
@@ -97,19 +84,19 @@ namespace WorkOrder.iOS.ViewControllers
 					}
 					else if (workOrderNotesResult == null)
 					{
-						base.ShowOopsModal();
+						base.ShowErrorMessage();
 						AddSomethingWentWrongView();
 					}
 					else
 					{
-						if (workOrderNotesResult.IsError && workOrderNotesResult.ErrorType == RestErrorTypes.APIError)
+						if (!workOrderNotesResult.IsSuccess && workOrderNotesResult.ErrorType == RestErrorTypes.APIError)
 						{
-							base.ShowMessage("Oops!", workOrderNotesResult.ErrorMessage, UIImage.FromFile("sad.png"));
+							base.ShowMessage("Oops!", workOrderNotesResult.Message, UIImage.FromFile("sad.png"));
 
 							NotesTableView.Hidden = true;
 							base.AddEmptyView("No notes found for this work order.", false);
 						}
-						else if (workOrderNotesResult.IsError && workOrderNotesResult.ErrorType == RestErrorTypes.Exception || workOrderNotesResult.ErrorType == RestErrorTypes.None)
+						else if (!workOrderNotesResult.IsSuccess && (workOrderNotesResult.ErrorType == RestErrorTypes.Exception || workOrderNotesResult.ErrorType == RestErrorTypes.None))
 							ShowErrorMessage();
 						else
 						{
@@ -139,19 +126,19 @@ namespace WorkOrder.iOS.ViewControllers
 					}
 					else if (directoryNotesResult == null)
 					{
-						base.ShowOopsModal();
+						base.ShowErrorMessage();
 						AddSomethingWentWrongView();
 					}
 					else
 					{
-						if (directoryNotesResult.IsError && directoryNotesResult.ErrorType == RestErrorTypes.APIError)
+						if (!directoryNotesResult.IsSuccess && directoryNotesResult.ErrorType == RestErrorTypes.APIError)
 						{
-							base.ShowMessage("Oops!", directoryNotesResult.ErrorMessage, UIImage.FromFile("sad.png"));
+							base.ShowMessage("Oops!", directoryNotesResult.Message, UIImage.FromFile("sad.png"));
 
 							NotesTableView.Hidden = true;
 							base.AddEmptyView("No notes found for this directory entity.", false);
 						}
-						else if (directoryNotesResult.IsError && directoryNotesResult.ErrorType == RestErrorTypes.Exception || directoryNotesResult.ErrorType == RestErrorTypes.None)
+						else if (!directoryNotesResult.IsSuccess && (directoryNotesResult.ErrorType == RestErrorTypes.Exception || directoryNotesResult.ErrorType == RestErrorTypes.None))
 							ShowErrorMessage();
 						else
 						{
@@ -219,6 +206,12 @@ namespace WorkOrder.iOS.ViewControllers
 		public override async void ViewDidAppear(bool animated)
 		{
 			base.ViewDidAppear(animated);
+
+			if (isBack)
+			{
+				isBack = false;
+				await ReloadNotesAsync();
+			}
 
 			if (hasNotesList && notesList is List<NoteApiModel>)
 			{
@@ -296,14 +289,12 @@ namespace WorkOrder.iOS.ViewControllers
 				ShowProgress("Cancelling request ...");
 
 				// CANCEL TOKEN ASYNC OPERATIONS
-				CancellationTokenSource.Cancel(true);
+				CancellationTokenSource?.Cancel(true);
 
 				// CLOSE THE WORKING LOADER
 				HideProgress(() =>
 				{
-					var deviceLocationSettingsMenuModal = new WorkOrder.iOS.Menu.DeviceLocationSettingsMenu(AppMenuPresentationContainerView, Mode.CancelPostNote, "Cancelled", "Your note was successfully cancelled.", null);
-					LocationSettingsGestureRecognizer.AddTarget((obj) => WorkOrder.iOS.Utils.PresentationMenu(this, deviceLocationSettingsMenuModal, 0));
-					LocationSettingsGestureRecognizer.CancelsTouchesInView = true;
+					ShowMessage("Cancelled", "Your note was successfully cancelled.", null);
 				});
 			});
 
@@ -316,7 +307,7 @@ namespace WorkOrder.iOS.ViewControllers
 				NoteTextView.ResignFirstResponder();
 
 				if (GetNoteListCall)
-					AppDelegate.WorkOrderManager.cancellationTokenSource.Cancel();
+					CancellationTokenSource?.Cancel();
 
 				ShowProgress("Posting Note ...");
 
@@ -325,13 +316,7 @@ namespace WorkOrder.iOS.ViewControllers
 					if (IsWorkOrderId)
 					{
 						// ADD WORKORDER NOTE
-						var addNoteApiModel = new
-						{
-							WorkorderId = EntityId,
-							NoteEvent = NoteTextView.Text,
-							Note = AppDelegate.SharedPreferences.GetStringData(Constants.Preference_Note)
-						};
-						var response = await AppDelegate.WorkOrderManager.AddNoteAsync(addNoteApiModel);
+						var response = await AppDelegate.WorkOrderManager.AddWorkOrderNote(EntityId, NoteTextView.Text);
 
 						if (response.IsLoginRequired())
 						{
@@ -351,18 +336,18 @@ namespace WorkOrder.iOS.ViewControllers
 						}
 						else
 						{
-							if (response.IsError && response.ErrorType == RestErrorTypes.APIError)
+							if (!response.IsSuccess && response.ErrorType == RestErrorTypes.APIError)
 							{
 								HideProgress(() =>
 								{
-									ShowMessage("Oops!", response.ErrorMessage, UIImage.FromFile("sad.png"));
+									ShowMessage("Oops!", response.Message, UIImage.FromFile("sad.png"));
 								});
 
 								NoteTextView.Text = "";
 								NotesTableView.Hidden = true;
 								base.AddEmptyView("No notes found for this work order.", false);
 							}
-							else if (response.IsError && response.ErrorType == RestErrorTypes.Exception || response.ErrorType == RestErrorTypes.None)
+							else if (!response.IsSuccess && (response.ErrorType == RestErrorTypes.Exception || response.ErrorType == RestErrorTypes.None))
 							{
 								HideProgress();
 								ShowErrorMessage();
@@ -388,11 +373,11 @@ namespace WorkOrder.iOS.ViewControllers
 								}
 								else
 								{
-									if (NoteListResponse.IsError && NoteListResponse.ErrorType == RestErrorTypes.APIError)
+									if (!NoteListResponse.IsSuccess && NoteListResponse.ErrorType == RestErrorTypes.APIError)
 									{
 										return;
 									}
-									else if (NoteListResponse.IsError && NoteListResponse.ErrorType == RestErrorTypes.Exception || NoteListResponse.ErrorType == RestErrorTypes.None)
+									else if (!NoteListResponse.IsSuccess && (NoteListResponse.ErrorType == RestErrorTypes.Exception || NoteListResponse.ErrorType == RestErrorTypes.None))
 									{
 										return;
 									}
@@ -417,9 +402,7 @@ namespace WorkOrder.iOS.ViewControllers
 											NotesTableView.Source = workOrderNotesTableSource;
 											NotesTableView.ReloadData();
 
-											var deviceLocationSettingsMenuModal = new WorkOrder.iOS.Menu.DeviceLocationSettingsMenu(AppMenuPresentationContainerView, Mode.WorkOrderPostNote, "Thank you", "Your note was successfully posted.", null);
-											LocationSettingsGestureRecognizer.AddTarget((obj) => WorkOrder.iOS.Utils.PresentationMenu(this, deviceLocationSettingsMenuModal, 0));
-											LocationSettingsGestureRecognizer.CancelsTouchesInView = true;
+											ShowMessage("Thank you", "Your note was successfully posted.", null);
 											CountLabel.Text = "0/" + noteMaximumLimit;
 										});
 									}
@@ -430,12 +413,7 @@ namespace WorkOrder.iOS.ViewControllers
 					else
 					{
 						// ADD DIRECTORY NOTE
-						var addNoteApiModel = new
-						{
-							Id = EntityId,
-							NoteMessage = NoteTextView.Text
-						};
-						var response = await AppDelegate.DirectoryManager.AddNoteAsync(addNoteApiModel);
+						var response = await AppDelegate.DirectoryManager.AddVendorNote(EntityId, NoteTextView.Text);
 
 						if (response.IsLoginRequired())
 						{
@@ -455,18 +433,18 @@ namespace WorkOrder.iOS.ViewControllers
 						}
 						else
 						{
-							if (response.IsError && response.ErrorType == RestErrorTypes.APIError)
+							if (!response.IsSuccess && response.ErrorType == RestErrorTypes.APIError)
 							{
 								HideProgress(() =>
 								{
-									ShowMessage("Oops!", response.ErrorMessage, UIImage.FromFile("sad.png"));
+									ShowMessage("Oops!", response.Message, UIImage.FromFile("sad.png"));
 								});
 
 								NoteTextView.Text = "";
 								NotesTableView.Hidden = true;
 								base.AddEmptyView("No notes found for this work order.", false);
 							}
-							else if (response.IsError && response.ErrorType == RestErrorTypes.Exception || response.ErrorType == RestErrorTypes.None)
+							else if (!response.IsSuccess && (response.ErrorType == RestErrorTypes.Exception || response.ErrorType == RestErrorTypes.None))
 							{
 								HideProgress();
 								ShowErrorMessage();
@@ -478,7 +456,7 @@ namespace WorkOrder.iOS.ViewControllers
 								GetNoteListCall = true;
 
 								// FETCH UPDATED NOTES LIST
-								var NoteListResponse = await AppDelegate.DirectoryManager.GetNotesAsync(addNoteApiModel);
+								var NoteListResponse = await AppDelegate.DirectoryManager.GetVendorNotesList(EntityId);
 								if (NoteListResponse.IsLoginRequired())
 								{
 									var loginSignupStoryboard = UIStoryboard.FromName("LoginSignupStoryboard", null);
@@ -492,11 +470,11 @@ namespace WorkOrder.iOS.ViewControllers
 								}
 								else
 								{
-									if (NoteListResponse.IsError && NoteListResponse.ErrorType == RestErrorTypes.APIError)
+									if (!NoteListResponse.IsSuccess && NoteListResponse.ErrorType == RestErrorTypes.APIError)
 									{
 										return;
 									}
-									else if (NoteListResponse.IsError && NoteListResponse.ErrorType == RestErrorTypes.Exception || NoteListResponse.ErrorType == RestErrorTypes.None)
+									else if (!NoteListResponse.IsSuccess && (NoteListResponse.ErrorType == RestErrorTypes.Exception || NoteListResponse.ErrorType == RestErrorTypes.None))
 									{
 										return;
 									}
@@ -521,9 +499,7 @@ namespace WorkOrder.iOS.ViewControllers
 											NotesTableView.Source = workOrderNotesTableSource;
 											NotesTableView.ReloadData();
 
-											var deviceLocationSettingsMenuModal = new WorkOrder.iOS.Menu.DeviceLocationSettingsMenu(AppMenuPresentationContainerView, Mode.WorkOrderPostNote, "Thank you", "Your note was successfully posted.", null);
-											LocationSettingsGestureRecognizer.AddTarget((obj) => WorkOrder.iOS.Utils.PresentationMenu(this, deviceLocationSettingsMenuModal, 0));
-											LocationSettingsGestureRecognizer.CancelsTouchesInView = true;
+											ShowMessage("Thank you", "Your note was successfully posted.", null);
 											CountLabel.Text = "0/" + noteMaximumLimit;
 										});
 									}
@@ -546,6 +522,41 @@ namespace WorkOrder.iOS.ViewControllers
 			newNoteAlert.Show();
 		}
 
+		/// <summary>
+		/// Set when the note editor is opened; the notes are fetched again on coming back.
+		/// </summary>
+		bool isBack;
+
+		/// <summary>
+		/// Opens the note in the note editor.
+		/// </summary>
+		internal void EditNote(int noteId)
+		{
+			var editNotesViewController = (EditNotesViewController)UIStoryboard.FromName("WorkOrder", null).InstantiateViewController("EditNotesViewController");
+			editNotesViewController.EntityId = noteId;
+			editNotesViewController.WorkOrderId = IsWorkOrderId ? EntityId : 0;
+			editNotesViewController.IsWorkOrderId = IsWorkOrderId;
+			isBack = true;
+			NavigationController.PushViewController(editNotesViewController, true);
+		}
+
+		async Task ReloadNotesAsync()
+		{
+			if (IsWorkOrderId)
+			{
+				var notesResult = await AppDelegate.WorkOrderManager.GetWorkOrderNotes(EntityId);
+				notesList = notesResult.Data;
+				workOrderNotesTableSource.WorkOrderNotesList = notesResult.Data ?? new List<NoteApiModel>();
+			}
+			else
+			{
+				var notesResult = await AppDelegate.DirectoryManager.GetVendorNotesList(EntityId);
+				notesList = notesResult.Data;
+				workOrderNotesTableSource.DirectoryNotesList = notesResult.Data ?? new List<DirectoryGetNotesModel>();
+			}
+			NotesTableView.ReloadData();
+		}
+
 		[Action("BackButton_TouchedUp:")]
 		[GeneratedCode("iOS Designer", "1.0")]
 		void BackButton_TouchedUp(UIButton sender)
@@ -556,7 +567,7 @@ namespace WorkOrder.iOS.ViewControllers
 
 		private void LoaderCancelButtonClick(object sender, EventArgs e)
 		{
-			CancellationTokenSource.Cancel();
+			CancellationTokenSource?.Cancel();
 		}
 
 		private void AddSomethingWentWrongView()
@@ -588,8 +599,7 @@ namespace WorkOrder.iOS.ViewControllers
 					response = await AppDelegate.WorkOrderManager.GetWorkOrderNotes(EntityId);
 				else
 				{
-					var notesApiModel = new { Id = EntityId };
-					response = await AppDelegate.DirectoryManager.GetNotesAsync(notesApiModel);
+					response = await AppDelegate.DirectoryManager.GetVendorNotesList(EntityId);
 				}
 
 				HideProgress();
@@ -613,15 +623,15 @@ namespace WorkOrder.iOS.ViewControllers
 					}
 					else
 					{
-						if (workOrderNotesResult.IsError && workOrderNotesResult.ErrorType == RestErrorTypes.APIError)
+						if (!workOrderNotesResult.IsSuccess && workOrderNotesResult.ErrorType == RestErrorTypes.APIError)
 						{
-							ShowMessage("Oops!", workOrderNotesResult.ErrorMessage, UIImage.FromFile("sad.png"));
+							ShowMessage("Oops!", workOrderNotesResult.Message, UIImage.FromFile("sad.png"));
 							somethingWentWrongView.RemoveFromSuperview();
 							BackButtonContainerView.Hidden = false;
 							NotesTableView.Hidden = true;
 							AddEmptyView("No notes found for this work order.", false);
 						}
-						else if (workOrderNotesResult.IsError && workOrderNotesResult.ErrorType == RestErrorTypes.Exception || workOrderNotesResult.ErrorType == RestErrorTypes.None)
+						else if (!workOrderNotesResult.IsSuccess && (workOrderNotesResult.ErrorType == RestErrorTypes.Exception || workOrderNotesResult.ErrorType == RestErrorTypes.None))
 						{
 							somethingWentWrongView.RemoveFromSuperview();
 							ShowErrorMessage();
@@ -665,15 +675,15 @@ namespace WorkOrder.iOS.ViewControllers
 					}
 					else
 					{
-						if (directoryNotesResult.IsError && directoryNotesResult.ErrorType == RestErrorTypes.APIError)
+						if (!directoryNotesResult.IsSuccess && directoryNotesResult.ErrorType == RestErrorTypes.APIError)
 						{
-							ShowMessage("Oops!", directoryNotesResult.ErrorMessage, UIImage.FromFile("sad.png"));
+							ShowMessage("Oops!", directoryNotesResult.Message, UIImage.FromFile("sad.png"));
 							somethingWentWrongView.RemoveFromSuperview();
 							BackButtonContainerView.Hidden = false;
 							NotesTableView.Hidden = true;
 							AddEmptyView("No notes found for this directory entity.", false);
 						}
-						else if (directoryNotesResult.IsError && directoryNotesResult.ErrorType == RestErrorTypes.Exception || directoryNotesResult.ErrorType == RestErrorTypes.None)
+						else if (!directoryNotesResult.IsSuccess && (directoryNotesResult.ErrorType == RestErrorTypes.Exception || directoryNotesResult.ErrorType == RestErrorTypes.None))
 						{
 							somethingWentWrongView.RemoveFromSuperview();
 							ShowErrorMessage();

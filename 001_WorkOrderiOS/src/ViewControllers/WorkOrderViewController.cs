@@ -1,6 +1,7 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using CoreGraphics;
 using Foundation;
 using SDWebImage;
@@ -8,6 +9,7 @@ using UIKit;
 using WorkOrder.iOS.TableSource;
 using WorkOrder.iOS.Views;
 using WorkOrder.Models;
+using WorkOrder.Services;
 using static WorkOrder.iOS.Views.FilterView;
 
 namespace WorkOrder.iOS.ViewControllers
@@ -66,7 +68,6 @@ namespace WorkOrder.iOS.ViewControllers
             set
             {
                 recordFilteredForAssignedToAllWorkOrder = value;
-                SendTextUsingCustomAction($"{value}");
             }
         }
 
@@ -75,7 +76,6 @@ namespace WorkOrder.iOS.ViewControllers
             set
             {
                 recordFilteredForAssignedToMeWorkOrder = value;
-                SendTextUsingCustomAction($"{value}");
             }
         }
 
@@ -102,11 +102,12 @@ namespace WorkOrder.iOS.ViewControllers
                 };
             backGroundView.AddSubview(indicator);
             View.AddSubview(backGroundView);
+            AddNoInternetView();
+            noInternetView.Hidden = AppDelegate.IsInternetConnectionAvailable;
 
             if (!AppDelegate.IsInternetConnectionAvailable)
             {
                 backGroundView.Hidden = true;
-                AddNoInternetView();
                 return;
             }
 
@@ -176,39 +177,39 @@ namespace WorkOrder.iOS.ViewControllers
 
             noInternetView.Hidden = true;
 
-            var result = await workOrderApi.GetWorkOrderAssignedToMe();
+            var result = await AppDelegate.WorkOrderManager.GetWorkOrderListAssignedToMe(CreateFilterModel(listStartIndex, listPaginationLimit));
 
-            if (result.ResultObject?.Results != null)
+            if (result.Data?.Data != null)
             {
-                workOrderAssignedToMeList = result.ResultObject;
+                workOrderAssignedToMeList = result.Data;
             }
 
-            var workOrderGetFilterValuesResult = await workOrderApi.GetFilterCategories();
+            var workOrderGetFilterValuesResult = await AppDelegate.WorkOrderManager.GetWorkOrderCategories(AppDelegate.SharedPreferences.CompanyId, true, true);
 
-            if (workOrderGetFilterValuesResult.ResultObject != null)
+            if (workOrderGetFilterValuesResult.Data != null)
             {
-                addWorkOrderFilterCategoryList = workOrderGetFilterValuesResult.ResultObject;
+                addWorkOrderFilterCategoryList = workOrderGetFilterValuesResult.Data;
             }
 
-            var workOrderGetFilterFacilitiesValuesResult = await workOrderApi.GetFilterFacilities();
+            var workOrderGetFilterFacilitiesValuesResult = await AppDelegate.WorkOrderManager.GetWorkOrderFacilities(AppDelegate.SharedPreferences.CompanyId);
 
-            if (workOrderGetFilterFacilitiesValuesResult.ResultObject != null)
+            if (workOrderGetFilterFacilitiesValuesResult.Data != null)
             {
-                addWorkOrderFilterFacilityList = workOrderGetFilterFacilitiesValuesResult.ResultObject;
+                addWorkOrderFilterFacilityList = workOrderGetFilterFacilitiesValuesResult.Data;
             }
 
-            var workOrderGetFilterAssigneesValuesResult = await workOrderApi.GetFilterAssignee();
+            var workOrderGetFilterAssigneesValuesResult = await AppDelegate.WorkOrderManager.GetCompanyAssignees(AppDelegate.SharedPreferences.CompanyId);
 
-            if (workOrderGetFilterAssigneesValuesResult.ResultObject != null)
+            if (workOrderGetFilterAssigneesValuesResult.Data != null)
             {
-                companyAssigneesList = workOrderGetFilterAssigneesValuesResult.ResultObject;
+                companyAssigneesList = workOrderGetFilterAssigneesValuesResult.Data;
             }
 
-            var workOrderGetFilterCustomerAdmin = await workOrderApi.GetCompanyCustomerAdmin();
+            var workOrderGetFilterCustomerAdmin = await AppDelegate.WorkOrderManager.GetCompanyCreatedByUsersList(AppDelegate.SharedPreferences.CompanyId, true);
 
-            if (workOrderGetFilterCustomerAdmin.ResultObject != null)
+            if (workOrderGetFilterCustomerAdmin.Data != null)
             {
-                companyCreatedByUsersList = workOrderGetFilterCustomerAdmin.ResultObject;
+                companyCreatedByUsersList = workOrderGetFilterCustomerAdmin.Data;
             }
 
             isAllWorkorderTabSelected = false;
@@ -235,7 +236,7 @@ namespace WorkOrder.iOS.ViewControllers
         {
             base.ViewDidAppear(animated);
 
-            var loginResponse = await loginApi.GetProfile();
+            var loginResponse = await AppDelegate.LoginManager.GetProfile(AppDelegate.SharedPreferences.NameId);
 
             if (!loginResponse.IsSuccess)
             {
@@ -250,7 +251,7 @@ namespace WorkOrder.iOS.ViewControllers
             {
                 var workOrderDetailsViewController =
                     AppDelegate.GetViewController(AppStrings.WorkOrderStoryboard, AppStrings.WorkOrderDetailsView) as
-                        WorkOrderDetailsViewController;
+                        WorkOrderDetailViewController;
                 NavigationController.PushViewController(workOrderDetailsViewController, true);
                 AppDelegate.Items = null;
             }
@@ -270,7 +271,7 @@ namespace WorkOrder.iOS.ViewControllers
 
         void LoaderCancelButtonClick(object sender, EventArgs e)
         {
-            workOrderApi.HttpClient.CancelPendingRequests();
+            CancellationTokenSource?.Cancel();
             backGroundView.Hidden = true;
             SearchView.Hidden = true;
         }
@@ -289,41 +290,42 @@ namespace WorkOrder.iOS.ViewControllers
                 return;
             }
 
+            ResetFilterAndSearchField();
             if (isAllWorkorderTabSelected)
             {
-                HttpWorkOrderAssignedToAllList();
+                AllWorkOrder_TouchedUp(AllWorkOrderBtn);
             }
             else
             {
-                HttpWorkOrderAssignedToMeList();
+                MyWorkOrder_TouchedUp(AssignedToMeButton);
             }
 
-            var workOrderGetFilterValuesResult = await workOrderApi.GetFilterCategories();
+            var workOrderGetFilterValuesResult = await AppDelegate.WorkOrderManager.GetWorkOrderCategories(AppDelegate.SharedPreferences.CompanyId, true, true);
 
-            if (workOrderGetFilterValuesResult.ResultObject != null)
+            if (workOrderGetFilterValuesResult.Data != null)
             {
-                addWorkOrderFilterCategoryList = workOrderGetFilterValuesResult.ResultObject;
+                addWorkOrderFilterCategoryList = workOrderGetFilterValuesResult.Data;
             }
 
-            var workOrderGetFilterFacilitiesValuesResult = await workOrderApi.GetFilterFacilities();
+            var workOrderGetFilterFacilitiesValuesResult = await AppDelegate.WorkOrderManager.GetWorkOrderFacilities(AppDelegate.SharedPreferences.CompanyId);
 
-            if (workOrderGetFilterFacilitiesValuesResult.ResultObject != null)
+            if (workOrderGetFilterFacilitiesValuesResult.Data != null)
             {
-                addWorkOrderFilterFacilityList = workOrderGetFilterFacilitiesValuesResult.ResultObject;
+                addWorkOrderFilterFacilityList = workOrderGetFilterFacilitiesValuesResult.Data;
             }
 
-            var workOrderGetFilterAssigneesValuesResult = await workOrderApi.GetFilterAssignee();
+            var workOrderGetFilterAssigneesValuesResult = await AppDelegate.WorkOrderManager.GetCompanyAssignees(AppDelegate.SharedPreferences.CompanyId);
 
-            if (workOrderGetFilterAssigneesValuesResult.ResultObject != null)
+            if (workOrderGetFilterAssigneesValuesResult.Data != null)
             {
-                companyAssigneesList = workOrderGetFilterAssigneesValuesResult.ResultObject;
+                companyAssigneesList = workOrderGetFilterAssigneesValuesResult.Data;
             }
 
-            var workOrderGetFilterCustomerAdmin = await workOrderApi.GetCompanyCustomerAdmin();
+            var workOrderGetFilterCustomerAdmin = await AppDelegate.WorkOrderManager.GetCompanyCreatedByUsersList(AppDelegate.SharedPreferences.CompanyId, true);
 
-            if (workOrderGetFilterCustomerAdmin.ResultObject != null)
+            if (workOrderGetFilterCustomerAdmin.Data != null)
             {
-                companyCreatedByUsersList = workOrderGetFilterCustomerAdmin.ResultObject;
+                companyCreatedByUsersList = workOrderGetFilterCustomerAdmin.Data;
             }
 
             ResetFilterAndSearchField();
@@ -343,10 +345,18 @@ namespace WorkOrder.iOS.ViewControllers
                 return;
             }
 
-            var result = await workOrderApi.GetFilterApply(idList.Categories, idList.Facilities, idList.Assignees,
-                idList.CreatedByUsers, idList.UnitsList, idList.SearchKey, listStartIndex, listPaginationLimit);
+            filterIsOpened = false;
+            filterView.Hidden = true;
+            category = idList.CategoryIdFilters;
+            facility = idList.FacilityIdFilters;
+            unit = idList.UnitIdFilters;
+            assignee = idList.AssigneeIdFilters;
+            creatorId = idList.CreatedByIdFilters;
+            var result = isAllWorkorderTabSelected
+                ? await AppDelegate.WorkOrderManager.GetWorkOrderListAssignedToAll(CreateFilterModel(listStartIndex, listPaginationLimit))
+                : await AppDelegate.WorkOrderManager.GetWorkOrderListAssignedToMe(CreateFilterModel(listStartIndex, listPaginationLimit));
 
-            if (idList.Categories.Count == 0 && idList.Facilities.Count == 0 && idList.Assignees.Count == 0)
+            if (idList.CategoryIdFilters.Count == 0 && idList.FacilityIdFilters.Count == 0 && idList.AssigneeIdFilters.Count == 0)
             {
                 if (isAllWorkorderTabSelected)
                 {
@@ -379,6 +389,7 @@ namespace WorkOrder.iOS.ViewControllers
         void FilterViewCancelButtonTouchUpInside(object sender, EventArgs e)
         {
             filterIsOpened = false;
+            filterView.Hidden = true;
         }
 
         #endregion
@@ -418,7 +429,7 @@ namespace WorkOrder.iOS.ViewControllers
         {
             backGroundView.Hidden = false;
 
-            var loginResponse = await loginApi.GetProfile();
+            var loginResponse = await AppDelegate.LoginManager.GetProfile(AppDelegate.SharedPreferences.NameId);
 
             if (!loginResponse.IsSuccess)
             {
@@ -437,30 +448,30 @@ namespace WorkOrder.iOS.ViewControllers
 
                 if (isAllWorkorderTabSelected)
                 {
-                    HttpWorkOrderAssignedToAllList();
+                    await HttpWorkOrderAssignedToAllList();
                 }
 
                 else
                 {
-                    HttpWorkOrderAssignedToMeList();
+                    await HttpWorkOrderAssignedToMeList();
                 }
 
-                var result = await workOrderApi.GetWorkOrderAssignedToMe();
+                var result = await AppDelegate.WorkOrderManager.GetWorkOrderListAssignedToMe(CreateFilterModel(listStartIndex, listPaginationLimit));
 
-                if (result.ResultObject?.Results != null)
+                if (result.Data?.Data != null)
                 {
-                    workOrderAssignedToMeList = result.ResultObject;
+                    workOrderAssignedToMeList = result.Data;
 
                     if (workOrderAssignedToMeList == null)
                     {
-                        await workOrderApi.GetWorkOrderAssignedToMe();
+                        await AppDelegate.WorkOrderManager.GetWorkOrderListAssignedToMe(CreateFilterModel(listStartIndex, listPaginationLimit));
                     }
                     else
                     {
                         workOrderAssignedToMeTableSource = new WorkOrderAssignedToMeTableSource(this,
-                            workOrderAssignedToMeList.Results, workOrderAssignedToMeList.TotalCount,
-                            workOrderAssignedToMeList.Results.Count, listStartIndex, listPaginationLimit, this);
-                        workOrderAssignedToMeTableSource.HttpPaginationWorkOrderAssignedToMeList(new WorkOrderApi(),
+                            workOrderAssignedToMeList.Data, workOrderAssignedToMeList.RecordsTotal,
+                            workOrderAssignedToMeList.Data.Count, listStartIndex, listPaginationLimit, this);
+                        workOrderAssignedToMeTableSource.HttpPaginationWorkOrderAssignedToMeList(AppDelegate.WorkOrderManager,
                             0, 25);
 
                         workOrderAssignedToMeTableSource.HttpWorkOrderAssignedToMeFilterResult(0, listStartIndex,
@@ -475,13 +486,13 @@ namespace WorkOrder.iOS.ViewControllers
                 SearchView.Hidden = false;
                 if (isAllWorkorderTabSelected)
                 {
-                    var searchTextCount = (workOrderAssignedToAllList.Results.Count);
+                    var searchTextCount = (workOrderAssignedToAllList.Data.Count);
                     if (category == null &&
                         facility == null &&
                         unit == null &&
                         assignee == null &&
                         creatorId == null &&
-                        string.IsNullOrEmpty(SearchKey) && workOrderAssignedToAllList.Results.Count == 0 ||
+                        string.IsNullOrEmpty(SearchKey) && workOrderAssignedToAllList.Data.Count == 0 ||
                         searchTextCount == 0)
                     {
                         TableMessageHelper.DisplayMessage(WorkOrderTableView, AppStrings.NoWorkorderToAllTableText);
@@ -504,13 +515,13 @@ namespace WorkOrder.iOS.ViewControllers
                 }
                 else
                 {
-                    var searchTextCount = (workOrderAssignedToMeList.Results.Count);
+                    var searchTextCount = (workOrderAssignedToMeList.Data.Count);
                     if (category == null
                         && facility == null
                         && unit == null &&
                         assignee == null &&
                         creatorId == null &&
-                        string.IsNullOrEmpty(SearchKey) && workOrderAssignedToMeList.Results.Count == 0 ||
+                        string.IsNullOrEmpty(SearchKey) && workOrderAssignedToMeList.Data.Count == 0 ||
                         searchTextCount == 0)
                     {
                         TableMessageHelper.DisplayMessage(WorkOrderTableView, AppStrings.NoWorkorderToMeTableText);
@@ -536,8 +547,145 @@ namespace WorkOrder.iOS.ViewControllers
             backGroundView.Hidden = true;
         }
 
-        void ReloadTableDataAsync()
+        /// <summary>
+        /// Loads the filter's choices, then the list of the tab on show.
+        /// </summary>
+        async void ReloadTableDataAsync()
         {
+            var categoriesResult = await AppDelegate.WorkOrderManager.GetWorkOrderCategories(AppDelegate.SharedPreferences.CompanyId, true, true);
+            addWorkOrderFilterCategoryList = categoriesResult.Data ?? new List<AddWorkOrderCategoriesList>();
+            var facilitiesResult = await AppDelegate.WorkOrderManager.GetWorkOrderFacilities(AppDelegate.SharedPreferences.CompanyId);
+            addWorkOrderFilterFacilityList = facilitiesResult.Data ?? new List<AddWorkOrderFacilitiesList>();
+            var assigneesResult = await AppDelegate.WorkOrderManager.GetCompanyAssignees(AppDelegate.SharedPreferences.CompanyId);
+            companyAssigneesList = assigneesResult.Data ?? new List<AddWorkOrderAssigneesList>();
+            var creatorsResult = await AppDelegate.WorkOrderManager.GetCompanyCreatedByUsersList(AppDelegate.SharedPreferences.CompanyId, true);
+            companyCreatedByUsersList = creatorsResult.Data ?? new List<WorkOrder.Models.ServerResponses.CreatedByUserModel>();
+
+            if (isAllWorkorderTabSelected)
+            {
+                AllWorkOrder_TouchedUp(AllWorkOrderBtn);
+            }
+            else
+            {
+                MyWorkOrder_TouchedUp(AssignedToMeButton);
+            }
+        }
+
+        /// <summary>
+        /// The request for a page of the list, with the filter and the search text on show.
+        /// </summary>
+        internal WorkOrderFilterModel CreateFilterModel(int start, int limit)
+        {
+            return new WorkOrderFilterModel
+            {
+                Start = start,
+                Limit = limit,
+                CompanyId = int.TryParse(AppDelegate.SharedPreferences.CompanyId, out int companyId) ? companyId : 0,
+                FilterKey = SearchTextField.Text,
+                WorkOrderCategoryIds = category ?? new List<int?>(),
+                FacilityIds = facility ?? new List<int?>(),
+                UnitIds = unit ?? new List<int?>(),
+                AssigneeIds = assignee ?? new List<string>(),
+                CreatorIds = creatorId ?? new List<string>()
+            };
+        }
+
+        async Task HttpWorkOrderAssignedToMeList()
+        {
+            var result = await AppDelegate.WorkOrderManager.GetWorkOrderListAssignedToMe(CreateFilterModel(listStartIndex, listPaginationLimit));
+            CheckResult(result);
+            workOrderAssignedToMeList = result.Data ?? new WorkOrderApiModel { Data = new List<WorkOrderList>() };
+        }
+
+        async Task HttpWorkOrderAssignedToAllList()
+        {
+            var result = await AppDelegate.WorkOrderManager.GetWorkOrderListAssignedToAll(CreateFilterModel(listStartIndex, listPaginationLimit));
+            CheckResult(result);
+            workOrderAssignedToAllList = result.Data ?? new WorkOrderApiModel { Data = new List<WorkOrderList>() };
+        }
+
+        /// <summary>
+        /// A list the server didn't send shows the something-went-wrong view.
+        /// </summary>
+        void CheckResult(IRestResult result)
+        {
+            if (result.IsSuccess)
+            {
+                return;
+            }
+            if (somethingWentWrongView == null)
+            {
+                AddSomethingWentWrongView();
+            }
+            somethingWentWrongView.Hidden = false;
+        }
+
+        /// <summary>
+        /// Shows the filtered or searched list in the tab on show, or the text when nothing matches.
+        /// </summary>
+        void CheckFilter(IRestResult<WorkOrderApiModel> result, string noWorkOrderText)
+        {
+            CheckResult(result);
+            var list = result.Data ?? new WorkOrderApiModel { Data = new List<WorkOrderList>() };
+            bool isFiltered = !string.IsNullOrEmpty(SearchTextField.Text) || category?.Count > 0 || facility?.Count > 0 || unit?.Count > 0 || assignee?.Count > 0 || creatorId?.Count > 0;
+            if (isAllWorkorderTabSelected)
+            {
+                workOrderAssignedToAllList = list;
+                workOrderAssignedToAllTableSource = new WorkOrderAssignedToAllTableSource(this, list.Data, list.recordsFiltered, list.Data.Count, listStartIndex, listPaginationLimit, this);
+                workOrderAssignedToAllTableSource.HttpPaginationWorkOrderAssignedToAllList(AppDelegate.WorkOrderManager, 0, listPaginationLimit);
+                workOrderAssignedToAllTableSource.HttpWorkOrderAssignedToAllFilterResult(0, listStartIndex, listPaginationLimit);
+                WorkOrderTableView.Source = workOrderAssignedToAllTableSource;
+            }
+            else
+            {
+                workOrderAssignedToMeList = list;
+                workOrderAssignedToMeTableSource = new WorkOrderAssignedToMeTableSource(this, list.Data, list.recordsFiltered, list.Data.Count, listStartIndex, listPaginationLimit, this);
+                workOrderAssignedToMeTableSource.HttpPaginationWorkOrderAssignedToMeList(AppDelegate.WorkOrderManager, 0, listPaginationLimit);
+                workOrderAssignedToMeTableSource.HttpWorkOrderAssignedToMeFilterResult(0, listStartIndex, listPaginationLimit);
+                WorkOrderTableView.Source = workOrderAssignedToMeTableSource;
+            }
+            if (list.Data.Count == 0)
+            {
+                TableMessageHelper.DisplayMessage(WorkOrderTableView, isFiltered ? AppStrings.NoRecordsMatch : noWorkOrderText);
+            }
+            else
+            {
+                TableMessageHelper.HideMessage(WorkOrderTableView);
+            }
+            WorkOrderTableView.ReloadData();
+        }
+
+        /// <summary>
+        /// The sections of the filter on show (FilterTableViewSource's rows).
+        /// </summary>
+        internal List<FilterViewSubModel> filterList;
+
+        /// <summary>
+        /// Opens the filter over the list when its button was tapped; otherwise closes it.
+        /// </summary>
+        void FilterView(bool isAllWorkOrders)
+        {
+            if (!filterButtonClick)
+            {
+                if (filterView != null)
+                {
+                    filterView.Hidden = true;
+                }
+                filterIsOpened = false;
+                return;
+            }
+            if (filterView == null)
+            {
+                filterView = NSBundle.MainBundle.LoadNib("FilterView", this, null).GetItem<FilterView>(0);
+                filterView.Frame = View.Bounds;
+                View.AddSubview(filterView);
+                FilterTouchedUp = FilterViewFilterApplied;
+                CancelButtonTouchUpInside = FilterViewCancelButtonTouchUpInside;
+                ResetButtonTouchUpInside = FilterViewResetButtonTouchUpInside;
+            }
+            filterView.UpdateView(addWorkOrderFilterCategoryList, addWorkOrderFilterFacilityList, companyAssigneesList, companyCreatedByUsersList, this);
+            filterView.Hidden = false;
+            View.BringSubviewToFront(filterView);
         }
 
         #endregion
@@ -546,9 +694,11 @@ namespace WorkOrder.iOS.ViewControllers
 
         partial void AddWorkOrderBtn_TouchedUp(UIButton sender)
         {
+            var workOrderAddViewController = UIStoryboard.FromName(AppStrings.WorkOrderStoryboard, null).InstantiateViewController("WorkOrderAddViewController");
+            NavigationController.PushViewController(workOrderAddViewController, true);
         }
 
-        partial void AllWorkOrder_TouchedUp(UIButton sender)
+        async partial void AllWorkOrder_TouchedUp(UIButton sender)
         {
             isSwitchingTab = true;
             ResetFilterAndSearchField();
@@ -575,15 +725,15 @@ namespace WorkOrder.iOS.ViewControllers
 
             workOrderAssignedToAllTableSource = null;
             isAllWorkorderTabSelected = true;
-            HttpWorkOrderAssignedToAllList();
+            await HttpWorkOrderAssignedToAllList();
 
-            if (workOrderAssignedToAllList?.Results != null)
+            if (workOrderAssignedToAllList?.Data != null)
             {
                 workOrderAssignedToAllTableSource = new WorkOrderAssignedToAllTableSource(this,
-                    workOrderAssignedToAllList.Results, workOrderAssignedToAllList.TotalCount,
-                    workOrderAssignedToAllList.Results.Count,
+                    workOrderAssignedToAllList.Data, workOrderAssignedToAllList.RecordsTotal,
+                    workOrderAssignedToAllList.Data.Count,
                     listStartIndex, listPaginationLimit, this);
-                workOrderAssignedToAllTableSource.HttpPaginationWorkOrderAssignedToAllList(new WorkOrderApi(), 0,
+                workOrderAssignedToAllTableSource.HttpPaginationWorkOrderAssignedToAllList(AppDelegate.WorkOrderManager, 0,
                     listPaginationLimit);
                 workOrderAssignedToAllTableSource.HttpWorkOrderAssignedToAllFilterResult(0, listStartIndex,
                     listPaginationLimit);
@@ -591,7 +741,7 @@ namespace WorkOrder.iOS.ViewControllers
                 WorkOrderTableView.Source = workOrderAssignedToAllTableSource;
                 WorkOrderTableView.ReloadData();
 
-                if (workOrderAssignedToAllList.Results.Count == 0)
+                if (workOrderAssignedToAllList.Data.Count == 0)
                 {
 
                     TableMessageHelper.DisplayMessage(WorkOrderTableView, AppStrings.NoWorkorderToAllTableText);
@@ -627,16 +777,16 @@ namespace WorkOrder.iOS.ViewControllers
             filterButtonClick = false;
         }
 
-        partial void MyWorkOrder_TouchedUp(UIButton sender)
+        async partial void MyWorkOrder_TouchedUp(UIButton sender)
         {
             if (filterView != null)
             {
                 filterView.Hidden = true;
             }
 
-            if (restApi.HttpClient.IsCanceled)
+            if (CancellationTokenSource?.IsCancellationRequested == true)
             {
-                restApi.HttpClient.IsCanceled = false;
+                CancellationTokenSource = null;
                 SomethingWentWrongTryAgainButtonClicked(this, EventArgs.Empty);
                 SearchTextField.Text = null;
             }
@@ -659,13 +809,13 @@ namespace WorkOrder.iOS.ViewControllers
             AppDelegate.IsFromDeepLink = false;
 
             isAllWorkorderTabSelected = false;
-            HttpWorkOrderAssignedToMeList();
+            await HttpWorkOrderAssignedToMeList();
 
             var workOrderAssignedToMeTableSource = new WorkOrderAssignedToMeTableSource(this,
-                workOrderAssignedToMeList?.Results, workOrderAssignedToMeList.TotalCount,
-                workOrderAssignedToMeList.Results.Count,
+                workOrderAssignedToMeList?.Data, workOrderAssignedToMeList.RecordsTotal,
+                workOrderAssignedToMeList.Data.Count,
                 listStartIndex, listPaginationLimit, this);
-            workOrderAssignedToMeTableSource.HttpPaginationWorkOrderAssignedToMeList(new WorkOrderApi(),
+            workOrderAssignedToMeTableSource.HttpPaginationWorkOrderAssignedToMeList(AppDelegate.WorkOrderManager,
                 0, 25);
             workOrderAssignedToMeTableSource.HttpWorkOrderAssignedToMeFilterResult(0, listStartIndex,
                 listPaginationLimit);
@@ -686,7 +836,7 @@ namespace WorkOrder.iOS.ViewControllers
             isSwitchingTab = false;
         }
 
-        partial void RefreshButton_TouchedUp(UIButton sender)
+        async partial void RefreshButton_TouchedUp(UIButton sender)
         {
             if (filterIsOpened)
             {
@@ -714,13 +864,13 @@ namespace WorkOrder.iOS.ViewControllers
                 MyWorkOrderView.BackgroundColor = UIColor.Gray;
                 AllWorkOrderView.BackgroundColor = UIColor.FromRGB(1, 87, 155);
                 isAllWorkorderTabSelected = true;
-                HttpWorkOrderAssignedToAllList();
+                await HttpWorkOrderAssignedToAllList();
 
                 var workOrderAssignedToAllTableSource = new WorkOrderAssignedToAllTableSource(this,
-                    workOrderAssignedToAllList?.Results, workOrderAssignedToAllList.TotalCount,
-                    workOrderAssignedToAllList.Results.Count,
+                    workOrderAssignedToAllList?.Data, workOrderAssignedToAllList.RecordsTotal,
+                    workOrderAssignedToAllList.Data.Count,
                     listStartIndex, listPaginationLimit, this);
-                workOrderAssignedToAllTableSource.HttpPaginationWorkOrderAssignedToAllList(new WorkOrderApi(), 0,
+                workOrderAssignedToAllTableSource.HttpPaginationWorkOrderAssignedToAllList(AppDelegate.WorkOrderManager, 0,
                     listPaginationLimit);
 
                 workOrderAssignedToAllTableSource.HttpWorkOrderAssignedToAllFilterResult(0, listStartIndex,
@@ -728,7 +878,7 @@ namespace WorkOrder.iOS.ViewControllers
                 WorkOrderTableView.Source = workOrderAssignedToAllTableSource;
                 WorkOrderTableView.ReloadData();
 
-                if (workOrderAssignedToAllList.Results.Count == 0)
+                if (workOrderAssignedToAllList.Data.Count == 0)
                 {
 
                     TableMessageHelper.DisplayMessage(WorkOrderTableView, AppStrings.NoWorkorderToAllTableText);
@@ -748,13 +898,13 @@ namespace WorkOrder.iOS.ViewControllers
                 MyWorkOrderView.BackgroundColor = UIColor.FromRGB(1, 87, 155);
 
                 isAllWorkorderTabSelected = false;
-                HttpWorkOrderAssignedToMeList();
+                await HttpWorkOrderAssignedToMeList();
 
                 var workOrderAssignedToMeTableSource = new WorkOrderAssignedToMeTableSource(this,
-                    workOrderAssignedToMeList?.Results, workOrderAssignedToMeList.TotalCount,
-                    workOrderAssignedToMeList.Results.Count,
+                    workOrderAssignedToMeList?.Data, workOrderAssignedToMeList.RecordsTotal,
+                    workOrderAssignedToMeList.Data.Count,
                     listStartIndex, listPaginationLimit, this);
-                workOrderAssignedToMeTableSource.HttpPaginationWorkOrderAssignedToMeList(new WorkOrderApi(),
+                workOrderAssignedToMeTableSource.HttpPaginationWorkOrderAssignedToMeList(AppDelegate.WorkOrderManager,
                     0, 25);
                 workOrderAssignedToMeTableSource.HttpWorkOrderAssignedToMeFilterResult(0, listStartIndex,
                     listPaginationLimit);
@@ -776,7 +926,7 @@ namespace WorkOrder.iOS.ViewControllers
             isSwitchingTab = false;
         }
 
-        partial void SearchButton_TouchedUp(UIButton sender)
+        async partial void SearchButton_TouchedUp(UIButton sender)
         {
             searchButtonClick = true;
             filterIsOpened = true;
@@ -784,6 +934,19 @@ namespace WorkOrder.iOS.ViewControllers
             {
                 filterView.Hidden = true;
             }
+            if (SearchView.Hidden)
+            {
+                SearchView.Hidden = false;
+                return;
+            }
+            SearchKey = SearchTextField.Text;
+            SearchTextField.EndEditing(true);
+            var result = isAllWorkorderTabSelected
+                ? await AppDelegate.WorkOrderManager.GetWorkOrderListAssignedToAll(CreateFilterModel(listStartIndex, listPaginationLimit))
+                : await AppDelegate.WorkOrderManager.GetWorkOrderListAssignedToMe(CreateFilterModel(listStartIndex, listPaginationLimit));
+            CheckFilter(result, isAllWorkorderTabSelected ? AppStrings.NoWorkorderToAllTableText : AppStrings.NoWorkorderToMeTableText);
+            filterIsOpened = false;
+            searchButtonClick = false;
         }
 
         partial void SearchCloseBtn_TouchedUp(UIButton sender)

@@ -115,7 +115,7 @@ namespace WorkOrder.iOS.Views
             // title.
             var title = Convert.ToString(!workOrderUnitId.HasValue ? WorkOrderResources.AddEditSubtaskAddSubtaskTitleText : WorkOrderResources.AddEditSubtaskEditSubtaskTitleText);
             addEditSubtaskTitleLabel.Text = title;
-            var unitsList = UnitsInFacility.Select(x => new DropdownModel { Name = x.UnitDescription, Value = x.Guid.ToString() });
+            var unitsList = UnitsInFacility.Select(x => new DropdownModel { Name = x.Name, Id = x.Id.ToString() });
 
             unitDropdownTextView.Items = unitsList.ToList();
             if (!string.IsNullOrEmpty(taskDescriptionForEdit))
@@ -135,7 +135,7 @@ namespace WorkOrder.iOS.Views
 
             // The dark text colour (51, 51, 51) marks real user text. Any other colour means the
             // view is showing placeholder or error text.
-            isTaskFieldTextColorIsBlack = subtaskDescriptionTextView.TextColor == UIColor.FromRGB(51, 51, 51);
+            isTaskFieldTextColorIsBlack = subtaskDescriptionTextView.TextColor.Equals(UIColor.FromRGB(51, 51, 51));
 
             // The disabled state is applied again here because IsEditing may have been set before
             // the data was loaded.
@@ -199,6 +199,7 @@ namespace WorkOrder.iOS.Views
         {
             // Unit and task values are captured before validation, so taskDescription is already
             // null when the field holds placeholder text.
+            EndEditing(true);
             SetupUnitAndTask();
             bool isValid = true;
             // isUnitValid is set only by the dropdown dismiss and text-change handlers. A unit
@@ -210,13 +211,12 @@ namespace WorkOrder.iOS.Views
                 unitValidationErrorLabel.Hidden = false;
                 unitDropdownTextView.BorderColor = UIColor.FromRGB(220, 38, 38);
                 unitFieldDropdownImage.Image = UIImage.FromBundle("dropdown_arrow_downward");
-                TriggerValidationEvents(unitDropdownTextView.NextInputFocused, "ReuqiredError");
                 isValid = false;
 
             }
 
             //Make sure that the user is not able to save a subtask with no task description. This could be because the placeholder text is accepted as a valid subtask description.
-            if (subtaskDescriptionTextView.TextColor != UIColor.FromRGB(51, 51, 51) || string.IsNullOrWhiteSpace(subtaskDescriptionTextView.Text) || subtaskDescriptionTextView.Text == ValidationMessages.subtaskTaskDescriptionRequiredMessage)
+            if (!subtaskDescriptionTextView.TextColor.Equals(UIColor.FromRGB(51, 51, 51)) || string.IsNullOrWhiteSpace(subtaskDescriptionTextView.Text) || subtaskDescriptionTextView.Text == ValidationMessages.subtaskTaskDescriptionRequiredMessage)
             {
                 // The required message is written into the field itself in non-dark colour. The
                 // check above also compares against this message, so pressing save again cannot
@@ -243,10 +243,9 @@ namespace WorkOrder.iOS.Views
             // An empty SelectedValue keeps the previous selectedUnitId instead of resetting it to
             // zero.
             selectedUnitId = !(string.IsNullOrWhiteSpace(unitDropdownTextView.SelectedValue)) ? Convert.ToInt32(unitDropdownTextView.SelectedValue) : selectedUnitId;
-            unitDropdownTextView.NextInputFocused?.ValidateInput(selectedUnitId.ToString());
             // Text that is not the dark colour counts as no description, even when the field shows
             // placeholder or error text.
-            if (subtaskDescriptionTextView.TextColor != UIColor.FromRGB(51, 51, 51) || string.IsNullOrEmpty(subtaskDescriptionTextView.Text))
+            if (!subtaskDescriptionTextView.TextColor.Equals(UIColor.FromRGB(51, 51, 51)) || string.IsNullOrEmpty(subtaskDescriptionTextView.Text))
             {
                 taskDescription = null;
             }
@@ -258,6 +257,54 @@ namespace WorkOrder.iOS.Views
         partial void CloseAddEditSubtaskButton_TouchUpInside(NSObject sender)
         {
             UpdateBackgroundViewCloseEvent();
+        }
+
+        public UITextView DescriptionText => subtaskDescriptionTextView;
+
+        public UILabel HeaderLabel => addEditSubtaskTitleLabel;
+
+        public int SelectedUnitId => selectedUnitId;
+
+        /// <summary>
+        /// The button's title (ADD SUBTASK or UPDATE SUBTASK).
+        /// </summary>
+        public string BottomButtonTitle
+        {
+            set => addEditSubtaskButton.SetTitle(value, UIControlState.Normal);
+        }
+
+        /// <summary>
+        /// The description set from outside shows as the user's text, or the placeholder when empty.
+        /// </summary>
+        public void TextChanged()
+        {
+            UpdateTextFieldWithPlaceHolder(subtaskDescriptionTextView, AddEditSubtaskFieldPlaceholder, !string.IsNullOrWhiteSpace(subtaskDescriptionTextView.Text));
+            TextChangedEvent(null);
+        }
+
+        /// <summary>
+        /// The user's text shows dark; a placeholder or an error takes the field's text in grey.
+        /// </summary>
+        void UpdateTextFieldWithPlaceHolder(UITextView textView, string placeHolder, bool isUserText)
+        {
+            if (isUserText)
+            {
+                textView.TextColor = UIColor.FromRGB(51, 51, 51);
+                return;
+            }
+            textView.Text = placeHolder;
+            textView.TextColor = UIColor.FromRGB(153, 153, 153);
+        }
+
+        void UpdateSelectedUnit(List<AddWorkOrderUnitsList> units, int unitId)
+        {
+            selectedUnitId = units?.Any(unit => unit.Id == unitId) == true ? unitId : 0;
+        }
+
+        void UpdateBackgroundViewCloseEvent()
+        {
+            EndEditing(true);
+            CloseAddEditSubtaskViewEvent?.Invoke(this, EventArgs.Empty);
         }
     }
 }

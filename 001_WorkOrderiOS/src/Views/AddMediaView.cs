@@ -35,6 +35,52 @@ namespace WorkOrder.iOS.Views
 
         public EventHandler CancelButtonTouchUpInside { private get; set; }
 
+        /// <summary>
+        /// The photo the dialog shows.
+        /// </summary>
+        public UIView AddedImages => mainMediaImageView;
+
+        /// <summary>
+        /// Opens the dialog; with an image, shows it as the one added.
+        /// </summary>
+        public void AddImagesToScrollView(UIImage image = null)
+        {
+            if (image != null)
+            {
+                mainMediaImageView.Image = image;
+                mainMediaImageView.Hidden = false;
+                return;
+            }
+            Hidden = false;
+            Superview?.BringSubviewToFront(this);
+        }
+
+        /// <summary>
+        /// Opens the camera, as the dialog's camera button does.
+        /// </summary>
+        public void cameraAction()
+        {
+            CameraButton_TouchedUp(null);
+        }
+
+        /// <summary>
+        /// Opens the photo library, as the dialog's gallery button does.
+        /// </summary>
+        public void photoAction()
+        {
+            GalleryButton_TouchedUp(null);
+        }
+
+        /// <summary>
+        /// Set when the dialog is to close once a photo is taken.
+        /// </summary>
+        public bool DimissView { get; set; }
+
+        public void DismissMediaView()
+        {
+            Hidden = true;
+        }
+
         public AddMediaView()
         {
                 

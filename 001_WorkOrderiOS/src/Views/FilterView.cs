@@ -79,7 +79,7 @@ namespace WorkOrder.iOS.Views
             List<string> workOrderAssigneeIdFilter,
             List<string> workOrderCreatedByIdFilter)
         {
-            filterTableViewSource.UpdateValues(
+            filterTableViewSource.UpdateValuesInViewAsync(
                 workOrderListStatusFilter,
                 workOrderListPriorityFilter,
                 workOrderCategoryIdFilter,
@@ -97,13 +97,13 @@ namespace WorkOrder.iOS.Views
         {
             FilterTouchedUp(this, new WorkOrderAppliedFilterResultModel
             {
-                StatusFilterResult = filterTableViewSource.GetSelectedWorkOrderStatusList(),
-                PriorityFilterResult = filterTableViewSource.GetSelectedWorkOrderPriorityList(),
-                CategoryIdFilterResult = filterTableViewSource.GetSelectedWorkOrderCategoryIdList(),
-                FacilityIdFilterResult = filterTableViewSource.GetSelectedWorkOrderFacilityIdList(),
-                UnitIdFilterResult = filterTableViewSource.GetSelectedWorkOrderUnitIdList(),
-                AssigneeIdResult = filterTableViewSource.GetSelectedWorkOrderAssigneeIdList(),
-                CreatedByIdResult = filterTableViewSource.GetSelectedWorkOrderCreatedByIDList()
+                StatusFilters = filterTableViewSource.GetSelectedWorkOrderStatusList(),
+                PriorityFilters = filterTableViewSource.GetSelectedWorkOrderPriorityList(),
+                CategoryIdFilters = filterTableViewSource.GetSelectedWorkOrderCategoryIdList(),
+                FacilityIdFilters = filterTableViewSource.GetSelectedWorkOrderFacilityIdList(),
+                UnitIdFilters = filterTableViewSource.GetSelectedWorkOrderUnitIdList(),
+                AssigneeIdFilters = filterTableViewSource.GetSelectedWorkOrderAssigneeIdList(),
+                CreatedByIdFilters = filterTableViewSource.GetSelectedWorkOrderCreatedByIDList()
             });
         }
 

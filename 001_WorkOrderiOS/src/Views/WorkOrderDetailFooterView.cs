@@ -5,6 +5,7 @@ namespace WorkOrder.iOS.Views
     using Foundation;
     using Helpers;
     using UIKit;
+    using ViewControllers;
 
     [Register("WorkOrderDetailFooterView")]
     public partial class WorkOrderDetailFooterView : UIView
@@ -82,6 +83,42 @@ namespace WorkOrder.iOS.Views
         public UILabel NotesDescriptionLabel => notesDescriptionLabel;
 
         public event EventHandler LogButtonClicked;
+
+        /// <summary>
+        /// The detail screen that shows this footer.
+        /// </summary>
+        public WorkOrderDetailViewController Delegate { get; set; }
+
+        public int NumberOfPhotosAdded
+        {
+            set => PhotosCount = value;
+        }
+
+        public int NumberOfNotes
+        {
+            set
+            {
+                notesNoRecordLabel.Hidden = value > 0;
+                notesDescriptionLabel.Text = $"{Constants.NotesDescription} ({value})";
+            }
+        }
+
+        public int NumberOfLogs
+        {
+            set
+            {
+                logNoRecordLabel.Hidden = value > 0;
+                changedMadeLabel.Text = $"{Constants.ChangesMade} ({value})";
+            }
+        }
+
+        /// <summary>
+        /// The footer is laid out by its frame from now on (PhotosCount sets its height).
+        /// </summary>
+        public void StopHigheightConstraint()
+        {
+            TranslatesAutoresizingMaskIntoConstraints = true;
+        }
 
         public event EventHandler NoteButtonClicked;
 

@@ -9,6 +9,9 @@ using WorkOrderCloud.Helper;
 using WorkOrderCloud.Utilities;
 using WorkOrderCloud.Utilities.Extensions;
 using WorkOrderCloud.Utilities.Helper;
+using WorkOrder.Constants;
+using WorkOrder.Models;
+using WorkOrder.iOS.ViewControllers;
 
 namespace WorkOrder.iOS.Views
 {
@@ -367,6 +370,68 @@ namespace WorkOrder.iOS.Views
         public UIButton AddSubtaskButton { get; private set; }
 
         public WorkOrderDetailHeaderView(IntPtr handle) : base(handle) { }
+
+        /// <summary>
+        /// The detail screen that shows this header.
+        /// </summary>
+        public WorkOrderDetailViewController Delegate { get; set; }
+
+        public UILabel TicketStatusLabel => currentStatusLabel;
+
+        public UILabel TicketPriorityLabel => workOrderPriorityLabel;
+
+        [Outlet]
+        public UIButton TicketStatusButton { get; set; }
+
+        [Outlet]
+        public UIButton TicketPriorityButton { get; set; }
+
+        /// <summary>
+        /// Shows the work order's fields.
+        /// </summary>
+        public void SetValues(WorkOrderDetailModel workOrderDetail)
+        {
+            WorkOrderTitle = workOrderDetail.Title;
+            WorkOrderDescription = workOrderDetail.Description;
+            WorkOrderFacility = workOrderDetail.FacilityName;
+            LocationName = workOrderDetail.UnitName;
+            CategoryName = workOrderDetail.WorkOrderCategoryName ?? string.Empty;
+            DueDate = workOrderDetail.DueDate?.ToString(AppConstants.DueDateFormat);
+            FollowUpAssigneeName = workOrderDetail.FollowUpAssigneeName;
+            FollowUpAssigneeInstruction = workOrderDetail.FollowUpInstruction;
+            WorkOrderCreatedBy = workOrderDetail.CreatedBy;
+            CreatedOnDate = workOrderDetail.CreatedOn.ToString("o");
+            WOStatus = workOrderDetail.WorkOrderStatus;
+            IsUnitImported = workOrderDetail.IsUnitImported;
+            StoredgeUnitDetailURL = workOrderDetail.StoredgeUnitDetailURL;
+            if (workOrderDetail.AssignedToName != null)
+            {
+                SetValuesForAssignedTo(workOrderDetail.AssignedToName);
+            }
+            SetValuesForStatus(AppConstants.StatusList[workOrderDetail.WorkOrderStatus]);
+            workOrderPriorityLabel.Text = AppConstants.PriorityList[workOrderDetail.WorkOrderPriority];
+            TicketStatusButton.SetTitle("Change Status", UIControlState.Normal);
+            TicketPriorityButton.SetTitle("Change Priority", UIControlState.Normal);
+        }
+
+        public void SetValuesForStatus(string status)
+        {
+            currentStatusLabel.Text = status;
+        }
+
+        public void SetValuesForAssignedTo(string assignedTo)
+        {
+            WorkOrderAssignee = assignedTo;
+        }
+
+        /// <summary>
+        /// The header is laid out by its frame from now on (UpdateUIFrame sets its height).
+        /// </summary>
+        public void StopHigheightConstraint()
+        {
+            TranslatesAutoresizingMaskIntoConstraints = true;
+            UpdateUIFrame();
+        }
 
         public WorkOrderDetailHeaderView() { }
 
