@@ -352,6 +352,11 @@ namespace UIKit
         public UITextViewCondition ShouldEndEditing { get; set; }
         public UITextViewChange ShouldChangeText { get; set; }
 
+        /// <summary>Nothing scrolls on the console device: the whole text is shown.</summary>
+        public virtual void ScrollRangeToVisible(NSRange range)
+        {
+        }
+
         public event EventHandler Started;
         public event EventHandler Changed;
         public event EventHandler Ended;
