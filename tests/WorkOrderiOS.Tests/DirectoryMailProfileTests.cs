@@ -21,6 +21,16 @@ namespace iOSTests
             FilterModel.DirectoryFilterModel = new DirectoryFilterModel();
         }
 
+        // Home's tabs: work orders, activity log, directory, notifications, profile.
+        const int DirectoryTab = 2;
+        const int ProfileTab = 4;
+
+        static void OpenDirectory(string email, string password)
+        {
+            SignIn(email, password);
+            Phone.SelectTab(DirectoryTab);
+        }
+
         static string[] Vendors => Phone.Rows("DirectoryTableView").ToArray();
 
         static int VendorCount => Phone.Get(() => (int)Phone.Outlet<UITableView>("DirectoryTableView").NumberOfRowsInSection(0));
@@ -34,7 +44,7 @@ namespace iOSTests
             }));
             try
             {
-                SignIn("owner@harbor.test", "Owner#2024");
+                OpenDirectory("owner@harbor.test", "Owner#2024");
                 Assert.Equal("DirectoryViewController", TopName);
                 Assert.Equal(25, VendorCount);
                 Assert.Contains("Acme Plumbing", Vendors[0]);
@@ -54,7 +64,7 @@ namespace iOSTests
         [Fact]
         public void Search_shows_the_matching_vendor_then_none()
         {
-            SignIn("owner@harbor.test", "Owner#2024");
+            OpenDirectory("owner@harbor.test", "Owner#2024");
             Phone.Type("SearchTextField", "bright");
             Phone.Action("SearchBtn_TouchedUp");
             Assert.Equal(1, VendorCount);
@@ -69,7 +79,7 @@ namespace iOSTests
         [Fact]
         public void With_two_vendor_types_ticked_the_last_one_ticked_is_sent_and_reset_sends_every_type()
         {
-            SignIn("owner@harbor.test", "Owner#2024");
+            OpenDirectory("owner@harbor.test", "Owner#2024");
             Phone.Action("FilterButton_TouchUpInside");
             Assert.Equal(new[] { "All", "Plumbing", "Electrical", "Cleaning" }, Phone.Rows("FilterTypeTableView"));
 
@@ -99,7 +109,7 @@ namespace iOSTests
         [Fact]
         public void A_vendor_row_opens_its_detail_with_its_facilities()
         {
-            SignIn("owner@harbor.test", "Owner#2024");
+            OpenDirectory("owner@harbor.test", "Owner#2024");
             Phone.TapRow("DirectoryTableView", 0);
             Assert.Equal("DirectoryDetailPageViewController", TopName);
             Assert.Equal("Acme Plumbing", Phone.Outlet<UITextField>("NameTextField").Text);
@@ -112,7 +122,7 @@ namespace iOSTests
         [Fact]
         public void A_vendor_rows_call_and_email_buttons_hand_the_number_and_address_to_the_phone()
         {
-            SignIn("owner@harbor.test", "Owner#2024");
+            OpenDirectory("owner@harbor.test", "Owner#2024");
             Phone.Rows("DirectoryTableView");
             Phone.Action("CallBtn_TouchedUp");
             Phone.Action("EmailBtn_TouchedUp");
@@ -132,7 +142,7 @@ namespace iOSTests
         [Fact]
         public void An_issue_is_reported_on_a_work_order_to_the_two_recipients_picked_and_to_no_one_else()
         {
-            SignIn("owner@harbor.test", "Owner#2024");
+            OpenDirectory("owner@harbor.test", "Owner#2024");
             OpenSendEmail(controller =>
             {
                 controller.WorkOrderId = 1;
@@ -167,7 +177,7 @@ namespace iOSTests
         [Fact]
         public void An_email_to_a_vendor_goes_to_its_address_from_the_signed_in_user()
         {
-            SignIn("maria@harbor.test", "Maria#2024");
+            OpenDirectory("maria@harbor.test", "Maria#2024");
             Phone.Run(() => Phone.Top.PresentViewController(CommonMethods.MailController("info@acme-plumbing.test"), true, null));
             Assert.Equal("info@acme-plumbing.test", Phone.Outlet<UILabel>("WorkOrderTitle").Text);
 
@@ -189,7 +199,7 @@ namespace iOSTests
             var image = Path.Combine(Phone.DataFolder, "avatar.png");
             File.WriteAllBytes(image, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAAECAIAAAAmkwkpAAAAEElEQVR4nGP4z8AARwzEcQCukw/x0F8jngAAAABJRU5ErkJggg=="));
             SignIn("owner@harbor.test", "Owner#2024");
-            Phone.SelectTab(2);
+            Phone.SelectTab(ProfileTab);
             Assert.Equal("ProfileViewController", TopName);
             Assert.Equal("Olivia Owens", Phone.Outlet<UITextField>("NameLabel").Text);
             Assert.Equal("owner@harbor.test", Phone.Outlet<UITextField>("EmailLabel").Text);
@@ -220,7 +230,7 @@ namespace iOSTests
             try
             {
                 SignIn("tom@harbor.test", "Tomtom#2024");
-                Phone.SelectTab(2);
+                Phone.SelectTab(ProfileTab);
                 Phone.Action("EditProfileBtn_TouchedUp");
                 Assert.Equal("ProfileEditViewController", TopName);
                 Assert.Equal("Tom Baker", Phone.Outlet<UITextField>("NameTextField").Text);
@@ -235,8 +245,8 @@ namespace iOSTests
                 Assert.False(tom.SendEmailNotification);
                 Assert.Equal("+01:00", AppDelegate.SharedPreferences.TimeZoneOffSet);
 
-                Phone.SelectTab(0);
-                Phone.SelectTab(2);
+                Phone.SelectTab(DirectoryTab);
+                Phone.SelectTab(ProfileTab);
                 Assert.Equal("Thomas Baker-Lee", Phone.Outlet<UITextField>("NameLabel").Text);
                 Assert.Equal("Central European Standard Time", Phone.Outlet<UITextField>("timeZoneTextField").Text);
                 Assert.Equal("In-app", Phone.Outlet<UITextField>("notificationPrefrenceTextField").Text);
@@ -252,7 +262,7 @@ namespace iOSTests
         {
             var maria = Server.Store.Users.Single(user => user.Email == "maria@harbor.test");
             SignIn("maria@harbor.test", "Maria#2024");
-            Phone.SelectTab(2);
+            Phone.SelectTab(ProfileTab);
             Phone.Action("EditProfileBtn_TouchedUp");
             Phone.Type("NameTextField", "Mia Lopez");
             Phone.Action("SaveBtn_TouchedUp");
@@ -266,7 +276,7 @@ namespace iOSTests
         public void Log_out_forgets_the_user_and_goes_back_to_the_login_screen()
         {
             SignIn("maria@harbor.test", "Maria#2024");
-            Phone.SelectTab(2);
+            Phone.SelectTab(ProfileTab);
             Phone.Action("LogoutBtn_TouchedUp");
 
             Assert.Equal("LoginViewController", TopName);
