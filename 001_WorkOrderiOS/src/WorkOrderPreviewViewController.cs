@@ -31,9 +31,9 @@ namespace WorkOrder.iOS
         private UIView noInternetView;
         private List<SendAddedPhoto> uploadedImages = new List<SendAddedPhoto>();
         private bool isImageUploadingFailed;
-        private NSLayoutConstraint categoryImageHeightConstraint;
-        private NSLayoutConstraint CategoryheadingHeightCOnstraint;
-        private NSLayoutConstraint imageContainerHeightConstraint;
+        private NSLayoutConstraint categoryImageHeightConstraint = new NSLayoutConstraint();
+        private NSLayoutConstraint CategoryheadingHeightCOnstraint = new NSLayoutConstraint();
+        private NSLayoutConstraint imageContainerHeightConstraint = new NSLayoutConstraint();
         private const int MaxCharacterToShowInitially = 30;
         private const int LengthOfViewMoreOrLess = 9;
         private const string ViewMoreString = "... View More";

@@ -167,6 +167,7 @@ namespace WorkOrder.iOS.ViewControllers
                 AddNoInternetView();
             }
             SetCategoryDropdown();
+            HideLoader();
             selectedCategory = GetSelectedCategory;
             if (WorkOrderSelectedModelData != null)
             {
@@ -1641,6 +1642,7 @@ namespace WorkOrder.iOS.ViewControllers
         private void WorkOrderNotificationsView_CloseNotificationView(object sender, EventArgs e)
         {
             backGroundView.Hidden = true;
+            workOrderNotificationsView.RemoveFromSuperview();
         }
 
         private void WatchersLabel_TouchUpInside()

@@ -192,6 +192,12 @@ namespace WorkOrder.iOS.Views
             IsReadReceiptsSendInAppNotification = false;
             IsWatchersSendEmailNotification = true;
             IsWatchersSendInAppNotification = false;
+            readReceiptsSendEmailNotificationButton.Selected = true;
+            watchersSendEmailNotificationButton.Selected = true;
+            foreach (var button in new[] { readReceiptsSendEmailNotificationButton, readReceiptsSendInAppNotificationButton, watchersSendEmailNotificationButton, watchersSendInAppNotificationButton })
+            {
+                button.TouchUpInside += (sender, e) => SendNotificationButton_TouchUpInside(button);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -203,6 +203,10 @@ namespace WorkOrder.iOS.Views
             IsEditSendEmailNotification = false;
             IsEditSendInAppNotification = false;
             readReceiptSendEmailNotificationButton.Selected = true;
+            foreach (var button in new[] { readReceiptSendEmailNotificationButton, readReceiptSendInAppNotificationButton, editSendEmailNotificationButton, editSendInAppNotificationButton })
+            {
+                button.TouchUpInside += (sender, e) => NotificationButton_TouchUpInside(button);
+            }
             somethingWentWrongView = new SomethingWentWrongView();
             somethingWentWrongView.Frame = new CoreGraphics.CGRect(0, 0, UIScreen.MainScreen.Bounds.Width, UIScreen.MainScreen.Bounds.Height);
             (somethingWentWrongView as SomethingWentWrongView).TryAgainButtonTouchUp += SomethingWentWrongTryAgainButtonClicked;
