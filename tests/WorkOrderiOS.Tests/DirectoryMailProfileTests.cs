@@ -107,7 +107,7 @@ namespace iOSTests
         }
 
         [Fact]
-        public void A_vendor_row_opens_its_detail_with_its_facilities()
+        public void A_vendor_row_opens_its_detail_with_its_facilities_and_its_notes()
         {
             OpenDirectory("owner@harbor.test", "Owner#2024");
             Phone.TapRow("DirectoryTableView", 0);
@@ -117,6 +117,10 @@ namespace iOSTests
             Assert.Equal("5550200", Phone.Outlet<UITextField>("PhoneNumberTextField").Text);
             Assert.Equal("Northgate Storage, Riverside Storage", Phone.Outlet<UITextView>("facilityAssociatedTextView").Text);
             Assert.Equal("Liability", Phone.Outlet<UITextView>("insurancePolicyNameTextView").Text);
+
+            Phone.Action("NotesButton_TouchUpInside");
+            Assert.Equal("WorkOrderNotesViewController", TopName);
+            Assert.Contains("Prefers calls before 10am.", Phone.Rows("NotesTableView").Single());
         }
 
         [Fact]
