@@ -1065,7 +1065,7 @@ namespace WorkOrder.iOS
 
         // Units are fetched for the chosen facility. On failure, the unit field falls back to its
         // placeholder and the flag is cleared.
-        var result = await AppDelegate.WorkOrderManager.GetWorkOrderUnits(facility.Id.ToString());
+        var result = await LoadUnits(facility.Id);
         if (result.IsSuccess)
         {
           SetAssigneesDropdown();
@@ -1428,7 +1428,7 @@ namespace WorkOrder.iOS
           unitFieldUnderlineView.Hidden = false;
 
           unitFieldDropdownImage.Image = UIImage.FromBundle(Constants.EnableDropdownImage);
-          var result = await AppDelegate.WorkOrderManager.GetWorkOrderUnits(facility.Id.ToString());
+          var result = await LoadUnits(facility.Id);
           if (result.IsSuccess)
           {
             // Assignees are rebuilt before units once the unit fetch succeeds.
@@ -1682,7 +1682,7 @@ namespace WorkOrder.iOS
           unitFieldUnderlineView.Hidden = false;
 
           unitFieldDropdownImage.Image = UIImage.FromBundle(Constants.EnableDropdownImage);
-          var result = await AppDelegate.WorkOrderManager.GetWorkOrderUnits(facility.Id.ToString());
+          var result = await LoadUnits(facility.Id);
           if (result.IsSuccess)
           {
             SetAssigneesDropdown();

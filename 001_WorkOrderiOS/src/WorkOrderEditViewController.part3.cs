@@ -87,6 +87,7 @@ namespace WorkOrder.iOS
             statusTextField.DisplayText = StatusName;
             SetRecurringPickerSelection(_workOrderDetail.IsRecurring);
             selectedWatchersList = _workOrderDetail.WatchersIds ?? new List<string>();
+            DisableWatchersField(false);
             if (workOrderNotificationsView != null)
             {
                 workOrderNotificationsView.IsReadReceiptsSendEmailNotification = _workOrderDetail.SendReadReceiptEmailNotifications == true;
@@ -110,16 +111,25 @@ namespace WorkOrder.iOS
         }
 
         /// <summary>
-        /// The units of the chosen facility.
+        /// Fetches the units of the facility; they are the unit field's choices from then on.
         /// </summary>
-        async void SetUnitDropdown()
+        async Task<WorkOrder.Services.IRestResult<List<AddWorkOrderUnitsList>>> LoadUnits(int facilityId)
+        {
+            var units = await AppDelegate.WorkOrderManager.GetWorkOrderUnits(facilityId.ToString());
+            addWorkOrderUnitsList = units.Data ?? new List<AddWorkOrderUnitsList>();
+            return units;
+        }
+
+        /// <summary>
+        /// The units of the chosen facility become the unit field's choices; the work order's own unit
+        /// stays picked only while its facility is.
+        /// </summary>
+        void SetUnitDropdown()
         {
             SetUnitDropdownCall = true;
-            var units = await AppDelegate.WorkOrderManager.GetWorkOrderUnits(lastSelectedFacilityId.ToString());
-            addWorkOrderUnitsList = units.Data ?? new List<AddWorkOrderUnitsList>();
             unitsList = addWorkOrderUnitsList.Select(x => new DropdownModel(x.Id?.ToString(), x.Name)).ToList();
             unitPicker.Model = new DropDownPickerViewModel(unitsList);
-            if (setFacilityFunctionCall && _workOrderDetail.FacilityId == lastSelectedFacilityId)
+            if (_workOrderDetail.FacilityId == lastSelectedFacilityId)
             {
                 SetUnitPickerSelection(_workOrderDetail.UnitId?.ToString());
             }
@@ -220,11 +230,13 @@ namespace WorkOrder.iOS
         {
             photosCountLabel.Text = count + " " + Constants.Photos;
             photosStackView.Hidden = count == 0;
+            var number = 0;
             foreach (var photo in _workOrderDetail?.Photos ?? new List<PhotoApiModel>())
             {
+                number++;
                 var photoView = new UIImageView(UIImage.FromBundle(photo.FileName)) { Tag = photo.Id };
                 var removeButton = new UIButton(UIButtonType.System) { Tag = photo.Id };
-                removeButton.SetTitle("Remove " + photo.OriginalFileName, UIControlState.Normal);
+                removeButton.SetTitle("Remove photo " + number, UIControlState.Normal);
                 removeButton.TouchUpInside += (sender, e) => RemoveAddedImageClicked(removeButton, photoView);
                 photosStackView.AddArrangedSubview(photoView);
                 photosStackView.AddArrangedSubview(removeButton);
