@@ -5,6 +5,9 @@ using UIKit;
 using WorkOrder.Extensions;
 using WorkOrder.iOS.Extensions;
 using WorkOrder.Models;
+using WorkOrder.Helpers;
+using System;
+using System.Text.RegularExpressions;
 
 namespace WorkOrder.iOS.TableSource
 {
@@ -50,6 +53,21 @@ namespace WorkOrder.iOS.TableSource
                     }
                 }
             }
+        }
+
+        public override nint RowsInSection(UITableView tableview, nint section) => workOrderLogsList.Count;
+
+        /// <summary>
+        /// A row shows who changed what, as the log's text without its markup, and when.
+        /// </summary>
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var cell = (TableCell.WorkOrderLogTableViewCell)tableView.DequeueReusableCell(nameof(TableCell.WorkOrderLogTableViewCell));
+            var logItem = workOrderLogsList[indexPath.Row];
+            cell.LogBy = logItem.CreatedByName;
+            cell.LogDescription = new NSAttributedString(Regex.Replace(logItem.HtmlText ?? string.Empty, "<[^>]+>", string.Empty));
+            cell.Time = logItem.CreatedOn.GetDateTime();
+            return cell;
         }
 
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)

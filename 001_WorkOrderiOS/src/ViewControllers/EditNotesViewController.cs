@@ -40,7 +40,7 @@ namespace WorkOrder.iOS.ViewControllers
         }
         bool loaderCancelButtonClick;
 
-        public override void ViewDidLoad()
+        public override async void ViewDidLoad()
         {
             base.ViewDidLoad();
             ViewHelpers.AdjustStatusBarSetting(ParentViewController);
@@ -52,6 +52,36 @@ namespace WorkOrder.iOS.ViewControllers
             // These placeholders stay until a fetch fills the labels.
             CreatedOnLabel.Text = "Created On: --";
             LastModifiedLabel.Text = "Modified On: --";
+            await GetWorkOrderNotesToEditAsync(WorkOrderId, EntityId);
+        }
+
+        partial void BackButton_TouchUpInside(UIButton sender)
+        {
+            GoBack();
+        }
+
+        /// <summary>
+        /// Sends the note as edited, then goes back to the notes, which are fetched again.
+        /// </summary>
+        async partial void SaveButton_TouchUpInside(UIButton sender)
+        {
+            if (string.IsNullOrWhiteSpace(NoteTextView.Text))
+            {
+                ShowMessage("Oops!", "The note is required.", null);
+                return;
+            }
+            SaveChanges(false);
+            var result = IsWorkOrderId
+                ? await AppDelegate.WorkOrderManager.EditNote(WorkOrderId, EntityId, NoteTextView.Text)
+                : await AppDelegate.DirectoryManager.EditVendorNote(EntityId, NoteTextView.Text);
+            SaveChanges(true);
+            if (!result.IsSuccess)
+            {
+                ShowMessage("Oops!", result.Message ?? WorkOrder.Constants.Messages.SomethingWentWrong, null);
+                return;
+            }
+            chekSaveButtonClick = false;
+            GoBack();
         }
 
         void TextChangedEvent(NSNotification notification)
@@ -101,7 +131,7 @@ namespace WorkOrder.iOS.ViewControllers
                 loaderCancelButtonClick = true;
                 await Task.Delay(2000);
                 loaderCancelButtonClick = false;
-                if (WorkOrderId > 0 && EntityId > 0)
+                if (EntityId > 0)
                 {
                     await GetWorkOrderNotesToEditAsync(WorkOrderId, EntityId);
                 }
@@ -139,7 +169,7 @@ namespace WorkOrder.iOS.ViewControllers
                 loaderCancelButtonClick = true;
                 await Task.Delay(2000);
                 loaderCancelButtonClick = false;
-                if (WorkOrderId > 0 && EntityId > 0)
+                if (EntityId > 0)
                 {
                     await GetWorkOrderNotesToEditAsync(WorkOrderId, EntityId);
                 }
@@ -158,16 +188,19 @@ namespace WorkOrder.iOS.ViewControllers
                 try
                 {
                     GetNoteToEditAsyncCall = true;
-                    var resultData = await AppDelegate.WorkOrderManager.GetWorkOrderNotesToEdit(entityId.Value);
-                    if (resultData.IsSuccess)
+                    // A vendor's note (IsWorkOrderId false) comes from the directory.
+                    var resultData = IsWorkOrderId ? await AppDelegate.WorkOrderManager.GetWorkOrderNotesToEdit(entityId.Value) : null;
+                    var vendorResultData = IsWorkOrderId ? null : await AppDelegate.DirectoryManager.GetVendorNotesToEdit(entityId.Value);
+                    if (resultData?.IsSuccess ?? vendorResultData.IsSuccess)
                     {
-                        NoteTextView.Text = resultData.Data.Note;
-                        CreatedOnLabel.Text = "Created On: " + resultData.Data.CreatedOn.Date.ToShortDateString();
+                        NoteTextView.Text = resultData?.Data.Note ?? vendorResultData.Data.Note;
+                        CreatedOnLabel.Text = "Created On: " + (resultData?.Data.CreatedOn ?? vendorResultData.Data.CreatedOn).Date.ToShortDateString();
                         // The modified date is shown only when LastModifiedBy is set. Otherwise
                         // the label keeps the "--" placeholder.
-                        if (resultData.Data.UpdatedOn != null)
+                        var updatedOn = resultData != null ? resultData.Data.UpdatedOn : vendorResultData.Data.UpdatedOn;
+                        if (updatedOn != null)
                         {
-                            LastModifiedLabel.Text = "Modified On: " + resultData.Data.UpdatedOn.Value.Date.ToShortDateString();
+                            LastModifiedLabel.Text = "Modified On: " + updatedOn.Value.Date.ToShortDateString();
                         }
                         else
                             LastModifiedLabel.Text = "Modified On: --";

@@ -410,8 +410,36 @@ namespace WorkOrder.iOS.Views
             }
             SetValuesForStatus(AppConstants.StatusList[workOrderDetail.WorkOrderStatus]);
             workOrderPriorityLabel.Text = AppConstants.PriorityList[workOrderDetail.WorkOrderPriority];
+            // The status and priority take taps (the detail screen opens their pop-ups).
+            currentStatusLabel.UserInteractionEnabled = true;
+            workOrderPriorityLabel.UserInteractionEnabled = true;
             TicketStatusButton.SetTitle("Change Status", UIControlState.Normal);
             TicketPriorityButton.SetTitle("Change Priority", UIControlState.Normal);
+        }
+
+        /// <summary>
+        /// The height constraints of the rows' labels, which UpdateUIFrame and the follow-up values
+        /// change; each starts at the label's height in the nib.
+        /// </summary>
+        void CreateLabelHeightConstraints()
+        {
+            locationNameLabelHeightConstraint = HeightConstraint(locationNameLabel);
+            locationHeaderLabelHeightConstraint = HeightConstraint(locationHeaderLabel);
+            recurringForLabelHeightConstraint = HeightConstraint(recurringForLabel);
+            recuttingForHeadingHeightConstraint = HeightConstraint(recurringForHeadingLabel);
+            categoryNameLabelHeightConstraint = HeightConstraint(categoryNameLabel);
+            categoryNameHeaderHeightConstraint = HeightConstraint(categoryHeadingLabel);
+            dueDateLabelHeightConstraint = HeightConstraint(dueDateLabel);
+            dueDateHeaderHeightConstraint = HeightConstraint(dueDateHeadingLabel);
+            followUpAssigneeLabelHeightConstraint = HeightConstraint(followUpAssigneeLabel);
+            followUpAssigneeHeaderHeightConstraint = HeightConstraint(followUpAssigneeHeaderLabel);
+            followUpInstructionLabelHeightConstraint = HeightConstraint(followUpInstructionLabel);
+            followUpAssigneeInstructionHeaderHeightConstraint = HeightConstraint(followUpAssigneeInstructionHeaderLabel);
+        }
+
+        static NSLayoutConstraint HeightConstraint(UILabel label)
+        {
+            return NSLayoutConstraint.Create(label, NSLayoutAttribute.Height, NSLayoutRelation.Equal, null, NSLayoutAttribute.NoAttribute, 1, label.Frame.Height);
         }
 
         public void SetValuesForStatus(string status)
@@ -445,6 +473,7 @@ namespace WorkOrder.iOS.Views
         public override void AwakeFromNib()
         {
             RestorationIdentifier = "WorkOrderDetailHeaderView";
+            CreateLabelHeightConstraints();
 
             createdByLabel.Text = "none";
 
