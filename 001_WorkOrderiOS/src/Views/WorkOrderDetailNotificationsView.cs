@@ -250,6 +250,14 @@ namespace WorkOrder.iOS.Views
         {
             workOrderDetailViewController = controller;
             Frame = controller.View.Bounds;
+            var workOrder = controller.WorkOrderDetail;
+            if (workOrder != null)
+            {
+                IsReadReceiptSendEmailNotification = readReceiptSendEmailNotificationButton.Selected = workOrder.SendReadReceiptEmailNotifications == true;
+                IsReadReceiptSendInAppNotification = readReceiptSendInAppNotificationButton.Selected = workOrder.SendReadReceiptInAppNotifications == true;
+                IsEditSendEmailNotification = editSendEmailNotificationButton.Selected = workOrder.SendEmailNotificationsToWatchers == true;
+                IsEditSendInAppNotification = editSendInAppNotificationButton.Selected = workOrder.SendInAppNotificationsToWatchers == true;
+            }
         }
 
         public void DidMoveToParent(WorkOrderDetailViewController controller)
