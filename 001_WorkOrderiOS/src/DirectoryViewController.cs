@@ -63,6 +63,8 @@ namespace WorkOrder.iOS
             noInternetView.Hidden = true;
             directoryList = new DirectoryApiModel();
             directoryList.Data = new List<DirectoryDataListModel>();
+            // A new directory screen (after a new sign-in) starts with an empty search and every vendor type.
+            FilterModel.DirectoryFilterModel = new DirectoryFilterModel();
             directoryTableSource = new DirectoryTableSource(directoryList.Data, this);
             DirectoryTableView.Source = directoryTableSource;
             GetFilterDataAndFilterTable();

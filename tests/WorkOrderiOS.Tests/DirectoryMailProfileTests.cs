@@ -5,7 +5,6 @@ using iOSDevice;
 using UIKit;
 using WorkOrder.Helpers;
 using WorkOrder.iOS;
-using WorkOrder.Models;
 using Xunit;
 
 namespace iOSTests
@@ -16,10 +15,7 @@ namespace iOSTests
     /// </summary>
     public class DirectoryMailProfileTests : PhoneTest
     {
-        public DirectoryMailProfileTests(ServerFixture server) : base(server)
-        {
-            FilterModel.DirectoryFilterModel = new DirectoryFilterModel();
-        }
+        public DirectoryMailProfileTests(ServerFixture server) : base(server) { }
 
         // Home's tabs: work orders, activity log, directory, notifications, profile.
         const int DirectoryTab = 2;
