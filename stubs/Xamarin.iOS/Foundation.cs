@@ -104,7 +104,8 @@ namespace Foundation
             }
         }
 
-        public bool Equals(NSObject other) => ReferenceEquals(this, other);
+        /// <summary>As isEqual: does, the object's own equality (identity unless the class says otherwise).</summary>
+        public bool Equals(NSObject other) => Equals((object)other);
 
         public void Dispose()
         {
