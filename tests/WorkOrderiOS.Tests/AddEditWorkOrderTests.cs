@@ -84,6 +84,7 @@ namespace iOSTests
             Assert.True(saved.WorkOrderRecurrence.IsMonday && saved.WorkOrderRecurrence.IsFriday);
             Assert.False(saved.WorkOrderRecurrence.IsTuesday);
             Assert.Equal(1, saved.WorkOrderRecurrence.RepeatEveryNWeek);
+            Assert.Null(saved.WorkOrderRecurrence.TerminateOn);
         }
 
         [Fact]

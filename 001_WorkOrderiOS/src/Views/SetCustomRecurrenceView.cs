@@ -909,7 +909,8 @@ namespace WorkOrder.iOS.Views
         }
 
         /// <summary>
-        /// Keeps the schedule as the model sent with the work order, and tells the screen.
+        /// Keeps the schedule as the model sent with the work order, and tells the screen. An end date that is
+        /// not after now (the field starts on today) is no end date, as the date picker takes none.
         /// </summary>
         partial void SubmitButton_TouchUpInside(UIButton sender)
         {
@@ -921,7 +922,7 @@ namespace WorkOrder.iOS.Views
             DateTime terminateOn;
             var recurrence = new WorkOrderAddRecurrenceModel
             {
-                TerminateOn = DateTime.TryParseExact(terminatedOnTextField.TextField.Text, Constants.InProgressWorkOrdersFilterDateFormat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out terminateOn) ? terminateOn : (DateTime?)null
+                TerminateOn = DateTime.TryParseExact(terminatedOnTextField.TextField.Text, Constants.InProgressWorkOrdersFilterDateFormat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out terminateOn) && terminateOn > DateTime.UtcNow ? terminateOn : (DateTime?)null
             };
             if (setWeeklyRecurrenceSwitch.On)
             {
