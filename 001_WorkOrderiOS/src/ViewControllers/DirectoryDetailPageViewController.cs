@@ -32,10 +32,6 @@ namespace WorkOrder.iOS.ViewControllers
 		{
 		}
 
-		/// <summary>
-		/// The property is write-only. It must be set before the controller appears, because
-		/// Initialize reads it and passes it on to the notes screen.
-		/// </summary>
 		public bool IsVendorAddressAvailable { get; set; }
 
 		/// <summary>
@@ -45,6 +41,10 @@ namespace WorkOrder.iOS.ViewControllers
 			set {directoryId = Convert.ToInt32(value);}
 		}
 
+		/// <summary>
+		/// The property is write-only. It must be set before the controller appears, because
+		/// Initialize reads it and passes it on to the notes screen.
+		/// </summary>
 		public int DirectoryId {
 			set {directoryId = value;}
 		}
