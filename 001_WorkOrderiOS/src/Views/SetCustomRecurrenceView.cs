@@ -460,7 +460,7 @@ namespace WorkOrder.iOS.Views
             backGroundView.Hidden = false;
             // When the field already holds a date, the picker row whose value equals that date's
             // day of month is selected. For example, "15" is selected for a date on the 15th.
-            if (monthlyRepeatEveryMonthOnTextField.TextField.Text != String.Empty)
+            if (DateTime.TryParse(monthlyRepeatEveryMonthOnTextField.TextField.Text, out _))
             {
                 for (int i = 0; i < monthlyRepeatEveryMonthOnPicker.Model.GetRowsInComponent(monthlyRepeatEveryMonthOnPicker, 0); i++)
                 {
@@ -748,8 +748,8 @@ namespace WorkOrder.iOS.Views
         {
             datePickerView = new UIDatePicker { Mode = UIDatePickerMode.Date };
             monthlyRepeatEveryMonthOnPicker = new UIPickerView();
-            monthlyRepeatEveryMonthOnMonthsList = Enumerable.Range(0, 13).Select(month => month == 0 ? DateTime.Now.ToString(Constants.MonthYearFormat) : new DateTime(DateTime.Now.Year, month, 1).ToString("MMMM")).ToList();
-            selectedRepeatEveryMonthOnDateList = Enumerable.Range(0, 13).ToList();
+            monthlyRepeatEveryMonthOnMonthsList = Enumerable.Range(1, 31).Select(day => day.ToString()).ToList();
+            selectedRepeatEveryMonthOnDateList = Enumerable.Range(0, 31).ToList();
             backGroundView = new UIView { Hidden = true };
             multipleDateSelectionView = new UIView { Hidden = true };
             multipleDateSelectionView.AddSubview(datePickerView);
