@@ -36,13 +36,13 @@ namespace WorkOrder.iOS.ViewControllers
         {
         }
 
-        // The screen's state that other screens may hand in: a work order to start from, the filter
-        // the list was showing, the category last picked.
-        public SelectedWorkOrderModel WorkOrderSelectedModelData { get; set; }
-        public SelectedFilterModel GetWorkOrderFilterModelData { get; set; }
-        public AddWorkOrderCategoriesList GetSelectedCategory { get; set; }
-        public string GetFollowUpAssigneeInstruction { get; set; }
-        public int ReverseWorkOrder { get; set; }
+        // The screen's own state, under the names its handlers read it: a work order to start from, the
+        // filter the list was showing, the category last picked (nothing hands the first two in yet).
+        SelectedWorkOrderModel WorkOrderSelectedModelData { get; set; }
+        SelectedFilterModel GetWorkOrderFilterModelData { get; set; }
+        AddWorkOrderCategoriesList GetSelectedCategory { get; set; }
+        string GetFollowUpAssigneeInstruction { get; set; }
+        int ReverseWorkOrder { get; set; }
         CategoryDropdownModel SetCategorySelection { get; set; }
         List<AddWorkOrderCategoriesList> WorkOrderCategoriesList { get; set; }
         List<DropdownModel> selectedAssigneesList { get; set; }
