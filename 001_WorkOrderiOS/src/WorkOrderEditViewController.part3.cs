@@ -129,7 +129,11 @@ namespace WorkOrder.iOS
             SetUnitDropdownCall = true;
             unitsList = addWorkOrderUnitsList.Select(x => new DropdownModel(x.Id?.ToString(), x.Name)).ToList();
             unitPicker.Model = new DropDownPickerViewModel(unitsList);
-            if (_workOrderDetail.FacilityId == lastSelectedFacilityId)
+            if (unitsList.Any(x => x.Name == unitTextField.DisplayText))
+            {
+                // A unit picked in this facility stays.
+            }
+            else if (_workOrderDetail.FacilityId == lastSelectedFacilityId)
             {
                 SetUnitPickerSelection(_workOrderDetail.UnitId?.ToString());
             }
@@ -147,12 +151,15 @@ namespace WorkOrder.iOS
         {
             var assignees = await AppDelegate.WorkOrderManager.GetWorkOrderAssignees(lastSelectedFacilityId.ToString());
             addWorkOrderAssigneesLists = assignees.Data ?? new List<AddWorkOrderAssigneesList>();
+            var pickedAssignee = addWorkOrderAssigneesLists.FirstOrDefault(x => x.Name == assignToTextField.DisplayText);
+            var pickedFollowUpAssignee = addWorkOrderAssigneesLists.FirstOrDefault(x => x.Name == followUpAssigneeTextField.DisplayText);
+            var sameFacility = _workOrderDetail.FacilityId == lastSelectedFacilityId;
             SetAssignToDropdown();
             SetFollowUpAssigneeDropdown(addWorkOrderAssigneesLists.Select(x => new DropdownModel(x.Id, x.Name)).ToList());
-            SetFollowUpAssigneePickerSelection(_workOrderDetail.FollowUpAssigneeId);
-            if (_workOrderDetail.FacilityId == lastSelectedFacilityId)
+            SetFollowUpAssigneePickerSelection(pickedFollowUpAssignee?.Id ?? (sameFacility ? _workOrderDetail.FollowUpAssigneeId : null));
+            if (pickedAssignee != null || sameFacility)
             {
-                SetAssigneePickerSelection(_workOrderDetail.AssignedToId);
+                SetAssigneePickerSelection(pickedAssignee?.Id ?? _workOrderDetail.AssignedToId);
             }
             else
             {
