@@ -212,6 +212,12 @@ namespace iOSTests
 
             EditFromDetail("Gate to edit");
             Assert.Equal("A-102", Text("unitTextField"));
+            Phone.Pick("facilityTextField", 1);
+            Assert.Equal("", Text("unitTextField"));
+            Phone.Pick("unitTextField", 1);
+            Assert.Equal("B-202", Text("unitTextField"));
+            Phone.Pick("facilityTextField", 0);
+            Assert.Equal("A-102", Text("unitTextField"));
             Phone.Type("titleTextField", "Gate edited");
             Phone.Pick("unitTextField", 0);
             Phone.Tap("watchersHeaderLabel");
