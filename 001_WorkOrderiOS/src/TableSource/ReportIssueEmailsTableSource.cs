@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WorkOrder.iOS.Cells;
+using WorkOrder.iOS.TableCell;
 using WorkOrder.Models;
 using Foundation;
 using UIKit;
@@ -26,27 +26,47 @@ namespace WorkOrder.iOS.TableSource
             this.reportIssueEmailsList = emailsLists;
         }
 
+        public override nint RowsInSection(UITableView tableview, nint section)
+        {
+            return reportIssueEmailsList?.Count ?? 0;
+        }
+
+        /// <summary>
+        /// A user's row: name and e-mail, checked when the user is picked.
+        /// </summary>
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var cell = (WatchersTableViewCell)tableView.DequeueReusableCell(WatchersTableViewCell.Key);
+            var user = reportIssueEmailsList[indexPath.Row];
+            var picked = selectedEmailsList.Contains(user.Id);
+            cell.WatchersName = $"{user.FirstName} {user.LastName} <{user.Email}>";
+            cell.SelectImg.Hidden = !picked;
+            cell.Accessory = picked ? UITableViewCellAccessory.Checkmark : UITableViewCellAccessory.None;
+            return cell;
+        }
+
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
         {
             tableView.DeselectRow(indexPath, true);
 
             // CellAt returns null for cells that are not visible. Selection state is read from
             // whether SelectImg is hidden.
-            var selectedCell = (ReportEmailsTableViewCell)tableView.CellAt(indexPath);
+            var selectedCell = (WatchersTableViewCell)tableView.CellAt(indexPath);
             if (selectedCell.SelectImg.Hidden)
             {
                 selectedCell.SelectImg.Hidden = false;
                 // No duplicate check is made before adding the id.
-                this.selectedEmailsList.Add(reportIssueEmailsList[indexPath.Row].UserId);
+                this.selectedEmailsList.Add(reportIssueEmailsList[indexPath.Row].Id);
             }
             else
             {
                 selectedCell.SelectImg.Hidden = true;
-                if(this.selectedEmailsList.Contains(reportIssueEmailsList[indexPath.Row].UserId))
+                if(this.selectedEmailsList.Contains(reportIssueEmailsList[indexPath.Row].Id))
                 {
-                    this.selectedEmailsList.Remove(reportIssueEmailsList[indexPath.Row].UserId);
+                    this.selectedEmailsList.Remove(reportIssueEmailsList[indexPath.Row].Id);
                 }
             }
+            tableView.ReloadData();
         }
     }
 }

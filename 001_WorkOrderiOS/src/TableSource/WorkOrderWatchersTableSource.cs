@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using WorkOrder.Constants;
-using WorkOrder.iOS.Cells;
+using WorkOrder.iOS.TableCell;
 using WorkOrder.Models;
 using Foundation;
 using UIKit;
@@ -27,6 +27,19 @@ namespace WorkOrder.iOS.TableSource
             this.watchersLists = watchersLists;
         }
 
+        public override nint RowsInSection(UITableView tableview, nint section)
+        {
+            return watchersLists.Count;
+        }
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var cell = (WatchersTableViewCell)tableView.DequeueReusableCell(WatchersTableViewCell.Key);
+            var watcher = watchersLists[indexPath.Row];
+            cell.SetWatcher((watcher.FirstName + " " + watcher.LastName).Trim(), selectedWatchersList != null && selectedWatchersList.Contains(watcher.Id));
+            return cell;
+        }
+
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
         {
             // The row is deselected at once, and the hidden state of the check image records
@@ -35,20 +48,20 @@ namespace WorkOrder.iOS.TableSource
 
             // CellAt returns null for rows that are off screen, and the cast requires a
             // WorkOrderWatchersTableViewCell.
-            var selectedCell = (WorkOrderWatchersTableViewCell)tableView.CellAt(indexPath);
+            var selectedCell = (WatchersTableViewCell)tableView.CellAt(indexPath);
             if (selectedCell.SelectImg.Hidden)
             {
                 selectedCell.SelectImg.Hidden = false;
                 // Ids are added without checking for duplicates, so this relies on the image state
                 // staying in step with the list.
-                this.selectedWatchersList.Add(watchersLists[indexPath.Row].UserId);
+                this.selectedWatchersList.Add(watchersLists[indexPath.Row].Id);
             }
             else
             {
                 selectedCell.SelectImg.Hidden = true;
-                if(this.selectedWatchersList.Contains(watchersLists[indexPath.Row].UserId))
+                if(this.selectedWatchersList.Contains(watchersLists[indexPath.Row].Id))
                 {
-                    this.selectedWatchersList.Remove(watchersLists[indexPath.Row].UserId);
+                    this.selectedWatchersList.Remove(watchersLists[indexPath.Row].Id);
                 }
             }
         }

@@ -1,13 +1,15 @@
 using System;
+using System.Threading.Tasks;
 using CoreGraphics;
 using Foundation;
 using UIKit;
 using WorkOrder.iOS.Helpers;
+using WorkOrder.Constants;
 using System.Threading;
 
 namespace WorkOrder.iOS.ViewControllers
 {
-    public class BaseViewController : UIViewController
+    public partial class BaseViewController : UIViewController
     {
         LoadingOverlay loadPop;
         protected UIView ViewToCenterOnKeyboardShown;
@@ -244,6 +246,173 @@ namespace WorkOrder.iOS.ViewControllers
         public BaseViewController(IntPtr handle) : base(handle)
         {
         }
+
+        public BaseViewController()
+        {
+        }
+
+        /// <summary>
+        /// The screen's size, which the code-built overlays are laid out in.
+        /// </summary>
+        protected CGSize ScreenSize => UIScreen.MainScreen.Bounds.Size;
+
+        /// <summary>
+        /// What CheckInternetConnection runs once the device is online again.
+        /// </summary>
+        protected Action ExecutionBlock { get; set; }
+
+        /// <summary>
+        /// Whether the last CheckInternetConnection found the device online.
+        /// </summary>
+        protected bool IsNetConnected { get; private set; }
+
+        /// <summary>
+        /// True while a change is being sent (between SaveChanges(false) and SaveChanges(true)).
+        /// </summary>
+        protected bool IsLoading { get; private set; }
+
+        /// <summary>
+        /// Runs ExecutionBlock when the device is online, and answers whether it is.
+        /// </summary>
+        protected bool CheckInternetConnection()
+        {
+            IsNetConnected = Reachability.IsInternetConnectionAvailable();
+            if (IsNetConnected)
+            {
+                ExecutionBlock?.Invoke();
+            }
+            return IsNetConnected;
+        }
+
+        /// <summary>
+        /// Leaves the screen: back on the navigation stack, or dismissed when it was presented.
+        /// </summary>
+        protected void GoBack()
+        {
+            if (NavigationController != null && NavigationController.ViewControllers.Length > 1)
+            {
+                NavigationController.PopViewController(true);
+                return;
+            }
+            DismissViewController(true, null);
+        }
+
+        /// <summary>
+        /// SaveChanges(false) shows the loading overlay while a change is sent; SaveChanges(true)
+        /// hides it again.
+        /// </summary>
+        protected void SaveChanges(bool isSaved)
+        {
+            IsLoading = !isSaved;
+            loadPop.Hidden = isSaved;
+            if (!isSaved)
+            {
+                View.BringSubviewToFront(loadPop);
+            }
+        }
+
+        UILabel titleDark;
+        UIView backButtonContainerView;
+        UILabel emptyView;
+
+        /// <summary>
+        /// The screen's title at the top, made when first used.
+        /// </summary>
+        protected UILabel TitleDark
+        {
+            get
+            {
+                if (titleDark == null)
+                {
+                    titleDark = new UILabel(new CGRect(60, 20, ScreenSize.Width - 120, 44)) { TextAlignment = UITextAlignment.Center };
+                    View.AddSubview(titleDark);
+                }
+                return titleDark;
+            }
+        }
+
+        /// <summary>
+        /// The area of the back button at the top left, made when first used.
+        /// </summary>
+        protected UIView BackButtonContainerView
+        {
+            get
+            {
+                if (backButtonContainerView == null)
+                {
+                    backButtonContainerView = new UIView(new CGRect(0, 20, 60, 44));
+                    View.AddSubview(backButtonContainerView);
+                }
+                return backButtonContainerView;
+            }
+        }
+
+        /// <summary>
+        /// Shows a spinner with the text over the screen while the work runs.
+        /// </summary>
+        protected void ShowProgress(string text)
+        {
+            ActivityIndicator.ShowHud(text);
+        }
+
+        /// <summary>
+        /// Takes the spinner away, then runs what follows.
+        /// </summary>
+        protected void HideProgress(Action then = null)
+        {
+            ActivityIndicator.HideHud();
+            then?.Invoke();
+        }
+
+        protected void ShowMessage(string title, string message, UIImage image)
+        {
+            UIAlertHelpers.ShowAlertWithOk(this, title, message);
+        }
+
+        protected void ShowErrorMessage()
+        {
+            ShowMessage("Oops!", Messages.SomethingWentWrong, null);
+        }
+
+        /// <summary>
+        /// Shows the text in the middle of the screen, where a list has nothing to show.
+        /// </summary>
+        protected void AddEmptyView(string text, bool showOnTop)
+        {
+            ResetView();
+            emptyView = new UILabel(new CGRect(20, ScreenSize.Height / 2 - 30, ScreenSize.Width - 40, 60))
+            {
+                Text = text,
+                Lines = 0,
+                TextAlignment = UITextAlignment.Center
+            };
+            View.AddSubview(emptyView);
+            if (showOnTop)
+            {
+                View.BringSubviewToFront(emptyView);
+            }
+        }
+
+        /// <summary>
+        /// Takes the empty-list text away.
+        /// </summary>
+        protected void ResetView()
+        {
+            emptyView?.RemoveFromSuperview();
+            emptyView = null;
+        }
+
+        /// <summary>
+        /// Covers the screen with a message, its title above it, and a button that runs tryAgain.
+        /// </summary>
+        protected UIView AlertViewWithMsgAndImage(string title, string message, string buttonText, EventHandler tryAgain)
+        {
+            var alertView = new TryAgainMessageView(View.Bounds, "ServerError", title + "\n" + message);
+            alertView.TryAgainButton.SetTitle(buttonText, UIControlState.Normal);
+            alertView.TryAgainButtonTouchUp += tryAgain;
+            View.AddSubview(alertView);
+            return alertView;
+        }
         public override void ViewDidLoad()
         {
             base.ViewDidLoad();
@@ -263,11 +432,11 @@ namespace WorkOrder.iOS.ViewControllers
         {
             //Register for notifications when the body of the keyboard appears (the part that raises the body view)
             hideKeyboard = ViewToCenterOnKeyboardShown != null
-                ? UIKeyboard.Notifications.ObserveWillShow(OnKeyboardNotification)
+                ? UIKeyboard.Notifications.ObserveWillShow((sender, args) => OnKeyboardNotification(args.Notification))
                 : null;
             //Register for notifications when the body of the keyboard disappears (the part that lowers the body view)
             showKeyboard = ViewToCenterOnKeyboardShown != null
-                ? UIKeyboard.Notifications.ObserveWillHide(OnKeyboardNotification)
+                ? UIKeyboard.Notifications.ObserveWillHide((sender, args) => OnKeyboardNotification(args.Notification))
                 : null;
         }
         /// <summary>

@@ -6,6 +6,7 @@ using UIKit;
 using WorkOrder.Helpers;
 using WorkOrder.iOS.Controls;
 using WorkOrder.iOS.Helpers;
+using WorkOrder.iOS.Extensions;
 using WorkOrder.iOS.Services;
 using WorkOrder.Models;
 using WorkOrder.Models.SyncModel;
@@ -39,10 +40,10 @@ namespace WorkOrder.iOS.ViewControllers
         }
         bool loaderCancelButtonClick;
 
-        public override void ViewDidLoad()
+        public override async void ViewDidLoad()
         {
             base.ViewDidLoad();
-            ViewHelper.AdjustStatusBarSetting(ParentViewController);
+            ViewHelpers.AdjustStatusBarSetting(ParentViewController);
             Analytics.TrackEvent("Screen EnitNotesViewController");
             SaveButton.Hidden = true;
             NoteTextView.BackgroundColor = UIColor.White;
@@ -51,6 +52,36 @@ namespace WorkOrder.iOS.ViewControllers
             // These placeholders stay until a fetch fills the labels.
             CreatedOnLabel.Text = "Created On: --";
             LastModifiedLabel.Text = "Modified On: --";
+            await GetWorkOrderNotesToEditAsync(WorkOrderId, EntityId);
+        }
+
+        partial void BackButton_TouchUpInside(UIButton sender)
+        {
+            GoBack();
+        }
+
+        /// <summary>
+        /// Sends the note as edited, then goes back to the notes, which are fetched again.
+        /// </summary>
+        async partial void SaveButton_TouchUpInside(UIButton sender)
+        {
+            if (string.IsNullOrWhiteSpace(NoteTextView.Text))
+            {
+                ShowMessage("Oops!", "The note is required.", null);
+                return;
+            }
+            SaveChanges(false);
+            var result = IsWorkOrderId
+                ? await AppDelegate.WorkOrderManager.EditNote(WorkOrderId, EntityId, NoteTextView.Text)
+                : await AppDelegate.DirectoryManager.EditVendorNote(EntityId, NoteTextView.Text);
+            SaveChanges(true);
+            if (!result.IsSuccess)
+            {
+                ShowMessage("Oops!", result.Message ?? WorkOrder.Constants.Messages.SomethingWentWrong, null);
+                return;
+            }
+            chekSaveButtonClick = false;
+            GoBack();
         }
 
         void TextChangedEvent(NSNotification notification)
@@ -89,7 +120,7 @@ namespace WorkOrder.iOS.ViewControllers
         /// </summary>
         async void TryAgainButtonClicked(object sender, EventArgs e)
         {
-            if (InternetConnection.IsNetConnected() == false)
+            if (Reachability.IsInternetConnectionAvailable() == false)
             {
                 await Task.Delay(500);
                 InvokeOnMainThread(AddNoInternetView);
@@ -100,7 +131,7 @@ namespace WorkOrder.iOS.ViewControllers
                 loaderCancelButtonClick = true;
                 await Task.Delay(2000);
                 loaderCancelButtonClick = false;
-                if (WorkOrderId > 0 && EntityId > 0)
+                if (EntityId > 0)
                 {
                     await GetWorkOrderNotesToEditAsync(WorkOrderId, EntityId);
                 }
@@ -127,7 +158,7 @@ namespace WorkOrder.iOS.ViewControllers
         /// </summary>
         async void SomethingWentWrongTryAgainButtonClicked(object sender, EventArgs e)
         {
-            if (InternetConnection.IsNetConnected() == false)
+            if (Reachability.IsInternetConnectionAvailable() == false)
             {
                 await Task.Delay(500);
                 InvokeOnMainThread(AddNoInternetView);
@@ -138,7 +169,7 @@ namespace WorkOrder.iOS.ViewControllers
                 loaderCancelButtonClick = true;
                 await Task.Delay(2000);
                 loaderCancelButtonClick = false;
-                if (WorkOrderId > 0 && EntityId > 0)
+                if (EntityId > 0)
                 {
                     await GetWorkOrderNotesToEditAsync(WorkOrderId, EntityId);
                 }
@@ -157,22 +188,22 @@ namespace WorkOrder.iOS.ViewControllers
                 try
                 {
                     GetNoteToEditAsyncCall = true;
-                    var resultData = await ViewModelLocator.WorkOrderDetailsViewModel.GetWorkOrderNotesToEdit(workorderId, entityId);
-                    if (resultData.Success)
+                    // A vendor's note (IsWorkOrderId false) comes from the directory.
+                    var resultData = IsWorkOrderId ? await AppDelegate.WorkOrderManager.GetWorkOrderNotesToEdit(entityId.Value) : null;
+                    var vendorResultData = IsWorkOrderId ? null : await AppDelegate.DirectoryManager.GetVendorNotesToEdit(entityId.Value);
+                    if (resultData?.IsSuccess ?? vendorResultData.IsSuccess)
                     {
-                        NoteTextView.Text = resultData.Data.Note;
-                        CreatedOnLabel.Text = "Created On: " + resultData.Data.CreatedDate.Value.DateTime.Date.ToShortDateString();
+                        NoteTextView.Text = resultData?.Data.Note ?? vendorResultData.Data.Note;
+                        CreatedOnLabel.Text = "Created On: " + (resultData?.Data.CreatedOn ?? vendorResultData.Data.CreatedOn).Date.ToShortDateString();
                         // The modified date is shown only when LastModifiedBy is set. Otherwise
                         // the label keeps the "--" placeholder.
-                        if (resultData.Data.LastModifiedBy != null)
+                        var updatedOn = resultData != null ? resultData.Data.UpdatedOn : vendorResultData.Data.UpdatedOn;
+                        if (updatedOn != null)
                         {
-                            LastModifiedLabel.Text = "Modified On: " + resultData.Data.LastModifiedDate.Value.DateTime.Date.ToShortDateString();
+                            LastModifiedLabel.Text = "Modified On: " + updatedOn.Value.Date.ToShortDateString();
                         }
                         else
                             LastModifiedLabel.Text = "Modified On: --";
-                        // Local sync runs only after a successful load.
-                        NewChangesSync syncData = new NewChangesSync();
-                        syncData.SyncNewChangesInApp();
                     }
                     else
                         AddSomethingWentWrongView();

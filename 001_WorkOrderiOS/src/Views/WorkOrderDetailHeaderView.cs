@@ -9,6 +9,9 @@ using WorkOrderCloud.Helper;
 using WorkOrderCloud.Utilities;
 using WorkOrderCloud.Utilities.Extensions;
 using WorkOrderCloud.Utilities.Helper;
+using WorkOrder.Constants;
+using WorkOrder.Models;
+using WorkOrder.iOS.ViewControllers;
 
 namespace WorkOrder.iOS.Views
 {
@@ -368,6 +371,96 @@ namespace WorkOrder.iOS.Views
 
         public WorkOrderDetailHeaderView(IntPtr handle) : base(handle) { }
 
+        /// <summary>
+        /// The detail screen that shows this header.
+        /// </summary>
+        public WorkOrderDetailViewController Delegate { get; set; }
+
+        public UILabel TicketStatusLabel => currentStatusLabel;
+
+        public UILabel TicketPriorityLabel => workOrderPriorityLabel;
+
+        [Outlet]
+        public UIButton TicketStatusButton { get; set; }
+
+        [Outlet]
+        public UIButton TicketPriorityButton { get; set; }
+
+        /// <summary>
+        /// Shows the work order's fields.
+        /// </summary>
+        public void SetValues(WorkOrderDetailModel workOrderDetail)
+        {
+            WorkOrderTitle = workOrderDetail.Title;
+            WorkOrderDescription = workOrderDetail.Description;
+            WorkOrderFacility = workOrderDetail.FacilityName;
+            LocationName = workOrderDetail.UnitName;
+            CategoryName = workOrderDetail.WorkOrderCategoryName ?? string.Empty;
+            DueDate = workOrderDetail.DueDate?.ToString(AppConstants.DueDateFormat);
+            FollowUpAssigneeName = workOrderDetail.FollowUpAssigneeName;
+            FollowUpAssigneeInstruction = workOrderDetail.FollowUpInstruction;
+            WorkOrderCreatedBy = workOrderDetail.CreatedBy;
+            CreatedOnDate = workOrderDetail.CreatedOn.ToString("o");
+            WOStatus = workOrderDetail.WorkOrderStatus;
+            IsUnitImported = workOrderDetail.IsUnitImported;
+            StoredgeUnitDetailURL = workOrderDetail.StoredgeUnitDetailURL;
+            if (workOrderDetail.AssignedToName != null)
+            {
+                SetValuesForAssignedTo(workOrderDetail.AssignedToName);
+            }
+            SetValuesForStatus(AppConstants.StatusList[workOrderDetail.WorkOrderStatus]);
+            workOrderPriorityLabel.Text = AppConstants.PriorityList[workOrderDetail.WorkOrderPriority];
+            // The status and priority take taps (the detail screen opens their pop-ups).
+            currentStatusLabel.UserInteractionEnabled = true;
+            workOrderPriorityLabel.UserInteractionEnabled = true;
+            TicketStatusButton.SetTitle("Change Status", UIControlState.Normal);
+            TicketPriorityButton.SetTitle("Change Priority", UIControlState.Normal);
+        }
+
+        /// <summary>
+        /// The height constraints of the rows' labels, which UpdateUIFrame and the follow-up values
+        /// change; each starts at the label's height in the nib.
+        /// </summary>
+        void CreateLabelHeightConstraints()
+        {
+            locationNameLabelHeightConstraint = HeightConstraint(locationNameLabel);
+            locationHeaderLabelHeightConstraint = HeightConstraint(locationHeaderLabel);
+            recurringForLabelHeightConstraint = HeightConstraint(recurringForLabel);
+            recuttingForHeadingHeightConstraint = HeightConstraint(recurringForHeadingLabel);
+            categoryNameLabelHeightConstraint = HeightConstraint(categoryNameLabel);
+            categoryNameHeaderHeightConstraint = HeightConstraint(categoryHeadingLabel);
+            dueDateLabelHeightConstraint = HeightConstraint(dueDateLabel);
+            dueDateHeaderHeightConstraint = HeightConstraint(dueDateHeadingLabel);
+            followUpAssigneeLabelHeightConstraint = HeightConstraint(followUpAssigneeLabel);
+            followUpAssigneeHeaderHeightConstraint = HeightConstraint(followUpAssigneeHeaderLabel);
+            followUpInstructionLabelHeightConstraint = HeightConstraint(followUpInstructionLabel);
+            followUpAssigneeInstructionHeaderHeightConstraint = HeightConstraint(followUpAssigneeInstructionHeaderLabel);
+        }
+
+        static NSLayoutConstraint HeightConstraint(UILabel label)
+        {
+            return NSLayoutConstraint.Create(label, NSLayoutAttribute.Height, NSLayoutRelation.Equal, null, NSLayoutAttribute.NoAttribute, 1, label.Frame.Height);
+        }
+
+        public void SetValuesForStatus(string status)
+        {
+            currentStatusLabel.Text = status;
+        }
+
+        public void SetValuesForAssignedTo(string assignedTo)
+        {
+            WorkOrderAssignee = assignedTo;
+        }
+
+        /// <summary>
+        /// The header is laid out by its frame from now on (UpdateUIFrame sets its height).
+        /// </summary>
+        public void StopHigheightConstraint()
+        {
+            TranslatesAutoresizingMaskIntoConstraints = true;
+            UpdateUIFrame();
+        }
+
         public WorkOrderDetailHeaderView() { }
 
 
@@ -380,6 +473,7 @@ namespace WorkOrder.iOS.Views
         public override void AwakeFromNib()
         {
             RestorationIdentifier = "WorkOrderDetailHeaderView";
+            CreateLabelHeightConstraints();
 
             createdByLabel.Text = "none";
 
