@@ -6,13 +6,7 @@ namespace WorkOrder.Models
     /// </summary>
     public class ProfileApiModel
     {
-        public string Id { get; set; }
-        public string FirstName { get; set; }
-        public string LastName { get; set; }
-        public string Email { get; set; }
-        public string Phone { get; set; }
         public string Role { get; set; }
-        public string TimeZone { get; set; }
         public string TimeZoneOffset { get; set; }
         public string Id { get; set; }
         public string FirstName { get; set; }
