@@ -13,7 +13,7 @@ namespace UIKit
     {
         readonly Dictionary<string, Type> cellClasses = new Dictionary<string, Type>();
         readonly Dictionary<NSIndexPath, UITableViewCell> shown = new Dictionary<NSIndexPath, UITableViewCell>();
-        NSIndexPath selected;
+        readonly List<NSIndexPath> selected = new List<NSIndexPath>();
 
         public UITableView()
         {
@@ -64,9 +64,11 @@ namespace UIKit
         public virtual nint NumberOfSections() => Source == null ? 0 : Source.NumberOfSections(this);
         public virtual nint NumberOfRowsInSection(nint section) => Source == null ? 0 : Source.RowsInSection(this, section);
 
+        /// <summary>The rows are asked for again; as in UIKit, the selection is cleared.</summary>
         public virtual void ReloadData()
         {
             shown.Clear();
+            selected.Clear();
         }
 
         public virtual void ReloadSections(NSIndexSet sections, UITableViewRowAnimation animation)
@@ -74,11 +76,23 @@ namespace UIKit
             shown.Clear();
         }
 
+        /// <summary>More than one row stays selected; a tap on a selected row deselects it.</summary>
+        public virtual bool AllowsMultipleSelection { get; set; }
+
         public virtual void DeselectRow(NSIndexPath indexPath, bool animated)
         {
-            if (indexPath == null || indexPath.Equals(selected))
+            if (selected.Remove(indexPath) && shown.TryGetValue(indexPath, out var cell))
             {
-                selected = null;
+                cell.SetSelected(false, animated);
+            }
+        }
+
+        void Select(NSIndexPath indexPath)
+        {
+            selected.Add(indexPath);
+            if (shown.TryGetValue(indexPath, out var cell))
+            {
+                cell.SetSelected(true, false);
             }
         }
 
@@ -176,13 +190,24 @@ namespace UIKit
             {
                 return;
             }
-            if (selected != null && !selected.Equals(path))
+            if (AllowsMultipleSelection && selected.Contains(path))
             {
-                var previous = selected;
-                selected = null;
-                Source.RowDeselected(this, previous);
+                DeselectRow(path, true);
+                Source.RowDeselected(this, path);
+                return;
             }
-            selected = path;
+            if (!AllowsMultipleSelection)
+            {
+                foreach (var previous in selected.Where(item => !item.Equals(path)).ToList())
+                {
+                    DeselectRow(previous, true);
+                    Source.RowDeselected(this, previous);
+                }
+            }
+            if (!selected.Contains(path))
+            {
+                Select(path);
+            }
             Source.RowSelected(this, path);
         }
 
