@@ -348,7 +348,7 @@ namespace WorkOrder.iOS.TableSource
             {
                 workOrderFilterViewSubModel[selectedRow].IsCheckMarkVisible = true;
             }
-            table.ReloadData();
+            table.ReloadSections(new NSIndexSet((nuint)indexPath.Section), UITableViewRowAnimation.Fade);
         }
 
         /// <summary>
@@ -389,6 +389,7 @@ namespace WorkOrder.iOS.TableSource
             {
                 workOrderFilterViewSubModel[selectedRow].IsCheckMarkVisible = false;
             }
+            table.ReloadSections(new NSIndexSet((nuint)indexPath.Section), UITableViewRowAnimation.Fade);
         }
 
         void tap(UITapGestureRecognizer tap)

@@ -45,6 +45,7 @@ namespace WorkOrder.iOS.Views
         {
             base.AwakeFromNib();
             applyFilterBtn.TouchUpInside += ApplyFilterBtnClick;
+            filterTableView.AllowsMultipleSelection = true;
             filterTableViewSource = new FilterTableViewSource();
             filterTableView.Source = filterTableViewSource;
             filterTableView.ReloadData();

@@ -474,6 +474,8 @@ namespace WorkOrder.iOS.Views
         {
             RestorationIdentifier = "WorkOrderDetailHeaderView";
             CreateLabelHeightConstraints();
+            // The notification settings button's connection to its action.
+            setNotificationSettingButton.TouchUpInside += (sender, e) => NotificationButton_TouchUpInside(setNotificationSettingButton);
 
             createdByLabel.Text = "none";
 
