@@ -23,7 +23,7 @@ namespace WorkOrder.iOS.TableSource
 {
     /// <summary>
     /// Table source for the work order filter list. Sections follow the order of _filterList: 0
-    /// priority, 1 status, 2 category, 3 facility, 4 unit, 5 assignee, 6 creator, so every
+    /// priority, 1 status, 2 category, 3 facility, 4 assignee, 5 unit, 6 creator, so every
     /// hard-coded section index below depends on that order.
     /// </summary>
     public class FilterTableViewSource : UITableViewSource
@@ -202,8 +202,8 @@ namespace WorkOrder.iOS.TableSource
                                                 List<string> workOrderAssigneeIdFilter,
                                                 List<string> workOrderCreatedByIdFilter)
         {
-            // Status rows map by fixed position: InProgress 0, OnHold 1, Completed 2, Pending 3,
-            // Delayed 4. Adding or reordering status rows must keep these indices in step.
+            // Status rows map by fixed position: InProgress 0, OnHold 1, Closed 2, NotStarted 3.
+            // Adding or reordering status rows must keep these indices in step.
             if (workOrderListStatusFilter.Count > 0)
             {
                 if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.InProgress))
@@ -336,7 +336,7 @@ namespace WorkOrder.iOS.TableSource
             }
 
             // A facility row clears the unit, assignee and creator marks, because those choices
-            // depend on the facility. The facility row itself is not checked here.
+            // depend on the facility; the facility row is checked and the unit section gets its units.
             if (indexPath.Section == 3)
             {
                 ResetFacilityDependentFields();

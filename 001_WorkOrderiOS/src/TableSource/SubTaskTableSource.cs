@@ -100,7 +100,7 @@ namespace WorkOrder.iOS.TableSource
         void Cell_DeleteSubTaskButtonTouchedUpInside(object sender, int subtaskId)
         {
             LoadingOverlay loadingOverlay = null;
-            // The overlay covers the whole screen. It is handed to DeleteSubTaskFromWorkOrder,
+            // The overlay covers the whole screen. It is handed to DeleteSubTask,
             // which is responsible for hiding it.
             loadingOverlay = new LoadingOverlay(UIScreen.MainScreen.Bounds, Resources.Strings.Loading);
             workOrderDetailViewController.View.Add(loadingOverlay);

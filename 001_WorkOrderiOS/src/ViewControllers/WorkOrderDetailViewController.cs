@@ -35,9 +35,8 @@ namespace WorkOrder.iOS.ViewControllers
         UIView noInternetView;
         List<WorkOrderSubTask> WorkOrderSubTasks;
         /// <summary>
-        /// Must be set before the view loads, because Initialize reads its Status, AssignedTo,
-        /// counts and subtasks. If it is null, Initialize throws and only the crash log entry 1016
-        /// records it.
+        /// Fetched by WorkOrderId (ProcessLoaderDialog) before Initialize reads its status and
+        /// assignee. If it is null, Initialize throws and only the crash log entry 1016 records it.
         /// </summary>
         public WorkOrderDetailModel WorkOrderDetail;
         AddEditSubtaskPopUpView addEditSubtaskPopUpView;
@@ -154,7 +153,7 @@ namespace WorkOrder.iOS.ViewControllers
         public override async void ViewDidAppear(bool animated)
         {
             base.ViewDidAppear(animated);
-            // WorkOrderList.isBack marks a return from a pushed screen. It is cleared first so
+            // isBack marks a return from a pushed screen. It is cleared first so
             // this block runs once per return.
             if (isBack == true)
             {
