@@ -67,6 +67,10 @@ namespace iOSDevice
             var loop = MainLoop.Create();
             loop.Start(() => Boot(appDelegate));
             WaitIdle();
+            if (Get(Layout))
+            {
+                WaitIdle();
+            }
             ThrowNewErrors(0);
         }
 
@@ -115,7 +119,39 @@ namespace iOSDevice
             var before = MainLoop.Current.Errors.Count;
             MainLoop.Current.Send(action);
             WaitIdle();
+            if (Get(Layout))
+            {
+                WaitIdle();
+            }
             ThrowNewErrors(before);
+        }
+
+        /// <summary>
+        /// What a phone's layout pass does for the screen on top: each table shows its rows (GetCell, WillDisplay).
+        /// True when a row was new, so that the app may have more to do.
+        /// </summary>
+        static bool Layout()
+        {
+            var top = Visible(Window?.RootViewController, true);
+            var made = false;
+            if (top == null)
+            {
+                return made;
+            }
+            foreach (var table in Roots(top).SelectMany(Tree).OfType<UITableView>().Where(IsShown).ToList())
+            {
+                try
+                {
+                    var before = table.CellsMade;
+                    table.ShowRows(ShownRows);
+                    made = made || table.CellsMade != before;
+                }
+                catch (Exception error)
+                {
+                    Console.Error.WriteLine("a table's source failed: " + error.Message);
+                }
+            }
+            return made;
         }
 
         public static T Get<T>(Func<T> read)

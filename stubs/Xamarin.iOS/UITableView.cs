@@ -41,6 +41,9 @@ namespace UIKit
         public virtual UITableViewCellSeparatorStyle SeparatorStyle { get; set; } = UITableViewCellSeparatorStyle.SingleLine;
         public virtual UIEdgeInsets SeparatorInset { get; set; } = UIEdgeInsets.Zero;
 
+        /// <summary>How many cells the device has asked the source for.</summary>
+        internal int CellsMade { get; private set; }
+
         /// <summary>The first row that the device shows (the scroll position, in rows).</summary>
         public int FirstShownRow { get; internal set; }
 
@@ -138,6 +141,7 @@ namespace UIKit
                     var path = NSIndexPath.FromRowSection(row, section);
                     if (!shown.TryGetValue(path, out var cell))
                     {
+                        CellsMade++;
                         cell = Source.GetCell(this, path);
                         if (cell != null)
                         {
