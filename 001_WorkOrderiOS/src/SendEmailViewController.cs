@@ -289,7 +289,7 @@ namespace WorkOrder.iOS {
         void CancelBtn_TouchedUp (UIButton sender)
         {
 
-            DismissViewController(true, null);
+            Close();
         }
 
         [Action ("SendEmailBtn_TouchedUp:")]
@@ -376,7 +376,7 @@ namespace WorkOrder.iOS {
                 {
                     SettingsChange(string.Empty, "Send Email failed");
                 }
-                DismissViewController(true, null);
+                Close();
             }
         }
 
@@ -396,7 +396,18 @@ namespace WorkOrder.iOS {
             });
             HideProgress();
             SettingsChange(string.Empty, result.IsSuccess ? "Email sent" : "Send Email failed");
-            DismissViewController(true, null);
+            Close();
+        }
+
+        /// <summary>
+        /// Goes back to the screen that opened this one: presented, it is dismissed; pushed, it is popped.
+        /// </summary>
+        void Close()
+        {
+            if (PresentingViewController != null)
+                DismissViewController(true, null);
+            else
+                NavigationController?.PopViewController(true);
         }
 
         /// <summary>

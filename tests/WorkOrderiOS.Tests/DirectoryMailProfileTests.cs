@@ -129,28 +129,14 @@ namespace iOSTests
             Assert.Equal(new[] { "tel:5550201", "mailto:info@acme-plumbing.test" }, Phone.OpenedUrls);
         }
 
-        static void OpenSendEmail(Action<SendEmailViewController> setUp)
-        {
-            Phone.Run(() =>
-            {
-                var controller = (SendEmailViewController)UIStoryboard.FromName("Main", null).InstantiateViewController("SendEmailViewController");
-                setUp(controller);
-                Phone.Top.PresentViewController(controller, true, null);
-            });
-        }
-
         [Fact]
-        public void An_issue_is_reported_on_a_work_order_to_the_two_recipients_picked_and_to_no_one_else()
+        public void An_issue_is_reported_from_a_work_orders_detail_to_the_two_recipients_picked_and_to_no_one_else()
         {
-            OpenDirectory("owner@harbor.test", "Owner#2024");
-            OpenSendEmail(controller =>
-            {
-                controller.WorkOrderId = 1;
-                controller.FacilityId = 1;
-                controller.CheckGetWorkOrderSummaryCall = true;
-            });
+            SignIn("owner@harbor.test", "Owner#2024");
+            Phone.Action("AllWorkOrder_TouchedUp");
+            Phone.TapRow("WorkOrderTableView", Phone.Rows("WorkOrderTableView").FindIndex(row => row.Contains("Leaking roof in A-101")));
+            Phone.Action("SendEmailBtn_TouchedUp");
             Assert.Equal("SendEmailViewController", TopName);
-            Assert.Equal("Leaking roof in A-101", Phone.Outlet<UILabel>("WorkOrderTitle").Text);
 
             Phone.Tap("EmailLabel");
             var users = Phone.Rows("optionsTableView");
@@ -171,7 +157,7 @@ namespace iOSTests
             Assert.Equal(new[] { "maria@harbor.test", "tom@harbor.test" }, mails.Select(mail => mail.To).OrderBy(to => to));
             Assert.All(mails, mail => Assert.Equal("Water on the floor", mail.Subject));
             Assert.Contains("Please look at it today.", mails[0].Body);
-            Assert.Equal("DirectoryViewController", TopName);
+            Assert.Equal("WorkOrderDetailViewController", TopName);
         }
 
         [Fact]
