@@ -137,6 +137,7 @@ namespace iOSTests
             Phone.TapRow("WorkOrderTableView", Phone.Rows("WorkOrderTableView").FindIndex(row => row.Contains("Leaking roof in A-101")));
             Phone.Action("SendEmailBtn_TouchedUp");
             Assert.Equal("SendEmailViewController", TopName);
+            Assert.Equal("Leaking roof in A-101", Phone.Outlet<UILabel>("WorkOrderTitle").Text);
 
             Phone.Tap("EmailLabel");
             var users = Phone.Rows("optionsTableView");

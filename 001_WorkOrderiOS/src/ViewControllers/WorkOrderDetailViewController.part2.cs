@@ -135,6 +135,7 @@ namespace WorkOrder.iOS.ViewControllers
             var sendEmailViewController = UIStoryboard.FromName("WorkOrder", null).InstantiateViewController("SendEmailViewController") as SendEmailViewController;
             sendEmailViewController.WorkOrderId = WorkOrderDetail.Id;
             sendEmailViewController.FacilityId = WorkOrderDetail.FacilityId;
+            sendEmailViewController.CheckGetWorkOrderSummaryCall = true;
             isBack = true;
             NavigationController.PushViewController(sendEmailViewController, true);
         }
