@@ -143,13 +143,9 @@ namespace WorkOrder.Services
         }
         public C3_TaskMgt GetItemFromTaskNo(string SerialNumber)
         {
-            // Loads every task and takes the first with this serial number; no match gives an
-            // empty task.
+            // Loads every task and takes the first with this serial number; no match gives null,
+            // which the callers take as "no such task".
             var item = GetList()?.Where(it => it.SerialNumber == SerialNumber)?.FirstOrDefault();
-            if (item == null)
-            {
-                item = new C3_TaskMgt();
-            }
             return item;
         }
         public bool Delete()

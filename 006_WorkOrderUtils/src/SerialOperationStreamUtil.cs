@@ -157,8 +157,11 @@ public class SerialOperationStreamUtil
                 stream.ReadTimeout = 200;
                 stream.Handshake = RJCP.IO.Ports.Handshake.None;
                 stream.Encoding = System.Text.Encoding.GetEncoding("utf-8");
-                // Handlers are attached on every open attempt, so reopening the same stream adds
-                // them again and each reply is handled more than once.
+                // Handlers are attached on every open attempt; those of an earlier open are taken
+                // off first, so each reply is handled once.
+                stream.ErrorReceived -= Sp_ErrorReceived;
+                stream.DataReceived -= Sp_DataReceived;
+                stream.PinChanged -= Sp_PortChanged;
                 stream.ErrorReceived += Sp_ErrorReceived;
                 //接收
                 stream.DataReceived += Sp_DataReceived;

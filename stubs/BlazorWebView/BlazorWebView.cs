@@ -45,6 +45,8 @@ namespace Microsoft.AspNetCore.Components.WebView.WindowsForms
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
             builder.WebHost.UseUrls(url);
             builder.WebHost.UseStaticWebAssets();
+            // Closing the window ends the control at once: a browser still connected is not waited for.
+            builder.WebHost.UseShutdownTimeout(TimeSpan.FromSeconds(1));
             builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
             builder.Services.AddServerSideBlazor(o =>
             {

@@ -89,7 +89,7 @@ public class ServicesTests : IDisposable
         }));
         Assert.Equal("Draft", tasks.GetList(new TaskMgtSearchModel { TaskProjgressVal = "0" }).Single().TaskName);
         Assert.Equal("Gate", tasks.GetList(new TaskMgtSearchModel { TaskProjgressVal = "2" }).Single().TaskName);
-        Assert.Null(tasks.GetItemFromTaskNo("2612139999").SerialNumber);
+        Assert.Null(tasks.GetItemFromTaskNo("2612139999"));
 
         tasks.OnDisposeData3("Progress", "task.TaskName on task.ExecEquipmentName (task.PTTID)");
         Assert.Equal(TaskProgressEnum.下发失败, tasks.GetItemFromTaskNo("2612130001").TaskProjgress);

@@ -398,6 +398,16 @@ public class C3Rendaren : SpecListening, IRendaren
                     "C3_TaskMgtDisposeData" => entry.Value.ToObject<C3_TaskMgt>(),
                     _ => entry.Value.ToObject<object>()
                 };
+                // The pages read the same entries from C3_Table2.
+                C3_Table2[entry.Key] = C3_Table[entry.Key];
+            }
+            // Info reads the basic info: the saved PTT id, with the group and name of the saved
+            // device of that id, as the device page fills it.
+            var pttId = C3_Table[nameof(C3Enum.C3_BasicInfo_PTTID)] as string;
+            var device = (C3_Table[nameof(C3Enum.C3_DevCommGroupData)] as List<C3_DevicesCommGroup>)?.FirstOrDefault(d => d.PTTID == pttId);
+            if (!string.IsNullOrEmpty(pttId))
+            {
+                C3_Table2[nameof(C3Enum.C3_BasicInfo)] = new C3_BasicInfo { PTTID = pttId, GroupID = device?.GroupID, EquipmentName = device?.EquipmentName };
             }
             return Task.FromResult(true);
         }

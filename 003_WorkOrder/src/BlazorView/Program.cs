@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reactive;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Serilog;
@@ -28,19 +29,27 @@ public static class Program
             .WriteTo.File(Path.Combine(AppContext.BaseDirectory, "logs", "log.txt"), rollingInterval: RollingInterval.Day)
             .CreateLogger();
 
-        var mainWindow = new MainWindowViewModel();
-        var webView = new AppWebView { HostPage = "wwwroot/index.html" };
-        webView.RootComponents.Add<App>("#app");
-        var app = webView.Build(url, services => AddServices(services, mainWindow));
-
-        mainWindow.ExitInteraction.RegisterHandler(ctx =>
-        {
-            ctx.SetOutput(Unit.Default);
-            app.Lifetime.StopApplication();
-        });
+        var app = Build(url, new MainWindowViewModel());
         Log.Information("C3 device manager at {Url}", url);
         app.Run();
         Log.CloseAndFlush();
+    }
+
+    /// <summary>
+    /// App in AppWebView at url, with the program's services; the main window's Exit stops it.
+    /// </summary>
+    public static WebApplication Build(string url, MainWindowViewModel mainWindow)
+    {
+        var webView = new AppWebView { HostPage = "wwwroot/index.html" };
+        webView.RootComponents.Add<App>("#app");
+        var app = webView.Build(url, services => AddServices(services, mainWindow));
+        mainWindow.ExitInteraction.RegisterHandler(ctx =>
+        {
+            ctx.SetOutput(Unit.Default);
+            // Stopped off the page's own thread, which the host's shutdown waits for.
+            _ = Task.Run(app.Lifetime.StopApplication);
+        });
+        return app;
     }
 
     /// <summary>The program's services, and those its pages inject that AddAppServices leaves out.</summary>

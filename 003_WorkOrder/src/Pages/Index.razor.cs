@@ -22,8 +22,8 @@ using static System.Net.Mime.MediaTypeNames;
 namespace WorkOrder.Pages
 {
     /// <summary>
-    /// Home page. The markup renders only a single-line banner; recentList is kept here but not
-    /// rendered by this tree.
+    /// Home page: a single-line banner with a button for each recent device (recentList), which
+    /// connects to it again, and one that clears the list.
     /// </summary>
     [Route("/")]
     public class Index : ProComponentBase
@@ -32,23 +32,23 @@ namespace WorkOrder.Pages
         {
             __builder.OpenComponent<MBanner>(0);
             __builder.AddComponentParameter(1, "SingleLine", true);
-            __builder.AddAttribute(2, "ChildContent", (RenderFragment)(b =>
+            __builder.AddAttribute(2, "ChildContent", (RenderFragment)(__builder2 =>
             {
                 // The recent devices, each a button that connects to it again.
                 foreach (var device in recentList)
                 {
-                    b.OpenComponent<Mxl.Web.Components.MxButton>(3);
-                    b.AddComponentParameter(4, "Color", "primary");
-                    b.AddComponentParameter(5, "OnClick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => Reconnect(device)));
-                    b.AddAttribute(6, "ChildContent", (RenderFragment)(t => t.AddContent(7, $"{device.Spec} {device.Com}")));
-                    b.CloseComponent();
+                    __builder2.OpenComponent<Mxl.Web.Components.MxButton>(3);
+                    __builder2.AddComponentParameter(4, "Color", "primary");
+                    __builder2.AddComponentParameter(5, "OnClick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => Reconnect(device)));
+                    __builder2.AddAttribute(6, "ChildContent", (RenderFragment)(__builder3 => __builder3.AddContent(7, $"{device.Spec} {device.Com}")));
+                    __builder2.CloseComponent();
                 }
                 if (recentList.Count > 0)
                 {
-                    b.OpenComponent<Mxl.Web.Components.MxButton>(8);
-                    b.AddComponentParameter(9, "OnClick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ClearHistory));
-                    b.AddAttribute(10, "ChildContent", (RenderFragment)(t => t.AddContent(11, T("清空"))));
-                    b.CloseComponent();
+                    __builder2.OpenComponent<Mxl.Web.Components.MxButton>(8);
+                    __builder2.AddComponentParameter(9, "OnClick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ClearHistory));
+                    __builder2.AddAttribute(10, "ChildContent", (RenderFragment)(__builder3 => __builder3.AddContent(11, T("清空"))));
+                    __builder2.CloseComponent();
                 }
             }));
             __builder.CloseComponent();

@@ -242,8 +242,15 @@ namespace WorkOrder.Shared
             portDlg.ShowPort();
         }
 
-        private void ConnectDevice(string com, string spec)
+        private async Task ConnectDevice(string com, string spec)
         {
+            // A recent device's port, once logged in, opens the toolbar's port dialog on it to connect again.
+            if (IsLoginSuccess == true && !string.IsNullOrEmpty(com))
+            {
+                await SessionStorageSer.SetItem("Com", com);
+                await toolbar.Connect();
+                return;
+            }
             connDevice2.ShowDlg(com, spec);
         }
         private void SelectSpec(string spec)
@@ -311,7 +318,7 @@ namespace WorkOrder.Shared
                     }
                 case MsgType.Connect:
                     {
-                        ConnectDevice(arg.Entry.Com, arg.Entry.Spec);
+                        await ConnectDevice(arg.Entry.Com, arg.Entry.Spec);
                         break;
                     }
                 case MsgType.DisConnect:
@@ -381,7 +388,7 @@ namespace WorkOrder.Shared
             // assignment runs only after a successful stop.
             try
             {
-                await selectPort.StopHeartBeatAsync();
+                await toolbar.StopHeartBeatAsync();
                 SpecListening.C3_Table["C3_HeartBeatData"] = false;
             }
             catch (Exception) { }

@@ -288,6 +288,11 @@ namespace WorkOrder.Shared
 
                     await SessionStorageSer.SetItem("IsLoginSuccess", true);
                     await SessionStorageSer.SetItem("Com", com);
+                    // The device joins the recent devices that the home page lists, once.
+                    var recentDevice = await LocalStorageSer.GetItem<List<VMRecentDevice>>("UserRecentDevice") ?? new List<VMRecentDevice>();
+                    if (!recentDevice.Any(u => u.Key == com + spec))
+                        recentDevice.Add(new VMRecentDevice() { Key = com + spec, ComAndSpec = (com, spec) });
+                    await LocalStorageSer.SetItem("UserRecentDevice", recentDevice);
                     // Only the C1 basic and C4 export steps are read here. Completion is reported
                     // through ShowReadProgress, not through this call's return.
                     RendarenService.ReadPartModel(com, spec, ShowReadProgress, new List<SerialOperationStreamUtil.SerialStepType>
@@ -603,6 +608,7 @@ namespace WorkOrder.Shared
                             errCount = 0;
                             SpecListening.isModelBootUp = true;
                             // 15次没有收到回复, 断开连接
+                            await ShowMsgInfo(T("端口未连接"), AlertTypes.Error, 1000);
                             RendarenService.ClosePort(serial);
                             DispatchService.Dispatch(new DispatchEntry<VMMsgData> { Entry = new(MsgType.Unloaded) });
                         }

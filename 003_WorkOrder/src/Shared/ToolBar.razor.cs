@@ -341,6 +341,8 @@ namespace WorkOrder.Shared
             Spec = await SessionStorageSer.GetItem<string>("Spec");
             Com = await SessionStorageSer.GetItem<string>("Com");
             ProductImage = "img/spec/" + Spec + ".png";
+            // The model button's name, as RefreshSpec works it out.
+            SpecShowName = SpecListening.C3_Table2.TryGetValue("C3_FixedInfo", out object? t) && t is C3_FixedInfo { SaleTerr: 2 } ? "C63" : Spec;
             await Task.CompletedTask;
         }
 
@@ -581,11 +583,14 @@ namespace WorkOrder.Shared
             HotKeysContext?.Dispose();
         }
 
-        private async Task Connect()
+        public async Task Connect()
         {
             // Opens the port selection dialog. The actual connection is made from that dialog.
             selectPort?.ShowDlg();
         }
+
+        /// <summary>Stops the heartbeat of the connection made from this toolbar's port dialog.</summary>
+        public Task StopHeartBeatAsync() => selectPort.StopHeartBeatAsync();
 
         private async Task Disconnect()
         {
