@@ -1,10 +1,15 @@
+using System.Diagnostics;
 using System.Reactive.Linq;
 using AngleSharp.Dom;
+using Bunit.Extensions.WaitForHelpers;
+using C3Radio = C3Device.C3Radio;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.JSInterop;
 using WorkOrder;
+using RendarenHelper.Comm;
 using WorkOrder.BlazorView;
+using WorkOrder.Core;
 using WorkOrder.ViewModels;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,6 +25,10 @@ public class BrowserStorage : IJSRuntime
     public Dictionary<string, string> Session { get; } = new();
     public Dictionary<string, string> Local { get; } = new();
     public Func<Action, Task> Dispatch { get; set; }
+    /// <summary>Set when the page is closed: calls fail, as over a lost connection.</summary>
+    public bool Closed { get; set; }
+    /// <summary>The keyboard shortcut handlers the page was given (hotKeys2.add).</summary>
+    public List<object> HotKeys { get; } = new();
 
     public ValueTask<TValue> InvokeAsync<TValue>(string identifier, object[] args) => InvokeAsync<TValue>(identifier, default, args);
 
@@ -27,6 +36,8 @@ public class BrowserStorage : IJSRuntime
     public async ValueTask<TValue> InvokeAsync<TValue>(string identifier, CancellationToken cancellationToken, object[] args)
     {
         await Task.Yield();
+        if (Closed) throw new JSDisconnectedException("The page is closed.");
+        if (identifier == "hotKeys2.add") HotKeys.Add(args[0]);
         if (identifier == "Blazor._internal.Virtualize.init")
         {
             // A list's box is in view and tall: the list shows its rows.
@@ -40,6 +51,42 @@ public class BrowserStorage : IJSRuntime
         if (identifier.EndsWith(".setItem")) store[key] = (string)args[1];
         else store.Remove(key);
         return default;
+    }
+}
+
+/// <summary>
+/// The C3 device stand-in on one end of a socat pseudo-terminal pair; the other end is the port
+/// that WORKORDER_C3_PORT adds to the program's port list.
+/// </summary>
+public sealed class RadioLink : IDisposable
+{
+    public string Port { get; }
+    public List<string> Log { get; } = new();
+    public C3Radio Radio { get; }
+    private readonly Process socat;
+
+    public RadioLink(string dir)
+    {
+        Port = Path.Combine(dir, "app");
+        var device = Path.Combine(dir, "dev");
+        socat = Process.Start("socat", $"pty,raw,echo=0,link={device} pty,raw,echo=0,link={Port}");
+        for (int i = 0; i < 50 && !(File.Exists(Port) && File.Exists(device)); i++) Thread.Sleep(100);
+        // The device tables as the program starts them: no heartbeat seen yet.
+        SpecListening.C3_Table.Clear();
+        SpecListening.C3_Table2.Clear();
+        if (SpecListening.serial != null) SpecListening.serial.serialStatus = WorkOrder.Utils.SerialOperationStreamUtil.SerialStatus.None;
+        Radio = new C3Radio { Log = line => { lock (Log) Log.Add(line); } };
+        Radio.Start(device);
+        Environment.SetEnvironmentVariable("WORKORDER_C3_PORT", Port);
+    }
+
+    public void Dispose()
+    {
+        RendarenService.rendaren?.CloseConnectPort();
+        Radio.Dispose();
+        socat.Kill();
+        socat.WaitForExit(2000);
+        Environment.SetEnvironmentVariable("WORKORDER_C3_PORT", null);
     }
 }
 
@@ -81,6 +128,43 @@ public abstract class AppTest : IDisposable
             Cut.WaitForAssertion(() => Assert.EndsWith("/C3/Info", Nav.Uri));
     }
 
+    /// <summary>
+    /// Connects to the device through the toolbar's port dialog, once more if the first connect's
+    /// read fails, as a user tries again.
+    /// </summary>
+    protected void Connect(RadioLink link)
+    {
+        try
+        {
+            ConnectOnce(link);
+        }
+        catch (WaitForFailedException)
+        {
+            ConnectOnce(link);
+        }
+    }
+
+    private void ConnectOnce(RadioLink link)
+    {
+        // The device items are enabled from the render after the login.
+        Cut.WaitForAssertion(() =>
+        {
+            Click(".mx-toolbar button", "ConnDevice");
+            Assert.Contains(Cut.FindAll(".mx-menu-content .mx-list-item:not(.disabled)"), e => e.TextContent.Trim() == "Connect");
+        });
+        Click(".mx-menu-content .mx-list-item", "Connect");
+        Cut.WaitForElement(".mx-modal select").Change(link.Port);
+        Click(".mx-modal button", "OK");
+        Cut.WaitForAssertion(() => Assert.Contains("ConnectSuccess", Snackbars()), TimeSpan.FromSeconds(20));
+    }
+
+    /// <summary>Disconnects through the toolbar, as a user ends a session with the device.</summary>
+    protected void Disconnect()
+    {
+        Menu("ConnDevice", "Disconnect");
+        Cut.WaitForAssertion(() => Assert.Contains("连接断开", Cut.Find(".mx-toolbar").TextContent));
+    }
+
     /// <summary>Clicks the element of that text, again after the next render if the page re-rendered
     /// between finding it and clicking it.</summary>
     protected void Click(string css, string text) =>
@@ -110,6 +194,7 @@ public abstract class AppTest : IDisposable
 
     public void Dispose()
     {
+        Browser.Closed = true;
         Ctx.Dispose();
         try { Directory.Delete(Dir, true); } catch (IOException) { }
     }

@@ -1,4 +1,6 @@
 using MiniExcelLibs;
+using Mxl.Web.Services;
+using WorkOrder.Model.VM;
 using RendarenHelper.Comm;
 using RendarenHelper.Spec;
 using WorkOrder.Model.Spec;
@@ -83,7 +85,7 @@ public class DeviceTests : AppTest
         Assert.Empty(Cut.FindAll("table tbody tr input"));
         // The radio's fixed-info reply, byte 59 = 1, parsed as on connecting.
         SpecListening.Allbytes[59] = 1;
-        new C3Rendaren().HandleReciverEvent(SerialStepType.固定信息);
+        ((C3Rendaren)WorkOrder.Core.RendarenService.rendaren).HandleReciverEvent(SerialStepType.固定信息);
         try
         {
             Open("设备管理");
@@ -151,6 +153,24 @@ public class DeviceTests : AppTest
         Cut.WaitForAssertion(() => Assert.Single(Directory.GetFiles(Path.Combine(Dir, "files"), "Devices_ExportFile*.xlsx")));
         var text = string.Join(" ", MiniExcel.Query(Exported("Devices_ExportFile*.xlsx")).Cast<IDictionary<string, object>>().SelectMany(r => r.Values));
         Assert.Contains("0100", text);
+    }
+
+    [Fact]
+    public void Disconnect_stops_the_heartbeat_with_no_repeated_message()
+    {
+        using var link = new RadioLink(Dir);
+        Login();
+        Connect(link);
+        var disconnects = 0;
+        Get<IDispatchService<VMMsgData>>().Subscribe(e =>
+        {
+            if (e.Entry.MsgType == MsgType.DisconnectDevice) Interlocked.Increment(ref disconnects);
+            return Task.CompletedTask;
+        });
+        Disconnect();
+        Thread.Sleep(5000);
+        Assert.Equal(1, disconnects);
+        Assert.DoesNotContain("端口未连接", Snackbars());
     }
 
     [Fact]

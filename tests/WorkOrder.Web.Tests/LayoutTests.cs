@@ -1,7 +1,18 @@
+using System.Diagnostics;
 using System.Globalization;
+using System.Net.WebSockets;
 using System.Reactive;
+using System.Text;
+using Microsoft.Extensions.Hosting;
+using Microsoft.JSInterop;
 using Mxl.Web.Global;
+using RendarenHelper.Comm;
+using Toolbelt.Blazor.HotKeys2;
+using WorkOrder.BlazorView;
+using WorkOrder.Core;
+using WorkOrder.Model.Spec;
 using WorkOrder.Services;
+using WorkOrder.ViewModels;
 
 namespace WorkOrder.Web.Tests;
 
@@ -36,6 +47,35 @@ public class LayoutTests : AppTest
         Confirm();
         Cut.WaitForAssertion(() => Assert.Equal("12345678", Get<PasswordServices>().GetPasswordStr("C3")));
         Cut.Find(".mx-modal input").Input("12345678");
+        Click(".mx-modal button", "OK");
+        Cut.WaitForAssertion(() => Assert.EndsWith("/C3/Info", Nav.Uri));
+    }
+
+    [Fact]
+    public void Set_password_refuses_a_wrong_old_one_or_confirmation_and_the_new_one_logs_in()
+    {
+        Login();
+        Open("修改密码");
+        void SetPwd(string old, string password, string confirm)
+        {
+            var inputs = Cut.WaitForElements("input[type=password]");
+            inputs[0].Input(old);
+            Cut.FindAll("input[type=password]")[1].Input(password);
+            Cut.FindAll("input[type=password]")[2].Input(confirm);
+            Click("button", "Save");
+        }
+        SetPwd("11111111", "24682468", "24682468");
+        Cut.WaitForAssertion(() => Assert.Contains("密码错误", Snackbars()));
+        SetPwd("12345678", "2468", "2468");
+        Cut.WaitForAssertion(() => Assert.Contains("密码长度不能小于6位", Snackbars()));
+        SetPwd("12345678", "24682468", "24682460");
+        Cut.WaitForAssertion(() => Assert.Contains("两次输入的密码不一致", Snackbars()));
+        Assert.Equal("12345678", Get<PasswordServices>().GetPasswordStr("C3"));
+        SetPwd("12345678", "24682468", "24682468");
+        Cut.WaitForAssertion(() => Assert.Equal("24682468", Get<PasswordServices>().GetPasswordStr("C3")));
+        Menu("Operation", "退出登录");
+        Menu("Operation", "登录");
+        Cut.WaitForElement(".mx-modal input").Input("24682468");
         Click(".mx-modal button", "OK");
         Cut.WaitForAssertion(() => Assert.EndsWith("/C3/Info", Nav.Uri));
     }
@@ -82,6 +122,40 @@ public class LayoutTests : AppTest
     }
 
     [Fact]
+    public void After_a_reload_the_toolbar_names_the_model()
+    {
+        Browser.Session["IsLoginSuccess"] = "true";
+        Browser.Session["Spec"] = "\"C3\"";
+        Start();
+        Cut.WaitForAssertion(() => Assert.Contains(Cut.FindAll(".mx-toolbar button"), b => b.TextContent.Trim() == "C3"));
+    }
+
+    [Fact]
+    public void Open_brings_a_saved_configuration_back_to_device_info()
+    {
+        Login();
+        try
+        {
+            // What Save writes after a connect: the PTT id, and the device list of the device page.
+            SpecListening.C3_Table["C3_BasicInfo_PTTID"] = "0205";
+            SpecListening.C3_Table["C3_DevCommGroupData"] = new List<C3_DevicesCommGroup> { new() { GroupID = "01", EquipmentName = "Radio5", PTTID = "0205" } };
+            Assert.True(RendarenService.Save(Path.Combine(AvaloniaFileService.Folder, "C3_20261213_120000.json"), "C3"));
+            SpecListening.C3_Table.Clear();
+            SpecListening.C3_Table2.Clear();
+            // Ctrl+O
+            var keys = Assert.IsType<DotNetObjectReference<HotKeysContext>>(Browser.HotKeys.Last()).Value;
+            Cut.InvokeAsync(() => keys.OnKeyDown((int)ModCode.Ctrl, "KeyO"));
+            Cut.WaitForAssertion(() => Assert.Contains("ReadSuccessfully", Snackbars()));
+            Cut.WaitForAssertion(() => Assert.Equal(new[] { "Radio5", "0205", "Supervisor" }, Cut.FindAll("input").Select(i => i.GetAttribute("value")).Where(v => v is "Radio5" or "0205" or "Supervisor")));
+        }
+        finally
+        {
+            SpecListening.C3_Table.Clear();
+            SpecListening.C3_Table2.Clear();
+        }
+    }
+
+    [Fact]
     public void About_opens_and_closes()
     {
         Start();
@@ -102,6 +176,26 @@ public class LayoutTests : AppTest
     }
 
     [Fact]
+    public async Task Exit_ends_the_program_within_seconds_while_a_page_is_open()
+    {
+        // The program's name, which the test host would otherwise give the host.
+        Environment.SetEnvironmentVariable("ASPNETCORE_APPLICATIONNAME", "WorkOrder.Web");
+        var window = new MainWindowViewModel();
+        var app = Program.Build("http://127.0.0.1:5189", window);
+        await app.StartAsync();
+        // A page open in the browser keeps its connection.
+        using var page = new ClientWebSocket();
+        await page.ConnectAsync(new Uri("ws://127.0.0.1:5189/_blazor"), CancellationToken.None);
+        await page.SendAsync(Encoding.UTF8.GetBytes("{\"protocol\":\"blazorpack\",\"version\":1}\u001e"), WebSocketMessageType.Text, true, CancellationToken.None);
+        var watch = Stopwatch.StartNew();
+        // Operation > Exit runs on the page's own thread.
+        await Ctx.Renderer.Dispatcher.InvokeAsync(() => new AppService(window).Exit());
+        await app.WaitForShutdownAsync();
+        await app.DisposeAsync();
+        Assert.InRange(watch.Elapsed.TotalSeconds, 0, 4);
+    }
+
+    [Fact]
     public void Index_lists_the_recent_devices_and_clears_them()
     {
         Browser.Local["UserRecentDevice"] = "[{\"Key\":\"/dev/ttyS1C3\",\"ComAndSpec\":{\"Item1\":\"/dev/ttyS1\",\"Item2\":\"C3\"}}]";
@@ -110,5 +204,21 @@ public class LayoutTests : AppTest
         Click(".mx-banner button", "清空");
         Cut.WaitForAssertion(() => Assert.Empty(Cut.FindAll(".mx-banner button")));
         Assert.False(Browser.Local.ContainsKey("UserRecentDevice"));
+    }
+
+    [Fact]
+    public void A_device_connected_from_the_toolbar_is_listed_on_the_index_page()
+    {
+        using var link = new RadioLink(Dir);
+        Login();
+        Connect(link);
+        Assert.Contains(link.Port, Browser.Local["UserRecentDevice"]);
+        Disconnect();
+        // Disconnecting returns to the device info page; then the home page.
+        Cut.WaitForAssertion(() =>
+        {
+            Cut.InvokeAsync(() => Nav.NavigateTo("/"));
+            Assert.Contains(Cut.FindAll(".mx-banner button"), b => b.TextContent == "C3 " + link.Port);
+        });
     }
 }

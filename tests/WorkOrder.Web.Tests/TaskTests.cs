@@ -129,6 +129,27 @@ public class TaskTests : AppTest
     }
 
     [Fact]
+    public void A_device_report_is_acknowledged_only_for_a_task_on_file()
+    {
+        Get<TaskMgtServices>().OnSave(new C3_TaskMgt { TaskName = "Patrol", SerialNumber = "2612130002", PTTID = "0205", TaskProjgress = TaskProgressEnum.Accepted });
+        using var link = new RadioLink(Dir);
+        Login();
+        Connect(link);
+        lock (link.Log) link.Log.Clear();
+        link.Radio.SendReport(99, 2);
+        Thread.Sleep(3000);
+        lock (link.Log) Assert.DoesNotContain(link.Log, l => l.Contains("ignored, bad checksum: 42445450") || l.Contains("acknowledged"));
+        // Sent again if lost, as the device does when no answer comes.
+        for (int i = 0; i < 3 && link.Radio.LastAckedReport != 2612130002; i++)
+        {
+            link.Radio.SendReport(2612130002, 3);
+            SpinWait.SpinUntil(() => link.Radio.LastAckedReport == 2612130002, 5000);
+        }
+        Assert.Equal(2612130002u, link.Radio.LastAckedReport);
+        Disconnect();
+    }
+
+    [Fact]
     public void Restart_makes_a_failed_task_ready_again()
     {
         Get<TaskMgtServices>().OnSave(new C3_TaskMgt { TaskName = "Failed", PTTID = "0205", TaskProjgress = TaskProgressEnum.下发失败, StartTime = DateTime.Now, EndTime = DateTime.Now.AddDays(1) });
