@@ -106,7 +106,7 @@ namespace DroidDevice
             dialogs.Clear();
         }
 
-        public static bool WaitIdle() => MainLoop.WaitIdle(IdleTimeout, long.MaxValue);
+        public static bool WaitIdle() => MainLoop.WaitIdle(IdleTimeout, null);
 
         /// <summary>Carries out a user's action on the UI thread, then waits until the app is idle and the timers the action started have run out.</summary>
         static void Act(Action action)
@@ -115,7 +115,7 @@ namespace DroidDevice
             {
                 throw new DeviceException(Crash != null ? "The app has stopped." : "The app is closed.");
             }
-            long timers = System.Threading.Timer.ActiveCount;
+            HashSet<object> timers = MainLoop.SetTimers();
             MainLoop.Invoke(action);
             MainLoop.WaitIdle(IdleTimeout, timers);
         }

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -131,11 +132,11 @@ namespace DroidDevice
 
         /// <summary>
         /// Waits until nothing is queued or running, no async void method is unfinished and no HTTP
-        /// request is in flight; then, for at most TimerWait, until the timers started since
-        /// timerBaseline was counted have run out (the app's click debounce is such a timer: a tap
+        /// request is in flight; then, for at most TimerWait, until the timers set since
+        /// timersBefore (null: none) have run out (the app's click debounce is such a timer: a tap
         /// made before it runs out is ignored, as a too-quick second tap on a phone).
         /// </summary>
-        internal static bool WaitIdle(TimeSpan timeout, long timerBaseline)
+        internal static bool WaitIdle(TimeSpan timeout, HashSet<object> timersBefore)
         {
             if (thread == null || IsOnUiThread)
             {
@@ -144,6 +145,8 @@ namespace DroidDevice
             var watch = Stopwatch.StartNew();
             int quietChecks = 0;
             TimeSpan quietSince = TimeSpan.Zero;
+            var started = new HashSet<object>();
+            int timersOutChecks = 0;
             while (watch.Elapsed < timeout)
             {
                 bool idle = queue.Count == 0 && !running && context.Operations == 0 && HttpWatch.InFlight == 0;
@@ -151,8 +154,11 @@ namespace DroidDevice
                 if (quietChecks == 1)
                 {
                     quietSince = watch.Elapsed;
+                    started = SetTimers();
+                    started.ExceptWith(timersBefore ?? started);
                 }
-                if (quietChecks >= 3 && (Timer.ActiveCount <= timerBaseline || watch.Elapsed - quietSince > TimerWait))
+                timersOutChecks = idle && !started.Overlaps(SetTimers()) ? timersOutChecks + 1 : 0;
+                if (quietChecks >= 3 && (timersOutChecks >= 3 || watch.Elapsed - quietSince > TimerWait))
                 {
                     return true;
                 }
@@ -162,6 +168,22 @@ namespace DroidDevice
         }
 
         internal static readonly TimeSpan TimerWait = TimeSpan.FromSeconds(2);
+
+        static readonly Type TimerQueue = typeof(Timer).Assembly.GetType("System.Threading.TimerQueue");
+
+        /// <summary>The timers of the process that are set and not yet run out, read from the runtime's timer queues as a debugger reads them.</summary>
+        internal static HashSet<object> SetTimers()
+        {
+            var timers = new HashSet<object>();
+            foreach (object timerQueue in (Array)TimerQueue.GetProperty("Instances", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+            {
+                using (((Lock)TimerQueue.GetProperty("SharedLock", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(timerQueue)).EnterScope())
+                {
+                    timers.UnionWith((IEnumerable<object>)TimerQueue.GetMethod("GetTimersForDebugger", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(timerQueue, null));
+                }
+            }
+            return timers;
+        }
 
         /// <summary>Continuations go back to the loop that was running when they began, and are dropped once it has stopped.</summary>
         class UiSynchronizationContext : SynchronizationContext
