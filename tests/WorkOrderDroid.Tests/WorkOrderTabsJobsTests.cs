@@ -334,7 +334,9 @@ namespace DroidTests
             Server.Store.Log(0, w.Id, w.Title, Server.Store.UserById(Maria), 1, null, new Server.LogDetail { FieldName = "Title", NewValue = w.Title });
 
             Device.Tap("linearLayout_activityLog");
-            Assert.Equal("Today", Device.Find<TextView>("activityLogHeader", "listView", 0).Text);
+            // The day is Maria's, in her time zone; its header says Today when that is the device's day too.
+            string day = WorkOrder.Helpers.DateAndTimeHelper.ConvertUTCDateTimeToPreferredTimeZoneDateTime(DateTime.UtcNow, SharedPreferences.Instance.Timezone).ToString("dd MMM yyyy");
+            Assert.Equal(day == DateTime.Now.ToString("dd MMM yyyy") ? "Today" : day, Device.Find<TextView>("activityLogHeader", "listView", 0).Text);
             Assert.Equal($"Work Order {w.Id} created by Maria Lopez.", Device.Find<TextView>("timeline_description", "listView", 1).Text);
 
             Device.TapLink("timeline_description", 0, "listView", 1);
