@@ -88,9 +88,11 @@ namespace WorkOrderApi
                 return Str("Issue reported.");
             });
 
+            // The company log speaks of the records' own fields; sub-tasks, photos, due dates and vendor notes stay in a record's history.
+            var companyFields = new[] { null, "AssignedToName", "Title", "WorkOrderStatus", "WorkOrderPriority", "WorkOrderCategory", "Description", "FacilityId", "UnitId", "WorkOrderNote", "Name", "VendorType", "Address", "Phone", "Email", "BankAccount" };
             IEnumerable<(LogEntry e, LogDetail d, int i)> Rows() => s.Logs.OrderByDescending(e => e.CreatedOn)
-                .SelectMany(e => e.Details.Count == 0 ? new[] { (e, new LogDetail(), 0) } : e.Details.Select((d, i) => (e, d, i)));
-            // A work order's creation is a row of the record itself, with no field name, as the mobile log words it.
+                .SelectMany(e => e.Details.Count == 0 ? new[] { (e, new LogDetail(), 0) } : e.Details.Select((d, i) => (e, d, i))).Where(x => companyFields.Contains(x.d.FieldName));
+            // A work order's creation is a row of the record itself, with no field name, and a note added to it a change of the work order, as the mobile log words them.
             api.MapGet("/ActivityLog/get-list-for-mobile", (int? offset, int? limit) =>
                 Results.Json(Rows().Skip(offset ?? 0).Take(limit > 0 ? limit.Value : int.MaxValue).Select(x =>
                 {
@@ -100,7 +102,7 @@ namespace WorkOrderApi
                         id = $"{x.e.Id}-{x.i}", activityLogId = x.e.Id.ToString(), entityType = x.e.EntityType, entityTypeName = x.e.EntityType == 0 ? "WorkOrder" : "Vendor",
                         entityId = x.e.EntityId.ToString(), entityValue = x.e.EntityValue, createdById = by?.Id, createdByName = by?.Name, createdByRole = by?.Role,
                         createdOn = x.e.CreatedOn, fieldName = x.e.ActionType == 1 && x.d.FieldName == "Title" ? null : x.d.FieldName, oldValue = x.d.OldValue, newValue = x.d.NewValue, actionType = x.e.ActionType,
-                        actionTypeName = x.e.ActionType switch { 1 => "Insert", 3 => "Delete", _ => "Update" }, currentDateTime = DateTime.UtcNow
+                        actionTypeName = x.e.ActionType switch { 1 when x.d.FieldName != "WorkOrderNote" => "Insert", 3 => "Delete", _ => "Update" }, currentDateTime = DateTime.UtcNow
                     };
                 })));
             api.MapGet("/ActivityLog/get-count-for-mobile", () => Results.Json(Rows().Count()));

@@ -53,8 +53,8 @@ namespace ApiTests
             Assert.NotNull(note.UpdatedOn);
             Assert.Equal(404, (await directory.AddVendorNote(99, "No such vendor")).StatusCode);
 
-            var log = (await new ActivityLogManager().GetActivityLog(0, 1)).Data.Single();
-            Assert.Equal(("Vendor", "Bright Electric", "Invoice sent", "Invoice paid"), (log.EntityTypeName, log.EntityValue, log.OldValue, log.NewValue));
+            // A vendor's notes stay out of the company log, whose fields the mobile apps word.
+            Assert.DoesNotContain((await new ActivityLogManager().GetActivityLog(0, 50)).Data, log => log.EntityTypeName == "Vendor" && log.NewValue == "Invoice paid");
         }
 
         [Fact]
