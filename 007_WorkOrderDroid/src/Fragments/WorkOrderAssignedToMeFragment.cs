@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using WorkOrder.Droid.Activities;
 using WorkOrder.Droid.Adapters;
-using WorkOrder.Droid.Helpers;
 using WorkOrder.Models;
 
 namespace WorkOrder.Droid.Fragments
@@ -15,66 +13,30 @@ namespace WorkOrder.Droid.Fragments
     /// The page of work orders assigned to the signed-in user. Reaching the bottom of its list asks
     /// the activity for the next page through LoadMoreAssignedToMeWorkOrderHandler.
     /// </summary>
-    public class WorkOrderAssignedToMeFragment : AndroidX.Fragment.App.Fragment, AbsListView.IOnScrollListener
+    public class WorkOrderAssignedToMeFragment : WorkOrderPageFragment
     {
         public static event EventHandler<int> LoadMoreAssignedToMeWorkOrderHandler;
 
         public ListView assignedToMeListView;
 
-        public TextView textViewNoRecordsFound;
-
-        WorkOrderActivity activity;
-        WorkOrderApiModel assignedToMeList;
-        WorkOrderApiModel assignedToAllList;
         WorkOrderAssignedToMeListAdapter adapter;
-        int lastItem;
 
-        public WorkOrderAssignedToMeFragment(WorkOrderActivity activity, WorkOrderApiModel assignedToMeList, WorkOrderApiModel assignedToAllList)
+        public WorkOrderAssignedToMeFragment(WorkOrderActivity activity, WorkOrderApiModel assignedToMeList, WorkOrderApiModel assignedToAllList) : base(activity, assignedToMeList, assignedToAllList)
         {
-            this.activity = activity;
-            // A list that never loaded shows as no records.
-            this.assignedToMeList = assignedToMeList ?? new WorkOrderApiModel();
-            this.assignedToAllList = assignedToAllList ?? new WorkOrderApiModel();
         }
+
+        protected override WorkOrderApiModel PageList => assignedToMeList;
+
+        protected override void LoadMore(int loaded) => LoadMoreAssignedToMeWorkOrderHandler?.Invoke(this, loaded);
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            var view = inflater.Inflate(Resource.Layout.fragment_work_order_assigned_to_me, null);
-            assignedToMeListView = view.FindViewById<ListView>(Resource.Id.assignedToMeListView);
-            textViewNoRecordsFound = view.FindViewById<TextView>(Resource.Id.textViewNoRecordsFound);
-
-            assignedToMeListView.SetOnScrollListener(this);
-
+            var view = InflatePage(inflater, Resource.Layout.fragment_work_order_assigned_to_me, Resource.Id.assignedToMeListView, out assignedToMeListView);
             adapter = new WorkOrderAssignedToMeListAdapter(activity, activity, this, assignedToMeList);
             assignedToMeListView.Adapter = adapter;
             // The adapter reads this page's list first in the pair.
             adapter.UpdateListView(new List<WorkOrderApiModel> { assignedToMeList, assignedToAllList });
-
-            lastItem = 0;
             return view;
-        }
-
-        public void OnScroll(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount)
-        {
-            // OnScroll fires repeatedly for the same position. The work runs only when the last
-            // visible index changes.
-            if (lastItem == firstVisibleItem + visibleItemCount)
-                return;
-
-            lastItem = firstVisibleItem + visibleItemCount;
-
-            // The next page of 25 is asked for at the bottom of the list while the server holds
-            // more rows than are loaded. IsExecuted stays set until the adapter has the new rows,
-            // so one page is asked for once.
-            if (lastItem == totalItemCount && assignedToMeList.Data != null && assignedToMeList.Data.Count < assignedToMeList.recordsFiltered && !SharedPreferences.Instance.IsExecuted)
-            {
-                SharedPreferences.Instance.IsExecuted = true;
-                LoadMoreAssignedToMeWorkOrderHandler?.Invoke(this, assignedToMeList.Data.Count);
-            }
-        }
-
-        public void OnScrollStateChanged(AbsListView view, [GeneratedEnum] ScrollState scrollState)
-        {
         }
     }
 }

@@ -257,6 +257,19 @@ namespace Android.Widget
         protected abstract void BuildRows();
 
         protected void OnAdapterChanged(object sender, EventArgs e) => WantRows();
+
+        /// <summary>The rows are built again when the new adapter reports a change, and no longer for the old one.</summary>
+        protected void FollowChanges(BaseAdapter oldAdapter, BaseAdapter newAdapter)
+        {
+            if (oldAdapter != null)
+            {
+                oldAdapter.Changed -= OnAdapterChanged;
+            }
+            if (newAdapter != null)
+            {
+                newAdapter.Changed += OnAdapterChanged;
+            }
+        }
     }
 
     public abstract class AbsListView : AdapterView
@@ -319,15 +332,8 @@ namespace Android.Widget
             get => adapter;
             set
             {
-                if (adapter is BaseAdapter oldAdapter)
-                {
-                    oldAdapter.Changed -= OnAdapterChanged;
-                }
+                FollowChanges(adapter as BaseAdapter, value as BaseAdapter);
                 adapter = value;
-                if (adapter is BaseAdapter newAdapter)
-                {
-                    newAdapter.Changed += OnAdapterChanged;
-                }
                 FirstVisiblePosition = 0;
                 WantRows();
             }
@@ -502,15 +508,8 @@ namespace Android.Widget
             get => adapter;
             set
             {
-                if (adapter is BaseAdapter oldAdapter)
-                {
-                    oldAdapter.Changed -= OnAdapterChanged;
-                }
+                FollowChanges(adapter as BaseAdapter, value as BaseAdapter);
                 adapter = value;
-                if (adapter is BaseAdapter newAdapter)
-                {
-                    newAdapter.Changed += OnAdapterChanged;
-                }
                 reportedPosition = -1;
                 selectedPosition = (adapter?.Count ?? 0) > 0 ? 0 : -1;
                 WantRows();

@@ -276,32 +276,79 @@ namespace Android.App
         internal void SetView(View view) => contentView = view;
     }
 
-    /// <summary>What the two AlertDialog.Builder classes (framework and AppCompat) collect.</summary>
-    internal class AlertParameters
+    /// <summary>What the two AlertDialog.Builder classes (framework and AppCompat) collect, and the dialog each makes of it.</summary>
+    public abstract class AlertDialogBuilder<TDialog, TBuilder> : Java.Lang.Object where TDialog : Dialog where TBuilder : AlertDialogBuilder<TDialog, TBuilder>
     {
-        internal string Title;
+        readonly Context context;
 
-        internal string Message;
+        string title;
 
-        internal View View;
+        string message;
 
-        internal bool Cancelable = true;
+        View view;
 
-        internal List<(int, string, EventHandler<DialogClickEventArgs>)> Buttons = new List<(int, string, EventHandler<DialogClickEventArgs>)>();
+        bool cancelable = true;
 
-        internal void SetButton(int which, string text, EventHandler<DialogClickEventArgs> handler)
+        readonly List<(int, string, EventHandler<DialogClickEventArgs>)> buttons = new List<(int, string, EventHandler<DialogClickEventArgs>)>();
+
+        protected AlertDialogBuilder(Context context)
         {
-            Buttons.RemoveAll(button => button.Item1 == which);
-            Buttons.Add((which, text, handler));
+            this.context = context;
         }
 
-        internal void ApplyTo(Dialog dialog)
+        protected abstract TDialog NewDialog(Context context);
+
+        public TBuilder SetTitle(string title)
         {
-            dialog.TitleText = Title;
-            dialog.MessageText = Message;
-            dialog.SetView(View);
-            dialog.SetCancelable(Cancelable);
-            dialog.Buttons.AddRange(Buttons);
+            this.title = title;
+            return (TBuilder)this;
+        }
+
+        public TBuilder SetMessage(string message)
+        {
+            this.message = message;
+            return (TBuilder)this;
+        }
+
+        public TBuilder SetView(View view)
+        {
+            this.view = view;
+            return (TBuilder)this;
+        }
+
+        public TBuilder SetCancelable(bool cancelable)
+        {
+            this.cancelable = cancelable;
+            return (TBuilder)this;
+        }
+
+        public TBuilder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton((int)DialogButtonType.Positive, text, handler);
+
+        public TBuilder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton((int)DialogButtonType.Negative, text, handler);
+
+        TBuilder SetButton(int which, string text, EventHandler<DialogClickEventArgs> handler)
+        {
+            buttons.RemoveAll(button => button.Item1 == which);
+            buttons.Add((which, text, handler));
+            return (TBuilder)this;
+        }
+
+        public TDialog Create()
+        {
+            TDialog dialog = NewDialog(context);
+            dialog.TitleText = title;
+            dialog.MessageText = message;
+            dialog.SetView(view);
+            dialog.SetCancelable(cancelable);
+            dialog.Buttons.AddRange(buttons);
+            return dialog;
+        }
+
+        public TDialog Show()
+        {
+            TDialog dialog = Create();
+            dialog.Show();
+            return dialog;
         }
     }
 
@@ -315,70 +362,17 @@ namespace Android.App
 
         public void SetView(View view) => SetContentView(view);
 
-        public class Builder : Java.Lang.Object
+        public class Builder : AlertDialogBuilder<AlertDialog, Builder>
         {
-            readonly Context context;
-
-            readonly AlertParameters parameters = new AlertParameters();
-
-            public Builder(Context context)
-            {
-                this.context = context;
-            }
-
-            public Builder(Context context, int themeResId) : this(context)
+            public Builder(Context context) : base(context)
             {
             }
 
-            public Builder SetTitle(string title)
+            public Builder(Context context, int themeResId) : base(context)
             {
-                parameters.Title = title;
-                return this;
             }
 
-            public Builder SetMessage(string message)
-            {
-                parameters.Message = message;
-                return this;
-            }
-
-            public Builder SetView(View view)
-            {
-                parameters.View = view;
-                return this;
-            }
-
-            public Builder SetCancelable(bool cancelable)
-            {
-                parameters.Cancelable = cancelable;
-                return this;
-            }
-
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                parameters.SetButton((int)DialogButtonType.Positive, text, handler);
-                return this;
-            }
-
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                parameters.SetButton((int)DialogButtonType.Negative, text, handler);
-                return this;
-            }
-
-            public AlertDialog Create()
-            {
-                var dialog = new AlertDialog(context);
-                parameters.ApplyTo(dialog);
-                return dialog;
-            }
-
-            public AlertDialog Show()
-            {
-                var dialog = Create();
-                dialog.Show();
-                return dialog;
-            }
+            protected override AlertDialog NewDialog(Context context) => new AlertDialog(context);
         }
     }
 

@@ -40,70 +40,17 @@ namespace AndroidX.AppCompat.App
 
         public void SetView(View view) => SetContentView(view);
 
-        public class Builder : Java.Lang.Object
+        public class Builder : Android.App.AlertDialogBuilder<AlertDialog, Builder>
         {
-            readonly Context context;
-
-            readonly Android.App.AlertParameters parameters = new Android.App.AlertParameters();
-
-            public Builder(Context context)
-            {
-                this.context = context;
-            }
-
-            public Builder(Context context, int themeResId) : this(context)
+            public Builder(Context context) : base(context)
             {
             }
 
-            public Builder SetTitle(string title)
+            public Builder(Context context, int themeResId) : base(context)
             {
-                parameters.Title = title;
-                return this;
             }
 
-            public Builder SetMessage(string message)
-            {
-                parameters.Message = message;
-                return this;
-            }
-
-            public Builder SetView(View view)
-            {
-                parameters.View = view;
-                return this;
-            }
-
-            public Builder SetCancelable(bool cancelable)
-            {
-                parameters.Cancelable = cancelable;
-                return this;
-            }
-
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                parameters.SetButton((int)DialogButtonType.Positive, text, handler);
-                return this;
-            }
-
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                parameters.SetButton((int)DialogButtonType.Negative, text, handler);
-                return this;
-            }
-
-            public AlertDialog Create()
-            {
-                var dialog = new AlertDialog(context);
-                parameters.ApplyTo(dialog);
-                return dialog;
-            }
-
-            public AlertDialog Show()
-            {
-                var dialog = Create();
-                dialog.Show();
-                return dialog;
-            }
+            protected override AlertDialog NewDialog(Context context) => new AlertDialog(context);
         }
     }
 }
