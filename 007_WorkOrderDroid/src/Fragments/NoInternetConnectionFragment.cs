@@ -1,8 +1,3 @@
-using System;
-using System.Threading.Tasks;
-using Android.OS;
-using Android.Views;
-using Android.Widget;
 using WorkOrder.Droid.Activities;
 
 namespace WorkOrder.Droid.Fragments
@@ -10,86 +5,10 @@ namespace WorkOrder.Droid.Fragments
     /// <summary>
     /// Shown in a tab when the device is offline; Try again reloads the tab.
     /// </summary>
-    public class NoInternetConnectionFragment : AndroidX.Fragment.App.Fragment
+    public class NoInternetConnectionFragment : TabErrorFragment
     {
-        WorkOrderActivity activity;
-        Button tryAgainButton;
-
-        public NoInternetConnectionFragment(WorkOrderActivity activity)
+        public NoInternetConnectionFragment(WorkOrderActivity activity) : base(activity, Resource.Layout.layout_no_internet, Resource.Id.tryAgainButton)
         {
-            this.activity = activity;
-        }
-
-        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
-        {
-            var view = inflater.Inflate(Resource.Layout.layout_no_internet, null);
-            tryAgainButton = view.FindViewById<Button>(Resource.Id.tryAgainButton);
-            return view;
-        }
-
-        public override void OnResume()
-        {
-            base.OnResume();
-
-            tryAgainButton.Click += TryAgainButton_Click;
-        }
-
-        public override void OnPause()
-        {
-            base.OnPause();
-
-            tryAgainButton.Click -= TryAgainButton_Click;
-        }
-
-        async void TryAgainButton_Click(object sender, EventArgs e)
-        {
-            await ReloadSelectedTab(activity);
-        }
-
-        /// <summary>
-        /// While offline the busy indicator flashes for half a second as feedback and the view
-        /// stays; otherwise the selected tab loads again in the container.
-        /// </summary>
-        internal static async Task ReloadSelectedTab(WorkOrderActivity activity)
-        {
-            if (!activity.CheckInternetConnection())
-            {
-                activity.IsBusy = true;
-
-                await Task.Delay(500);
-
-                activity.IsBusy = false;
-                return;
-            }
-
-            AndroidX.Fragment.App.Fragment fragment = null;
-            switch (activity.LastSelectedTabID)
-            {
-                case Resource.Id.linearLayout_workorder:
-                    // The work-order tab brings its own fragment once its lists are loaded.
-                    await activity.GetProfileDetailWorkOrdersAndNotificationCount();
-                    return;
-                case Resource.Id.linearLayout_activityLog:
-                    activity.ActivityLogFragment = new ActivityLogFragment(activity);
-                    fragment = activity.ActivityLogFragment;
-                    break;
-                case Resource.Id.linearLayout_directory:
-                    activity.DirectoryFragment = new DirectoryFragment(activity);
-                    fragment = activity.DirectoryFragment;
-                    break;
-                case Resource.Id.linearLayout_notification:
-                    activity.NotificationFragment = new NotificationFragment(activity);
-                    fragment = activity.NotificationFragment;
-                    break;
-                case Resource.Id.linearLayout_menu:
-                    activity.MenuFragment = new MenuFragment(activity);
-                    fragment = activity.MenuFragment;
-                    break;
-            }
-
-            var fragmentTransaction = activity.SupportFragmentManager.BeginTransaction();
-            fragmentTransaction.Replace(Resource.Id.frameLayout_Container, fragment);
-            fragmentTransaction.Commit();
         }
     }
 }
