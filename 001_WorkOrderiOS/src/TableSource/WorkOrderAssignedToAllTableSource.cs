@@ -26,11 +26,7 @@ namespace WorkOrder.iOS.TableSource
             this.workOrderViewController = workOrderViewController;
         }
 
-        readonly int totalCount;
-        readonly int paginationLimit;
-        WorkOrderManager workOrderManager;
-        WorkOrderFilterModel filterModel;
-        bool isLoadingNextPage;
+        readonly WorkOrderListPaging paging;
 
         /// <summary>
         /// The first page, with the count of all the rows the list's filter matches.
@@ -38,19 +34,17 @@ namespace WorkOrder.iOS.TableSource
         public WorkOrderAssignedToAllTableSource(WorkOrderViewController owner, List<WorkOrderList> workOrderList, int totalCount, int count, int start, int limit, WorkOrderViewController workOrderViewController)
             : this(workOrderList ?? new List<WorkOrderList>(), workOrderViewController)
         {
-            this.totalCount = totalCount;
-            paginationLimit = limit;
+            paging = new WorkOrderListPaging(totalCount, limit, (manager, filter) => manager.GetWorkOrderListAssignedToAll(filter));
         }
 
         public List<WorkOrderList> WorkOrderAssignedToAllList => workOrderList;
 
         /// <summary>
-        /// The rows after the first page come from the manager, a page at a time, as the last row
-        /// shows.
+        /// The rows after the first page come from the manager (see WorkOrderListPaging).
         /// </summary>
         public void HttpPaginationWorkOrderAssignedToAllList(WorkOrderManager workOrderManager, int start, int limit)
         {
-            this.workOrderManager = workOrderManager;
+            paging.WorkOrderManager = workOrderManager;
         }
 
         /// <summary>
@@ -58,7 +52,7 @@ namespace WorkOrder.iOS.TableSource
         /// </summary>
         public void HttpWorkOrderAssignedToAllFilterResult(int recordsFiltered, int start, int limit)
         {
-            filterModel = workOrderViewController.CreateFilterModel(start, limit);
+            paging.FilterModel = workOrderViewController.CreateFilterModel(start, limit);
         }
 
         public override nint RowsInSection(UITableView tableview, nint section) => workOrderList.Count;
@@ -103,22 +97,9 @@ namespace WorkOrder.iOS.TableSource
             workOrderViewController.NavigationController.PushViewController(workOrderDetailViewController, true);
         }
 
-        public override async void WillDisplay(UITableView tableView, UITableViewCell cell, NSIndexPath indexPath)
+        public override void WillDisplay(UITableView tableView, UITableViewCell cell, NSIndexPath indexPath)
         {
-            if (indexPath.Row != workOrderList.Count - 1 || workOrderList.Count >= totalCount || workOrderManager == null || filterModel == null || isLoadingNextPage)
-            {
-                return;
-            }
-            isLoadingNextPage = true;
-            filterModel.Start = workOrderList.Count;
-            filterModel.Limit = paginationLimit;
-            var result = await workOrderManager.GetWorkOrderListAssignedToAll(filterModel);
-            isLoadingNextPage = false;
-            if (result.IsSuccess && result.Data?.Data != null)
-            {
-                workOrderList.AddRange(result.Data.Data);
-                tableView.ReloadData();
-            }
+            paging?.LoadNextPage(tableView, workOrderList, indexPath);
         }
 
         private void HideClosedOnField(WorkOrderAssignedToAllTableViewCell cell, bool hide)
