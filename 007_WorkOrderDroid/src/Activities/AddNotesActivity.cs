@@ -29,10 +29,7 @@ namespace WorkOrder.Droid.Activities
         private ListView listViewNotes;
         private EditText editTextAddNote;
         private Button buttonAddNote;
-        private View NoInternetConnectionIncludedLayout;
-        private Button NoInternetTryAgainButton;
-        private View SomethingWentWrongIncludedLayout;
-        private Button SomethingWentWrongTryAgainButton;
+        private ErrorViews errorViews;
 
         private bool IsDirectoryPage => pageKey == AndroidConstants.DirectoryPageKey;
 
@@ -50,10 +47,7 @@ namespace WorkOrder.Droid.Activities
             listViewNotes = FindViewById<ListView>(Resource.Id.listViewNotes);
             editTextAddNote = FindViewById<EditText>(Resource.Id.editTextAddNote);
             buttonAddNote = FindViewById<Button>(Resource.Id.buttonAddNote);
-            NoInternetConnectionIncludedLayout = FindViewById<View>(Resource.Id.NoInternetConnectionIncludedLayout);
-            NoInternetTryAgainButton = NoInternetConnectionIncludedLayout.FindViewById<Button>(Resource.Id.NoInternetTryAgainButton);
-            SomethingWentWrongIncludedLayout = FindViewById<View>(Resource.Id.SomethingWentWrongIncludedLayout);
-            SomethingWentWrongTryAgainButton = SomethingWentWrongIncludedLayout.FindViewById<Button>(Resource.Id.SomethingWentWrongTryAgainButton);
+            errorViews = new ErrorViews(this, notesContentLayout, LoadNotesAsync);
             toolbar.Title = "Notes";
             SetSupportActionBar(toolbar);
         }
@@ -63,8 +57,7 @@ namespace WorkOrder.Droid.Activities
             base.OnResume();
             buttonAddNote.Click += ButtonAddNote_Click;
             toolbar.NavigationClick += Toolbar_NavigationClick;
-            NoInternetTryAgainButton.Click += TryAgainButton_Click;
-            SomethingWentWrongTryAgainButton.Click += TryAgainButton_Click;
+            errorViews.Attach();
             await LoadNotesAsync();
         }
 
@@ -73,15 +66,14 @@ namespace WorkOrder.Droid.Activities
             base.OnPause();
             buttonAddNote.Click -= ButtonAddNote_Click;
             toolbar.NavigationClick -= Toolbar_NavigationClick;
-            NoInternetTryAgainButton.Click -= TryAgainButton_Click;
-            SomethingWentWrongTryAgainButton.Click -= TryAgainButton_Click;
+            errorViews.Detach();
         }
 
         private async Task LoadNotesAsync()
         {
             if (!CheckInternetConnection())
             {
-                ShowErrorView(NoInternetConnectionIncludedLayout);
+                errorViews.ShowNoInternetConnection();
                 return;
             }
             IsBusy = true;
@@ -102,20 +94,12 @@ namespace WorkOrder.Droid.Activities
             IsBusy = false;
             if (!success)
             {
-                ShowErrorView(SomethingWentWrongIncludedLayout);
+                errorViews.ShowSomethingWentWrong();
                 return;
             }
-            NoInternetConnectionIncludedLayout.Visibility = ViewStates.Gone;
-            SomethingWentWrongIncludedLayout.Visibility = ViewStates.Gone;
-            notesContentLayout.Visibility = ViewStates.Visible;
+            errorViews.ShowContent();
             textViewNoNotes.Visibility = notes == null || notes.Count == 0 ? ViewStates.Visible : ViewStates.Gone;
             listViewNotes.Adapter = new AddNotesAdapter(this, this, notes, pageKey, workOrderId);
-        }
-
-        private void ShowErrorView(View errorView)
-        {
-            errorView.Visibility = ViewStates.Visible;
-            notesContentLayout.Visibility = ViewStates.Gone;
         }
 
         private async void ButtonAddNote_Click(object sender, EventArgs e)
@@ -132,7 +116,7 @@ namespace WorkOrder.Droid.Activities
             }
             if (!CheckInternetConnection())
             {
-                ShowErrorView(NoInternetConnectionIncludedLayout);
+                errorViews.ShowNoInternetConnection();
                 return;
             }
             HideKeyboard();
@@ -146,11 +130,6 @@ namespace WorkOrder.Droid.Activities
             }
             editTextAddNote.Text = string.Empty;
             ShowToast("Note added", ToastLength.Short);
-            await LoadNotesAsync();
-        }
-
-        private async void TryAgainButton_Click(object sender, EventArgs e)
-        {
             await LoadNotesAsync();
         }
 

@@ -26,10 +26,7 @@ namespace WorkOrder.Droid.Activities
         private ScrollView scrollViewDirectoryDetail;
         private TextView textViewName, textViewType, textViewEmail, textViewPhone, textViewFacilities, textViewProvider, textViewInsurance, textViewExpiration;
         private Button buttonNotes, buttonEmail;
-        private View NoInternetConnectionIncludedLayout;
-        private Button NoInternetTryAgainButton;
-        private View SomethingWentWrongIncludedLayout;
-        private Button SomethingWentWrongTryAgainButton;
+        private ErrorViews errorViews;
 
         protected override async void OnCreate(Bundle savedInstanceState)
         {
@@ -49,10 +46,7 @@ namespace WorkOrder.Droid.Activities
             textViewExpiration = FindViewById<TextView>(Resource.Id.textViewVendorExpiration);
             buttonNotes = FindViewById<Button>(Resource.Id.buttonVendorNotes);
             buttonEmail = FindViewById<Button>(Resource.Id.buttonVendorEmail);
-            NoInternetConnectionIncludedLayout = FindViewById<View>(Resource.Id.NoInternetConnectionIncludedLayout);
-            NoInternetTryAgainButton = NoInternetConnectionIncludedLayout.FindViewById<Button>(Resource.Id.NoInternetTryAgainButton);
-            SomethingWentWrongIncludedLayout = FindViewById<View>(Resource.Id.SomethingWentWrongIncludedLayout);
-            SomethingWentWrongTryAgainButton = SomethingWentWrongIncludedLayout.FindViewById<Button>(Resource.Id.SomethingWentWrongTryAgainButton);
+            errorViews = new ErrorViews(this, scrollViewDirectoryDetail, LoadDirectoryDetailAsync);
             SetSupportActionBar(toolbar);
             await LoadDirectoryDetailAsync();
         }
@@ -63,8 +57,7 @@ namespace WorkOrder.Droid.Activities
             buttonNotes.Click += ButtonNotes_Click;
             buttonEmail.Click += ButtonEmail_Click;
             toolbar.NavigationClick += Toolbar_NavigationClick;
-            NoInternetTryAgainButton.Click += TryAgainButton_Click;
-            SomethingWentWrongTryAgainButton.Click += TryAgainButton_Click;
+            errorViews.Attach();
         }
 
         protected override void OnPause()
@@ -73,15 +66,14 @@ namespace WorkOrder.Droid.Activities
             buttonNotes.Click -= ButtonNotes_Click;
             buttonEmail.Click -= ButtonEmail_Click;
             toolbar.NavigationClick -= Toolbar_NavigationClick;
-            NoInternetTryAgainButton.Click -= TryAgainButton_Click;
-            SomethingWentWrongTryAgainButton.Click -= TryAgainButton_Click;
+            errorViews.Detach();
         }
 
         private async Task LoadDirectoryDetailAsync()
         {
             if (!CheckInternetConnection())
             {
-                ShowErrorView(NoInternetConnectionIncludedLayout);
+                errorViews.ShowNoInternetConnection();
                 return;
             }
             IsBusy = true;
@@ -89,13 +81,11 @@ namespace WorkOrder.Droid.Activities
             IsBusy = false;
             if (!response.IsSuccess)
             {
-                ShowErrorView(SomethingWentWrongIncludedLayout);
+                errorViews.ShowSomethingWentWrong();
                 return;
             }
             directoryDetail = response.Data;
-            NoInternetConnectionIncludedLayout.Visibility = ViewStates.Gone;
-            SomethingWentWrongIncludedLayout.Visibility = ViewStates.Gone;
-            scrollViewDirectoryDetail.Visibility = ViewStates.Visible;
+            errorViews.ShowContent();
             toolbar.Title = directoryDetail.Name;
             textViewName.Text = directoryDetail.Name;
             textViewType.Text = "Type: " + directoryDetail.Type;
@@ -106,12 +96,6 @@ namespace WorkOrder.Droid.Activities
             textViewInsurance.Text = "Insurance: " + directoryDetail.InsurancePolicyName + " " + directoryDetail.InsurancePolicyNumber;
             textViewExpiration.Text = "Expires: " + (DateTime.TryParse(directoryDetail.ExpirationDate, out DateTime expiration) ? expiration.ToString("MM/dd/yyyy") : directoryDetail.ExpirationDate);
             buttonEmail.Enabled = !string.IsNullOrEmpty(directoryDetail.Email);
-        }
-
-        private void ShowErrorView(View errorView)
-        {
-            errorView.Visibility = ViewStates.Visible;
-            scrollViewDirectoryDetail.Visibility = ViewStates.Gone;
         }
 
         private void ButtonNotes_Click(object sender, EventArgs e)
@@ -138,11 +122,6 @@ namespace WorkOrder.Droid.Activities
             intent.PutExtra("IsSendEmailFromDirectory", true);
             intent.PutExtra("email", directoryDetail.Email);
             StartActivity(intent);
-        }
-
-        private async void TryAgainButton_Click(object sender, EventArgs e)
-        {
-            await LoadDirectoryDetailAsync();
         }
 
         private void Toolbar_NavigationClick(object sender, AndroidX.AppCompat.Widget.Toolbar.NavigationClickEventArgs e)

@@ -35,10 +35,7 @@ namespace WorkOrder.Droid.Activities
         private EditText editTextFirstName, editTextLastName, editTextPhone;
         private Spinner spinnerTimezone;
         private Button buttonSaveProfile;
-        private View NoInternetConnectionIncludedLayout;
-        private Button NoInternetTryAgainButton;
-        private View SomethingWentWrongIncludedLayout;
-        private Button SomethingWentWrongTryAgainButton;
+        private ErrorViews errorViews;
 
         private bool IsOwnProfile => profileId == SharedPreferences.NameId;
 
@@ -61,10 +58,7 @@ namespace WorkOrder.Droid.Activities
             editTextPhone = FindViewById<EditText>(Resource.Id.editTextProfilePhone);
             spinnerTimezone = FindViewById<Spinner>(Resource.Id.spinnerTimezone);
             buttonSaveProfile = FindViewById<Button>(Resource.Id.buttonSaveProfile);
-            NoInternetConnectionIncludedLayout = FindViewById<View>(Resource.Id.NoInternetConnectionIncludedLayout);
-            NoInternetTryAgainButton = NoInternetConnectionIncludedLayout.FindViewById<Button>(Resource.Id.NoInternetTryAgainButton);
-            SomethingWentWrongIncludedLayout = FindViewById<View>(Resource.Id.SomethingWentWrongIncludedLayout);
-            SomethingWentWrongTryAgainButton = SomethingWentWrongIncludedLayout.FindViewById<Button>(Resource.Id.SomethingWentWrongTryAgainButton);
+            errorViews = new ErrorViews(this, scrollViewProfile, LoadProfileAsync);
             toolbar.Title = IsOwnProfile ? "Edit Profile" : "Profile";
             SetSupportActionBar(toolbar);
             await LoadProfileAsync();
@@ -75,8 +69,7 @@ namespace WorkOrder.Droid.Activities
             base.OnResume();
             buttonSaveProfile.Click += ButtonSaveProfile_Click;
             toolbar.NavigationClick += Toolbar_NavigationClick;
-            NoInternetTryAgainButton.Click += TryAgainButton_Click;
-            SomethingWentWrongTryAgainButton.Click += TryAgainButton_Click;
+            errorViews.Attach();
         }
 
         protected override void OnPause()
@@ -84,8 +77,7 @@ namespace WorkOrder.Droid.Activities
             base.OnPause();
             buttonSaveProfile.Click -= ButtonSaveProfile_Click;
             toolbar.NavigationClick -= Toolbar_NavigationClick;
-            NoInternetTryAgainButton.Click -= TryAgainButton_Click;
-            SomethingWentWrongTryAgainButton.Click -= TryAgainButton_Click;
+            errorViews.Detach();
         }
 
         /// <summary>
@@ -96,7 +88,7 @@ namespace WorkOrder.Droid.Activities
         {
             if (!CheckInternetConnection())
             {
-                ShowErrorView(NoInternetConnectionIncludedLayout);
+                errorViews.ShowNoInternetConnection();
                 return;
             }
             IsBusy = true;
@@ -105,12 +97,10 @@ namespace WorkOrder.Droid.Activities
             IsBusy = false;
             if (!response.IsSuccess || (timezonesResponse != null && !timezonesResponse.IsSuccess))
             {
-                ShowErrorView(SomethingWentWrongIncludedLayout);
+                errorViews.ShowSomethingWentWrong();
                 return;
             }
-            NoInternetConnectionIncludedLayout.Visibility = ViewStates.Gone;
-            SomethingWentWrongIncludedLayout.Visibility = ViewStates.Gone;
-            scrollViewProfile.Visibility = ViewStates.Visible;
+            errorViews.ShowContent();
             ShowProfile(response.Data);
             if (timezonesResponse != null)
             {
@@ -135,12 +125,6 @@ namespace WorkOrder.Droid.Activities
             textViewTimezone.Text = "Time zone: (" + profile.TimeZoneOffset + ") " + profile.TimeZone;
         }
 
-        private void ShowErrorView(View errorView)
-        {
-            errorView.Visibility = ViewStates.Visible;
-            scrollViewProfile.Visibility = ViewStates.Gone;
-        }
-
         private async void ButtonSaveProfile_Click(object sender, EventArgs e)
         {
             if (WorkOrder.Helpers.Utils.IsConcurrentClick())
@@ -154,7 +138,7 @@ namespace WorkOrder.Droid.Activities
             }
             if (!CheckInternetConnection())
             {
-                ShowErrorView(NoInternetConnectionIncludedLayout);
+                errorViews.ShowNoInternetConnection();
                 return;
             }
             HideKeyboard();
@@ -177,11 +161,6 @@ namespace WorkOrder.Droid.Activities
             ShowProfile(response.Data);
             SharedPreferences.Timezone = response.Data.TimeZoneOffset;
             ShowToast("Profile updated", ToastLength.Short);
-        }
-
-        private async void TryAgainButton_Click(object sender, EventArgs e)
-        {
-            await LoadProfileAsync();
         }
 
         private void Toolbar_NavigationClick(object sender, AndroidX.AppCompat.Widget.Toolbar.NavigationClickEventArgs e)

@@ -10,6 +10,7 @@ using Newtonsoft.Json;
 using WorkOrder.Constants;
 using WorkOrder.Droid.Adapters;
 using WorkOrder.Helpers;
+using WorkOrder.Droid.Helpers;
 using WorkOrder.Models;
 using WorkOrder.Models.ServerResponses;
 
@@ -34,10 +35,7 @@ namespace WorkOrder.Droid.Activities
         private TextView textViewAssignedTo, textViewCreatedBy, textViewCreatedOn, textViewDueDate, textViewFollowUp, textViewRecurrence, textViewPhotos, textViewLastNote;
         private ListView listViewSubTasks;
         private Button buttonNotes, buttonLogs, buttonReportIssue;
-        private View NoInternetConnectionIncludedLayout;
-        private Button NoInternetTryAgainButton;
-        private View SomethingWentWrongIncludedLayout;
-        private Button SomethingWentWrongTryAgainButton;
+        private ErrorViews errorViews;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -66,10 +64,7 @@ namespace WorkOrder.Droid.Activities
             buttonNotes = FindViewById<Button>(Resource.Id.buttonWorkOrderNotes);
             buttonLogs = FindViewById<Button>(Resource.Id.buttonWorkOrderLogs);
             buttonReportIssue = FindViewById<Button>(Resource.Id.buttonReportIssue);
-            NoInternetConnectionIncludedLayout = FindViewById<View>(Resource.Id.NoInternetConnectionIncludedLayout);
-            NoInternetTryAgainButton = NoInternetConnectionIncludedLayout.FindViewById<Button>(Resource.Id.NoInternetTryAgainButton);
-            SomethingWentWrongIncludedLayout = FindViewById<View>(Resource.Id.SomethingWentWrongIncludedLayout);
-            SomethingWentWrongTryAgainButton = SomethingWentWrongIncludedLayout.FindViewById<Button>(Resource.Id.SomethingWentWrongTryAgainButton);
+            errorViews = new ErrorViews(this, scrollViewWorkOrderDescription, LoadWorkOrderAsync);
             toolbar.Title = "Work Order #" + workOrderId;
             SetSupportActionBar(toolbar);
         }
@@ -81,8 +76,7 @@ namespace WorkOrder.Droid.Activities
             buttonLogs.Click += ButtonLogs_Click;
             buttonReportIssue.Click += ButtonReportIssue_Click;
             toolbar.NavigationClick += Toolbar_NavigationClick;
-            NoInternetTryAgainButton.Click += TryAgainButton_Click;
-            SomethingWentWrongTryAgainButton.Click += TryAgainButton_Click;
+            errorViews.Attach();
             await LoadWorkOrderAsync();
         }
 
@@ -93,8 +87,7 @@ namespace WorkOrder.Droid.Activities
             buttonLogs.Click -= ButtonLogs_Click;
             buttonReportIssue.Click -= ButtonReportIssue_Click;
             toolbar.NavigationClick -= Toolbar_NavigationClick;
-            NoInternetTryAgainButton.Click -= TryAgainButton_Click;
-            SomethingWentWrongTryAgainButton.Click -= TryAgainButton_Click;
+            errorViews.Detach();
         }
 
         /// <summary>
@@ -105,7 +98,7 @@ namespace WorkOrder.Droid.Activities
         {
             if (!CheckInternetConnection())
             {
-                ShowErrorView(NoInternetConnectionIncludedLayout);
+                errorViews.ShowNoInternetConnection();
                 return;
             }
             IsBusy = true;
@@ -114,21 +107,13 @@ namespace WorkOrder.Droid.Activities
             IsBusy = false;
             if (!detailResponse.IsSuccess || !subTasksResponse.IsSuccess)
             {
-                ShowErrorView(SomethingWentWrongIncludedLayout);
+                errorViews.ShowSomethingWentWrong();
                 return;
             }
             WorkOrderDetail = detailResponse.Data;
             workOrderSubTasks = subTasksResponse.Data ?? new List<WorkOrderSubTask>();
-            NoInternetConnectionIncludedLayout.Visibility = ViewStates.Gone;
-            SomethingWentWrongIncludedLayout.Visibility = ViewStates.Gone;
-            scrollViewWorkOrderDescription.Visibility = ViewStates.Visible;
+            errorViews.ShowContent();
             ShowWorkOrder();
-        }
-
-        private void ShowErrorView(View errorView)
-        {
-            errorView.Visibility = ViewStates.Visible;
-            scrollViewWorkOrderDescription.Visibility = ViewStates.Gone;
         }
 
         /// <summary>
@@ -263,11 +248,6 @@ namespace WorkOrder.Droid.Activities
             intent.PutExtra("IsSendEmailFromDirectory", false);
             intent.PutExtra("WorkOrderDetail", JsonConvert.SerializeObject(WorkOrderDetail));
             StartActivity(intent);
-        }
-
-        private async void TryAgainButton_Click(object sender, EventArgs e)
-        {
-            await LoadWorkOrderAsync();
         }
 
         private void Toolbar_NavigationClick(object sender, AndroidX.AppCompat.Widget.Toolbar.NavigationClickEventArgs e)
