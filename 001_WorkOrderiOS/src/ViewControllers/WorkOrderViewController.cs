@@ -184,33 +184,7 @@ namespace WorkOrder.iOS.ViewControllers
                 workOrderAssignedToMeList = result.Data;
             }
 
-            var workOrderGetFilterValuesResult = await AppDelegate.WorkOrderManager.GetWorkOrderCategories(AppDelegate.SharedPreferences.CompanyId, true, true);
-
-            if (workOrderGetFilterValuesResult.Data != null)
-            {
-                addWorkOrderFilterCategoryList = workOrderGetFilterValuesResult.Data;
-            }
-
-            var workOrderGetFilterFacilitiesValuesResult = await AppDelegate.WorkOrderManager.GetWorkOrderFacilities(AppDelegate.SharedPreferences.CompanyId);
-
-            if (workOrderGetFilterFacilitiesValuesResult.Data != null)
-            {
-                addWorkOrderFilterFacilityList = workOrderGetFilterFacilitiesValuesResult.Data;
-            }
-
-            var workOrderGetFilterAssigneesValuesResult = await AppDelegate.WorkOrderManager.GetCompanyAssignees(AppDelegate.SharedPreferences.CompanyId);
-
-            if (workOrderGetFilterAssigneesValuesResult.Data != null)
-            {
-                companyAssigneesList = workOrderGetFilterAssigneesValuesResult.Data;
-            }
-
-            var workOrderGetFilterCustomerAdmin = await AppDelegate.WorkOrderManager.GetCompanyCreatedByUsersList(AppDelegate.SharedPreferences.CompanyId, true);
-
-            if (workOrderGetFilterCustomerAdmin.Data != null)
-            {
-                companyCreatedByUsersList = workOrderGetFilterCustomerAdmin.Data;
-            }
+            await LoadFilterChoicesAsync();
 
             isAllWorkorderTabSelected = false;
             ReloadTableDataAsync();
@@ -300,33 +274,7 @@ namespace WorkOrder.iOS.ViewControllers
                 MyWorkOrder_TouchedUp(AssignedToMeButton);
             }
 
-            var workOrderGetFilterValuesResult = await AppDelegate.WorkOrderManager.GetWorkOrderCategories(AppDelegate.SharedPreferences.CompanyId, true, true);
-
-            if (workOrderGetFilterValuesResult.Data != null)
-            {
-                addWorkOrderFilterCategoryList = workOrderGetFilterValuesResult.Data;
-            }
-
-            var workOrderGetFilterFacilitiesValuesResult = await AppDelegate.WorkOrderManager.GetWorkOrderFacilities(AppDelegate.SharedPreferences.CompanyId);
-
-            if (workOrderGetFilterFacilitiesValuesResult.Data != null)
-            {
-                addWorkOrderFilterFacilityList = workOrderGetFilterFacilitiesValuesResult.Data;
-            }
-
-            var workOrderGetFilterAssigneesValuesResult = await AppDelegate.WorkOrderManager.GetCompanyAssignees(AppDelegate.SharedPreferences.CompanyId);
-
-            if (workOrderGetFilterAssigneesValuesResult.Data != null)
-            {
-                companyAssigneesList = workOrderGetFilterAssigneesValuesResult.Data;
-            }
-
-            var workOrderGetFilterCustomerAdmin = await AppDelegate.WorkOrderManager.GetCompanyCreatedByUsersList(AppDelegate.SharedPreferences.CompanyId, true);
-
-            if (workOrderGetFilterCustomerAdmin.Data != null)
-            {
-                companyCreatedByUsersList = workOrderGetFilterCustomerAdmin.Data;
-            }
+            await LoadFilterChoicesAsync();
 
             ResetFilterAndSearchField();
         }
@@ -545,6 +493,40 @@ namespace WorkOrder.iOS.ViewControllers
             }
 
             backGroundView.Hidden = true;
+        }
+
+        /// <summary>
+        /// The filter's choices; a list that fails to load keeps the choices it had.
+        /// </summary>
+        async Task LoadFilterChoicesAsync()
+        {
+            var workOrderGetFilterValuesResult = await AppDelegate.WorkOrderManager.GetWorkOrderCategories(AppDelegate.SharedPreferences.CompanyId, true, true);
+
+            if (workOrderGetFilterValuesResult.Data != null)
+            {
+                addWorkOrderFilterCategoryList = workOrderGetFilterValuesResult.Data;
+            }
+
+            var workOrderGetFilterFacilitiesValuesResult = await AppDelegate.WorkOrderManager.GetWorkOrderFacilities(AppDelegate.SharedPreferences.CompanyId);
+
+            if (workOrderGetFilterFacilitiesValuesResult.Data != null)
+            {
+                addWorkOrderFilterFacilityList = workOrderGetFilterFacilitiesValuesResult.Data;
+            }
+
+            var workOrderGetFilterAssigneesValuesResult = await AppDelegate.WorkOrderManager.GetCompanyAssignees(AppDelegate.SharedPreferences.CompanyId);
+
+            if (workOrderGetFilterAssigneesValuesResult.Data != null)
+            {
+                companyAssigneesList = workOrderGetFilterAssigneesValuesResult.Data;
+            }
+
+            var workOrderGetFilterCustomerAdmin = await AppDelegate.WorkOrderManager.GetCompanyCreatedByUsersList(AppDelegate.SharedPreferences.CompanyId, true);
+
+            if (workOrderGetFilterCustomerAdmin.Data != null)
+            {
+                companyCreatedByUsersList = workOrderGetFilterCustomerAdmin.Data;
+            }
         }
 
         /// <summary>
