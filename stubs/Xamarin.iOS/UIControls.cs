@@ -204,27 +204,9 @@ namespace UIKit
         public event EventHandler Started;
         public event EventHandler Ended;
 
-        public override bool BecomeFirstResponder()
-        {
-            if (IsFirstResponder)
-            {
-                return true;
-            }
-            if (ShouldBeginEditing != null && !ShouldBeginEditing(this))
-            {
-                return false;
-            }
-            return base.BecomeFirstResponder();
-        }
+        internal override bool ShouldBecomeFirstResponder() => ShouldBeginEditing == null || ShouldBeginEditing(this);
 
-        public override bool ResignFirstResponder()
-        {
-            if (IsFirstResponder && ShouldEndEditing != null && !ShouldEndEditing(this))
-            {
-                return false;
-            }
-            return base.ResignFirstResponder();
-        }
+        internal override bool ShouldResignFirstResponder() => ShouldEndEditing == null || ShouldEndEditing(this);
 
         internal override void DidBecomeFirstResponder()
         {
@@ -362,27 +344,9 @@ namespace UIKit
         public event EventHandler Ended;
         public event EventHandler SelectionChanged;
 
-        public override bool BecomeFirstResponder()
-        {
-            if (IsFirstResponder)
-            {
-                return true;
-            }
-            if (ShouldBeginEditing != null && !ShouldBeginEditing(this))
-            {
-                return false;
-            }
-            return base.BecomeFirstResponder();
-        }
+        internal override bool ShouldBecomeFirstResponder() => ShouldBeginEditing == null || ShouldBeginEditing(this);
 
-        public override bool ResignFirstResponder()
-        {
-            if (IsFirstResponder && ShouldEndEditing != null && !ShouldEndEditing(this))
-            {
-                return false;
-            }
-            return base.ResignFirstResponder();
-        }
+        internal override bool ShouldResignFirstResponder() => ShouldEndEditing == null || ShouldEndEditing(this);
 
         internal override void DidBecomeFirstResponder()
         {

@@ -30,6 +30,10 @@ namespace UIKit
             {
                 return true;
             }
+            if (!ShouldBecomeFirstResponder())
+            {
+                return false;
+            }
             Phone.FirstResponder?.ResignFirstResponder();
             Phone.FirstResponder = this;
             DidBecomeFirstResponder();
@@ -42,10 +46,20 @@ namespace UIKit
             {
                 return true;
             }
+            if (!ShouldResignFirstResponder())
+            {
+                return false;
+            }
             Phone.FirstResponder = null;
             DidResignFirstResponder();
             return true;
         }
+
+        /// <summary>Asked before the responder becomes the first one (a text input's ShouldBeginEditing).</summary>
+        internal virtual bool ShouldBecomeFirstResponder() => true;
+
+        /// <summary>Asked before the first responder resigns (a text input's ShouldEndEditing).</summary>
+        internal virtual bool ShouldResignFirstResponder() => true;
 
         internal virtual void DidBecomeFirstResponder()
         {
