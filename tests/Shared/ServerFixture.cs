@@ -12,7 +12,7 @@ namespace WorkOrderTests
     /// <summary>
     /// Starts the work-order server stand-in on a free port of 127.0.0.1 and points the core's
     /// base URL (WORKORDER_BASE_URL, read once) at it before any manager runs; the server can be
-    /// stopped and started again, freshly seeded, on the same port. The phone apps' tests share it.
+    /// stopped and started again, freshly seeded, on the same port. The API's and the phone apps' tests share it.
     /// </summary>
     public sealed class ServerFixture : IAsyncLifetime
     {

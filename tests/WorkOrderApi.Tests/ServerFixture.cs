@@ -1,43 +1,13 @@
+global using WorkOrderTests;
 using System;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Builder;
-using Microsoft.Extensions.DependencyInjection;
 using WorkOrder.Helpers;
 using WorkOrder.Managers;
 using WorkOrder.Models;
 using Xunit;
-using Server = WorkOrderApi;
 
 namespace ApiTests
 {
-    /// <summary>
-    /// Starts the work-order server stand-in on a free port of 127.0.0.1 and points the core's
-    /// base URL (WORKORDER_BASE_URL, read once) at it before any manager runs.
-    /// </summary>
-    public sealed class ServerFixture : IAsyncLifetime
-    {
-        public WebApplication App;
-        public Server.Store Store;
-        public string Url;
-
-        public async Task InitializeAsync()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Url = $"http://127.0.0.1:{port}/";
-            Environment.SetEnvironmentVariable("WORKORDER_BASE_URL", Url);
-            App = Server.Program.Create(new[] { "--urls", Url.TrimEnd('/'), "--Logging:LogLevel:Default=Warning" });
-            await App.StartAsync();
-            Store = App.Services.GetRequiredService<Server.Store>();
-        }
-
-        public async Task DisposeAsync() => await App.StopAsync();
-    }
-
     [CollectionDefinition("api")]
     public class ApiCollection : ICollectionFixture<ServerFixture> { }
 
