@@ -2,6 +2,7 @@ using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using Foundation;
 using UIKit;
+using WorkOrder.Helpers;
 using WorkOrder.iOS.Helpers;
 using WorkOrder.iOS.ViewControllers;
 using WorkOrder.Managers;
@@ -48,13 +49,22 @@ namespace WorkOrder.iOS
 		}
 
 		/// <summary>
-		/// Makes the window with the login screen in a navigation controller.
+		/// Makes the window with Home and the stored token for a user who signed in with Remember me, else with the
+		/// login screen in a navigation controller.
 		/// </summary>
 		public override bool FinishedLaunching(UIApplication application, NSDictionary launchOptions)
 		{
 			window = new UIWindow(UIScreen.MainScreen.Bounds);
-			var loginViewController = UIStoryboard.FromName("LoginSignupStoryboard", null).InstantiateViewController("LoginViewController");
-			window.RootViewController = new UINavigationController(loginViewController);
+			if (SharedPreferences.RememberMe && !string.IsNullOrEmpty(SharedPreferences.JwtToken))
+			{
+				AppSecurity.Token = SharedPreferences.JwtToken;
+				window.RootViewController = UIStoryboard.FromName("Main", null).InstantiateViewController("Home");
+			}
+			else
+			{
+				var loginViewController = UIStoryboard.FromName("LoginSignupStoryboard", null).InstantiateViewController("LoginViewController");
+				window.RootViewController = new UINavigationController(loginViewController);
+			}
 			window.MakeKeyAndVisible();
 			return true;
 		}

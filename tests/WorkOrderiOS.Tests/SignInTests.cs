@@ -26,6 +26,44 @@ namespace iOSTests
             Assert.Equal("+05:30", AppDelegate.SharedPreferences.TimeZoneOffSet);
         }
 
+        /// <summary>
+        /// Quits the app and starts it again: only what the preferences keep stays.
+        /// </summary>
+        static void Restart()
+        {
+            Phone.Stop();
+            AppSecurity.Token = null;
+            Phone.Launch(typeof(AppDelegate));
+        }
+
+        [Fact]
+        public void Remember_me_opens_home_with_the_stored_token_at_the_next_starts_until_log_out()
+        {
+            Phone.Action("RememberMeButton_TouchUpInside");
+            SignIn("maria@harbor.test", "Maria#2024");
+            Restart();
+            Assert.Equal("WorkOrderViewController", TopName);
+            Assert.Equal(AppDelegate.SharedPreferences.JwtToken, AppSecurity.Token);
+            var maria = Server.Store.Users.Single(u => u.Email == "maria@harbor.test");
+            var facilities = Server.Store.FacilitiesOf(maria).Select(facility => facility.Id).ToList();
+            var mine = Server.Store.WorkOrders.Where(w => !w.Deleted && facilities.Contains(w.FacilityId) && w.AssignedToId == maria.Id).ToList();
+            Assert.Equal(mine.Count, Phone.Rows("WorkOrderTableView").Count);
+            Assert.All(mine, workOrder => Assert.Contains(Phone.Rows("WorkOrderTableView"), row => row.Contains(workOrder.Title)));
+
+            Phone.SelectTab(4);
+            Phone.Action("LogoutBtn_TouchedUp");
+            Restart();
+            Assert.Equal("LoginViewController", TopName);
+
+            // Ticked and unticked again: off.
+            Phone.Action("RememberMeButton_TouchUpInside");
+            Phone.Action("RememberMeButton_TouchUpInside");
+            SignIn("maria@harbor.test", "Maria#2024");
+            Assert.NotNull(Phone.Top.TabBarController);
+            Restart();
+            Assert.Equal("LoginViewController", TopName);
+        }
+
         [Fact]
         public void A_wrong_password_and_an_inactive_user_are_refused_on_the_login_screen()
         {

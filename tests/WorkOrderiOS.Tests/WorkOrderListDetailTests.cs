@@ -214,6 +214,39 @@ namespace iOSTests
         }
 
         [Fact]
+        public void The_filter_by_priority_and_status_alone_and_with_a_facility_then_reset()
+        {
+            var closedHigh = AddWorkOrders(1, "tom@harbor.test", i => $"{TestTitle} closed high").Single();
+            closedHigh.WorkOrderPriority = 3;
+            closedHigh.WorkOrderStatus = 4;
+            try
+            {
+                SignIn("owner@harbor.test", "Owner#2024");
+                Phone.Action("AllWorkOrder_TouchedUp");
+                int all = VisibleWorkOrders("owner@harbor.test", false);
+
+                Filter("High");
+                Assert.Equal(Server.Store.WorkOrders.Count(w => !w.Deleted && w.WorkOrderPriority == 3), RowCount("WorkOrderTableView"));
+
+                Filter("Closed");
+                Assert.Equal(Server.Store.WorkOrders.Count(w => !w.Deleted && w.WorkOrderStatus == 4), RowCount("WorkOrderTableView"));
+
+                Filter("High", "Closed", "Northgate Storage");
+                var rows = Phone.Rows("WorkOrderTableView");
+                Assert.Equal(Server.Store.WorkOrders.Count(w => !w.Deleted && w.WorkOrderPriority == 3 && w.WorkOrderStatus == 4 && w.FacilityId == 1), rows.Count);
+                Assert.Contains(rows, row => row.Contains(closedHigh.Title));
+
+                Phone.Action("FilterButton_TouchedUp");
+                Phone.Action("ResetBtn_TouchUpInside");
+                Assert.Equal(Math.Min(all, 25), RowCount("WorkOrderTableView"));
+            }
+            finally
+            {
+                RemoveTestWorkOrders();
+            }
+        }
+
+        [Fact]
         public void A_row_opens_the_work_order_fetched_by_its_id_with_its_sub_tasks()
         {
             SignIn("maria@harbor.test", "Maria#2024");

@@ -254,6 +254,7 @@ namespace WorkOrder.iOS.ViewControllers
                         var profile = await AppDelegate.LoginManager.GetProfile(userProfileId.Value, CancellationTokenSource);
                         AppDelegate.SharedPreferences.TimeZoneOffSet = profile.Data?.TimeZoneOffset;
                         var needsPasswordReset = await AppDelegate.LoginManager.CheckUserNeedPasswordReset(CancellationTokenSource);
+                        AppDelegate.SharedPreferences.RememberMe = rememberMeButton.Selected && !needsPasswordReset.Data;
 
                         // Perform the segue
                         this.SafelyDispatchOnUIThread(() =>
@@ -302,6 +303,11 @@ namespace WorkOrder.iOS.ViewControllers
             }
 
             PerformSegue("ForgotPassword", this);
+        }
+
+        partial void RememberMeButton_TouchUpInside(UIButton sender)
+        {
+            sender.Selected = !sender.Selected;
         }
 
         #region [Properties]

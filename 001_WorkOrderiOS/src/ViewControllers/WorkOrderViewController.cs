@@ -8,6 +8,7 @@ using SDWebImage;
 using UIKit;
 using WorkOrder.iOS.TableSource;
 using WorkOrder.iOS.Views;
+using WorkOrder.Constants;
 using WorkOrder.Models;
 using WorkOrder.Services;
 using static WorkOrder.iOS.Views.FilterView;
@@ -36,6 +37,8 @@ namespace WorkOrder.iOS.ViewControllers
         List<int?> unit;
         List<string> assignee;
         List<string> creatorId;
+        List<AppConstants.WorkOrderStatus> status;
+        List<AppConstants.WorkOrderPriority> priority;
         string SearchKey;
 
         bool isAllWorkorderTabSelected;
@@ -241,6 +244,8 @@ namespace WorkOrder.iOS.ViewControllers
             unit = null;
             assignee = null;
             creatorId = null;
+            status = null;
+            priority = null;
         }
 
         void LoaderCancelButtonClick(object sender, EventArgs e)
@@ -300,6 +305,8 @@ namespace WorkOrder.iOS.ViewControllers
             unit = idList.UnitIdFilters;
             assignee = idList.AssigneeIdFilters;
             creatorId = idList.CreatedByIdFilters;
+            status = idList.StatusFilters;
+            priority = idList.PriorityFilters;
             var result = isAllWorkorderTabSelected
                 ? await AppDelegate.WorkOrderManager.GetWorkOrderListAssignedToAll(CreateFilterModel(listStartIndex, listPaginationLimit))
                 : await AppDelegate.WorkOrderManager.GetWorkOrderListAssignedToMe(CreateFilterModel(listStartIndex, listPaginationLimit));
@@ -568,7 +575,9 @@ namespace WorkOrder.iOS.ViewControllers
                 FacilityIds = facility ?? new List<int?>(),
                 UnitIds = unit ?? new List<int?>(),
                 AssigneeIds = assignee ?? new List<string>(),
-                CreatorIds = creatorId ?? new List<string>()
+                CreatorIds = creatorId ?? new List<string>(),
+                StatusIds = status ?? new List<AppConstants.WorkOrderStatus>(),
+                PriorityIds = priority ?? new List<AppConstants.WorkOrderPriority>()
             };
         }
 
@@ -609,7 +618,7 @@ namespace WorkOrder.iOS.ViewControllers
         {
             CheckResult(result);
             var list = result.Data ?? new WorkOrderApiModel { Data = new List<WorkOrderList>() };
-            bool isFiltered = !string.IsNullOrEmpty(SearchTextField.Text) || category?.Count > 0 || facility?.Count > 0 || unit?.Count > 0 || assignee?.Count > 0 || creatorId?.Count > 0;
+            bool isFiltered = !string.IsNullOrEmpty(SearchTextField.Text) || category?.Count > 0 || facility?.Count > 0 || unit?.Count > 0 || assignee?.Count > 0 || creatorId?.Count > 0 || status?.Count > 0 || priority?.Count > 0;
             if (isAllWorkorderTabSelected)
             {
                 workOrderAssignedToAllList = list;
