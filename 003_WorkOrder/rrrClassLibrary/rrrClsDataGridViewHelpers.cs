@@ -116,7 +116,8 @@ namespace rrrClassLibrary
       if (tFind == null)
         return;
       int iPos = tValue.IndexOf(tFind, m_bIgnoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
-      if (iPos < 0)
+      // A cell shows its first line only: a match past its first line break gets no mark.
+      if (iPos < 0 || tValue.IndexOfAny(new[] { '\r', '\n' }, 0, iPos) >= 0)
         return;
 
       e.PaintBackground(e.CellBounds, (e.State & DataGridViewElementStates.Selected) != 0);

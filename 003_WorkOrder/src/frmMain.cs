@@ -201,7 +201,9 @@ namespace WorkOrder
     {
       UpdateWOMenuItems();
       UpdateInvoiceMenuItems();
-      // Mono's ToolStrip places the buttons shown and hidden above only on a new layout.
+      // Mono gives the toolbar a new width only when the window is resized, and places the buttons
+      // shown and hidden above only on a new layout: it takes the width its buttons need here.
+      toolStrip1.Size = toolStrip1.PreferredSize;
       toolStrip1.PerformLayout();
     }
 

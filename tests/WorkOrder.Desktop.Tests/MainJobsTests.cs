@@ -157,20 +157,7 @@ namespace WorkOrder.Desktop.Tests
         app.StartOnNewDB(Invoiced);
         app.Get<TabControl>("tabControl1").SelectedTab = app.Get<TabPage>("tpInvoices");
         DataGridView dgv = app.Invoices;
-        // True if the cell is drawn with the highlighter's yellow in it.
-        Func<string, bool> marked = szColumn =>
-        {
-          using (Bitmap bmp = new Bitmap(dgv.Width, dgv.Height))
-          {
-            dgv.DrawToBitmap(bmp, new Rectangle(Point.Empty, dgv.Size));
-            Rectangle rc = dgv.GetCellDisplayRectangle(dgv.Columns[szColumn].Index, 0, false);
-            for (int x = rc.Left; x < rc.Right; x++)
-              for (int y = rc.Top; y < rc.Bottom; y++)
-                if (bmp.GetPixel(x, y).ToArgb() == Color.Yellow.ToArgb())
-                  return true;
-            return false;
-          }
-        };
+        Func<string, bool> marked = szColumn => Marked(dgv, szColumn);
         TextBox tbInv = app.Get<TextBox>("tbQuickFilterInvoices");
         tbInv.Text = "truck";
         DesktopApp.Raise(tbInv, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Enter));
@@ -185,6 +172,42 @@ namespace WorkOrder.Desktop.Tests
         DesktopApp.Exec(app.DB.m_tDBPath, "INSERT INTO tblInvoices (InvoiceNo, InvoiceDate, ShippedVia) VALUES ('20260009', '2026-04-01 00:00:00', 'Truck')");
         app.Click("refreshToolStripMenuItem");
         Assert.False(marked("ShippedVia"));
+      });
+    }
+
+    /// <summary>True if the first row's cell is drawn with the highlighter's yellow in it.</summary>
+    private static bool Marked(DataGridView dgv, string szColumn)
+    {
+      using (Bitmap bmp = new Bitmap(dgv.Width, dgv.Height))
+      {
+        dgv.DrawToBitmap(bmp, new Rectangle(Point.Empty, dgv.Size));
+        Rectangle rc = dgv.GetCellDisplayRectangle(dgv.Columns[szColumn].Index, 0, false);
+        for (int x = rc.Left; x < rc.Right; x++)
+          for (int y = rc.Top; y < rc.Bottom; y++)
+            if (bmp.GetPixel(x, y).ToArgb() == Color.Yellow.ToArgb())
+              return true;
+        return false;
+      }
+    }
+
+    [Fact]
+    public void InvoiceQuickFilter_MarksNoMatchPastTheFirstLineOfACell()
+    {
+      DesktopApp.Run(app =>
+      {
+        app.StartOnNewDB("INSERT INTO tblInvoices (InvoiceNo, InvoiceDate, SoldTo) VALUES ('20260007', '2026-02-01 00:00:00', 'Acme Ltd' || char(13, 10) || 'Timmins ON')");
+        app.Get<TabControl>("tabControl1").SelectedTab = app.Get<TabPage>("tpInvoices");
+        TextBox tbInv = app.Get<TextBox>("tbQuickFilterInvoices");
+        tbInv.Text = "Timmins";
+        DesktopApp.Raise(tbInv, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Enter));
+
+        // The cell shows only its first line: the match on the second gets no mark beside it.
+        Assert.Equal(new[] { "20260007" }, DesktopApp.Column(app.Invoices, "InvoiceNumber"));
+        Assert.False(Marked(app.Invoices, "SoldTo"));
+
+        tbInv.Text = "Acme";
+        DesktopApp.Raise(tbInv, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Enter));
+        Assert.True(Marked(app.Invoices, "SoldTo"));
       });
     }
 
@@ -348,6 +371,30 @@ namespace WorkOrder.Desktop.Tests
               Assert.True(aShown.Last().Bounds.Right <= ts.Width);
             }
         }
+      });
+    }
+
+    [Fact]
+    public void Toolbar_WidenedOnTheInvoicesTab_ShowsEachWorkOrderButtonAfterTheSwitchBack()
+    {
+      DesktopApp.Run(app =>
+      {
+        app.StartOnNewDB(Invoiced);
+        TabControl tc = app.Get<TabControl>("tabControl1");
+        ToolStrip ts = app.Get<ToolStrip>("toolStrip1");
+        ToolStripPanel tp = app.Get<ToolStripContainer>("toolStripContainer1").TopToolStripPanel;
+        tc.SelectedTab = app.Get<TabPage>("tpInvoices");
+        DesktopApp.Pump(100);
+        int iWidth = app.Main.ClientSize.Width;
+        app.Main.Width = 1690;
+        DesktopApp.WaitFor(() => app.Main.ClientSize.Width != iWidth && tp.Width == app.Main.ClientSize.Width, "the toolbar's panel to take the new width");
+        tc.SelectedTab = app.Get<TabPage>("tpWorkOrders");
+        DesktopApp.Pump(100);
+
+        // None is left in the overflow, and the toolbar row stays inside the window.
+        foreach (string szButton in new[] { "toolStripAddWorkOrder", "toolStripEditWorkOrder", "toolStripDeleteWorkOrder", "toolStripCopyWorkOrder", "toolStripChangeWorkOrderStatus" })
+          Assert.True(app.Get<ToolStripItem>(szButton).Placement == ToolStripItemPlacement.Main, szButton + " is in the overflow");
+        Assert.True(ts.Right <= app.Main.ClientSize.Width);
       });
     }
 
