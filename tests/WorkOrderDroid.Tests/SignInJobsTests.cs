@@ -164,6 +164,35 @@ namespace DroidTests
             Assert.IsType<WorkOrderActivity>(Device.CurrentActivity);
         }
 
+        /// <summary>Try again while the server is still stopped keeps the error view, on sign-in and on the forgotten password, until the server answers.</summary>
+        [Fact]
+        public async Task Try_again_while_the_server_is_still_stopped_keeps_something_went_wrong()
+        {
+            Start();
+            await Server.StopAsync();
+            try
+            {
+                SignIn("tom@harbor.test", "Tomtom#2024");
+                Device.Tap("tryAgainButton");
+                Device.Tap("tryAgainButton");
+                Assert.True(Shown("somethingWentWrongIncludedLayout"));
+
+                Device.Tap("forgotPasswordButton");
+                Device.Type("editTextEmailRecoveryScreen", "tom@harbor.test");
+                Device.Tap("forgotPasswordSubmitButton");
+                Device.Tap("tryAgainButton");
+                Device.Tap("tryAgainButton");
+                Assert.True(Shown("somethingWentWrongIncludedLayout"));
+            }
+            finally
+            {
+                await Server.StartAsync();
+            }
+            Device.Tap("tryAgainButton");
+            Assert.IsType<RecoveryConfirmationActivity>(Device.CurrentActivity);
+            Assert.Equal("tom@harbor.test", Server.Store.Outbox.Single().To);
+        }
+
         [Fact]
         public void Back_on_the_work_order_screen_asks_before_leaving()
         {

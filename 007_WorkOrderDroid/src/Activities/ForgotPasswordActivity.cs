@@ -79,13 +79,13 @@ namespace WorkOrder.Droid.Activities
         }
 
         /// <summary>
-        /// The overlay is hidden only after the retry finishes; if that retry fails again,
-        /// ForgotPasswordAsync has already set it Visible and this line hides it anyway.
+        /// The overlay is hidden before the retry; if that retry fails again,
+        /// ForgotPasswordAsync sets it Visible again.
         /// </summary>
         private async void SomethingWentWrongTryAgainButton_Click(object sender, EventArgs e)
         {
-            await ForgotPasswordAsync();
             SomethingWentWrongIncludedLayout.Visibility = ViewStates.Gone;
+            await ForgotPasswordAsync();
         }
 
         private async void NoInternetTryAgainButton_Click(object sender, EventArgs e)

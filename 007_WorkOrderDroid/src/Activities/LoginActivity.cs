@@ -88,15 +88,14 @@ namespace WorkOrder.Droid.Activities
         }
 
         /// <summary>
-        /// The overlay is hidden after the retry; a repeat failure sets it Visible inside
-        /// LoginAsync, but this line can still run and hide it afterwards, since the result is
-        /// posted to the UI thread.
+        /// The overlay is hidden before the retry; a repeat failure sets it Visible again inside
+        /// LoginAsync.
         /// </summary>
         private async void SomethingWentWrongTryAgainButton_Click(object sender, EventArgs e)
         {
             IsBusy = true;
-            await LoginAsync();
             SomethingWentWrongIncludedLayout.Visibility = ViewStates.Gone;
+            await LoginAsync();
         }
 
         /// <summary>
