@@ -2388,7 +2388,7 @@ new KeyValuePair<int, string>(3, "High")
             }
 
             AddWorkOrderAssigneesList selectAssignee;
-            if (spnAssignTo.SelectedItemPosition != -1)
+            if (spnAssignTo.SelectedItemPosition != -1 && ResponseForAssignee[spnAssignTo.SelectedItemPosition].Id != "-1")
                 selectAssignee = ResponseForAssignee[spnAssignTo.SelectedItemPosition];
             else
             {
