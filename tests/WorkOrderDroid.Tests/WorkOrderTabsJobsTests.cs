@@ -369,6 +369,29 @@ namespace DroidTests
         }
 
         [Fact]
+        public void The_menu_shows_the_name_saved_in_the_own_profile()
+        {
+            var tom = Server.Store.Users.Single(u => u.Id == Tom);
+            SignInAs("tom@harbor.test", "Tomtom#2024");
+            Device.Tap("linearLayout_menu");
+            Device.Tap("linearLayout_profile");
+            Device.Type("editTextProfileFirstName", "Thomas");
+            try
+            {
+                Device.Tap("buttonSaveProfile");
+                Assert.Equal("Thomas", tom.FirstName);
+            }
+            finally
+            {
+                tom.FirstName = "Tom";
+            }
+            Device.Back();
+            Device.Tap("linearLayout_workorder");
+            Device.Tap("linearLayout_menu");
+            Assert.Equal("Thomas Baker", Device.Find<TextView>("textViewMenuUserName").Text);
+        }
+
+        [Fact]
         public void A_tab_offline_shows_no_internet_and_try_again_reloads_it_once_online()
         {
             SignInAs("tom@harbor.test", "Tomtom#2024");

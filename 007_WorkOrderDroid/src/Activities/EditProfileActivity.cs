@@ -18,7 +18,7 @@ namespace WorkOrder.Droid.Activities
     /// <summary>
     /// A user's profile (extra ProfileId). The signed-in user's own can be edited: name, phone and
     /// time zone; the time zone saved becomes SharedPreferences.Timezone, which every list uses to
-    /// show its times.
+    /// show its times, and the name SharedPreferences.CreatorName, which the menu tab shows.
     /// </summary>
     [Activity(Label = "EditProfileActivity", Theme = "@style/AppTheme.NoActionBar", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
     public class EditProfileActivity : BaseActivity
@@ -160,6 +160,7 @@ namespace WorkOrder.Droid.Activities
             }
             ShowProfile(response.Data);
             SharedPreferences.Timezone = response.Data.TimeZoneOffset;
+            SharedPreferences.CreatorName = response.Data.FirstName + " " + response.Data.LastName;
             ShowToast("Profile updated", ToastLength.Short);
         }
 
