@@ -392,6 +392,18 @@ namespace DroidTests
         }
 
         [Fact]
+        public void A_tap_on_a_vendor_types_radio_button_picks_the_type_as_a_tap_on_its_row_does()
+        {
+            SignInAs("owner@harbor.test", "Owner#2024");
+            Device.Tap("linearLayout_directory");
+            Device.TapMenu("action_filter");
+            Device.Tap("appCompatRadioButton", "VendorTypeRadioButtonList", 1);
+            Device.Tap("apply_filters_button");
+            Assert.Null(Device.Dialog);
+            Assert.Equal(new[] { "Bright Electric" }, Texts("textViewDirectoryName", "DirectoryList"));
+        }
+
+        [Fact]
         public void A_tab_offline_shows_no_internet_and_try_again_reloads_it_once_online()
         {
             SignInAs("tom@harbor.test", "Tomtom#2024");

@@ -162,11 +162,30 @@ namespace Android.Views
         {
         }
 
-        /// <summary>A finger down and up, as the device's tap gives it: touch handlers first, then the click; a disabled view takes none.</summary>
+        /// <summary>
+        /// A finger down and up, as the device's tap gives it: touch handlers first, then the click; a disabled view takes none.
+        /// A view that is neither clickable nor focusable and has no handlers leaves the tap to its parent (in a list, the row's item click).
+        /// </summary>
         internal void Tap()
         {
             if (!Enabled)
             {
+                return;
+            }
+            if (!Clickable && !Focusable && !HasOnClickListeners && !HasTouchHandlers && Parent is View parent)
+            {
+                if (parent is Android.Widget.ExpandableListView expandable)
+                {
+                    expandable.TapExpandableRow(expandable.IndexOfChild(this));
+                }
+                else if (parent is Android.Widget.ListView list)
+                {
+                    list.TapRow(list.IndexOfChild(this));
+                }
+                else
+                {
+                    parent.Tap();
+                }
                 return;
             }
             bool handled = false;

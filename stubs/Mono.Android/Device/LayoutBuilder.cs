@@ -77,7 +77,7 @@ namespace DroidDevice
             return view;
         }
 
-        /// <summary>The attributes the stand-in keeps: id, text, hint, visibility, checked, enabled, tag, src.</summary>
+        /// <summary>The attributes the stand-in keeps: id, text, hint, visibility, checked, enabled, clickable, focusable, tag, src.</summary>
         static void Apply(View view, XElement element)
         {
             string id = (string)element.Attribute(android + "id");
@@ -94,6 +94,16 @@ namespace DroidDevice
             if (enabled != null)
             {
                 view.Enabled = enabled != "false";
+            }
+            string clickable = (string)element.Attribute(android + "clickable");
+            if (clickable != null)
+            {
+                view.Clickable = clickable != "false";
+            }
+            string focusable = (string)element.Attribute(android + "focusable");
+            if (focusable != null)
+            {
+                view.Focusable = focusable != "false";
             }
             string tag = (string)element.Attribute(android + "tag");
             if (tag != null)
