@@ -12,7 +12,8 @@ namespace DroidDevice
     public static class Program
     {
         const string Help = @"commands (ids are the names in the app's Resource.Id; rows count from 0):
-  tap <id> [in <list> <row>]        tap a view (in a list's row)
+  tap <id> [in <list> <row>]        tap a view (in a list's row);  tap <text...>: the shown view
+                                    with that text, when no id matches (a day of the month: tap 15)
   type <id> <text...>               replace a field's text
   check <id> on|off [in <list> <row>]
   pick <id> <n>                     choose a spinner's item;  pick <n>: in the open spinner list
@@ -94,7 +95,7 @@ namespace DroidDevice
             switch (words[0])
             {
                 case "tap":
-                    Device.Tap(Word(words, 1), listId, row);
+                    Device.Tap(Word(words, 1) + (listId == null ? string.Concat(words[2..].Select(word => " " + word)) : ""), listId, row);
                     break;
                 case "type":
                     Device.Type(Word(words, 1), line.Substring(line.IndexOf(words[1]) + words[1].Length).Trim());

@@ -120,8 +120,8 @@ namespace DroidDevice
             MainLoop.WaitIdle(IdleTimeout, timers);
         }
 
-        /// <summary>Taps a shown view by its id name; with a list and a row, the view inside that row.</summary>
-        public static void Tap(string id, string listId = null, int row = -1) => Act(() => FindShown(id, listId, row).Tap());
+        /// <summary>Taps a shown view by its id name, or by its text when no id matches; with a list and a row, the view inside that row.</summary>
+        public static void Tap(string id, string listId = null, int row = -1) => Act(() => FindShown(id, listId, row, true).Tap());
 
         public static void Type(string id, string text, string listId = null, int row = -1) => Act(() =>
         {
@@ -368,8 +368,8 @@ namespace DroidDevice
             return inMenus.Concat(ScreenPrinter.ShownViews(activity.ContentView).OfType<SearchView>());
         }
 
-        /// <summary>The first shown view with that id name: in the open dialog if there is one, else on the activity's screen; or inside a list's row.</summary>
-        static View FindShown(string id, string listId, int row)
+        /// <summary>The first shown view with that id name (or, byText, with that text when no id matches): in the open dialog if there is one, else on the activity's screen; or inside a list's row.</summary>
+        static View FindShown(string id, string listId, int row, bool byText = false)
         {
             View root = TopDialog != null ? TopDialog.ContentView : Top().ContentView;
             if (listId != null)
@@ -378,7 +378,9 @@ namespace DroidDevice
                 list.Layout();
                 root = list.GetChildAt(row) ?? throw new DeviceException(listId + " has no row " + row);
             }
-            return ScreenPrinter.ShownViews(root).FirstOrDefault(view => AppResources.NameOf("id", view.Id) == id) ?? throw new DeviceException("No view " + id + " is shown.");
+            return ScreenPrinter.ShownViews(root).FirstOrDefault(view => AppResources.NameOf("id", view.Id) == id)
+                ?? (byText ? ScreenPrinter.ShownViews(root).FirstOrDefault(view => view is TextView text && text.Text == id) : null)
+                ?? throw new DeviceException("No view " + id + " is shown.");
         }
     }
 }
