@@ -369,6 +369,41 @@ namespace DroidTests
         }
 
         [Fact]
+        public void The_menu_shows_the_name_saved_in_the_own_profile()
+        {
+            var tom = Server.Store.Users.Single(u => u.Id == Tom);
+            SignInAs("tom@harbor.test", "Tomtom#2024");
+            Device.Tap("linearLayout_menu");
+            Device.Tap("linearLayout_profile");
+            Device.Type("editTextProfileFirstName", "Thomas");
+            try
+            {
+                Device.Tap("buttonSaveProfile");
+                Assert.Equal("Thomas", tom.FirstName);
+            }
+            finally
+            {
+                tom.FirstName = "Tom";
+            }
+            Device.Back();
+            Device.Tap("linearLayout_workorder");
+            Device.Tap("linearLayout_menu");
+            Assert.Equal("Thomas Baker", Device.Find<TextView>("textViewMenuUserName").Text);
+        }
+
+        [Fact]
+        public void A_tap_on_a_vendor_types_radio_button_picks_the_type_as_a_tap_on_its_row_does()
+        {
+            SignInAs("owner@harbor.test", "Owner#2024");
+            Device.Tap("linearLayout_directory");
+            Device.TapMenu("action_filter");
+            Device.Tap("appCompatRadioButton", "VendorTypeRadioButtonList", 1);
+            Device.Tap("apply_filters_button");
+            Assert.Null(Device.Dialog);
+            Assert.Equal(new[] { "Bright Electric" }, Texts("textViewDirectoryName", "DirectoryList"));
+        }
+
+        [Fact]
         public void A_tab_offline_shows_no_internet_and_try_again_reloads_it_once_online()
         {
             SignInAs("tom@harbor.test", "Tomtom#2024");
