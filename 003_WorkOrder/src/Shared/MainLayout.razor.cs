@@ -312,7 +312,10 @@ namespace WorkOrder.Shared
                         var url = new Uri(NavMan.Uri);
                         var returnURl = "/Trans";
 
-                        await SessionStorageSer.SetItem<string>("ReturnUrl", url.AbsolutePath);
+                        // A refresh that comes while an earlier one is still on "/Trans" keeps the
+                        // ReturnUrl that one saved.
+                        if (url.AbsolutePath != returnURl)
+                            await SessionStorageSer.SetItem<string>("ReturnUrl", url.AbsolutePath);
                         NavMan.NavigateTo(returnURl);
                         break;
                     }
@@ -376,13 +379,8 @@ namespace WorkOrder.Shared
         /// </summary>
         private async Task Disconnect()
         {
-            await SessionStorageSer.SetItem("IsConnected", false);
-            await SessionStorageSer.SetItem<string>("Com", "");
-            SpecListening.C3_Table["C3_BasicInfo_PTTID"] = "";
-            var temp_basicInfo = new C3_BasicInfo();
-            ((ConcurrentDictionary<string, object>)SpecListening.C3_Table2).AddOrUpdate("C3_BasicInfo", temp_basicInfo, (key, oldValue) => temp_basicInfo);
-            var temp_fixedInfo = new C3_FixedInfo();
-            ((ConcurrentDictionary<string, object>)SpecListening.C3_Table2).AddOrUpdate("C3_FixedInfo", temp_fixedInfo, (key, oldValue) => temp_fixedInfo);
+            // The heartbeat is stopped first: a pass under way still finds the port connected, so
+            // it neither reports it missing nor disconnects a second time.
             // Any failure while stopping the heartbeat is swallowed, so Disconnect still
             // completes. In that case C3_HeartBeatData keeps its previous value, because the
             // assignment runs only after a successful stop.
@@ -392,6 +390,13 @@ namespace WorkOrder.Shared
                 SpecListening.C3_Table["C3_HeartBeatData"] = false;
             }
             catch (Exception) { }
+            await SessionStorageSer.SetItem("IsConnected", false);
+            await SessionStorageSer.SetItem<string>("Com", "");
+            SpecListening.C3_Table["C3_BasicInfo_PTTID"] = "";
+            var temp_basicInfo = new C3_BasicInfo();
+            ((ConcurrentDictionary<string, object>)SpecListening.C3_Table2).AddOrUpdate("C3_BasicInfo", temp_basicInfo, (key, oldValue) => temp_basicInfo);
+            var temp_fixedInfo = new C3_FixedInfo();
+            ((ConcurrentDictionary<string, object>)SpecListening.C3_Table2).AddOrUpdate("C3_FixedInfo", temp_fixedInfo, (key, oldValue) => temp_fixedInfo);
         }
         /// <summary>
         /// Only persists the logout; the in-memory IsLoginSuccess flag is set by the caller.
