@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Reactive.Linq;
 using AngleSharp.Dom;
@@ -23,19 +24,22 @@ namespace WorkOrder.Web.Tests;
 /// </summary>
 public class BrowserStorage : IJSRuntime
 {
-    public Dictionary<string, string> Session { get; } = new();
-    public Dictionary<string, string> Local { get; } = new();
+    public ConcurrentDictionary<string, string> Session { get; } = new();
+    public ConcurrentDictionary<string, string> Local { get; } = new();
     public Func<Action, Task> Dispatch { get; set; }
     /// <summary>Set when the page is closed: calls fail, as over a lost connection.</summary>
     public bool Closed { get; set; }
     /// <summary>The keyboard shortcut handlers the page was given (hotKeys2.add).</summary>
     public List<object> HotKeys { get; } = new();
+    /// <summary>Told of each call as it is made (its identifier and key); the answer comes after the task it gives.</summary>
+    public Func<string, object, Task> Calling { get; set; }
 
     public ValueTask<TValue> InvokeAsync<TValue>(string identifier, object[] args) => InvokeAsync<TValue>(identifier, default, args);
 
     /// <summary>Answers after a turn, as the browser's answer comes back over the connection.</summary>
     public async ValueTask<TValue> InvokeAsync<TValue>(string identifier, CancellationToken cancellationToken, object[] args)
     {
+        if (Calling != null) await Calling(identifier, args.FirstOrDefault());
         await Task.Yield();
         if (Closed) throw new JSDisconnectedException("The page is closed.");
         if (identifier == "hotKeys2.add") HotKeys.Add(args[0]);
@@ -50,7 +54,7 @@ public class BrowserStorage : IJSRuntime
         var key = (string)args[0];
         if (identifier.EndsWith(".getItem")) return (TValue)(object)store.GetValueOrDefault(key);
         if (identifier.EndsWith(".setItem")) store[key] = (string)args[1];
-        else store.Remove(key);
+        else store.TryRemove(key, out _);
         return default;
     }
 }
@@ -128,7 +132,19 @@ public abstract class AppTest : IDisposable
     /// <summary>A key's text in the language the program shows now.</summary>
     protected string T(string key) => Get<I18n>().T(key);
 
-    protected void Start() => Cut = Ctx.Render<App>();
+    /// <summary>The refreshes of the page so far: each goes to /Trans and back.</summary>
+    protected int Refreshes;
+
+    protected void Start()
+    {
+        Nav.LocationChanged += (sender, e) => { if (e.Location.EndsWith("/Trans")) Interlocked.Increment(ref Refreshes); };
+        Cut = Ctx.Render<App>();
+    }
+
+    /// <summary>Waits until the page has been refreshed since that count and is device info again, as
+    /// the layout leaves it after a login, a connect or a disconnect.</summary>
+    protected void WaitForRefresh(int before) =>
+        Cut.WaitForAssertion(() => Assert.True(Refreshes > before && Nav.Uri.EndsWith("/C3/Info")), TimeSpan.FromSeconds(20));
 
     /// <summary>Starts the program and logs in with the app password.</summary>
     protected void Login(string password = "12345678")
@@ -137,7 +153,7 @@ public abstract class AppTest : IDisposable
         Cut.WaitForElement(".mx-modal input").Input(password);
         Click(".mx-modal button", "OK");
         if (password == "12345678")
-            Cut.WaitForAssertion(() => Assert.EndsWith("/C3/Info", Nav.Uri));
+            WaitForRefresh(0);
     }
 
     /// <summary>
@@ -166,8 +182,10 @@ public abstract class AppTest : IDisposable
         });
         Click(".mx-menu-content .mx-list-item", "Connect");
         Cut.WaitForElement(".mx-modal select").Change(link.Port);
+        var before = Refreshes;
         Click(".mx-modal button", "OK");
         Cut.WaitForAssertion(() => Assert.Contains(T("ConnectSuccess"), Snackbars()), TimeSpan.FromSeconds(20));
+        WaitForRefresh(before);
     }
 
     /// <summary>Disconnects through the toolbar, as a user ends a session with the device.</summary>

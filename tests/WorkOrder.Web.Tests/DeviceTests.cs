@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using MiniExcelLibs;
 using Mxl.Web.Services;
 using WorkOrder.Model.VM;
@@ -169,6 +170,36 @@ public class DeviceTests : AppTest
         });
         Disconnect();
         Thread.Sleep(5000);
+        Assert.Equal(1, disconnects);
+        Assert.DoesNotContain(T("端口未连接"), Snackbars());
+    }
+
+    [Fact]
+    public void A_disconnect_while_a_heartbeat_pass_reads_the_connection_disconnects_once()
+    {
+        using var link = new RadioLink(Dir);
+        Login();
+        Connect(link);
+        // The heartbeat's reads of the session come back slowly, as over a slow connection; its
+        // second pass from here is under way when the user disconnects.
+        using var passes = new SemaphoreSlim(0);
+        Browser.Calling = (call, key) =>
+        {
+            if (!new StackTrace().ToString().Contains("HeartBagSendCode")) return Task.CompletedTask;
+            if ((string)key == "IsConnected") passes.Release();
+            return Task.Delay(1000);
+        };
+        Assert.True(passes.Wait(TimeSpan.FromSeconds(10)) && passes.Wait(TimeSpan.FromSeconds(10)));
+        var disconnects = 0;
+        Get<IDispatchService<VMMsgData>>().Subscribe(e =>
+        {
+            if (e.Entry.MsgType == MsgType.DisconnectDevice) Interlocked.Increment(ref disconnects);
+            return Task.CompletedTask;
+        });
+        var before = Refreshes;
+        Menu("ConnDevice", "Disconnect");
+        // The layout refreshes the page once the heartbeat has stopped.
+        WaitForRefresh(before);
         Assert.Equal(1, disconnects);
         Assert.DoesNotContain(T("端口未连接"), Snackbars());
     }

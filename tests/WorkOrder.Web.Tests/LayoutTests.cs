@@ -1,5 +1,7 @@
 using System.Diagnostics;
 using System.Globalization;
+using System.Net;
+using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Reactive;
 using System.Text;
@@ -104,6 +106,28 @@ public class LayoutTests : AppTest
     }
 
     [Fact]
+    public void A_language_switch_as_the_login_refreshes_the_page_ends_on_device_info_in_that_language()
+    {
+        Start();
+        Cut.WaitForElement(".mx-modal input").Input("12345678");
+        Click(".mx-toolbar button", "Language");
+        // The language is picked as the login's refresh, on /Trans, reads the page to go back to.
+        var picked = false;
+        Browser.Calling = (call, key) =>
+        {
+            if (call == "sessionStorage.getItem" && (string)key == "ReturnUrl" && !picked)
+            {
+                picked = true;
+                Cut.FindAll(".mx-menu-content .mx-list-item").First(i => i.TextContent.Trim() == new CultureInfo("zh-CN").NativeName).Click();
+            }
+            return Task.CompletedTask;
+        };
+        Click(".mx-modal button", "OK");
+        Cut.WaitForAssertion(() => Assert.Equal((2, "/C3/Info"), (Refreshes, new Uri(Nav.Uri).AbsolutePath)));
+        Cut.WaitForAssertion(() => Assert.Contains(Cut.FindAll(".mx-toolbar button"), e => e.TextContent.Trim() == "操作"));
+    }
+
+    [Fact]
     public void Language_switch_shows_the_tree_and_the_toolbar_in_that_language()
     {
         Login();
@@ -193,11 +217,15 @@ public class LayoutTests : AppTest
         // The program's name, which the test host would otherwise give the host.
         Environment.SetEnvironmentVariable("ASPNETCORE_APPLICATIONNAME", "WorkOrder.Web");
         var window = new MainWindowViewModel();
-        var app = Program.Build("http://127.0.0.1:5189", window);
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        var app = Program.Build($"http://127.0.0.1:{port}", window);
         await app.StartAsync();
         // A page open in the browser keeps its connection.
         using var page = new ClientWebSocket();
-        await page.ConnectAsync(new Uri("ws://127.0.0.1:5189/_blazor"), CancellationToken.None);
+        await page.ConnectAsync(new Uri($"ws://127.0.0.1:{port}/_blazor"), CancellationToken.None);
         await page.SendAsync(Encoding.UTF8.GetBytes("{\"protocol\":\"blazorpack\",\"version\":1}\u001e"), WebSocketMessageType.Text, true, CancellationToken.None);
         var watch = Stopwatch.StartNew();
         // Operation > Exit runs on the page's own thread.
@@ -225,12 +253,11 @@ public class LayoutTests : AppTest
         Login();
         Connect(link);
         Assert.Contains(link.Port, Browser.Local["UserRecentDevice"]);
+        var before = Refreshes;
         Disconnect();
-        // Disconnecting returns to the device info page; then the home page.
-        Cut.WaitForAssertion(() =>
-        {
-            Cut.InvokeAsync(() => Nav.NavigateTo("/"));
-            Assert.Contains(Cut.FindAll(".mx-banner button"), b => b.TextContent == "C3 " + link.Port);
-        });
+        // Disconnecting returns to the device info page and refreshes it; then the home page.
+        WaitForRefresh(before);
+        Cut.InvokeAsync(() => Nav.NavigateTo("/"));
+        Cut.WaitForAssertion(() => Assert.Contains(Cut.FindAll(".mx-banner button"), b => b.TextContent == "C3 " + link.Port));
     }
 }
