@@ -119,6 +119,9 @@ public class TaskTests : AppTest
             Cut.WaitForAssertion(() => Assert.True(File.Exists(port)));
             Click("button", "发布任务");
             Cut.WaitForAssertion(() => Assert.Equal(today + "0008", Task("Patrol").SerialNumber));
+            // With no device to answer, the publish gives up and marks the task interrupted; until
+            // then its thread holds the port state the next tests use.
+            Cut.WaitForAssertion(() => Assert.Equal(TaskProgressEnum.中断, Task("Patrol").TaskProjgress), TimeSpan.FromSeconds(40));
         }
         finally
         {
@@ -136,13 +139,20 @@ public class TaskTests : AppTest
         Login();
         Connect(link);
         lock (link.Log) link.Log.Clear();
-        link.Radio.SendReport(99, 2);
+        // The program reads a heartbeat reply and a report that come close together as one frame:
+        // the device reports just after the program has taken a heartbeat reply.
+        void Report(uint serial, byte status)
+        {
+            SpinWait.SpinUntil(() => SpecListening.C3_Table["C3_HeartBeatData"] is true, 5000);
+            link.Radio.SendReport(serial, status);
+        }
+        Report(99, 2);
         Thread.Sleep(3000);
         lock (link.Log) Assert.DoesNotContain(link.Log, l => l.Contains("ignored, bad checksum: 42445450") || l.Contains("acknowledged"));
         // Sent again if lost, as the device does when no answer comes.
         for (int i = 0; i < 3 && link.Radio.LastAckedReport != 2612130002; i++)
         {
-            link.Radio.SendReport(2612130002, 3);
+            Report(2612130002, 3);
             SpinWait.SpinUntil(() => link.Radio.LastAckedReport == 2612130002, 5000);
         }
         Assert.Equal(2612130002u, link.Radio.LastAckedReport);
