@@ -214,7 +214,12 @@ public class DeviceFrameTests
     {
         string report = PtyDevice.Bdtp(0x06, "000101" + "0104" + SerialHex("2612130001") + "020104");
         var bad = report.Substring(0, 40) + "AA" + report.Substring(42);
+        var read = new ReadLog();
+        Serilog.Log.Logger = new Serilog.LoggerConfiguration().WriteTo.Sink(read).CreateLogger();
         dev.Send(bad);
+        // The program takes each read as one frame: the good report is sent only once the bad one is read.
+        Assert.True(SpinWait.SpinUntil(() => read.Has("接收数据" + DataConvertUtil.HexStrTobyte(bad).ByteToHexStr()), 8000), "the bad frame was not read");
+        Serilog.Log.CloseAndFlush();
         Thread.Sleep(500);
         Assert.Empty(progress);
 
@@ -222,5 +227,21 @@ public class DeviceFrameTests
         WaitFor("ReturnStatus");
         var result = (C3_TaskMgt)SpecListening.C3_Table["C3_TaskMgtDisposeData"];
         Assert.Equal(("2612130001", TaskProgressEnum.Completed, 4), (result.SerialNumber, result.TaskProjgress.Value, result.TaskType));
+    }
+
+    /// <summary>The lines the program logs, to see what it has read from the line.</summary>
+    private sealed class ReadLog : Serilog.Core.ILogEventSink
+    {
+        private readonly List<string> lines = new();
+
+        public void Emit(Serilog.Events.LogEvent logEvent)
+        {
+            lock (lines) lines.Add(logEvent.RenderMessage());
+        }
+
+        public bool Has(string line)
+        {
+            lock (lines) return lines.Contains(line);
+        }
     }
 }
