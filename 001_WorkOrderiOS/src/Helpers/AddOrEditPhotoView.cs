@@ -25,11 +25,11 @@ namespace WorkOrder.iOS.Helpers
             {
                 subView.RemoveFromSuperview();
             }
-            UIView canvasView = new UIView(containerView.Frame);
+            UIView canvasView = new UIView(containerView.Bounds);
             containerView.AddSubview(canvasView);
 
             // This is added after the canvas, so it sits above it.
-            DStarProtectorBorderView dStarProtectorView = new DStarProtectorBorderView(containerView.Frame);
+            DStarProtectorBorderView dStarProtectorView = new DStarProtectorBorderView(containerView.Bounds);
             containerView.AddSubview(dStarProtectorView);
 
 
