@@ -71,23 +71,23 @@ namespace WorkOrder.iOS.Helpers
             (backView.Layer).CornerRadius = CGSize.Empty.Height * 2;
             backView.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
 
-            whiteView = new UIView(new CGRect(centerX - 60, centerY - 75, 120, 105));
+            whiteView = new UIView(new CGRect(0, 0, 120, 105));
             whiteView.BackgroundColor = UIColor.FromRGBA(0, 0, 0, 0.2f);
             (whiteView.Layer).CornerRadius = CGSize.Empty.Height * 2;
             whiteView.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
 
             // A 0.5-point divider at the bottom edge of the 105-high inner view.
-            middleLine = new UIView(new CGRect(centerX - 60, centerY - 75 + 105, 120, 0.5f));
+            middleLine = new UIView(new CGRect(0, 105, 120, 0.5f));
             middleLine.BackgroundColor = Colors.BlueButtonColor;
             middleLine.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
 
-            activitySpinner = new UIActivityIndicatorView(new CGRect(centerX - 19, centerY - 60, 38, 38));
+            activitySpinner = new UIActivityIndicatorView(new CGRect(60 - 19, 15, 38, 38));
             activitySpinner.HidesWhenStopped = true;
             activitySpinner.ActivityIndicatorViewStyle = UIActivityIndicatorViewStyle.WhiteLarge;
             activitySpinner.AutoresizingMask = UIViewAutoresizing.FlexibleMargins;
             activitySpinner.StartAnimating();
 
-            loadingLabel = new UILabel(new CGRect(centerX - 100, centerY + 10, 200, 35));
+            loadingLabel = new UILabel(new CGRect(60 - 100, 85, 200, 35));
             loadingLabel.TextColor = UIColor.White;
             loadingLabel.BackgroundColor = UIColor.Clear;
             loadingLabel.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
@@ -96,12 +96,12 @@ namespace WorkOrder.iOS.Helpers
             loadingLabel.TextAlignment = UITextAlignment.Center;
             loadingLabel.SizeToFit();
             // Centred under the spinner, shifted right by 5 points.
-            loadingLabel.Frame = new CGRect(centerX - loadingLabel.Frame.Width / 2 + 5, centerY + 10, loadingLabel.Frame.Width, loadingLabel.Frame.Height);
+            loadingLabel.Frame = new CGRect(60 - loadingLabel.Frame.Width / 2 + 5, 85, loadingLabel.Frame.Width, loadingLabel.Frame.Height);
 
             cancelButton = new UIButton(UIButtonType.System);
-            // The button lies at centreY + 75, which is the bottom edge of backView, so it sits
-            // outside the 150-high box.
-            cancelButton.Frame = new CGRect(centerX - 100, centerY + 75, 200, 37);
+            // The button lies at y 150, which is the bottom edge of backView, so it sits outside
+            // the 150-high box.
+            cancelButton.Frame = new CGRect(60 - 100, 150, 200, 37);
             cancelButton.Layer.CornerRadius = 5;
             cancelButton.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
             cancelButton.SetTitle(Resources.Strings.Cancel, UIControlState.Normal);
