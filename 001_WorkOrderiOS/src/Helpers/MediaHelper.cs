@@ -17,6 +17,7 @@ namespace WorkOrder.iOS.Helpers
             // image.
             imageView.SetImage(new Foundation.NSUrl(url), null, SDWebImageOptions.HighPriority, completionHandler: (image, error, cacheType, imageUrl) =>
             {
+                completionHandler?.Invoke(image, EventArgs.Empty);
             });
         }
     }

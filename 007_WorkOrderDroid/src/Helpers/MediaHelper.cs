@@ -78,7 +78,7 @@ namespace WorkOrder.Droid.Helpers
                 Picasso.With(imageView.Context).Load(path)
                     .Placeholder(placeholder)
                     .Error(error)
-                    .Resize(height, width).MemoryPolicy(MemoryPolicy.NoCache, MemoryPolicy.NoStore)
+                    .Resize(width, height).MemoryPolicy(MemoryPolicy.NoCache, MemoryPolicy.NoStore)
                     .Tag(imageView.Context)
                     .Into(imageView);
             else
@@ -96,7 +96,7 @@ namespace WorkOrder.Droid.Helpers
                 Picasso.With(imageView.Context).Load(Uri.Parse(path.ToString()))
                     .Placeholder(placeholder)
                     .Error(error)
-                    .Resize(height, width).Transform(new CircleTransform())
+                    .Resize(width, height).Transform(new CircleTransform())
                     .Tag(imageView.Context)
                     .Into(imageView);
             else
@@ -134,7 +134,7 @@ namespace WorkOrder.Droid.Helpers
                 Picasso.With(imageView.Context).Load(new File(path))
                     .Placeholder(placeholder)
                     .Error(error)
-                    .Resize(height, width).MemoryPolicy(MemoryPolicy.NoCache, MemoryPolicy.NoStore)
+                    .Resize(width, height).MemoryPolicy(MemoryPolicy.NoCache, MemoryPolicy.NoStore)
                     .Tag(imageView.Context)
                     .Into(imageView);
             else
@@ -155,7 +155,7 @@ namespace WorkOrder.Droid.Helpers
                 Picasso.With(imageView.Context).Load(new File(path))
                     .Placeholder(placeholder)
                     .Error(error)
-                    .Resize(height, width).MemoryPolicy(MemoryPolicy.NoCache, MemoryPolicy.NoStore)
+                    .Resize(width, height).MemoryPolicy(MemoryPolicy.NoCache, MemoryPolicy.NoStore)
                     .Tag(imageView.Context)
                     .Into(imageView);
             else
@@ -173,7 +173,7 @@ namespace WorkOrder.Droid.Helpers
                 Picasso.With(imageView.Context).Load(path)
                     .Placeholder(placeholder)
                     .Error(error)
-                    .Resize(height, width).MemoryPolicy(MemoryPolicy.NoCache, MemoryPolicy.NoStore)
+                    .Resize(width, height).MemoryPolicy(MemoryPolicy.NoCache, MemoryPolicy.NoStore)
                     .Tag(imageView.Context)
                     .Into(imageView);
             else
@@ -191,7 +191,7 @@ namespace WorkOrder.Droid.Helpers
                 Picasso.With(imageView.Context).Load(iconId)
                     .Placeholder(placeholder)
                     .Error(error)
-                    .Resize(height, width)
+                    .Resize(width, height)
                     .Tag(imageView.Context)
                     .Into(imageView);
             else
