@@ -129,8 +129,8 @@ namespace WorkOrder.iOS.TableSource
                 heightDynamic = 210;
 
             // The menu is 200 wide and centred: its x is half the screen width minus 100. Its y is
-            // 53 * heightDynamic + 27, so with 210 that is 11157.
-            var buttonView = new ReadMenuView((nfloat)(UIScreen.MainScreen.Bounds.Width / 2) - 100, (float)(53 * heightDynamic + 27), 200, 140);
+            // 53 + heightDynamic + 27, so with 210 that is 290.
+            var buttonView = new ReadMenuView((nfloat)(UIScreen.MainScreen.Bounds.Width / 2) - 100, (float)(53 + heightDynamic + 27), 200, 140);
             buttonView.ReadButton.TouchUpInside += ReadButton_TouchUpInside;
             buttonView.DeleteButton.TouchUpInside += DeleteButton_TouchUpInside;
             buttonView.CloseButton.TouchUpInside += CloseButton_TouchUpInside;
