@@ -121,7 +121,7 @@ namespace WorkOrder.iOS.ViewControllers
             // CenterViewInScroll gets no scroll view here, so its offset calls are skipped and
             // only the hud state changes.
             if (ViewToCenterOnKeyboardShown != null)
-                CenterViewInScroll(ViewToCenterOnKeyboardShown as UIView, null, (float)keyboardFrame.Height);
+                CenterViewInScroll(ViewToCenterOnKeyboardShown as UIView, null, visible ? (float)keyboardFrame.Height : 0f);
         }
 
         /// <summary>
