@@ -474,11 +474,18 @@ namespace UIKit
         {
         }
 
+        public virtual UIView[] ArrangedSubviews => arranged.ToArray();
+
         public virtual void AddArrangedSubview(UIView view)
         {
             arranged.Remove(view);
             arranged.Add(view);
             AddSubview(view);
+        }
+
+        public virtual void RemoveArrangedSubview(UIView view)
+        {
+            arranged.Remove(view);
         }
     }
 

@@ -174,6 +174,8 @@ namespace WorkOrder.iOS.ViewControllers
 				HideProgress();
 
 				directoryDetailModel = result.Data;
+				if (directoryDetailModel == null)
+					return;
 				if (directoryDetailModel != null)
 				{
 					// Facilities are fetched for the contact's ClientId and are later matched
@@ -257,8 +259,8 @@ namespace WorkOrder.iOS.ViewControllers
 				}
 
 				// The placeholder shows when the contact has no assigned facilities or the
-				// facility list never loaded. For example, a failed facility fetch or a null model
-				// leaves facilitiesList null.
+				// facility list never loaded. For example, a failed facility fetch leaves
+				// facilitiesList null.
 				if ((directoryDetailModel.AssignedFacilityIds.Length == 0) || (facilitiesList == null))
 				{
 					facilityAssociatedTextView.Text = "Select Facility";
@@ -312,6 +314,11 @@ namespace WorkOrder.iOS.ViewControllers
 					MyProfileImage.Hidden = false;
 				}
 			}
+			else
+			{
+				HideProgress();
+				AddSomethingWentWrongView();
+			}
 		}
 
 		/// <summary>
@@ -329,6 +336,11 @@ namespace WorkOrder.iOS.ViewControllers
 			}
 			attachmentScrollView.Hidden = false;
 			var totalAttachmentCount = attachments.Count;
+			foreach (var oldView in attachmentsStackView.ArrangedSubviews)
+			{
+				attachmentsStackView.RemoveArrangedSubview(oldView);
+				oldView.RemoveFromSuperview();
+			}
 			for (var index = 0; index < attachments.Count; index++)
 			{
 				var attachment = attachments[index];
