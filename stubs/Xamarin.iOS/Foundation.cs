@@ -458,6 +458,14 @@ namespace Foundation
             return AddObserver(name, handler, null);
         }
 
+        public void RemoveObserver(NSObject observer)
+        {
+            lock (observers)
+            {
+                observers.Remove(observer as Observer);
+            }
+        }
+
         public void PostNotification(NSNotification notification)
         {
             List<Observer> matching;

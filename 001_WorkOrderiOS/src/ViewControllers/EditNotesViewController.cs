@@ -39,6 +39,7 @@ namespace WorkOrder.iOS.ViewControllers
 
         }
         bool loaderCancelButtonClick;
+        NSObject textChangedObserver;
 
         public override async void ViewDidLoad()
         {
@@ -48,7 +49,7 @@ namespace WorkOrder.iOS.ViewControllers
             SaveButton.Hidden = true;
             NoteTextView.BackgroundColor = UIColor.White;
             // Any text change reveals Save, which stays hidden from load until the first edit.
-            NSNotificationCenter.DefaultCenter.AddObserver(UITextView.TextDidChangeNotification, TextChangedEvent);
+            textChangedObserver = NSNotificationCenter.DefaultCenter.AddObserver(UITextView.TextDidChangeNotification, TextChangedEvent);
             // These placeholders stay until a fetch fills the labels.
             CreatedOnLabel.Text = "Created On: --";
             LastModifiedLabel.Text = "Modified On: --";
@@ -82,6 +83,23 @@ namespace WorkOrder.iOS.ViewControllers
             }
             chekSaveButtonClick = false;
             GoBack();
+        }
+
+        public override void ViewWillAppear(bool animated)
+        {
+            base.ViewWillAppear(animated);
+            if (textChangedObserver == null)
+                textChangedObserver = NSNotificationCenter.DefaultCenter.AddObserver(UITextView.TextDidChangeNotification, TextChangedEvent);
+        }
+
+        public override void ViewDidDisappear(bool animated)
+        {
+            base.ViewDidDisappear(animated);
+            if (textChangedObserver != null)
+            {
+                NSNotificationCenter.DefaultCenter.RemoveObserver(textChangedObserver);
+                textChangedObserver = null;
+            }
         }
 
         void TextChangedEvent(NSNotification notification)

@@ -55,6 +55,7 @@ namespace WorkOrder.iOS.ViewControllers
         List<string> selectedWatchersList;
         private const string Instructions = "Instructions";
         bool _isUnitMandatory;
+        NSObject textChangedObserver;
         public bool IsUnitMandatory
         {
             set => _isUnitMandatory = value;
@@ -82,7 +83,7 @@ namespace WorkOrder.iOS.ViewControllers
             HasPickerView = true;
             HasButton = true;
             selectedWatchersList = new List<string>();
-            NSNotificationCenter.DefaultCenter.AddObserver(UITextField.TextFieldTextDidEndEditingNotification, TextChangedEvent);
+            textChangedObserver = NSNotificationCenter.DefaultCenter.AddObserver(UITextField.TextFieldTextDidEndEditingNotification, TextChangedEvent);
 
             //For Push Notifications
             if (UIDevice.CurrentDevice.CheckSystemVersion(10, 0))
@@ -380,9 +381,21 @@ namespace WorkOrder.iOS.ViewControllers
             this.loaderCancelButton.Hidden = true;
         }
 
+        public override void ViewWillAppear(Boolean animated)
+        {
+            base.ViewWillAppear(animated);
+            if (textChangedObserver == null)
+                textChangedObserver = NSNotificationCenter.DefaultCenter.AddObserver(UITextField.TextFieldTextDidEndEditingNotification, TextChangedEvent);
+        }
+
         public override void ViewWillDisappear(Boolean animated)
         {
             base.ViewWillDisappear(animated);
+            if (textChangedObserver != null)
+            {
+                NSNotificationCenter.DefaultCenter.RemoveObserver(textChangedObserver);
+                textChangedObserver = null;
+            }
         }
         private void OnDatePickerDismissedEventHandler(object sender, EventArgs e)
         {
