@@ -60,9 +60,8 @@ namespace WorkOrder.iOS.ViewControllers
             emailAddressImage.Hidden = isSuccess;
             emailAddressTextField.Hidden = isSuccess;
             submitButton.Hidden = isSuccess;
-            // The back button is hidden along with the form, so on the confirmation view only the
-            // confirmation controls remain visible.
-            backButton.Hidden = isSuccess;
+            // The back button stays visible on both views, so the user can always return to sign in.
+            backButton.Hidden = false;
 
             /* Hiding/Showing fFor Forgot Password Confirmation*/
             successImage.Hidden = !isSuccess;
