@@ -920,7 +920,7 @@ namespace WorkOrder.iOS.ViewControllers
         async partial void SearchButton_TouchedUp(UIButton sender)
         {
             searchButtonClick = true;
-            filterIsOpened = true;
+            filterIsOpened = false;
             if (filterView != null)
             {
                 filterView.Hidden = true;
