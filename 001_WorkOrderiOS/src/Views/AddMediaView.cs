@@ -103,7 +103,7 @@ namespace WorkOrder.iOS.Views
         {
             // The edited image is saved to the photo album only when the picker returns no
             // original image. Save errors are only logged.
-            if(e.OriginalImage == null)
+            if(e.OriginalImage == null && e.EditedImage != null)
             {
                 e.EditedImage.SaveToPhotosAlbum((image, error) =>
                 {
