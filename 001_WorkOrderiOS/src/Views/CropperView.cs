@@ -40,14 +40,14 @@ namespace WorkOrder.iOS.Views
         }
 
         /// <summary>
-        /// The origin is inset by the crop size and the size shrinks by it once. A 300x400 frame
-        /// with a 20x30 crop size gives (20, 30, 280, 370).
+        /// The origin is inset by the crop size and the size shrinks by it on both sides. A 300x400
+        /// frame with a 20x30 crop size gives (20, 30, 260, 340).
         /// </summary>
         public CGRect CropRect
         {
             get
             {
-                return new CGRect(cropSize.Width, cropSize.Height, Frame.Width - cropSize.Width, Frame.Height - cropSize.Height);
+                return new CGRect(cropSize.Width, cropSize.Height, Frame.Width - 2 * cropSize.Width, Frame.Height - 2 * cropSize.Height);
             }
         }
 
@@ -66,11 +66,10 @@ namespace WorkOrder.iOS.Views
             bottomRect.Fill(UIColor.White.ColorWithAlpha(0.6f));
 
 
-            // topRect.Bottom equals cropSize.Height, so this rect is crop-size big, centred
-            // horizontally, with its top at cropSize.Height / 2.
-            var cropRect = new CGRect(topRect.Width / 2 - cropSize.Width / 2,
-                                     topRect.Bottom - cropSize.Height / 2,
-                                     cropSize.Width, cropSize.Height);
+            // This rect is the unshaded area between the four bands.
+            var cropRect = new CGRect(leftRect.Right,
+                                     topRect.Bottom,
+                                     rightRect.Left - leftRect.Right, bottomRect.Top - topRect.Bottom);
 
             var p2 = new UIBezierPath();
 
