@@ -723,9 +723,9 @@ namespace WorkOrder.iOS.Views
                 locationNameLabel.TextColor = UIColorHelper.BlueColor;
             }
 
-            // Turning off interaction here stops any tap recognizer that CategoryName attached
-            // from firing after the frame update.
-            categoryNameLabel.UserInteractionEnabled = false;
+            // Turning on interaction here lets any tap recognizer that CategoryName attached
+            // fire after the frame update.
+            categoryNameLabel.UserInteractionEnabled = true;
         }
 
         [Action("AddSubtaskButton_TouchUpInside:")]
