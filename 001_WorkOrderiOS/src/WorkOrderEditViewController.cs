@@ -418,9 +418,8 @@ namespace WorkOrder.iOS
     private void FollowUpAssigneeInstructionTextView_Changed(object sender, EventArgs e)
     {
       // Any edit in the instructions text view re-evaluates whether the instructions area is
-      // active, then calls DisableFields, which sets every field on the form to read-only.
+      // active.
       ActivateFollowUpAssigneeTextView();
-      DisableFields();
     }
 
     /// <summary>
@@ -1331,9 +1330,9 @@ namespace WorkOrder.iOS
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void ShowSetAsRecurringView()
     {
-      // The custom recurrence view opens only when the field shows the "No" text. The due date
-      // text is parsed with Convert.ToDateTime, so an empty or unparsable date throws here.
-      if (setAsRecurringTextField.DisplayText.Equals(Strings.SetAsRecurringNoText))
+      // The custom recurrence view opens only when the field shows "Yes", the first item of
+      // setAsRecurringList.
+      if (setAsRecurringTextField.DisplayText.Equals(setAsRecurringList.First()))
       {
         if (setCustomRecurrenceView is SetCustomRecurrenceView && IsEditMode)
         {
@@ -1363,7 +1362,7 @@ namespace WorkOrder.iOS
     private void SetAsRecurringTextField_EditingDidEnd(object sender, System.EventArgs e)
     {
       // This repeats ShowSetAsRecurringView, and the two have to change together.
-      if (setAsRecurringTextField.DisplayText.Equals(Strings.SetAsRecurringNoText))
+      if (setAsRecurringTextField.DisplayText.Equals(setAsRecurringList.First()))
       {
         if (setCustomRecurrenceView is SetCustomRecurrenceView && IsEditMode)
         {

@@ -16,7 +16,6 @@ namespace WorkOrder.Resources
         public const string PlaceHolderCategory = "Category";
         public const string PlaceholderNotesMessage = "Add a note";
         public const string SelectPlaceholder = "Select";
-        public const string SetAsRecurringNoText = "Yes";
         public const string TestBoxCanNotBeBlankText = "This field can not be blank";
         public const string TextBoxValidTextMessage = "";
     }
