@@ -1043,11 +1043,11 @@ public class C3Rendaren : SpecListening, IRendaren
                     {
                         Array.Reverse(idByte);
                     }
-                    // The name is copied at its full UTF-8 length. More than 14 bytes spills into
-                    // the ID bytes, which are then overwritten by the copy below, or into the next
-                    // record.
+                    // The name is copied up to 14 UTF-8 bytes, cut before a character that does
+                    // not fit whole, so it stays within its field and never reaches the ID bytes
+                    // or the next record.
                     byte[] eName2Bytes = Encoding.UTF8.GetBytes(item.EquipmentName ?? "");
-                    Array.Copy(eName2Bytes, 0, allbytes, 101 + curSelectedIndex * 16, eName2Bytes.Length);
+                    Array.Copy(eName2Bytes, 0, allbytes, 101 + curSelectedIndex * 16, NameLength(eName2Bytes));
                     Array.Copy(idByte, 0, allbytes, 101 + curSelectedIndex * 16 + 14, 2);
                     curSelectedIndex++;
                 }
@@ -1087,8 +1087,8 @@ public class C3Rendaren : SpecListening, IRendaren
                     indexArr[curSelectedIndex] =(byte)curSelectedIndex;
                     //组ID
                     var idByte = BitConverter.GetBytes((short)int.Parse(item.GroupID));
-                    byte[] eName2Bytes = Encoding.UTF8.GetBytes(item.GroupName);
-                    Array.Copy(eName2Bytes, 0, allbytes, 101 + curSelectedIndex * 16, eName2Bytes.Length);
+                    byte[] eName2Bytes = Encoding.UTF8.GetBytes(item.GroupName ?? "");
+                    Array.Copy(eName2Bytes, 0, allbytes, 101 + curSelectedIndex * 16, NameLength(eName2Bytes));
                     allbytes[101 + curSelectedIndex * 16+14] = 0xff;
                     Array.Copy(idByte, 0, allbytes, 101 + curSelectedIndex * 16 + 15, 1);
                     curSelectedIndex++;
@@ -1141,6 +1141,21 @@ public class C3Rendaren : SpecListening, IRendaren
             return Array.Empty<byte>();
         }
     }
+
+    /// <summary>
+    /// How many bytes of a UTF-8 name fit the 14-byte name field of a list record, cut before a
+    /// character that would not fit whole.
+    /// </summary>
+    private static int NameLength(byte[] name)
+    {
+        int length = Math.Min(name.Length, 14);
+        // A continuation byte (10xxxxxx) at the cut means a character would be split.
+        while (length < name.Length && (name[length] & 0xC0) == 0x80)
+        {
+            length--;
+        }
+        return length;
+    }
     #endregion
 
     #region  工单操作
@@ -1187,12 +1202,11 @@ public class C3Rendaren : SpecListening, IRendaren
                     AimPTTID = string.IsNullOrEmpty(AimPTTID) ? "0100" : AimPTTID;
                     AimPTTID = "0100"; //设备ID暂定
                     string model = "06"; //联系组ID
-                    int dataLen = 128;
                     int frameLen = 110;
-                    // The package count uses 128 plus 18 overhead bytes, while the data is sliced
-                    // by 110. A 200-byte task gives ceil(218 / 128) = 2 packages, carrying 110 and
-                    // 90 bytes.
-                    int totalpackage = (int)Math.Ceiling(Convert.ToDouble(TaskData.Length + 18) / dataLen);
+                    // The package count uses the same 110-byte slice as the data, which leaves the
+                    // 18 overhead bytes of each 128-byte frame. A 200-byte task gives
+                    // ceil(200 / 110) = 2 packages, carrying 110 and 90 bytes.
+                    int totalpackage = (int)Math.Ceiling(Convert.ToDouble(TaskData.Length) / frameLen);
                     serial.totalpackage = totalpackage;
                     for (int i = 0; i < totalpackage; i++)
                     {
