@@ -120,11 +120,12 @@ namespace WorkOrder.Core
                         await EnsureUIThread();
 
                         // 将消息加入队列显示
-                        await _popupService.EnqueueSnackbarAsync(
+                        Func<Task> enqueue = () => _popupService.EnqueueSnackbarAsync(
                             request.Content,
                             request.Type,
                             request.Closeable,
                             request.Timeout);
+                        await (Application.MessageLoop ? enqueue() : Application.OpenForms[0].Invoke<Task>(enqueue));
 
                         // A 50 ms gap between snackbars.
                         await Task.Delay(50); // 防止UI元素冲突
