@@ -12,7 +12,7 @@ namespace WorkOrder.Helpers
         public static bool TryValidateEmail(string emailAddress, out string message)
         {
             var regex = new Regex("^.+@.+\\..+$");
-            if (string.IsNullOrWhiteSpace(emailAddress.Trim()))
+            if (string.IsNullOrWhiteSpace(emailAddress))
             {
                 message = "Email address cannot be empty.";
                 return false;
