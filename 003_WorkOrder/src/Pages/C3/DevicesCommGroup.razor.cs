@@ -308,7 +308,7 @@ namespace WorkOrder.Pages.C3
                     temp_basicInfo.GroupName = item.GroupName;
                     temp_basicInfo.EquipmentID = item.EquipmentID;
                     temp_basicInfo.EquipmentName = item.EquipmentName;
-                    temp_basicInfo.PermissionLevel = item.GroupName == "01" ? "0" : item.IsCreateTask ? "1" : "2";
+                    temp_basicInfo.PermissionLevel = item.GroupID == "01" ? "0" : item.IsCreateTask ? "1" : "2";
                     RendarenHelper.Comm.SpecListening.C3_Table2.AddOrUpdate("C3_BasicInfo", temp_basicInfo, (key, oldValue) => temp_basicInfo);
                 }
             }
@@ -733,7 +733,7 @@ namespace WorkOrder.Pages.C3
 
                     // The list is refreshed once the write has been started. Completion is
                     // reported through ShowWriteProgress.
-                    await OnRefresh();
+                    await InvokeAsync(OnRefresh);
                 }
                 catch (Exception)
                 {
@@ -889,6 +889,7 @@ namespace WorkOrder.Pages.C3
         /// </summary>
         public async Task<bool> OnImport()
         {
+            List<C3_DevicesCommGroup> backupList = null;
             try
             {
                 var fName = await FileService.SelectExcelFile();
@@ -979,16 +980,17 @@ namespace WorkOrder.Pages.C3
                     firstC3_DevicesCommGroup.IsCreateTask = false;
                     firstC3_DevicesCommGroup.Id = 0;
                     firstC3_DevicesCommGroup.IsEdit = false;
-                    tempList.Add(firstC3_DevicesCommGroup);
+                    tempList.Insert(0, firstC3_DevicesCommGroup);
                 }
 
-                // The existing rows are deleted before the batch save runs, so if the save then
-                // returns 0 the stored list is left empty.
+                // The existing rows are deleted before the batch save runs. They are kept in
+                // backupList and saved again if the import fails.
+                backupList = CommGroupSer.GetList().ToList();
                 CommGroupSer.Delete();
-                // Rows in the default group "01" and the row whose PTTID matches the active one
+                // Rows in the default group "01" and sheet rows whose PTTID matches the active one
                 // are left out, and at most 99 rows are saved, so the list stays within the
                 // 100-device limit.
-                var temp = tempList.Where(it => it.GroupID != "01" && it.PTTID != BasicInfo_PTTID).Take(99).ToList();
+                var temp = tempList.Where(it => it.GroupID != "01" && (it.PTTID != BasicInfo_PTTID || it == firstC3_DevicesCommGroup)).Take(99).ToList();
                 var tempResult = CommGroupSer.OnBatchSave(temp);
                 if (tempResult > 0)
                 {
@@ -1009,15 +1011,31 @@ namespace WorkOrder.Pages.C3
                 }
                 else
                 {
+                    RestoreList(backupList);
                     await ShowMsgInfo(T("导入失败"), AlertTypes.Error);
                     return false;
                 }
             }
             catch (Exception ex)
             {
+                RestoreList(backupList);
                 await ShowMsgInfo(T("导入失败"), AlertTypes.Error);
 
                 return false;
+            }
+        }
+
+        private void RestoreList(List<C3_DevicesCommGroup> list)
+        {
+            if (list == null) return;
+            try
+            {
+                list.ForEach(it => it.Id = 0);
+                CommGroupSer.BatchDelete(CommGroupSer.GetList().Select(it => it.Id).ToList());
+                CommGroupSer.OnBatchSave(list);
+            }
+            catch (Exception)
+            {
             }
         }
 
