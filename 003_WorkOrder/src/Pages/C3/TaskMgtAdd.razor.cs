@@ -161,8 +161,8 @@ namespace WorkOrder.Pages.C3
                     b.CloseComponent();
                     b.OpenComponent<MxSubheader>(9);
                     b.AddComponentParameter(10, "Style", "justify-content: flex-end;white-space:nowrap");
-                    // Shows "GroupName_EquipmentName" for the chosen PTTID; this text is what
-                    // OnSave splits to get the names to save.
+                    // Shows "GroupName_EquipmentName" for the chosen PTTID; OnSave splits this
+                    // text only when the PTTID has no device row.
                     b.AddAttribute(11, "ChildContent", (RenderFragment)(d => d.AddContent(0, PTTID_Description)));
                     b.CloseComponent();
                 }));
@@ -490,11 +490,13 @@ namespace WorkOrder.Pages.C3
                 return false;
             }
 
-            // PTTID_Description has the form "GroupName_EquipmentName"; its first two parts become
-            // the stored group and equipment names.
-            List<String> result = PTTID_Description.Split("_").ToList();
-            FormObj.ExecGroupName = result[0].ToString();
-            FormObj.ExecEquipmentName = result[1].ToString();
+            // PTTID_Description has the form "GroupName_EquipmentName". The names are taken from
+            // the groupData row of the chosen PTTID when there is one, else from the text before
+            // and after its first "_".
+            C3_DevicesCommGroup? dev = FormObj.IsCheckGroup ? null : groupData.FirstOrDefault(it => it.PTTID == FormObj.PTTID);
+            List<String> result = PTTID_Description.Split("_", 2).ToList();
+            FormObj.ExecGroupName = dev != null ? dev.GroupName : result[0].ToString();
+            FormObj.ExecEquipmentName = dev != null ? dev.EquipmentName : (result.Count > 1 ? result[1].ToString() : string.Empty);
 
             FormObj.OpetationTime = DateTime.Now;
 
