@@ -1175,7 +1175,12 @@ namespace WorkOrder.Pages.C3
                 }
                 // Exactly one id is checked at this point, because the guard above allows no more
                 // than one task at a time.
-                var tempItem = dataList.Where(it => checkedId.Contains(it.Id)).First();
+                var tempItem = dataList.Where(it => checkedId.Contains(it.Id)).FirstOrDefault();
+                if (tempItem == null)
+                {
+                    await ShowMsgInfo(T("请选择要发布的任务"), AlertTypes.Error);
+                    return;
+                }
 
                 // This rejects only an empty PTTID that also matches no device. A non-empty PTTID
                 // passes without being looked up.
@@ -1245,8 +1250,12 @@ namespace WorkOrder.Pages.C3
                 }
                 else
                 {
-                    var item = dataList.Where(it => checkedId.Contains(it.Id)).First();
-                    if (string.IsNullOrEmpty(item.PTTID) && !data.Any(it => it.PTTID == item.PTTID))
+                    var item = dataList.Where(it => checkedId.Contains(it.Id)).FirstOrDefault();
+                    if (item == null)
+                    {
+                        await ShowMsgInfo(T("请选择要关闭的任务"), AlertTypes.Error);
+                    }
+                    else if (string.IsNullOrEmpty(item.PTTID) && !data.Any(it => it.PTTID == item.PTTID))
                     {
                         await ShowMsgInfo($"{T("PTTID")} {T("不存在")}", AlertTypes.Error);
                     }
@@ -1372,6 +1381,19 @@ namespace WorkOrder.Pages.C3
                                 var nowMinute = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, 0);
                                 var taskNo = taskmgtadd.GetTaskNo();
                                 var tempTask = items.First();
+                                // The start time is forced to now below, which can move it past
+                                // the end time. The end time is checked here, before anything is
+                                // changed, saved or sent.
+                                if (nowMinute >= tempTask.EndTime)
+                                {
+                                    await InvokeAsync(() =>
+                                    {
+                                        progDlg = false;
+                                        StateHasChanged();
+                                    });
+                                    await ShowMsgInfo($"{T("任务开始时间")} {T("不能大于结束时间")}", AlertTypes.Error);
+                                    return;
+                                }
                                 // A serial number is assigned only to a task that has never been
                                 // published and has no serial number yet. A republished task keeps
                                 // its old number.
@@ -1385,14 +1407,6 @@ namespace WorkOrder.Pages.C3
                                 tempTask.TaskProjgress = TaskProgressEnum.下发中;
                                 tempTask.OpetationTime = DateTime.Now;
                                 tempTask.StartTime = nowMinute;
-                                // Forcing the start time to now can move it past the end time. The
-                                // end time is checked again here, before anything is saved or
-                                // sent.
-                                if (tempTask.StartTime >= tempTask.EndTime)
-                                {
-                                    await ShowMsgInfo($"{T("任务开始时间")} {T("不能大于结束时间")}", AlertTypes.Error);
-                                    return;
-                                }
                                 try
                                 {
                                     TaskMgtSer.OnSave(tempTask);
