@@ -227,7 +227,7 @@ namespace WorkOrder.Pages.C3
         {
         FormObj=TemplateTaskMgtSer.GetItem(Id);
         }
-        FormObj.Priority=nextprio+1;
+        if(Id==0) FormObj.Priority=nextprio+1;
         InvokeAsync(StateHasChanged);
     }
 
