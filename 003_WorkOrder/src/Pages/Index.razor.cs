@@ -79,9 +79,6 @@ namespace WorkOrder.Pages
         /// </summary>
         private async Task ClearHistory()
         {
-            // These two user-service calls run on every clear, before the history is touched.
-            UserSer.Create("aaa", "bbb");
-            UserSer.GetAll();
             await LocalStorageSer.RemoveItem("UserRecentDevice");
             recentList.Clear();
             // InvokeAsync marshals the rerender onto the renderer's context, so this stays valid
