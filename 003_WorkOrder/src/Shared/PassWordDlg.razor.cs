@@ -141,14 +141,13 @@ namespace WorkOrder.Shared
                                     inputBuilder.AddComponentParameter(41, "AppendIcon", show1 ? "iconfont mx-eye-fill" : "iconfont mx-eyeslash-fill");
                                     inputBuilder.AddComponentParameter(42, "Outlined", true);
                                     inputBuilder.AddComponentParameter(43, "Style", "max-width:200px;min-width:200px;");
-                                    // The field is always bound to Pwd_FreqRead, even in write
-                                    // mode. Pwd_FreqWrite is stored in SaveConfig but never edited
-                                    // here.
-                                    inputBuilder.AddComponentParameter(44, "Value", Model.Pwd_FreqRead);
-                                    inputBuilder.AddComponentParameter(45, "ValueChanged", EventCallback.Factory.Create<string>(this, value => { Model.Pwd_FreqRead = value; }));
+                                    // The field is bound to Pwd_FreqRead in read mode and to
+                                    // Pwd_FreqWrite in write mode. SaveConfig stores both.
+                                    inputBuilder.AddComponentParameter(44, "Value", IsRead ? Model.Pwd_FreqRead : Model.Pwd_FreqWrite);
+                                    inputBuilder.AddComponentParameter(45, "ValueChanged", EventCallback.Factory.Create<string>(this, value => { if (IsRead) Model.Pwd_FreqRead = value; else Model.Pwd_FreqWrite = value; }));
                                     // ValueExpression gives the field a model field identifier for
                                     // validation. It must point at the same member as Value.
-                                    inputBuilder.AddComponentParameter(46, "ValueExpression", (Expression<Func<string>>)(() => Model.Pwd_FreqRead));
+                                    inputBuilder.AddComponentParameter(46, "ValueExpression", IsRead ? (Expression<Func<string>>)(() => Model.Pwd_FreqRead) : (Expression<Func<string>>)(() => Model.Pwd_FreqWrite));
                                     inputBuilder.CloseComponent();
                                 }));
                                 fieldBuilder.CloseComponent();
