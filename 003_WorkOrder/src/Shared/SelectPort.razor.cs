@@ -276,6 +276,8 @@ namespace WorkOrder.Shared
             ProgressTip = T("IsConnecting");
             Progress = 0;
             progDlg = true;
+            try
+            {
             await Task.Run(async () =>
             {
                 await InvokeAsync(() => StateHasChanged());
@@ -312,6 +314,16 @@ namespace WorkOrder.Shared
                     await ShowMsgInfo(T("ConnectFail"), AlertTypes.Warning, 1000);
                 }
             });
+            }
+            catch (Exception)
+            {
+                await InvokeAsync(() =>
+                {
+                    progDlg = false;
+                    StateHasChanged();
+                });
+                await ShowMsgInfo(T("ConnectFail"), AlertTypes.Error, 1000);
+            }
         }
 
         /// <summary>
@@ -365,15 +377,18 @@ namespace WorkOrder.Shared
         public async Task UpdateTaskStatus(string status, int p, int t,int operationId){
             if(status == "ReturnStatus"){
                 // The report is looked up in C3_Table first and in C3_Table2 as a fallback.
-                // DisposeData can still be null here. OnSaveSysLog reads item.SerialNumber without
-                // a null check.
+                // DisposeData can still be null here, and then the report is neither logged nor
+                // acknowledged.
                 C3_TaskMgt DisposeData = SpecListening.C3_Table["C3_TaskMgtDisposeData"] as C3_TaskMgt;
                 if(DisposeData == null){
                     SpecListening.C3_Table2.TryGetValue("C3_TaskMgtDisposeData",out var resultData);
                     DisposeData = resultData as C3_TaskMgt;
                 }
                 // task状态完成
-                await OnSaveSysLog(DisposeData, "任务进度", "");
+                if (DisposeData != null)
+                {
+                    await OnSaveSysLog(DisposeData, "任务进度", "");
+                }
                 await OnResponseCode(DisposeData);
                 DispatchService.Dispatch(new DispatchEntry<VMMsgData> { Entry = new(MsgType.Loaded) });
             }
