@@ -162,14 +162,18 @@ namespace WorkOrder.Shared
             });
         }
         /// <summary>
-        /// Re-reads the flags and spec so the view switches between button and tree, but does not
-        /// reload treeData; a spec chosen after init has no tree until InitTreeData runs again.
+        /// Re-reads the flags and spec so the view switches between button and tree, and reloads
+        /// treeData when login succeeded and a spec exists.
         /// </summary>
         public async Task Refresh()
         {
             IsConnected = await SessionStorageSer.GetItem<bool?>("IsConnected");
             IsLoginSuccess = await SessionStorageSer.GetItem<bool?>("IsLoginSuccess");
             ConnectedSpec = await SessionStorageSer.GetItem<string>("Spec");
+            if (IsLoginSuccess == true && !string.IsNullOrEmpty(ConnectedSpec))
+            {
+                InitTreeData(ConnectedSpec);
+            }
             // Wrapped in InvokeAsync because this may be called from outside the renderer's
             // dispatcher.
             await InvokeAsync(StateHasChanged);
