@@ -84,8 +84,7 @@ namespace WorkOrder.Services
         }
         /// <summary>
         /// Same filters as the overload above, except that "0" goes to Enum.Parse rather than
-        /// selecting tasks with no progress; skip and take are not used, so the full filtered list
-        /// comes back.
+        /// selecting tasks with no progress; skip and take then page the filtered list.
         /// </summary>
         public List<C3_TaskMgt> GetList(TaskMgtSearchModel searchModel, int skip, int take)
         {
@@ -127,7 +126,7 @@ namespace WorkOrder.Services
                         result = result.Where<C3_TaskMgt>((C3_TaskMgt it) => it.EndTime <= tempEndTime).ToList();
                     }
                 }
-                return result;
+                return result.Skip(skip).Take(take).ToList();
             }
             return new List<C3_TaskMgt>();
         }
