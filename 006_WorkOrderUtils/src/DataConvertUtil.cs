@@ -146,7 +146,7 @@ public static class DataConvertUtil
 
     public static int Str10toStr16(int num)
     {
-        return int.Parse(num.ToString(), System.Globalization.NumberStyles.AllowParentheses);
+        return int.Parse(num.ToString(), System.Globalization.NumberStyles.AllowParentheses | System.Globalization.NumberStyles.AllowLeadingSign);
     }
 
 
@@ -263,7 +263,12 @@ public static class DataConvertUtil
         var str = index.ToString("X").PadLeft(resultLength*2, '0');
         if (str.Length > 2)
         {
-            str = str.Substring(str.Length - 2, 2) + str.Substring(0, str.Length - 2);
+            var sb = new StringBuilder();
+            for (int i = str.Length; i > 0; i -= 2)
+            {
+                sb.Append(str.Substring(Math.Max(i - 2, 0), Math.Min(2, i)));
+            }
+            str = sb.ToString();
         }
         return str;
     }
@@ -391,15 +396,14 @@ public static class DataConvertUtil
             {
                 sIndex = startIndex;
             }
-            else if (i == endByteIndex)
+            if (i == endByteIndex)
             {
-                eIndex = endBit;
+                eIndex = endIndex;
             }
 
             for (int j = sIndex; j >= eIndex; j--)
             {
-                data[i] = (byte)((1 << j) & value);
-                data[i] = (byte)(value & 0xff);
+                data[i] = (byte)((data[i] & ~(1 << j)) | (((value >> (i * 8 + j - endBit)) & 1) << j));
             }
         }
 
@@ -419,7 +423,7 @@ public static class DataConvertUtil
         var returnStr = string.Empty;
         foreach (var item in bytes)
         {
-            returnStr = $"{GetBits(item, 7, 0)}{returnStr}";
+            returnStr = $"{Convert.ToString(GetBits(item, 7, 0), 2).PadLeft(8, '0')}{returnStr}";
         }
 
 
@@ -569,7 +573,7 @@ public static class DataConvertUtil
     /// <returns></returns>
     public static long DisposeUnixStr(DateTime date)
     {
-        TimeSpan cha = TimeZoneInfo.Local.GetUtcOffset(date);
+        TimeSpan cha = date.Kind == DateTimeKind.Utc ? TimeSpan.Zero : TimeZoneInfo.Local.GetUtcOffset(date);
         return new DateTimeOffset(date, cha).ToUnixTimeSeconds();
     }
 }
