@@ -2079,26 +2079,26 @@ new KeyValuePair<int, string>(3, "High")
         }
 
         /// <summary>
-        /// workOrderAdded is set before the double-tap check, so the retry screens resubmit instead
+        /// workOrderAdded is set once the fields pass validation, so the retry screens resubmit instead
         /// of reloading the form.
         /// </summary>
         private void ButtonCreateWO_Click(object sender, EventArgs e)
         {
-            workOrderAdded = true;
             if (WorkOrder.Helpers.Utils.IsConcurrentClick(200))
                 return;
             CreateWorkOrder(sender);
         }
 
         /// <summary>
-        /// The button stays disabled until the attempt ends. Every exception is swallowed, and the
-        /// finally block enables the button again and clears the field errors.
+        /// The button stays disabled until the attempt ends. Any exception ends the attempt with an
+        /// error message, and the finally block enables the button again and clears the field errors.
         /// </summary>
         private async void CreateWorkOrder(object sender)
         {
             var btn = (Button)sender;
             try
             {
+                workOrderAdded = false;
                 btn.Enabled = false;
                 RunOnUiThread(() => IsBusy = true);
 
@@ -2122,7 +2122,7 @@ new KeyValuePair<int, string>(3, "High")
                     }
                 }
 
-
+                workOrderAdded = true;
 
                 if (!CheckInternetConnection())
                 {
@@ -2138,6 +2138,8 @@ new KeyValuePair<int, string>(3, "High")
             }
             catch (System.Exception)
             {
+                IsBusy = false;
+                ShowAlertDialog("Ok", "Something went wrong, please try again.", null);
                 return;
             }
             finally
@@ -2163,6 +2165,7 @@ new KeyValuePair<int, string>(3, "High")
         {
 
             isImageUploadingFailed = false;            
+            uploadedImages = new List<SendAddedPhoto>();
 
             foreach (var item in FilesToUpload)
             {
@@ -2228,7 +2231,7 @@ new KeyValuePair<int, string>(3, "High")
 
             int? categoryId;
             string categoryName;
-            if (spnCategory.SelectedItemPosition == 0)
+            if (spnCategory.SelectedItemPosition <= 0 || addWorkOrderCategoryList == null)
             {
                 categoryId = null;
                 categoryName = string.Empty;
@@ -2253,8 +2256,8 @@ new KeyValuePair<int, string>(3, "High")
                 WorkOrderStatus = 1,
                 AssignedToId = assignedToId, //employee id
                 AssignedToName = assignedToName, //appUser id((employee as appuser)
-                WorkOrderCategoryId = addWorkOrderCategoryList[spnCategory.SelectedItemPosition].Id == -1 ? "" : addWorkOrderCategoryList[spnCategory.SelectedItemPosition].Id + "",
-                WorkOrderCategoryName = addWorkOrderCategoryList[spnCategory.SelectedItemPosition].Name,
+                WorkOrderCategoryId = categoryId == -1 ? "" : categoryId + "",
+                WorkOrderCategoryName = categoryName,
                 Photos = uploadedImages,
                 DueDate = (string.IsNullOrEmpty(editTextDueDate.Text) ? default(DateTime?) : DateTime.ParseExact(editTextDueDate.Text, "MM/dd/yyyy", null)),
                 WatchersIds = selectedWatcherIdsList,
@@ -2433,7 +2436,7 @@ new KeyValuePair<int, string>(3, "High")
 
             int? categoryId = null;
             string categoryName = string.Empty;
-            if (spnCategory.SelectedItemPosition == 0)
+            if (spnCategory.SelectedItemPosition <= 0)
             {
                 categoryId = null;
                 categoryName = string.Empty;
