@@ -66,6 +66,12 @@ namespace WorkOrder.Droid.Activities
             await ForgotPasswordAsync();
         }
 
+        protected override void OnDestroy()
+        {
+            NoInternetActivity.ForgotPasswordNoInternetTryAgainEvent -= NoInternetActivity_ForgotPasswordNoInternetTryAgainEvent;
+            base.OnDestroy();
+        }
+
         protected override void OnResume()
         {
             base.OnResume();

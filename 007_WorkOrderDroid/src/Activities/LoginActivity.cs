@@ -77,6 +77,12 @@ namespace WorkOrder.Droid.Activities
             await LoginAsync();
         }
 
+        protected override void OnDestroy()
+        {
+            NoInternetActivity.LoginNoInternetTryAgainEvent -= NoInternetActivity_LoginNoInternetTryAgainEvent;
+            base.OnDestroy();
+        }
+
         protected override void OnResume()
         {
             base.OnResume();

@@ -109,6 +109,12 @@ namespace WorkOrder.Droid.Activities
             Initialize();
         }
 
+        protected override void OnDestroy()
+        {
+            NoInternetActivity.SendMailNoInternetTryAgainEvent -= NoInternetActivity_SendMailNoInternetTryAgainEvent;
+            base.OnDestroy();
+        }
+
         private async void NoInternetActivity_SendMailNoInternetTryAgainEvent(object sender, EventArgs e)
         {
             // The handler unsubscribes on its first call, so each subscription triggers at most
@@ -229,12 +235,16 @@ namespace WorkOrder.Droid.Activities
             // and removes exactly one subscription.
             ButtonCancel.Click += ButtonCancel_Click;
             NoInternetTryAgainButton.Click += NoInternetTryAgainButton_Click;
-            SomethingWentWrongIncludedLayout.Click += SomethingWentWrongIncludedLayout_Click;
+            SomethingWentWrongTryAgainButton.Click += SomethingWentWrongIncludedLayout_Click;
             ButtonSend.Click += ButtonSend_Click;
         }
 
         private async void SomethingWentWrongIncludedLayout_Click(object sender, EventArgs e)
         {
+            // The error layout is hidden before the retry runs. If the retry fails again, the
+            // failure shows the error layout once more.
+            SomethingWentWrongIncludedLayout.Visibility = ViewStates.Gone;
+            ScrollViewSendMail.Visibility = ViewStates.Visible;
             // An empty description is taken to mean the failure came from loading. In that case
             // the summary is fetched again; otherwise the mail is sent again.
             if (EditTextDescription.Text == string.Empty)
@@ -246,10 +256,6 @@ namespace WorkOrder.Droid.Activities
             {
                 await SendEmailAsync();
             }
-            // The error layout is hidden after the awaited retry returns. If the retry failed
-            // again, this overrides the visibility that the failure just set.
-            SomethingWentWrongIncludedLayout.Visibility = ViewStates.Gone;
-            ScrollViewSendMail.Visibility = ViewStates.Visible;
 
         }
 
@@ -265,6 +271,10 @@ namespace WorkOrder.Droid.Activities
                 return;
             }
 
+            SomethingWentWrongIncludedLayout.Visibility = ViewStates.Gone;
+            NoInternetConnectionIncludedLayout.Visibility = ViewStates.Gone;
+
+            ScrollViewSendMail.Visibility = ViewStates.Visible;
             if (EditTextDescription.Text == string.Empty)
             {
                 IsBusy = true;
@@ -274,10 +284,6 @@ namespace WorkOrder.Droid.Activities
             {
                 await SendEmailAsync();
             }
-            SomethingWentWrongIncludedLayout.Visibility = ViewStates.Gone;
-            NoInternetConnectionIncludedLayout.Visibility = ViewStates.Gone;
-
-            ScrollViewSendMail.Visibility = ViewStates.Visible;
         }
 
         protected override void OnPause()
@@ -285,7 +291,7 @@ namespace WorkOrder.Droid.Activities
             base.OnPause();
             ButtonCancel.Click -= ButtonCancel_Click;
             NoInternetTryAgainButton.Click -= NoInternetTryAgainButton_Click;
-            SomethingWentWrongIncludedLayout.Click -= SomethingWentWrongIncludedLayout_Click;
+            SomethingWentWrongTryAgainButton.Click -= SomethingWentWrongIncludedLayout_Click;
             ButtonSend.Click -= ButtonSend_Click;
         }
 
