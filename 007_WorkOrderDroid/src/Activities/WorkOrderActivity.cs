@@ -137,10 +137,15 @@ namespace WorkOrder.Droid.Activities
         const int listPaginationLimit = 25;
 
         /// <summary>
-        /// Search text sent with every list request; cleared after each successful full reload, so
-        /// a later page load or filter apply does not reuse an old query.
+        /// Search text sent with every full reload; cleared after each successful full reload, so
+        /// a later filter apply does not reuse an old query.
         /// </summary>
         string workOrderSearchFilterKey;
+
+        /// <summary>
+        /// Search text of the last successful full reload, sent with each load-more page request.
+        /// </summary>
+        string workOrderLoadMoreFilterKey;
 
         /// <summary>
         /// Group that was expanded last in the filter dialog. OnGroupExpand collapses it when
@@ -343,6 +348,7 @@ namespace WorkOrder.Droid.Activities
             fragmentTransaction.Commit();
 
             // Cleared only on success, so a failed search keeps its text for the next retry.
+            workOrderLoadMoreFilterKey = request.FilterKey;
             workOrderSearchFilterKey = "";
         }
 
@@ -410,7 +416,7 @@ namespace WorkOrder.Droid.Activities
                 Start = startindex,
                 Limit = listPaginationLimit,
                 CompanyId = Convert.ToInt32(SharedPreferences.CompanyId),
-                FilterKey = workOrderSearchFilterKey,
+                FilterKey = workOrderLoadMoreFilterKey,
                 StatusIds = workOrderListStatusFilter,
                 PriorityIds = workOrderListPriorityFilter,
                 WorkOrderCategoryIds = workOrderCategoryIdFilter,
@@ -445,7 +451,7 @@ namespace WorkOrder.Droid.Activities
                 Start = startindex,
                 Limit = listPaginationLimit,
                 CompanyId = Convert.ToInt32(SharedPreferences.CompanyId),
-                FilterKey = workOrderSearchFilterKey,
+                FilterKey = workOrderLoadMoreFilterKey,
                 StatusIds = workOrderListStatusFilter,
                 PriorityIds = workOrderListPriorityFilter,
                 WorkOrderCategoryIds = workOrderCategoryIdFilter,
@@ -588,7 +594,7 @@ namespace WorkOrder.Droid.Activities
             // The longer debounce stops a double submit from firing two full reloads.
             if (Utils.IsConcurrentClick(1500)) return;
             HideKeyboard();
-            workOrderSearchFilterKey = e.NewText;
+            workOrderSearchFilterKey = e.Query;
             GetWorkOrderListAsync();
         }
 

@@ -419,9 +419,9 @@ namespace WorkOrder.Droid.Fragments
             _startingIndex = 0;
             DirectoryModelList.Clear();
 
-            // The search text is sent as FilterKey for this request only. It is then reset, so
-            // later pages and refreshes fetch unfiltered data.
-            FilterKey = e.NewText;
+            // The search text is sent as FilterKey for this request and the pages after it.
+            // Closing the search resets it, so the refresh fetches unfiltered data.
+            FilterKey = e.Query;
 
             activity.HideKeyboard();
 
@@ -432,7 +432,6 @@ namespace WorkOrder.Droid.Fragments
             }
 
             await LoadDirectoryDetails();
-            FilterKey = "";
         }
 
         public override void OnAttach(Activity activity)
@@ -481,6 +480,7 @@ namespace WorkOrder.Droid.Fragments
 
         public bool OnClose()
         {
+            FilterKey = "";
             RefreshDirectoryData();
             // Returning false lets the SearchView carry out its normal collapse after the list is
             // refreshed.

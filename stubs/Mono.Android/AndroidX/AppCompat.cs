@@ -119,12 +119,12 @@ namespace AndroidX.AppCompat.Widget
 
         public class QueryTextSubmitEventArgs : EventArgs
         {
-            public QueryTextSubmitEventArgs(string newText)
+            public QueryTextSubmitEventArgs(string query)
             {
-                NewText = newText;
+                Query = query;
             }
 
-            public string NewText { get; }
+            public string Query { get; }
         }
 
         public event EventHandler<QueryTextSubmitEventArgs> QueryTextSubmit;
