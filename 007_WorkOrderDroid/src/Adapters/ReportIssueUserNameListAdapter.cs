@@ -68,7 +68,7 @@ namespace WorkOrder.Droid.Adapters
             }
 
             var item = this.reportIssueEmailsList[position];
-            // Check state and text color are only set when at least one Id is selected.
+            // Check state and text color follow whether this user's Id is in the selected list.
             if (selectedEmailsList != null && selectedEmailsList.Count > 0)
             {
                 if (selectedEmailsList.Contains(item.Id))
@@ -81,6 +81,11 @@ namespace WorkOrder.Droid.Adapters
                     holder.UserNameText.SetTextColor(ContextCompat.GetColorStateList(context, Resource.Color.gray));
                     holder.UserCheckBox.Checked = false;
                 }
+            }
+            else
+            {
+                holder.UserNameText.SetTextColor(ContextCompat.GetColorStateList(context, Resource.Color.gray));
+                holder.UserCheckBox.Checked = false;
             }
 
             // The check box is not clickable, so taps reach the row and ConvertView_Click does the
