@@ -601,13 +601,6 @@ namespace WorkOrder.Droid.Adapters
                                     activity.StartActivity(intent);
                                 };
 
-                                // This second handler is added to the same span as the handler
-                                // above.
-                                span17.Click += (View v) =>
-                                {
-                                    context.StartActivity(new Intent(context, typeof(MainActivity)));
-                                };
-
                                 span16.SetSpan(span17, "A new note has been added to ".Length, "A new note has been added to ".Length + fullText1Length, SpanTypes.ExclusiveExclusive);
                                 span16.SetSpan(new ForegroundColorSpan(Color.Blue), "A new note has been added to ".Length, "A new note has been added to ".Length + fullText1Length, 0);
 
