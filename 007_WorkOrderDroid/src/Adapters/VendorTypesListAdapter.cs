@@ -122,8 +122,9 @@ namespace WorkOrder.Droid.Adapters
             AppCompatRadioButton checkBox = layout.GetChildAt(2) as AppCompatRadioButton;
 
             // Clicking the row that is already selected leaves the selection unchanged.
-            if (lastCheckedCheckBox != null && lastCheckedCheckBox == checkBox)
+            if (selectedItem != null && selectedItem == list[(int)checkBox.Tag])
             {
+                selectedItem.IsChecked = true;
                 return;
             }
 
