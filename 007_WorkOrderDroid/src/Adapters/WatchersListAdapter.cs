@@ -67,8 +67,8 @@ namespace WorkOrder.Droid.Adapters
 
             AddWorkOrderAssigneesList item = watchersList[position];
 
-            // With a null or empty selection the colour and check state are left unchanged, so a
-            // recycled row can keep the look of its previous item.
+            // The colour and check state are set for every row, so a recycled row never keeps
+            // the look of its previous item.
             if (selectedWatchersList != null && selectedWatchersList.Count > 0) 
             {
                 if (selectedWatchersList.Contains(item.Id))
@@ -81,6 +81,11 @@ namespace WorkOrder.Droid.Adapters
                     holder.WatcherNameText.SetTextColor(ContextCompat.GetColorStateList(context, Resource.Color.black));
                     holder.WatcherCheckBox.Checked = false;
                 }
+            }
+            else
+            {
+                holder.WatcherNameText.SetTextColor(ContextCompat.GetColorStateList(context, Resource.Color.black));
+                holder.WatcherCheckBox.Checked = false;
             }
 
             // The checkbox is not clickable, so taps go to the row, where the selection list is
