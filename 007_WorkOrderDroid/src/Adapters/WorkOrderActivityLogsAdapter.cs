@@ -11,13 +11,12 @@ using ViewGroup = Android.Views.ViewGroup;
 namespace WorkOrder.Droid.Adapters
 {
     /// <summary>
-    /// Count is fixed at 5 whatever the list length, so GetItem throws for positions past the end
-    /// of a shorter list.
+    /// Count follows the length of the log list.
     /// </summary>
     class WorkOrderActivityLogsAdapter : BaseAdapter
     {
 
-        public override int Count => 5;
+        public override int Count => LogsList.Count;
 
         List<string> LogsList = new List<string>();
 
