@@ -25,8 +25,8 @@ namespace WorkOrder.Droid.Adapters
 {
     /// <summary>
     /// List of all work orders. It subscribes to static events on WorkOrderActivity in the
-    /// constructor and never unsubscribes, so those events keep the adapter and its fragment
-    /// reachable.
+    /// constructor and removes the previous instance's handlers, so only the latest adapter and
+    /// its fragment stay reachable through those events.
     /// </summary>
     public class WorkOrderAssignedToAllListAdapter : BaseAdapter
     {
@@ -37,6 +37,7 @@ namespace WorkOrder.Droid.Adapters
         WorkOrderAssignedToAllFragment allWorkOrderFragment;
 
         List<WorkOrderList> list = new List<WorkOrderList>();
+        static WorkOrderAssignedToAllListAdapter subscribedAdapter;
 
         public WorkOrderAssignedToAllListAdapter(WorkOrderActivity workOrderActivity, Android.App.Activity activity, WorkOrderAssignedToAllFragment fragment, WorkOrderApiModel allWorkOrderList)
         {
@@ -47,6 +48,12 @@ namespace WorkOrder.Droid.Adapters
             // The rows come from Data of the first model; a null Data gives a count of zero.
             list = allWorkOrderList.Data;
 
+            if (subscribedAdapter != null)
+            {
+                WorkOrderActivity.UpdateBothWorkOrderListOnViewHandler -= subscribedAdapter.WorkOrderActivity_UpdateWorkOrderList;
+                WorkOrderActivity.UpdateAssignedToAllWorkOrderOnPaginationHandler -= subscribedAdapter.WorkOrderActivity_UpdateWorkOrderListOnPagination;
+            }
+            subscribedAdapter = this;
             WorkOrderActivity.UpdateBothWorkOrderListOnViewHandler += WorkOrderActivity_UpdateWorkOrderList;
             WorkOrderActivity.UpdateAssignedToAllWorkOrderOnPaginationHandler += WorkOrderActivity_UpdateWorkOrderListOnPagination;
 
