@@ -32,6 +32,7 @@ namespace WorkOrder.Droid.Adapters
         private WorkOrderApiModel assignedToMeList;
         private List<WorkOrderList> list = new List<WorkOrderList>();
         private WorkOrderAssignedToMeFragment workOrderFragment;
+        private static WorkOrderAssignedToMeListAdapter current;
 
         public WorkOrderAssignedToMeListAdapter(WorkOrderActivity workOrderActivity, Activity activity, WorkOrderAssignedToMeFragment fragment, WorkOrderApiModel assignedToMeList)
         {
@@ -41,8 +42,14 @@ namespace WorkOrder.Droid.Adapters
             // Only the Data list of the model is kept; the model itself is not stored in this
             // field.
             this.list = assignedToMeList.Data;
-            // Static events: this adapter stays subscribed until it is unsubscribed, and every
-            // adapter created this way gets each update.
+            // Static events: only the most recently created adapter stays subscribed; the previous
+            // one is unsubscribed here.
+            if (current != null)
+            {
+                WorkOrderActivity.UpdateBothWorkOrderListOnViewHandler -= current.WorkOrderActivity_UpdateWorkOrderList;
+                WorkOrderActivity.UpdateAssignedToMeWorkOrderOnPaginationHandler -= current.WorkOrderActivity_UpdateAssignedToMeWorkOrderOnPagination;
+            }
+            current = this;
             WorkOrderActivity.UpdateBothWorkOrderListOnViewHandler += WorkOrderActivity_UpdateWorkOrderList;
             WorkOrderActivity.UpdateAssignedToMeWorkOrderOnPaginationHandler += WorkOrderActivity_UpdateAssignedToMeWorkOrderOnPagination;
         }
