@@ -115,10 +115,11 @@ namespace WorkOrder.Droid.Adapters
             // Expects the radio button to be the third child of the row's LinearLayout; changing
             // the CustomCheckBox layout breaks this cast.
             AndroidX.AppCompat.Widget.AppCompatRadioButton radioButton = linaerLayout.GetChildAt(2) as AndroidX.AppCompat.Widget.AppCompatRadioButton;
-            // Clicking the row that is already selected returns early. Its IsChecked has already
-            // been cleared above, so the item ends up unchecked until the next bind.
-            if (lastCheckedCheckBox != null && lastCheckedCheckBox == radioButton)
+            // Clicking the row that is already selected returns early. Its IsChecked was
+            // cleared above, so it is set again to keep the selection.
+            if (lastSelected != null && lastSelected == workOrderFilterAssigneeLists[(int)radioButton.Tag])
             {
+                lastSelected.IsChecked = true;
                 return;
             }
             if (lastSelectedItem == null)
