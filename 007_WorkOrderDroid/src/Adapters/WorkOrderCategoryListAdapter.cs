@@ -124,8 +124,9 @@ namespace WorkOrder.Droid.Adapters
             var linaerLayout = sender as LinearLayout;
             // Depends on the radio button being child index 2 of the row layout.
             AndroidX.AppCompat.Widget.AppCompatRadioButton radioButton = linaerLayout.GetChildAt(2) as AndroidX.AppCompat.Widget.AppCompatRadioButton;
-            if (lastCheckedCheckBox != null && lastCheckedCheckBox == radioButton)
+            if (lastCheckedCheckBox != null && lastCheckedCheckBox == radioButton && lastSelected != null && lastSelected == categoriesList[(int)radioButton.Tag])
             {
+                lastSelected.IsChecked = true;
                 return;
             }
             if (lastSelectedItem == null)
