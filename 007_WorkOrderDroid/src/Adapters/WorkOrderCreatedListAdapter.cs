@@ -125,11 +125,11 @@ namespace WorkOrder.Droid.Adapters
 
             if (lastCheckedCheckBox != null)
             {
-                // Tapping the radio that is already remembered as the last one returns early,
-                // leaving the IsChecked state cleared above as it is.
+                // Tapping the radio that is already remembered as the last one forgets it, since a
+                // recycled view may now show another row; the tap is then handled below.
                 if (lastCheckedCheckBox == currentSelectedRadio)
                 {
-                    return;
+                    lastCheckedCheckBox = null;
                 }
             }
 
