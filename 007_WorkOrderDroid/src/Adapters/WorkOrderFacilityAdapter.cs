@@ -118,8 +118,9 @@ namespace WorkOrder.Droid.Adapters
             if (lastCheckedCheckBox != null)
             {
                 // Clicking the row that is already chosen does nothing and reports no change.
-                if (lastCheckedCheckBox == rb)
+                if (workOrderFilterFacilities != null && workOrderFilterFacilitiesLists[(int)rb.Tag] == workOrderFilterFacilities)
                 {
+                    workOrderFilterFacilities.IsChecked = true;
                     return;
                 }
             }
