@@ -338,7 +338,7 @@ namespace WorkOrder.Droid.Adapters
             // The model flag is flipped first, and the branch below reads the flipped value.
             child.IsChecked = !child.IsChecked;
             AndroidX.AppCompat.Widget.AppCompatRadioButton appCompatRadioButton = clickedView.FindViewById<AndroidX.AppCompat.Widget.AppCompatRadioButton>(Resource.Id.workorderfilter_radio_button);
-            if (!child.IsChecked)
+            if (child.IsChecked)
             {
                 appCompatRadioButton.Checked = true;
                 appCompatRadioButton.Selected = true;
