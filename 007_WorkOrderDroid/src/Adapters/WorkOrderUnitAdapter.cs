@@ -108,8 +108,9 @@ namespace WorkOrder.Droid.Adapters
             // Relies on the row root being a LinearLayout with the radio button as its third
             // child. Changing unit_recycler_item breaks this.
             AppCompatRadioButton checkBox = itemView.GetChildAt(2) as AppCompatRadioButton;
-            if (lastCheckedCheckBox != null && lastCheckedCheckBox == checkBox)
+            if (tappedItem != null && tappedItem == workOrderFilterUnitLists[(int)checkBox.Tag])
             {
+                tappedItem.IsChecked = true;
                 return;
             }
 
