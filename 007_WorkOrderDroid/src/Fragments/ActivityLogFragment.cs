@@ -44,6 +44,7 @@ namespace WorkOrder.Droid.Fragments
         ListView listViewContents;
         SeparatedListAdapter separatedListAdapter;
         int lastItem;
+        int serverLoadedCount;
         private Dictionary<string, List<ActivityLogModel>> tableItem = new Dictionary<string, List<ActivityLogModel>>();
         /// <summary>
         /// Headings are both displayed and matched in this format, so it sets the grouping to one
@@ -87,6 +88,7 @@ namespace WorkOrder.Droid.Fragments
             // Start again from the first page on every resume. Entries are appended with AddRange,
             // so without these clears a resume would list everything twice.
             this._offset = 0;
+            serverLoadedCount = 0;
             data.Clear();
             workOrderLogs.Clear();
             headers.Clear();
@@ -135,7 +137,8 @@ namespace WorkOrder.Droid.Fragments
             // or OldValue is non-empty.
             List<ActivityLogModel> activityLogModels = activityLogResult.Data.Where(x => (x.ActionTypeName == "Insert" || x.ActionTypeName == "Delete" || x.ActionTypeName == "Update" || !(string.IsNullOrEmpty(x.NewValue) && string.IsNullOrEmpty(x.OldValue)))).ToList();
             workOrderLogs.AddRange(activityLogModels);
-            headers = workOrderLogs.Select(x => x.CreatedOn.Date.ToString(dateFormat)).Distinct().ToList();
+            serverLoadedCount += activityLogResult.Data.Count;
+            headers = workOrderLogs.Select(x => DateAndTimeHelper.ConvertUTCDateTimeToPreferredTimeZoneDateTime(x.CreatedOn, SharedPreferences.Instance.Timezone).Date.ToString(dateFormat)).Distinct().ToList();
 
             int size = headers.Count;
             // data holds each heading followed by that day's entries. For example, headings A and
@@ -143,7 +146,7 @@ namespace WorkOrder.Droid.Fragments
             for (int i = 0; i < size; ++i)
             {
                 data.Add(headers[i]);
-                data.AddRange(workOrderLogs.FindAll(x => x.CreatedOn.Date.ToString(dateFormat).Equals(headers[i])));
+                data.AddRange(workOrderLogs.FindAll(x => DateAndTimeHelper.ConvertUTCDateTimeToPreferredTimeZoneDateTime(x.CreatedOn, SharedPreferences.Instance.Timezone).Date.ToString(dateFormat).Equals(headers[i])));
             }
             separatedListAdapter.NotifyDataSetChanged();
 
@@ -179,6 +182,7 @@ namespace WorkOrder.Droid.Fragments
 
             List<ActivityLogModel> activityLogModels = activityLogResult.Data.Where(x => (x.ActionTypeName == "Insert" || x.ActionTypeName == "Delete" || x.ActionTypeName == "Update" || !(string.IsNullOrEmpty(x.NewValue) && string.IsNullOrEmpty(x.OldValue)))).ToList();
             workOrderLogs.AddRange(activityLogModels);
+            serverLoadedCount += activityLogResult.Data.Count;
             this.countActivityLogData = countResult.Data;
             // Days are taken in the user's preferred time zone, so an entry is listed under the
             // local date rather than the UTC date.
@@ -207,7 +211,7 @@ namespace WorkOrder.Droid.Fragments
                     return;
 
                 lastItem = firstVisibleItem + visibleItemCount;
-                var maxIndex = workOrderLogs.Count;
+                var maxIndex = serverLoadedCount;
 
 
                 if (lastItem == (totalItemCount) && workOrderLogs.Count < countActivityLogData && maxIndex != 0)
