@@ -258,6 +258,7 @@ namespace WorkOrder.Droid.Fragments
             }
             catch (Exception ex)
             {
+                activity.IsBusy = false;
                 activity.ShowAlertDialog("Ok", ex.Message, null, null, false, false);
             }
         }
@@ -329,7 +330,7 @@ namespace WorkOrder.Droid.Fragments
                         // was last applied.
                         VendorTypesList.ForEach(x => x.IsChecked = false);
 
-                        if (filtersApplied)
+                        if (filtersApplied && previousSelectedVendor != null)
                             previousSelectedVendor.IsChecked = true;
                     };
                 }
@@ -357,8 +358,9 @@ namespace WorkOrder.Droid.Fragments
                         if (result == true)
                             return;
 
-                        // _startingIndex is not reset here, so the filtered request uses whatever
-                        // offset the last paging left.
+                        // _startingIndex is reset here, so the filtered request starts from the
+                        // first page.
+                        _startingIndex = 0;
                         DirectoryModelList.Clear();
 
                         await CallAPI();
@@ -381,6 +383,7 @@ namespace WorkOrder.Droid.Fragments
 
                         activity.IsBusy = false;
                         previousSelectedVendor = null;
+                        _startingIndex = 0;
                         DirectoryModelList.Clear();
                         FilterKey = string.Empty;
 
@@ -489,6 +492,7 @@ namespace WorkOrder.Droid.Fragments
 
         public async void RefreshDirectoryData()
         {
+            _startingIndex = 0;
             DirectoryModelList.Clear();
             await CallAPI();
         }
