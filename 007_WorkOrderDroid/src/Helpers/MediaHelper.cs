@@ -60,7 +60,7 @@ namespace WorkOrder.Droid.Helpers
                 Picasso.With(imageView.Context).Load(Uri.Parse(path.ToString()))
                     .Placeholder(placeholder)
                     .Error(error)
-                    .Resize(height, width)
+                    .Resize(width, height)
                     .Tag(imageView.Context)
                     .Into(imageView);
             else
@@ -115,7 +115,7 @@ namespace WorkOrder.Droid.Helpers
                 Picasso.With(imageView.Context).Load(new File(path))
                     .Placeholder(placeholder)
                     .Error(error)
-                    .Resize(height, width)
+                    .Resize(width, height)
                     .Tag(imageView.Context)
                     .Into(imageView);
             else
