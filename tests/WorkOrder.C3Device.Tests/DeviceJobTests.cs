@@ -203,6 +203,27 @@ public class DeviceJobTests : IClassFixture<DeviceLink>
     }
 
     [Fact]
+    public void Write_NamesLongerThanTheirField_AreCutToWholeCharacters()
+    {
+        // Six Chinese characters are 18 UTF-8 bytes; the record's name field holds 14.
+        var devices = Devices();
+        devices[1].EquipmentName = "北门仓库水泵";
+        var groups = Groups();
+        groups[1].GroupName = "北门仓库水泵";
+        Put("C3_DevCommGroupData", devices);
+        Put("C3_DevGroupData", groups);
+        Within(60, () =>
+        {
+            Assert.True(R.Handshake(link.Port, PasswordUtil.GetPwd("", "", false)).Success);
+            R.Write(link.Port);
+        });
+        Assert.Equal("Success", Last);
+        string held = Radio.Describe();
+        Assert.Contains("devices: Unit7 0215, 北门仓库 0100", held);
+        Assert.Contains("groups: Alpha 01, 北门仓库 03", held);
+    }
+
+    [Fact]
     public void Read_FromTheToolbar_FillsTheBasicInfo()
     {
         SpecListening.C3_Table2.TryRemove("C3_BasicInfo", out _);
