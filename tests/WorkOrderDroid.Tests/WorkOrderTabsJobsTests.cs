@@ -349,6 +349,28 @@ namespace DroidTests
         }
 
         [Fact]
+        public void A_note_added_by_an_admin_opens_its_work_order_from_the_activity_log()
+        {
+            var admin = new Server.User { Id = Guid.NewGuid().ToString(), FirstName = "Ada", LastName = "Admin", Role = "Admin" };
+            Server.Store.Users.Add(admin);
+            var note = Server.Store.Log(0, 1, "Leaking roof", admin, 2, null, new Server.LogDetail { FieldName = "WorkOrderNote", NewValue = "Gate code changed" });
+            try
+            {
+                SignInAs("maria@harbor.test", "Maria#2024");
+                Device.Tap("linearLayout_activityLog");
+                Assert.Equal("A new note has been added to 1 by an admin.", Device.Find<TextView>("timeline_description", "listView", 1).Text);
+                Device.TapLink("timeline_description", 0, "listView", 1);
+                Assert.IsType<WorkOrderDescriptionActivity>(Device.CurrentActivity);
+                Assert.Equal("1", Device.CurrentActivity.Intent.GetStringExtra("localWorkOrderId"));
+            }
+            finally
+            {
+                Server.Store.Logs.Remove(note);
+                Server.Store.Users.Remove(admin);
+            }
+        }
+
+        [Fact]
         public void Menu_opens_the_own_profile_and_logs_out()
         {
             SignInAs("owner@harbor.test", "Owner#2024");
@@ -398,6 +420,19 @@ namespace DroidTests
             Device.Tap("linearLayout_directory");
             Device.TapMenu("action_filter");
             Device.Tap("appCompatRadioButton", "VendorTypeRadioButtonList", 1);
+            Device.Tap("apply_filters_button");
+            Assert.Null(Device.Dialog);
+            Assert.Equal(new[] { "Bright Electric" }, Texts("textViewDirectoryName", "DirectoryList"));
+        }
+
+        [Fact]
+        public void A_second_tap_on_the_chosen_vendor_type_keeps_it_chosen()
+        {
+            SignInAs("owner@harbor.test", "Owner#2024");
+            Device.Tap("linearLayout_directory");
+            Device.TapMenu("action_filter");
+            Device.TapRow("VendorTypeRadioButtonList", 1);
+            Device.TapRow("VendorTypeRadioButtonList", 1);
             Device.Tap("apply_filters_button");
             Assert.Null(Device.Dialog);
             Assert.Equal(new[] { "Bright Electric" }, Texts("textViewDirectoryName", "DirectoryList"));
