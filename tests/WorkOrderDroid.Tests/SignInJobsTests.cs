@@ -9,7 +9,7 @@ using Xunit;
 namespace DroidTests
 {
     /// <summary>
-    /// The jobs of the app's part 1, from its launcher: the start, signing in, the forgotten
+    /// The sign-in jobs, from the launcher: the start, signing in, the forgotten
     /// password, and the no-internet and error screens.
     /// </summary>
     public class SignInJobsTests : DroidTest

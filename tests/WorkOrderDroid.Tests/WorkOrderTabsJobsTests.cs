@@ -14,7 +14,7 @@ using Server = WorkOrderApi;
 namespace DroidTests
 {
     /// <summary>
-    /// The jobs of the app's part 2, on the work-order screen after signing in: the work-order
+    /// The jobs on the work-order screen after signing in: the work-order
     /// tab's two pages, its search and filters, the badge, the notifications, the directory, the
     /// activity log, the menu, and the tabs' no-internet and error views.
     /// </summary>

@@ -8,7 +8,7 @@ using Xunit;
 namespace iOSTests
 {
     /// <summary>
-    /// Issue 17's jobs: add a work order (through Preview or straight from Create, with photos, watchers, a recurrence and
+    /// Add a work order (through Preview or straight from Create, with photos, watchers, a recurrence and
     /// notification settings), the validation that stops it, edit one from its detail, and its notification settings.
     /// </summary>
     public class AddEditWorkOrderTests : PhoneTest

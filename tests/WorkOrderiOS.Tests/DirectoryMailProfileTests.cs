@@ -10,7 +10,7 @@ using Xunit;
 namespace iOSTests
 {
     /// <summary>
-    /// Issue 18's jobs: the directory (list, search, vendor-type filter, paging, detail, call and e-mail handed to the
+    /// The directory (list, search, vendor-type filter, paging, detail, call and e-mail handed to the
     /// phone), the report-issue and vendor e-mails, and the profile (view, avatar, edit, log out).
     /// </summary>
     public class DirectoryMailProfileTests : PhoneTest

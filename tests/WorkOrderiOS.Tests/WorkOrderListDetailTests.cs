@@ -10,7 +10,7 @@ using Server = WorkOrderApi;
 namespace iOSTests
 {
     /// <summary>
-    /// Issue 16's jobs: the work-order lists (paging, search, filter), a work order's detail (status, priority,
+    /// The work-order lists (paging, search, filter), a work order's detail (status, priority,
     /// sub-tasks, a photo), notes of a work order and of a vendor, the work order's log, the activity log and the
     /// notifications with the count on their tab.
     /// </summary>
