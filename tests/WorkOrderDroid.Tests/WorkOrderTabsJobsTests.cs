@@ -439,6 +439,18 @@ namespace DroidTests
         }
 
         [Fact]
+        public void Closing_the_vendor_filter_after_applying_no_type_keeps_the_directory()
+        {
+            SignInAs("owner@harbor.test", "Owner#2024");
+            Device.Tap("linearLayout_directory");
+            Device.TapMenu("action_filter");
+            Device.Tap("apply_filters_button");
+            Device.Tap("close_popup");
+            Assert.Null(Device.Crash);
+            Assert.Equal(Server.Store.Vendors.Count, RowCount("DirectoryList"));
+        }
+
+        [Fact]
         public void A_tab_offline_shows_no_internet_and_try_again_reloads_it_once_online()
         {
             SignInAs("tom@harbor.test", "Tomtom#2024");
