@@ -244,6 +244,7 @@ public class LayoutTests : AppTest
         Click(".mx-banner button", "清空");
         Cut.WaitForAssertion(() => Assert.Empty(Cut.FindAll(".mx-banner button")));
         Assert.False(Browser.Local.ContainsKey("UserRecentDevice"));
+        Assert.Empty(Get<UserService>().GetAll());
     }
 
     [Fact]

@@ -64,6 +64,18 @@ public class TaskTests : AppTest
     }
 
     [Fact]
+    public void A_task_saves_a_device_name_with_an_underscore_whole()
+    {
+        Get<CommGroupServices>().OnSave(new C3_DevicesCommGroup { GroupID = "02", GroupName = "Team2", EquipmentID = "07", EquipmentName = "Radio_7", PTTID = "0207" });
+        LoginWithDevice("任务管理");
+        Click("button", "Add");
+        Cut.WaitForElements(".mx-modal .mx-input input")[0].Input("Patrol");
+        Cut.Find(".mx-modal select").Change("0207");
+        Click(".mx-modal button", "Save");
+        Cut.WaitForAssertion(() => Assert.Equal(("Team2", "Radio_7"), (Task("Patrol").ExecGroupName, Task("Patrol").ExecEquipmentName)));
+    }
+
+    [Fact]
     public void Tasks_page_by_the_chosen_size()
     {
         for (var i = 1; i <= 12; i++)
@@ -76,6 +88,29 @@ public class TaskTests : AppTest
         Cut.WaitForAssertion(() => Assert.Equal(2, Rows().Count));
         Click("button", "首页");
         Cut.WaitForAssertion(() => Assert.Equal(10, Rows().Count));
+    }
+
+    [Fact]
+    public void Publishing_a_task_checked_on_another_page_asks_for_a_task()
+    {
+        for (var i = 1; i <= 12; i++)
+            Get<TaskMgtServices>().OnSave(new C3_TaskMgt { TaskName = $"T{i:00}", PTTID = "0205", StartTime = DateTime.Now.AddHours(1), EndTime = DateTime.Now.AddDays(1) });
+        SpecListening.C3_Table["C3_BasicInfo_PTTID"] = "0100";
+        try
+        {
+            LoginWithDevice("任务管理");
+            Cut.WaitForAssertion(() => Cut.FindAll("select").First(s => s.TextContent.Contains("50")).Change("10"));
+            Cut.WaitForAssertion(() => Assert.Equal(10, Rows().Count));
+            Cut.Find("table tbody tr input[type=checkbox]").Change(true);
+            Click("button", "下一页");
+            Cut.WaitForAssertion(() => Assert.Equal(2, Rows().Count));
+            Click("button", "发布任务");
+            Cut.WaitForAssertion(() => Assert.Contains(T("请选择要发布的任务"), Snackbars()));
+        }
+        finally
+        {
+            SpecListening.C3_Table.Remove("C3_BasicInfo_PTTID");
+        }
     }
 
     [Fact]
@@ -184,6 +219,7 @@ public class TaskTests : AppTest
         Cut.WaitForElements(".mx-modal .mx-input input")[1].Input("Late round");
         Click(".mx-modal button", "Save");
         Cut.WaitForAssertion(() => Assert.Contains(Rows(), r => r.Contains("Night Late round")));
+        Assert.Equal(1, Get<TemplateTaskMgtServices>().GetList().Single().Priority);
         RowButton("Night", "应用");
         Cut.WaitForAssertion(() => Assert.Equal("Night", Cut.Find(".mx-modal .mx-input input").GetAttribute("value")));
         SaveTaskForm();
