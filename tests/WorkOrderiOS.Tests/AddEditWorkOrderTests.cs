@@ -211,6 +211,8 @@ namespace iOSTests
             Phone.Back();
 
             EditFromDetail("Gate to edit");
+            // Typing the follow-up instructions leaves the rest of the form editable.
+            Phone.Type("followUpAssigneeInstructionTextView", "Ring before coming in.");
             Assert.Equal("A-102", Text("unitTextField"));
             Phone.Pick("facilityTextField", 1);
             Assert.Equal("", Text("unitTextField"));

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using iOSDevice;
 using UIKit;
+using WorkOrder.Constants;
 using WorkOrder.Helpers;
 using WorkOrder.iOS;
 using Xunit;
@@ -117,6 +118,26 @@ namespace iOSTests
             Phone.Action("NotesButton_TouchUpInside");
             Assert.Equal("WorkOrderNotesViewController", TopName);
             Assert.Contains("Prefers calls before 10am.", Phone.Rows("NotesTableView").Single());
+        }
+
+        [Fact]
+        public void A_vendor_deleted_after_the_list_was_shown_opens_a_detail_that_says_something_went_wrong()
+        {
+            Server.Store.Vendors.Add(new WorkOrderApi.Vendor { Id = 990, Name = "Aaron Roofing", VendorTypeId = 1, CreatedOn = DateTime.UtcNow });
+            try
+            {
+                OpenDirectory("owner@harbor.test", "Owner#2024");
+                Assert.Contains("Aaron Roofing", Vendors[0]);
+                Server.Store.Vendors.RemoveAll(vendor => vendor.Id == 990);
+
+                Phone.TapRow("DirectoryTableView", 0);
+                Assert.Equal("DirectoryDetailPageViewController", TopName);
+                Assert.Contains(Messages.SomethingWentWrong, Phone.Screen());
+            }
+            finally
+            {
+                Server.Store.Vendors.RemoveAll(vendor => vendor.Id == 990);
+            }
         }
 
         [Fact]

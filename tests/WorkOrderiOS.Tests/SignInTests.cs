@@ -106,6 +106,10 @@ namespace iOSTests
             Assert.Contains("key=", mail.Body);
             Assert.False(Phone.Outlet<UIKit.UIImageView>("successImage").Hidden);
             Assert.True(Phone.Outlet<UIKit.UIButton>("submitButton").Hidden);
+
+            // The confirmation keeps its back button, the way back to sign in.
+            Phone.Tap("backButton");
+            Assert.Equal("LoginViewController", TopName);
         }
 
         [Fact]
