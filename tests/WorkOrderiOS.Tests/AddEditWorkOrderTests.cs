@@ -8,7 +8,7 @@ using Xunit;
 namespace iOSTests
 {
     /// <summary>
-    /// Issue 17's jobs: add a work order (through Preview or straight from Create, with photos, watchers, a recurrence and
+    /// Add a work order (through Preview or straight from Create, with photos, watchers, a recurrence and
     /// notification settings), the validation that stops it, edit one from its detail, and its notification settings.
     /// </summary>
     public class AddEditWorkOrderTests : PhoneTest
@@ -211,6 +211,8 @@ namespace iOSTests
             Phone.Back();
 
             EditFromDetail("Gate to edit");
+            // Typing the follow-up instructions leaves the rest of the form editable.
+            Phone.Type("followUpAssigneeInstructionTextView", "Ring before coming in.");
             Assert.Equal("A-102", Text("unitTextField"));
             Phone.Pick("facilityTextField", 1);
             Assert.Equal("", Text("unitTextField"));

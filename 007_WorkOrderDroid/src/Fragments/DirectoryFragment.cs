@@ -258,6 +258,7 @@ namespace WorkOrder.Droid.Fragments
             }
             catch (Exception ex)
             {
+                activity.IsBusy = false;
                 activity.ShowAlertDialog("Ok", ex.Message, null, null, false, false);
             }
         }
@@ -329,7 +330,7 @@ namespace WorkOrder.Droid.Fragments
                         // was last applied.
                         VendorTypesList.ForEach(x => x.IsChecked = false);
 
-                        if (filtersApplied)
+                        if (filtersApplied && previousSelectedVendor != null)
                             previousSelectedVendor.IsChecked = true;
                     };
                 }
@@ -357,8 +358,9 @@ namespace WorkOrder.Droid.Fragments
                         if (result == true)
                             return;
 
-                        // _startingIndex is not reset here, so the filtered request uses whatever
-                        // offset the last paging left.
+                        // _startingIndex is reset here, so the filtered request starts from the
+                        // first page.
+                        _startingIndex = 0;
                         DirectoryModelList.Clear();
 
                         await CallAPI();
@@ -381,6 +383,7 @@ namespace WorkOrder.Droid.Fragments
 
                         activity.IsBusy = false;
                         previousSelectedVendor = null;
+                        _startingIndex = 0;
                         DirectoryModelList.Clear();
                         FilterKey = string.Empty;
 
@@ -419,9 +422,9 @@ namespace WorkOrder.Droid.Fragments
             _startingIndex = 0;
             DirectoryModelList.Clear();
 
-            // The search text is sent as FilterKey for this request only. It is then reset, so
-            // later pages and refreshes fetch unfiltered data.
-            FilterKey = e.NewText;
+            // The search text is sent as FilterKey for this request and the pages after it.
+            // Closing the search resets it, so the refresh fetches unfiltered data.
+            FilterKey = e.Query;
 
             activity.HideKeyboard();
 
@@ -432,7 +435,6 @@ namespace WorkOrder.Droid.Fragments
             }
 
             await LoadDirectoryDetails();
-            FilterKey = "";
         }
 
         public override void OnAttach(Activity activity)
@@ -481,6 +483,7 @@ namespace WorkOrder.Droid.Fragments
 
         public bool OnClose()
         {
+            FilterKey = "";
             RefreshDirectoryData();
             // Returning false lets the SearchView carry out its normal collapse after the list is
             // refreshed.
@@ -489,6 +492,7 @@ namespace WorkOrder.Droid.Fragments
 
         public async void RefreshDirectoryData()
         {
+            _startingIndex = 0;
             DirectoryModelList.Clear();
             await CallAPI();
         }
