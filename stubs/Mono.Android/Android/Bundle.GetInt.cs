@@ -1,4 +1,4 @@
-// Stands in for Android.OS of Xamarin.Android (part 3 of the app): reading an int extra.
+// Stands in for Android.OS of Xamarin.Android: reading an int extra.
 namespace Android.OS
 {
     public partial class Bundle

@@ -1,4 +1,4 @@
-// Stands in for Android.Content of Xamarin.Android (part 3 of the app): reading an int or bool extra.
+// Stands in for Android.Content of Xamarin.Android: reading an int or bool extra.
 namespace Android.Content
 {
     public partial class Intent

@@ -1,4 +1,4 @@
-// Stands in for AndroidX.Fragment.App of Xamarin.Android (part 2): a fragment's own fragment
+// Stands in for AndroidX.Fragment.App of Xamarin.Android: a fragment's own fragment
 // manager, which holds the pages a fragment's pager shows, and the manager a pager adapter is given.
 namespace AndroidX.Fragment.App
 {

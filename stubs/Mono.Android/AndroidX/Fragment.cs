@@ -243,9 +243,8 @@ namespace AndroidX.Fragment.App
     }
 
     /// <summary>
-    /// The pages of a pager as fragments, made by GetItem and titled by GetPageTitleFormatted. No
-    /// screen of part 1 shows a pager; the ViewPager that would show these pages comes with the
-    /// screen that needs it.
+    /// The pages of a pager as fragments, made by GetItem and titled by GetPageTitleFormatted; the
+    /// ViewPager shows them.
     /// </summary>
     public abstract partial class FragmentStatePagerAdapter : Java.Lang.Object
     {

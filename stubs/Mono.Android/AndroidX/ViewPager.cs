@@ -1,4 +1,4 @@
-// Stands in for AndroidX.ViewPager.Widget of Xamarin.Android (part 2): a pager that shows one page
+// Stands in for AndroidX.ViewPager.Widget of Xamarin.Android: a pager that shows one page
 // of its adapter at a time, the page's fragment attached into the pager by the adapter's manager
 // at the next turn of the UI loop, as a phone's pager does at its layout.
 using System;

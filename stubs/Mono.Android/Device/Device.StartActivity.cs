@@ -1,4 +1,4 @@
-// Part of the Android stand-in's device (part 3 of the app): starts one of the app's activities with
+// Part of the Android stand-in's device: starts one of the app's activities with
 // an Intent, as the screen that names it would (the console's `start` command and the app's tests).
 using System;
 using Android.App;

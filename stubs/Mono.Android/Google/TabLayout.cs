@@ -1,4 +1,4 @@
-// Stands in for Google.Android.Material.Tabs of Xamarin.Android (part 2): the tab strip over a
+// Stands in for Google.Android.Material.Tabs of Xamarin.Android: the tab strip over a
 // pager, one tab a page, titled by the pager adapter; tapping a tab shows its page. The device
 // shows the tabs as the rows of a list, so `row <tab layout> <n>` taps a tab.
 using Android.Content;
