@@ -425,7 +425,7 @@ new KeyValuePair<int, string>(3, "High")
             if (providedPermission)
             {
                 permissionsProvided = true;
-                if (requestCode == 101)
+                if (requestCode == AndroidConstants.CameraCode)
                 {
                     ClickImage();
                     return;
@@ -2569,7 +2569,7 @@ new KeyValuePair<int, string>(3, "High")
             {
                 addPhotoCameraButton.Click += (object senderAddPhoto, EventArgs ee) =>
                 {
-                    reqPermissionCode = 101;
+                    reqPermissionCode = AndroidConstants.CameraCode;
                     ClickImage();
                     DismissAlertDialog();
                 };
@@ -2578,7 +2578,7 @@ new KeyValuePair<int, string>(3, "High")
             {
                 addPhotoStorageButton.Click += (object senderAddPhoto, EventArgs ee) =>
                 {
-                    reqPermissionCode = 102;
+                    reqPermissionCode = AndroidConstants.GalleryCode;
                     PickImage();
                     DismissAlertDialog();
                 };
