@@ -214,20 +214,18 @@ namespace WorkOrder.Droid.Helpers
             // DecodeByteArray returns null when the bytes are not a decodable image.
             Bitmap originalImage = BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length);
 
-            // originalHeight holds the width and origianlWidth the height; the pairs below keep
-            // that mapping, so output width still follows input width.
-            float originalHeight = originalImage.Width;
-            float origianlWidth = originalImage.Height;
+            float originalWidth = originalImage.Width;
+            float originalHeight = originalImage.Height;
             float scaleFactorPercent = (float)50 / 100;
 
-            float scaleImageHeight = origianlWidth * scaleFactorPercent;
-            float scaleImageWidth = originalHeight * scaleFactorPercent;
+            float scaleImageHeight = originalHeight * scaleFactorPercent;
+            float scaleImageWidth = originalWidth * scaleFactorPercent;
 
             // Sides under 2 px are not halved, so no side is truncated to zero.
-            if (origianlWidth >= 2 && originalHeight >= 2)
+            if (originalHeight >= 2 && originalWidth >= 2)
             {
-                scaleImageHeight = origianlWidth * scaleFactorPercent;
-                scaleImageWidth = originalHeight * scaleFactorPercent;
+                scaleImageHeight = originalHeight * scaleFactorPercent;
+                scaleImageWidth = originalWidth * scaleFactorPercent;
 
                 while (scaleImageHeight >= minDimension && scaleImageWidth >= minDimension)
                 {
@@ -237,8 +235,8 @@ namespace WorkOrder.Droid.Helpers
             }
             else
             {
-                scaleImageHeight = origianlWidth;
-                scaleImageWidth = originalHeight;
+                scaleImageHeight = originalHeight;
+                scaleImageWidth = originalWidth;
             }
 
             // A false filter samples pixels without smoothing.
@@ -263,17 +261,17 @@ namespace WorkOrder.Droid.Helpers
         {
             Bitmap originalImage = imageData;
 
-            float originalHeight = originalImage.Width;
-            float origianlWidth = originalImage.Height;
+            float originalWidth = originalImage.Width;
+            float originalHeight = originalImage.Height;
             float scaleFactorPercent = (float)50 / 100;
 
-            float scaleImageHeight = origianlWidth * scaleFactorPercent;
-            float scaleImageWidth = originalHeight * scaleFactorPercent;
+            float scaleImageHeight = originalHeight * scaleFactorPercent;
+            float scaleImageWidth = originalWidth * scaleFactorPercent;
 
-            if (origianlWidth >= 2 && originalHeight >= 2)
+            if (originalHeight >= 2 && originalWidth >= 2)
             {
-                scaleImageHeight = origianlWidth * scaleFactorPercent;
-                scaleImageWidth = originalHeight * scaleFactorPercent;
+                scaleImageHeight = originalHeight * scaleFactorPercent;
+                scaleImageWidth = originalWidth * scaleFactorPercent;
 
                 while (scaleImageHeight >= minDimension && scaleImageWidth >= minDimension)
                 {
@@ -283,8 +281,8 @@ namespace WorkOrder.Droid.Helpers
             }
             else
             {
-                scaleImageHeight = origianlWidth;
-                scaleImageWidth = originalHeight;
+                scaleImageHeight = originalHeight;
+                scaleImageWidth = originalWidth;
             }
 
             // When the size is unchanged, CreateScaledBitmap can return the input bitmap itself.
