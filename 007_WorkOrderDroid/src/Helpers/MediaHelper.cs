@@ -43,10 +43,7 @@ namespace WorkOrder.Droid.Helpers
         public static byte[] Resize(string imagePath, int minDimension)
         {
             var binaryImage = ImageToBinary(imagePath);
-            byte[] resizedImage = null;
-            resizedImage = ResizeImage(binaryImage, minDimension);
-
-            return resizedImage;
+            return ResizeImage(binaryImage, minDimension);
         }
 
         public static void LoadOnlineImage(ImageView imageView, string path, int placeholder, int error, int height = 0, int width = 0)
@@ -259,10 +256,8 @@ namespace WorkOrder.Droid.Helpers
         /// </summary>
         public static Bitmap ResizeImage(Bitmap imageData, int minDimension)
         {
-            Bitmap originalImage = imageData;
-
-            float originalWidth = originalImage.Width;
-            float originalHeight = originalImage.Height;
+            float originalWidth = imageData.Width;
+            float originalHeight = imageData.Height;
             float scaleFactorPercent = (float)50 / 100;
 
             float scaleImageHeight = originalHeight * scaleFactorPercent;
@@ -286,9 +281,7 @@ namespace WorkOrder.Droid.Helpers
             }
 
             // When the size is unchanged, CreateScaledBitmap can return the input bitmap itself.
-            Bitmap resizedBitmap = Bitmap.CreateScaledBitmap(originalImage, (int)scaleImageWidth, (int)scaleImageHeight, false);
-
-            return resizedBitmap;
+            return Bitmap.CreateScaledBitmap(imageData, (int)scaleImageWidth, (int)scaleImageHeight, false);
         }
 
         /// <summary>
