@@ -462,7 +462,7 @@ namespace WorkOrder.Droid.Fragments
                 {
                     // This is the number of 25-row pages the list spans. For example, 60 rows
                     // gives ceil(2.4) = 3, and 75 rows gives 3.
-                    var quot = (int)Math.Ceiling((DirectoryModelList.Count / 25d));
+                    var quot = (int)Math.Ceiling((DirectoryModelList.Count / (double)_pageSize));
 
                     // The next page is requested only at the bottom of the list, when the list
                     // fills whole pages and more filtered records remain. With 60 rows, 60 is less
