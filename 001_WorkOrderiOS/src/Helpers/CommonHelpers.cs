@@ -107,7 +107,7 @@ namespace WorkOrder.iOS
         }
     }
 
-    public static class ViewExtensionsPart4
+    public static class KeyboardAndViewExtensions
     {
         /// <summary>
         /// Shows the view in front of its siblings.

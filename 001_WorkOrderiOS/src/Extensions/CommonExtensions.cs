@@ -5,7 +5,7 @@ using WorkOrder.iOS.Helpers;
 
 namespace WorkOrder.iOS
 {
-    public static class ViewExtensionsPart3
+    public static class CommonExtensions
     {
         public static void SetActive(this NSLayoutConstraint constraint, bool active)
         {
