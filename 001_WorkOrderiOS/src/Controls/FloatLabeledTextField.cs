@@ -63,7 +63,7 @@ namespace WorkOrder.iOS.Controls
         /// <summary>
         /// Runs the action when Return is pressed in this field.
         /// </summary>
-        public void Learn(Action action)
+        public void RunOnReturn(Action action)
         {
             ShouldReturn += field =>
             {

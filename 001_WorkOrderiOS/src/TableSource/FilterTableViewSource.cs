@@ -710,16 +710,16 @@ namespace WorkOrder.iOS.TableSource
     /// </summary>
     class FilterViewSubModel : AddWorkOrderCategoriesList
     {
-        List<WorkOrderFilterListModel> wr;
+        List<WorkOrderFilterListModel> filterRows;
         public List<WorkOrderFilterListModel> workOrderFilterListModels
         {
             get
             {
-                return wr;
+                return filterRows;
             }
             set
             {
-                wr = value;
+                filterRows = value;
             }
         }
     }

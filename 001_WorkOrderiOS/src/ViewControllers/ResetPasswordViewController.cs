@@ -93,7 +93,7 @@ namespace WorkOrder.iOS.ViewControllers
             base.ViewDidLoad();
             newPasswordTextField.NextResponderField = confirmPasswordTextField;
 
-            confirmPasswordTextField.Learn(() => PerformResetPasswordByEmailAsync());
+            confirmPasswordTextField.RunOnReturn(() => PerformResetPasswordByEmailAsync());
             passwordUnderlineView.SetGradientLayerWithColors();
             resetPasswordUnderlineView.SetGradientLayerWithColors();
         }

@@ -70,8 +70,6 @@ namespace WorkOrder.iOS.ViewControllers
 
         UITextView FollowUpAssigneeInstrictionTextView => followUpAssigneeInstructionTextView;
 
-        UIPickerView accountPickerView => setAsRecurringPicker;
-
         UIActivityIndicatorView JTMaterialSpinnerView => spinner;
 
         UILabel ActivityLabel => LoaderView.ActivityLabel;
@@ -198,12 +196,12 @@ namespace WorkOrder.iOS.ViewControllers
             CategoryTextFiled.TextColor = Constants.Color(Colors.BlackColor);
         }
 
-        void IenumerableBool(UILabel label, string name)
+        void SetLabelText(UILabel label, string name)
         {
             label.Text = name;
         }
 
-        void DisMissEditDischargePicker(int value)
+        void DismissPicker(int value)
         {
             View.EndEditing(true);
         }

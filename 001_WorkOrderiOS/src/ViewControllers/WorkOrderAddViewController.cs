@@ -1065,7 +1065,7 @@ namespace WorkOrder.iOS.ViewControllers
             {
                 dueDateDatePickerView.Hidden = true;
                 CategoryTextFiled.ResignFirstResponder();
-                DisMissEditDischargePicker(Constants.FalseInt);
+                DismissPicker(Constants.FalseInt);
                 IsPickerViewOpen = false;
 
             }
@@ -1076,7 +1076,7 @@ namespace WorkOrder.iOS.ViewControllers
             }
             else if (IsButtonOpen == true)
             {
-                accountPickerView.Hidden = true;
+                setAsRecurringPicker.Hidden = true;
 
                 IsButtonOpen = false;
             }
@@ -1690,7 +1690,7 @@ namespace WorkOrder.iOS.ViewControllers
                                 {
                                     listOfViews.ElementAt(i).Hidden = false;
 
-                                    IenumerableBool((UILabel)listOfViews.ElementAt(i).Subviews[0], selectedWatchersList.ElementAt(i));
+                                    SetLabelText((UILabel)listOfViews.ElementAt(i).Subviews[0], selectedWatchersList.ElementAt(i));
                                     selectedWatchersName.Add(((UILabel)listOfViews.ElementAt(i).Subviews[0]).Text.ToString());
                                 }
                             }
