@@ -7,7 +7,7 @@ namespace WorkOrder.Utils;
 
 public class EmbededUtil
 {
-    public static Assembly assembly = typeof(Class1).GetTypeInfo().Assembly;
+    public static Assembly assembly = typeof(AssetsAnchor).GetTypeInfo().Assembly;
 
     /// <summary>
     /// Maps a locale name to its resource name, for example "...i18n.en-US.json" is keyed "en-US";

@@ -4,7 +4,7 @@ namespace Assets
     /// Anchor type of the resource assembly: EmbededUtil and AppWebView find the embedded
     /// i18n files and wwwroot through it.
     /// </summary>
-    public class Class1
+    public class AssetsAnchor
     {
     }
 }
