@@ -32,7 +32,7 @@ namespace WorkOrder.Services
                 {
                     // Both sides go through int.Parse, so "01" matches "1"; a null GroupID counts
                     // as 0, and a non-numeric search or stored ID throws FormatException.
-                    result = result.Where<C3_DevicesGroup>((C3_DevicesGroup it) => int.Parse(it.GroupID ?? "0") == int.Parse(searchModel.GroupID)).ToList();
+                    result = result.Where(it => int.Parse(it.GroupID ?? "0") == int.Parse(searchModel.GroupID)).ToList();
                 }
                 if (!string.IsNullOrEmpty(searchModel.GroupName))
                 {

@@ -31,7 +31,7 @@ namespace WorkOrder.Services
                 {
                     // TaskName is not null-guarded here, so a stored task with a null name throws
                     // once a name filter is given.
-                    result = result.Where<C3_TaskMgt>((C3_TaskMgt it) => it.TaskName.ToLower().Contains(searchModel.TaskName.ToLower())).ToList();
+                    result = result.Where(it => it.TaskName.ToLower().Contains(searchModel.TaskName.ToLower())).ToList();
                 }
                 if (!string.IsNullOrEmpty(searchModel.TaskProjgressVal))
                 {
@@ -39,12 +39,12 @@ namespace WorkOrder.Services
                     // name or number, or Enum.Parse throws.
                     if (searchModel.TaskProjgressVal == "0")
                     {
-                        result = result.Where<C3_TaskMgt>((C3_TaskMgt it) => !it.TaskProjgress.HasValue).ToList();
+                        result = result.Where(it => !it.TaskProjgress.HasValue).ToList();
                     }
                     else
                     {
                         TaskProgressEnum selectedProgress = (TaskProgressEnum)Enum.Parse(typeof(TaskProgressEnum), searchModel.TaskProjgressVal);
-                        result = result.Where<C3_TaskMgt>((C3_TaskMgt it) => it.TaskProjgress == selectedProgress).ToList();
+                        result = result.Where(it => it.TaskProjgress == selectedProgress).ToList();
                     }
                 }
                 DateTime? startTime;
@@ -60,7 +60,7 @@ namespace WorkOrder.Services
                         // Seconds are cut off the bound, so 10:15:42 becomes 10:15:00; the start
                         // filter then takes the whole minute.
                         DateTime tempStartTime = value.AddSeconds(-startTime.Value.Second);
-                        result = result.Where<C3_TaskMgt>((C3_TaskMgt it) => it.StartTime >= tempStartTime).ToList();
+                        result = result.Where(it => it.StartTime >= tempStartTime).ToList();
                     }
                 }
                 DateTime? endTime = searchModel.EndTime;
@@ -75,7 +75,7 @@ namespace WorkOrder.Services
                         // Cutting seconds here narrows the bound: with 10:15:42 the limit becomes
                         // 10:15:00, so tasks ending at 10:15:30 are excluded.
                         DateTime tempEndTime = value2.AddSeconds(-endTime.Value.Second);
-                        result = result.Where<C3_TaskMgt>((C3_TaskMgt it) => it.EndTime <= tempEndTime).ToList();
+                        result = result.Where(it => it.EndTime <= tempEndTime).ToList();
                     }
                 }
                 return result;
@@ -93,12 +93,12 @@ namespace WorkOrder.Services
             {
                 if (!string.IsNullOrEmpty(searchModel.TaskName))
                 {
-                    result = result.Where<C3_TaskMgt>((C3_TaskMgt it) => it.TaskName.ToLower().Contains(searchModel.TaskName.ToLower())).ToList();
+                    result = result.Where(it => it.TaskName.ToLower().Contains(searchModel.TaskName.ToLower())).ToList();
                 }
                 if (!string.IsNullOrEmpty(searchModel.TaskProjgressVal))
                 {
                     TaskProgressEnum selectedProgress = (TaskProgressEnum)Enum.Parse(typeof(TaskProgressEnum), searchModel.TaskProjgressVal);
-                    result = result.Where<C3_TaskMgt>((C3_TaskMgt it) => it.TaskProjgress == selectedProgress).ToList();
+                    result = result.Where(it => it.TaskProjgress == selectedProgress).ToList();
                 }
                 DateTime? startTime;
                 if (searchModel.StartTime.HasValue)
@@ -110,7 +110,7 @@ namespace WorkOrder.Services
                         DateTime value = searchModel.StartTime.Value;
                         startTime = searchModel.StartTime;
                         DateTime tempStartTime = value.AddSeconds(-startTime.Value.Second);
-                        result = result.Where<C3_TaskMgt>((C3_TaskMgt it) => it.StartTime >= tempStartTime).ToList();
+                        result = result.Where(it => it.StartTime >= tempStartTime).ToList();
                     }
                 }
                 DateTime? endTime = searchModel.EndTime;
@@ -123,7 +123,7 @@ namespace WorkOrder.Services
                         DateTime value2 = searchModel.EndTime.Value;
                         endTime = searchModel.EndTime;
                         DateTime tempEndTime = value2.AddSeconds(-endTime.Value.Second);
-                        result = result.Where<C3_TaskMgt>((C3_TaskMgt it) => it.EndTime <= tempEndTime).ToList();
+                        result = result.Where(it => it.EndTime <= tempEndTime).ToList();
                     }
                 }
                 return result.Skip(skip).Take(take).ToList();
