@@ -47,34 +47,26 @@ namespace WorkOrder.Services
                         result = result.Where(it => it.TaskProjgress == selectedProgress).ToList();
                     }
                 }
-                DateTime? startTime;
-                if (searchModel.StartTime.HasValue)
+                DateTime? startTime = searchModel.StartTime;
+                if (startTime.HasValue)
                 {
-                    startTime = searchModel.StartTime;
-                    DateTime dateTime = default(DateTime);
                     // A default(DateTime) value means "no bound" and skips the filter.
-                    if ((!startTime.HasValue) || startTime.Value != dateTime)
+                    if (startTime != default(DateTime))
                     {
-                        DateTime value = searchModel.StartTime.Value;
-                        startTime = searchModel.StartTime;
                         // Seconds are cut off the bound, so 10:15:42 becomes 10:15:00; the start
                         // filter then takes the whole minute.
-                        DateTime tempStartTime = value.AddSeconds(-startTime.Value.Second);
+                        DateTime tempStartTime = startTime.Value.AddSeconds(-startTime.Value.Second);
                         result = result.Where(it => it.StartTime >= tempStartTime).ToList();
                     }
                 }
                 DateTime? endTime = searchModel.EndTime;
                 if (endTime.HasValue)
                 {
-                    endTime = searchModel.EndTime;
-                    DateTime dateTime = default(DateTime);
-                    if ((!endTime.HasValue) || endTime.Value != dateTime)
+                    if (endTime != default(DateTime))
                     {
-                        DateTime value2 = searchModel.EndTime.Value;
-                        endTime = searchModel.EndTime;
                         // Cutting seconds here narrows the bound: with 10:15:42 the limit becomes
                         // 10:15:00, so tasks ending at 10:15:30 are excluded.
-                        DateTime tempEndTime = value2.AddSeconds(-endTime.Value.Second);
+                        DateTime tempEndTime = endTime.Value.AddSeconds(-endTime.Value.Second);
                         result = result.Where(it => it.EndTime <= tempEndTime).ToList();
                     }
                 }
@@ -100,29 +92,21 @@ namespace WorkOrder.Services
                     TaskProgressEnum selectedProgress = (TaskProgressEnum)Enum.Parse(typeof(TaskProgressEnum), searchModel.TaskProjgressVal);
                     result = result.Where(it => it.TaskProjgress == selectedProgress).ToList();
                 }
-                DateTime? startTime;
-                if (searchModel.StartTime.HasValue)
+                DateTime? startTime = searchModel.StartTime;
+                if (startTime.HasValue)
                 {
-                    startTime = searchModel.StartTime;
-                    DateTime dateTime = default(DateTime);
-                    if ((!startTime.HasValue) || startTime.Value != dateTime)
+                    if (startTime != default(DateTime))
                     {
-                        DateTime value = searchModel.StartTime.Value;
-                        startTime = searchModel.StartTime;
-                        DateTime tempStartTime = value.AddSeconds(-startTime.Value.Second);
+                        DateTime tempStartTime = startTime.Value.AddSeconds(-startTime.Value.Second);
                         result = result.Where(it => it.StartTime >= tempStartTime).ToList();
                     }
                 }
                 DateTime? endTime = searchModel.EndTime;
                 if (endTime.HasValue)
                 {
-                    endTime = searchModel.EndTime;
-                    DateTime dateTime = default(DateTime);
-                    if ((!endTime.HasValue) || endTime.Value != dateTime)
+                    if (endTime != default(DateTime))
                     {
-                        DateTime value2 = searchModel.EndTime.Value;
-                        endTime = searchModel.EndTime;
-                        DateTime tempEndTime = value2.AddSeconds(-endTime.Value.Second);
+                        DateTime tempEndTime = endTime.Value.AddSeconds(-endTime.Value.Second);
                         result = result.Where(it => it.EndTime <= tempEndTime).ToList();
                     }
                 }
@@ -144,8 +128,7 @@ namespace WorkOrder.Services
         {
             // Loads every task and takes the first with this serial number; no match gives null,
             // which the callers take as "no such task".
-            var item = GetList()?.Where(it => it.SerialNumber == SerialNumber)?.FirstOrDefault();
-            return item;
+            return GetList()?.Where(it => it.SerialNumber == SerialNumber)?.FirstOrDefault();
         }
         public bool Delete()
         {
