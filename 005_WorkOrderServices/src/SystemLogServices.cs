@@ -9,18 +9,18 @@ namespace WorkOrder.Services
     /// </summary>
     public class SystemLogServices
     {
-        private readonly SystemLogRepository taskMgtRepository;
-        public SystemLogServices(SystemLogRepository _taskMgtRepository)
+        private readonly SystemLogRepository systemLogRepository;
+        public SystemLogServices(SystemLogRepository _systemLogRepository)
         {
-            taskMgtRepository = _taskMgtRepository;
+            systemLogRepository = _systemLogRepository;
         }
         public List<C3_SystemLog> GetList()
         {
-            return taskMgtRepository.Select();
+            return systemLogRepository.Select();
         }
         public C3_SystemLog GetItem(int Id)
         {
-            C3_SystemLog item = taskMgtRepository.GetItem(Id);
+            C3_SystemLog item = systemLogRepository.GetItem(Id);
             if (item != null)
             {
                 return item;
@@ -29,12 +29,12 @@ namespace WorkOrder.Services
         }
         public bool Delete(int Id)
         {
-            return taskMgtRepository.Delete(Id);
+            return systemLogRepository.Delete(Id);
         }
         public bool Delete()
         {
             // The parameterless overload clears the whole log.
-            return taskMgtRepository.Delete();
+            return systemLogRepository.Delete();
         }
         public bool Info(string ItemType, string ItemDesciption)
         {
@@ -43,7 +43,7 @@ namespace WorkOrder.Services
             item.ItemDesciption = ItemDesciption;
             // DateTime.Now is local time, so entries follow the machine clock and time zone.
             item.UpdateTime = DateTime.Now;
-            return taskMgtRepository.Save(item);
+            return systemLogRepository.Save(item);
         }
     }
 }

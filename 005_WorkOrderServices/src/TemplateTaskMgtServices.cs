@@ -10,18 +10,18 @@ namespace WorkOrder.Services
     /// </summary>
     public class TemplateTaskMgtServices
     {
-        private readonly TemplateTaskMgtRepository taskMgtRepository;
-        public TemplateTaskMgtServices(TemplateTaskMgtRepository _taskMgtRepository)
+        private readonly TemplateTaskMgtRepository templateTaskMgtRepository;
+        public TemplateTaskMgtServices(TemplateTaskMgtRepository _templateTaskMgtRepository)
         {
-            taskMgtRepository = _taskMgtRepository;
+            templateTaskMgtRepository = _templateTaskMgtRepository;
         }
         public List<C3_TaskMgtTemplate> GetList()
         {
-            return taskMgtRepository.Select();
+            return templateTaskMgtRepository.Select();
         }
         public List<C3_TaskMgtTemplate> GetList(TemplateTaskMgtSearchModel searchModel)
         {
-            List<C3_TaskMgtTemplate> result = taskMgtRepository.Select();
+            List<C3_TaskMgtTemplate> result = templateTaskMgtRepository.Select();
             if (result != null)
             {
                 if (!string.IsNullOrEmpty(searchModel.TaskName))
@@ -38,7 +38,7 @@ namespace WorkOrder.Services
         }
         public C3_TaskMgtTemplate GetItem(int Id)
         {
-            C3_TaskMgtTemplate item = taskMgtRepository.GetItem(Id);
+            C3_TaskMgtTemplate item = templateTaskMgtRepository.GetItem(Id);
             if (item != null)
             {
                 return item;
@@ -48,11 +48,11 @@ namespace WorkOrder.Services
         }
         public bool Delete(int Id)
         {
-            return taskMgtRepository.Delete(Id);
+            return templateTaskMgtRepository.Delete(Id);
         }
         public bool OnSave(C3_TaskMgtTemplate obj)
         {
-            return taskMgtRepository.Save(obj);
+            return templateTaskMgtRepository.Save(obj);
         }
     }
 }
