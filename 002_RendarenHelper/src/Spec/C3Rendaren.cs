@@ -1182,11 +1182,11 @@ public class C3Rendaren : SpecListening, IRendaren
                     {
                         // Target field: in group mode it is "FF" followed by the group ID byte.
                         // Otherwise it is the member's PTTID as a 4-byte value.
-                        GroupID = "FF" + DataConvertUtil.Int32ToDoubleStr((int)int.Parse(item.ExecGroup??"0"), 2);
+                        GroupID = "FF" + DataConvertUtil.Int32ToDoubleStr(int.Parse(item.ExecGroup??"0"), 2);
                     }
                     else
                     {
-                        GroupID = DataConvertUtil.Int32ToDoubleStr((int)int.Parse((item.PTTID??"").PadLeft(10, '0')), 4) ?? "";
+                        GroupID = DataConvertUtil.Int32ToDoubleStr(int.Parse((item.PTTID??"").PadLeft(10, '0')), 4) ?? "";
                     }
                     // The device ID comes from C3_Table first, then from the basic info record in
                     // C3_Table2.
@@ -1216,7 +1216,7 @@ public class C3Rendaren : SpecListening, IRendaren
                         string str = DataConvertUtil.ASCIItoHEX("BDTP");
                         string datalen = IntToLEStr((Allbytes.Length + 7), 2);
                         string framelen = DataConvertUtil.Int32ToDoubleStr(Allbytes.Length + 7, 4) + DataConvertUtil.Int32ToDoubleStr(serial.packageIndex, 2) + DataConvertUtil.Int32ToDoubleStr(serial.totalpackage, 2);
-                        string aimttid = GroupID + DataConvertUtil.Int32ToDoubleStr((int)int.Parse(AimPTTID), 4);
+                        string aimttid = GroupID + DataConvertUtil.Int32ToDoubleStr(int.Parse(AimPTTID), 4);
                         string datas = DataConvertUtil.ByteToHexStr(Allbytes).Replace(" ", "") ?? "";
                         string pre = $"{str}0001{framelen}{aimttid}{model}{datas}";
                         // This frame's CRC is big-endian. The whole frame is padded with 'F' to
@@ -1314,7 +1314,7 @@ public class C3Rendaren : SpecListening, IRendaren
                         // The action is remembered so the later ack parse in
                         // PublishTask_HandleReciverEvent2 can tell a cancel from a new task.
                         CurrentTaskType=PublishTaskType.NewTask;
-                        string OperationID = DataConvertUtil.Int32ToDoubleStr((int)operationId, 2);
+                        string OperationID = DataConvertUtil.Int32ToDoubleStr(operationId, 2);
                         string TaskID = DataConvertUtil.LongToDoubleStr(long.Parse(item.SerialNumber??"00") , 2);
                         string ActionType = DataConvertUtil.Int32ToDoubleStr((int)publishTaskType, 2);
                         // The end time defaults to 3 days from now and the start time to now, both
@@ -1337,7 +1337,7 @@ public class C3Rendaren : SpecListening, IRendaren
                     case PublishTaskType.CancelTask:
                     {
                         CurrentTaskType = PublishTaskType.CancelTask;
-                        string OperationID = DataConvertUtil.Int32ToDoubleStr((int)operationId, 2);
+                        string OperationID = DataConvertUtil.Int32ToDoubleStr(operationId, 2);
                         string TaskID = DataConvertUtil.LongToDoubleStr(long.Parse(item.SerialNumber ?? "00"), 2);
                         string ActionType = DataConvertUtil.Int32ToDoubleStr((int)publishTaskType, 2);
                         string EndTime = DataConvertUtil.LongToDoubleStr(DataConvertUtil.DisposeUnixStr(item.EndTime ?? DateTime.UtcNow.AddDays(3)), 2);
