@@ -77,11 +77,11 @@ public class RendarenService
         
         if (dynClassType != null)
         {
-            var dyncps = Activator.CreateInstance(dynClassType) as IRendaren;
+            var instance = Activator.CreateInstance(dynClassType) as IRendaren;
             // The serial download stream is initialised here only. The constructor path does not
             // do this.
-            dyncps.InitSerialDownloadStream();
-            return dyncps;            
+            instance.InitSerialDownloadStream();
+            return instance;            
         }
         return default;
     }
