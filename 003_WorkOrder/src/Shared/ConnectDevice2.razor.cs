@@ -23,7 +23,7 @@ public class ConnectDevice2 : ProComponentBase
     private SpecListening serial;
 
     public bool dialog { get; set; }
-    public bool show1 { get; set; } = false;
+    public bool showPassword { get; set; } = false;
     public string Com { get; set; }
     private string Spec { get; set; } = "C3";
 
@@ -115,7 +115,7 @@ public class ConnectDevice2 : ProComponentBase
                         __builder5.AddAttribute(29, "ChildContent", (RenderFragment)(__builder6 =>
                         {
                             __builder6.OpenComponent<MxInput<string>>(30);
-                            __builder6.AddComponentParameter(31, "Type", show1 ? "text" : "password");
+                            __builder6.AddComponentParameter(31, "Type", showPassword ? "text" : "password");
                             __builder6.AddComponentParameter(32, "Label", T("密码"));
                             __builder6.AddComponentParameter(33, "Dense", true);
                             __builder6.AddComponentParameter(34, "SingleLine", true);
@@ -123,8 +123,8 @@ public class ConnectDevice2 : ProComponentBase
                             __builder6.AddComponentParameter(36, "FullWidth", true);
                             __builder6.AddComponentParameter(37, "OnEnter", EventCallback.Factory.Create(this, OnSave));
                             __builder6.AddComponentParameter(38, "Error", ValidationSer.HasErrors("inputLoginPwdstr"));
-                            __builder6.AddComponentParameter(39, "OnAppendClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { show1 = !show1; }));
-                            __builder6.AddComponentParameter(40, "AppendIcon", show1 ? "iconfont mx-eye-fill" : "iconfont mx-eyeslash-fill");
+                            __builder6.AddComponentParameter(39, "OnAppendClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { showPassword = !showPassword; }));
+                            __builder6.AddComponentParameter(40, "AppendIcon", showPassword ? "iconfont mx-eye-fill" : "iconfont mx-eyeslash-fill");
                             __builder6.AddComponentParameter(41, "Outlined", true);
                             __builder6.AddComponentParameter(42, "Style", "max-width:350px;min-width:350px;");
                             __builder6.AddComponentParameter(43, "Value", inputPwdstr);

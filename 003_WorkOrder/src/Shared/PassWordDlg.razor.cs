@@ -55,10 +55,10 @@ namespace WorkOrder.Shared
         public WorkOrder.Model.Password.Password Model { get; set; }
 
         /// <summary>
-        /// Toggles the input between plain text and masked password. Only show1 is bound to the
+        /// Toggles the input between plain text and masked password. Only showPassword is bound to the
         /// field.
         /// </summary>
-        private bool show1 { get; set; } = false;
+        private bool showPassword { get; set; } = false;
 
         private bool show2 { get; set; } = false;
 
@@ -130,15 +130,15 @@ namespace WorkOrder.Shared
                                 fieldBuilder.AddAttribute(33, "ChildContent", (RenderFragment)(inputBuilder =>
                                 {
                                     inputBuilder.OpenComponent<MxTextField<string>>(34);
-                                    // Re-rendered on every toggle of show1. The append icon below
+                                    // Re-rendered on every toggle of showPassword. The append icon below
                                     // swaps together with the input type.
-                                    inputBuilder.AddComponentParameter(35, "Type", show1 ? "text" : "password");
+                                    inputBuilder.AddComponentParameter(35, "Type", showPassword ? "text" : "password");
                                     inputBuilder.AddComponentParameter(36, "Label", "");
                                     inputBuilder.AddComponentParameter(37, "Rules", Rules);
                                     inputBuilder.AddComponentParameter(38, "Dense", true);
                                     inputBuilder.AddComponentParameter(39, "SingleLine", true);
-                                    inputBuilder.AddComponentParameter(40, "OnAppendClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { show1 = !show1; }));
-                                    inputBuilder.AddComponentParameter(41, "AppendIcon", show1 ? "iconfont mx-eye-fill" : "iconfont mx-eyeslash-fill");
+                                    inputBuilder.AddComponentParameter(40, "OnAppendClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { showPassword = !showPassword; }));
+                                    inputBuilder.AddComponentParameter(41, "AppendIcon", showPassword ? "iconfont mx-eye-fill" : "iconfont mx-eyeslash-fill");
                                     inputBuilder.AddComponentParameter(42, "Outlined", true);
                                     inputBuilder.AddComponentParameter(43, "Style", "max-width:200px;min-width:200px;");
                                     // The field is bound to Pwd_FreqRead in read mode and to
