@@ -48,25 +48,25 @@ public class Info : ProComponentBase
         // the whole picture visible on white instead of cropping it.
         __builder.AddMarkupContent(0, "<style>\r\n    .m-responsive__sizer\r\n    {\r\n    padding-bottom:125% !important;\r\n    }\r\n\r\n    .m-image__image--cover {\r\n    background-size: contain !important;\r\n    background-color: white !important;\r\n    }\r\n</style>\r\n");
         __builder.OpenComponent<global::Mxl.Web.Components.MxContainer>(1);
-        __builder.AddComponentParameter(2, "Fluid", (object?)(true));
+        __builder.AddComponentParameter(2, "Fluid", true);
         __builder.AddAttribute(3, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
             __builder2.OpenComponent<global::Mxl.Web.Components.MxRow>(4);
             __builder2.AddAttribute(5, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                 __builder3.OpenComponent<global::Mxl.Web.Components.MxRow>(6);
                 __builder3.AddAttribute(7, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
                     __builder4.OpenComponent<global::Mxl.Web.Components.MxCol>(8);
-                    __builder4.AddComponentParameter(9, "Cols", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((3)));
+                    __builder4.AddComponentParameter(9, "Cols", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((3)));
                     __builder4.AddAttribute(10, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder5) => {
                         __builder5.OpenComponent<global::Mxl.Web.Components.MxCard>(11);
-                        __builder5.AddComponentParameter(12, "Elevation", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((0)));
-                        __builder5.AddComponentParameter(13, "Style", (object?)("")!);
+                        __builder5.AddComponentParameter(12, "Elevation", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((0)));
+                        __builder5.AddComponentParameter(13, "Style", "");
                         __builder5.AddAttribute(14, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
                             __builder6.OpenComponent<global::Mxl.Blazor.MImage>(15);
                             // Bound to ProductImage, which stays null until OnInitializedAsync
                             // sets it.
-                            __builder6.AddComponentParameter(16, "Src", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(ProductImage));
-                            __builder6.AddComponentParameter(17, "AspectRatio", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((1)));
-                            __builder6.AddComponentParameter(18, "Class", (object?)("grey lighten-2")!);
+                            __builder6.AddComponentParameter(16, "Src", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(ProductImage));
+                            __builder6.AddComponentParameter(17, "AspectRatio", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((1)));
+                            __builder6.AddComponentParameter(18, "Class", "grey lighten-2");
                             __builder6.CloseComponent();
                         }
                         ));
@@ -76,18 +76,18 @@ public class Info : ProComponentBase
                     __builder4.CloseComponent();
                     __builder4.AddMarkupContent(19, "\r\n            ");
                     __builder4.OpenComponent<global::Mxl.Web.Components.MxCol>(20);
-                    __builder4.AddComponentParameter(21, "Cols", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((9)));
+                    __builder4.AddComponentParameter(21, "Cols", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((9)));
                     __builder4.AddAttribute(22, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder5) => {
                         __builder5.OpenComponent<global::Mxl.Web.Components.MxContainer>(23);
                         __builder5.AddAttribute(24, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
                             __builder6.OpenComponent<global::Mxl.Web.Components.MxRow>(25);
-                            __builder6.AddComponentParameter(26, "Align", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringEnum<global::BlazorComponent.AlignTypes>>((global::BlazorComponent.AlignTypes.Baseline)));
+                            __builder6.AddComponentParameter(26, "Align", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringEnum<global::BlazorComponent.AlignTypes>>((global::BlazorComponent.AlignTypes.Baseline)));
                             __builder6.AddAttribute(27, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
                                 __builder7.OpenComponent<global::Mxl.Web.Components.MxCol>(28);
-                                __builder7.AddComponentParameter(29, "Md", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((4)));
+                                __builder7.AddComponentParameter(29, "Md", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((4)));
                                 __builder7.AddAttribute(30, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
                                     __builder8.OpenComponent<global::Mxl.Web.Components.MxSubheader>(31);
-                                    __builder8.AddComponentParameter(32, "Style", (object?)("justify-content: flex-end;")!);
+                                    __builder8.AddComponentParameter(32, "Style", "justify-content: flex-end;");
                                     __builder8.AddAttribute(33, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                                         __builder9.AddContent(34, T("机器型号"));
                                         __builder9.AddMarkupContent(35, "：");
@@ -99,23 +99,23 @@ public class Info : ProComponentBase
                                 __builder7.CloseComponent();
                                 __builder7.AddMarkupContent(36, "\r\n                        ");
                                 __builder7.OpenComponent<global::Mxl.Web.Components.MxCol>(37);
-                                __builder7.AddComponentParameter(38, "Md", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((6)));
+                                __builder7.AddComponentParameter(38, "Md", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((6)));
                                 __builder7.AddAttribute(39, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
                                     __builder8.OpenComponent<global::Mxl.Web.Components.MxSubheader>(40);
-                                    __builder8.AddComponentParameter(41, "Style", (object?)("overflow:visible")!);
+                                    __builder8.AddComponentParameter(41, "Style", "overflow:visible");
                                     __builder8.AddAttribute(42, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                                         __builder9.OpenComponent<global::Mxl.Web.Components.MxInput<global::System.String>>(43);
-                                        __builder9.AddComponentParameter(44, "Label", (object?)("")!);
-                                        __builder9.AddComponentParameter(45, "Type", (object?)("string")!);
-                                        __builder9.AddComponentParameter(46, "Dense", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
-                                        __builder9.AddComponentParameter(47, "Outlined", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
-                                        __builder9.AddComponentParameter(48, "Disabled", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>(IsDisabled));
-                                        __builder9.AddComponentParameter(49, "Value", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(form_BasicInfo.MachineModel));
+                                        __builder9.AddComponentParameter(44, "Label", "");
+                                        __builder9.AddComponentParameter(45, "Type", "string");
+                                        __builder9.AddComponentParameter(46, "Dense", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
+                                        __builder9.AddComponentParameter(47, "Outlined", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
+                                        __builder9.AddComponentParameter(48, "Disabled", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>(IsDisabled));
+                                        __builder9.AddComponentParameter(49, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(form_BasicInfo.MachineModel));
                                         // Two-way binding writes any edit back into
                                         // form_BasicInfo. While IsDisabled is true, these inputs
                                         // take no edits.
-                                        __builder9.AddComponentParameter(50, "ValueChanged", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.String>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.String>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => form_BasicInfo.MachineModel = __value, form_BasicInfo.MachineModel))));
-                                        __builder9.AddComponentParameter(51, "ValueExpression", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<global::System.String>>>(() => form_BasicInfo.MachineModel));
+                                        __builder9.AddComponentParameter(50, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.String>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.String>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => form_BasicInfo.MachineModel = __value, form_BasicInfo.MachineModel))));
+                                        __builder9.AddComponentParameter(51, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<global::System.String>>>(() => form_BasicInfo.MachineModel));
                                         __builder9.CloseComponent();
                                     }
                                     ));
@@ -128,13 +128,13 @@ public class Info : ProComponentBase
                             __builder6.CloseComponent();
                             __builder6.AddMarkupContent(52, "\r\n                    ");
                             __builder6.OpenComponent<global::Mxl.Web.Components.MxRow>(53);
-                            __builder6.AddComponentParameter(54, "Align", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringEnum<global::BlazorComponent.AlignTypes>>((global::BlazorComponent.AlignTypes.Baseline)));
+                            __builder6.AddComponentParameter(54, "Align", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringEnum<global::BlazorComponent.AlignTypes>>((global::BlazorComponent.AlignTypes.Baseline)));
                             __builder6.AddAttribute(55, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
                                 __builder7.OpenComponent<global::Mxl.Web.Components.MxCol>(56);
-                                __builder7.AddComponentParameter(57, "Md", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((4)));
+                                __builder7.AddComponentParameter(57, "Md", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((4)));
                                 __builder7.AddAttribute(58, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
                                     __builder8.OpenComponent<global::Mxl.Web.Components.MxSubheader>(59);
-                                    __builder8.AddComponentParameter(60, "Style", (object?)("justify-content: flex-end;")!);
+                                    __builder8.AddComponentParameter(60, "Style", "justify-content: flex-end;");
                                     __builder8.AddAttribute(61, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                                         __builder9.AddContent(62, T("设备名称"));
                                         __builder9.AddMarkupContent(63, "：");
@@ -146,20 +146,20 @@ public class Info : ProComponentBase
                                 __builder7.CloseComponent();
                                 __builder7.AddMarkupContent(64, "\r\n                        ");
                                 __builder7.OpenComponent<global::Mxl.Web.Components.MxCol>(65);
-                                __builder7.AddComponentParameter(66, "Md", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((6)));
+                                __builder7.AddComponentParameter(66, "Md", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((6)));
                                 __builder7.AddAttribute(67, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
                                     __builder8.OpenComponent<global::Mxl.Web.Components.MxSubheader>(68);
-                                    __builder8.AddComponentParameter(69, "Style", (object?)("overflow:visible")!);
+                                    __builder8.AddComponentParameter(69, "Style", "overflow:visible");
                                     __builder8.AddAttribute(70, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                                         __builder9.OpenComponent<global::Mxl.Web.Components.MxInput<global::System.String>>(71);
-                                        __builder9.AddComponentParameter(72, "Label", (object?)("")!);
-                                        __builder9.AddComponentParameter(73, "Type", (object?)("string")!);
-                                        __builder9.AddComponentParameter(74, "Dense", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
-                                        __builder9.AddComponentParameter(75, "Outlined", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
-                                        __builder9.AddComponentParameter(76, "Disabled", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>(IsDisabled));
-                                        __builder9.AddComponentParameter(77, "Value", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(form_BasicInfo.EquipmentName));
-                                        __builder9.AddComponentParameter(78, "ValueChanged", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.String>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.String>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => form_BasicInfo.EquipmentName = __value, form_BasicInfo.EquipmentName))));
-                                        __builder9.AddComponentParameter(79, "ValueExpression", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<global::System.String>>>(() => form_BasicInfo.EquipmentName));
+                                        __builder9.AddComponentParameter(72, "Label", "");
+                                        __builder9.AddComponentParameter(73, "Type", "string");
+                                        __builder9.AddComponentParameter(74, "Dense", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
+                                        __builder9.AddComponentParameter(75, "Outlined", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
+                                        __builder9.AddComponentParameter(76, "Disabled", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>(IsDisabled));
+                                        __builder9.AddComponentParameter(77, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(form_BasicInfo.EquipmentName));
+                                        __builder9.AddComponentParameter(78, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.String>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.String>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => form_BasicInfo.EquipmentName = __value, form_BasicInfo.EquipmentName))));
+                                        __builder9.AddComponentParameter(79, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<global::System.String>>>(() => form_BasicInfo.EquipmentName));
                                         __builder9.CloseComponent();
                                     }
                                     ));
@@ -172,13 +172,13 @@ public class Info : ProComponentBase
                             __builder6.CloseComponent();
                             __builder6.AddMarkupContent(80, "\r\n                    ");
                             __builder6.OpenComponent<global::Mxl.Web.Components.MxRow>(81);
-                            __builder6.AddComponentParameter(82, "Align", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringEnum<global::BlazorComponent.AlignTypes>>((global::BlazorComponent.AlignTypes.Baseline)));
+                            __builder6.AddComponentParameter(82, "Align", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringEnum<global::BlazorComponent.AlignTypes>>((global::BlazorComponent.AlignTypes.Baseline)));
                             __builder6.AddAttribute(83, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
                                 __builder7.OpenComponent<global::Mxl.Web.Components.MxCol>(84);
-                                __builder7.AddComponentParameter(85, "Md", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((4)));
+                                __builder7.AddComponentParameter(85, "Md", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((4)));
                                 __builder7.AddAttribute(86, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
                                     __builder8.OpenComponent<global::Mxl.Web.Components.MxSubheader>(87);
-                                    __builder8.AddComponentParameter(88, "Style", (object?)("justify-content: flex-end;")!);
+                                    __builder8.AddComponentParameter(88, "Style", "justify-content: flex-end;");
                                     __builder8.AddAttribute(89, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                                         __builder9.AddContent(90, T("设备ID"));
                                         __builder9.AddMarkupContent(91, "：");
@@ -190,20 +190,20 @@ public class Info : ProComponentBase
                                 __builder7.CloseComponent();
                                 __builder7.AddMarkupContent(92, "\r\n                        ");
                                 __builder7.OpenComponent<global::Mxl.Web.Components.MxCol>(93);
-                                __builder7.AddComponentParameter(94, "Md", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((6)));
+                                __builder7.AddComponentParameter(94, "Md", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((6)));
                                 __builder7.AddAttribute(95, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
                                     __builder8.OpenComponent<global::Mxl.Web.Components.MxSubheader>(96);
-                                    __builder8.AddComponentParameter(97, "Style", (object?)("overflow:visible")!);
+                                    __builder8.AddComponentParameter(97, "Style", "overflow:visible");
                                     __builder8.AddAttribute(98, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                                         __builder9.OpenComponent<global::Mxl.Web.Components.MxInput<global::System.String>>(99);
-                                        __builder9.AddComponentParameter(100, "Label", (object?)("")!);
-                                        __builder9.AddComponentParameter(101, "Type", (object?)("string")!);
-                                        __builder9.AddComponentParameter(102, "Dense", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
-                                        __builder9.AddComponentParameter(103, "Outlined", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
-                                        __builder9.AddComponentParameter(104, "Disabled", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>(IsDisabled));
-                                        __builder9.AddComponentParameter(105, "Value", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(form_BasicInfo.PTTID));
-                                        __builder9.AddComponentParameter(106, "ValueChanged", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.String>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.String>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => form_BasicInfo.PTTID = __value, form_BasicInfo.PTTID))));
-                                        __builder9.AddComponentParameter(107, "ValueExpression", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<global::System.String>>>(() => form_BasicInfo.PTTID));
+                                        __builder9.AddComponentParameter(100, "Label", "");
+                                        __builder9.AddComponentParameter(101, "Type", "string");
+                                        __builder9.AddComponentParameter(102, "Dense", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
+                                        __builder9.AddComponentParameter(103, "Outlined", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
+                                        __builder9.AddComponentParameter(104, "Disabled", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>(IsDisabled));
+                                        __builder9.AddComponentParameter(105, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(form_BasicInfo.PTTID));
+                                        __builder9.AddComponentParameter(106, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.String>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.String>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => form_BasicInfo.PTTID = __value, form_BasicInfo.PTTID))));
+                                        __builder9.AddComponentParameter(107, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<global::System.String>>>(() => form_BasicInfo.PTTID));
                                         __builder9.CloseComponent();
                                     }
                                     ));
@@ -216,13 +216,13 @@ public class Info : ProComponentBase
                             __builder6.CloseComponent();
                             __builder6.AddMarkupContent(108, "\r\n                    ");
                             __builder6.OpenComponent<global::Mxl.Web.Components.MxRow>(109);
-                            __builder6.AddComponentParameter(110, "Align", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringEnum<global::BlazorComponent.AlignTypes>>((global::BlazorComponent.AlignTypes.Baseline)));
+                            __builder6.AddComponentParameter(110, "Align", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringEnum<global::BlazorComponent.AlignTypes>>((global::BlazorComponent.AlignTypes.Baseline)));
                             __builder6.AddAttribute(111, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
                                 __builder7.OpenComponent<global::Mxl.Web.Components.MxCol>(112);
-                                __builder7.AddComponentParameter(113, "Md", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((4)));
+                                __builder7.AddComponentParameter(113, "Md", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((4)));
                                 __builder7.AddAttribute(114, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
                                     __builder8.OpenComponent<global::Mxl.Web.Components.MxSubheader>(115);
-                                    __builder8.AddComponentParameter(116, "Style", (object?)("justify-content: flex-end;")!);
+                                    __builder8.AddComponentParameter(116, "Style", "justify-content: flex-end;");
                                     __builder8.AddAttribute(117, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                                         __builder9.AddContent(118, T("分组名称"));
                                         __builder9.AddMarkupContent(119, "：");
@@ -234,20 +234,20 @@ public class Info : ProComponentBase
                                 __builder7.CloseComponent();
                                 __builder7.AddMarkupContent(120, "\r\n                        ");
                                 __builder7.OpenComponent<global::Mxl.Web.Components.MxCol>(121);
-                                __builder7.AddComponentParameter(122, "Md", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((6)));
+                                __builder7.AddComponentParameter(122, "Md", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((6)));
                                 __builder7.AddAttribute(123, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
                                     __builder8.OpenComponent<global::Mxl.Web.Components.MxSubheader>(124);
-                                    __builder8.AddComponentParameter(125, "Style", (object?)("overflow:visible")!);
+                                    __builder8.AddComponentParameter(125, "Style", "overflow:visible");
                                     __builder8.AddAttribute(126, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                                         __builder9.OpenComponent<global::Mxl.Web.Components.MxInput<global::System.String>>(127);
-                                        __builder9.AddComponentParameter(128, "Label", (object?)("")!);
-                                        __builder9.AddComponentParameter(129, "Type", (object?)("string")!);
-                                        __builder9.AddComponentParameter(130, "Dense", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
-                                        __builder9.AddComponentParameter(131, "Outlined", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
-                                        __builder9.AddComponentParameter(132, "Disabled", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>(IsDisabled));
-                                        __builder9.AddComponentParameter(133, "Value", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(form_BasicInfo.GroupName));
-                                        __builder9.AddComponentParameter(134, "ValueChanged", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.String>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.String>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => form_BasicInfo.GroupName = __value, form_BasicInfo.GroupName))));
-                                        __builder9.AddComponentParameter(135, "ValueExpression", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<global::System.String>>>(() => form_BasicInfo.GroupName));
+                                        __builder9.AddComponentParameter(128, "Label", "");
+                                        __builder9.AddComponentParameter(129, "Type", "string");
+                                        __builder9.AddComponentParameter(130, "Dense", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
+                                        __builder9.AddComponentParameter(131, "Outlined", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
+                                        __builder9.AddComponentParameter(132, "Disabled", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>(IsDisabled));
+                                        __builder9.AddComponentParameter(133, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(form_BasicInfo.GroupName));
+                                        __builder9.AddComponentParameter(134, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.String>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.String>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => form_BasicInfo.GroupName = __value, form_BasicInfo.GroupName))));
+                                        __builder9.AddComponentParameter(135, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<global::System.String>>>(() => form_BasicInfo.GroupName));
                                         __builder9.CloseComponent();
                                     }
                                     ));
@@ -260,13 +260,13 @@ public class Info : ProComponentBase
                             __builder6.CloseComponent();
                             __builder6.AddMarkupContent(136, "\r\n                    ");
                             __builder6.OpenComponent<global::Mxl.Web.Components.MxRow>(137);
-                            __builder6.AddComponentParameter(138, "Align", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringEnum<global::BlazorComponent.AlignTypes>>((global::BlazorComponent.AlignTypes.Baseline)));
+                            __builder6.AddComponentParameter(138, "Align", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringEnum<global::BlazorComponent.AlignTypes>>((global::BlazorComponent.AlignTypes.Baseline)));
                             __builder6.AddAttribute(139, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
                                 __builder7.OpenComponent<global::Mxl.Web.Components.MxCol>(140);
-                                __builder7.AddComponentParameter(141, "Md", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((4)));
+                                __builder7.AddComponentParameter(141, "Md", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((4)));
                                 __builder7.AddAttribute(142, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
                                     __builder8.OpenComponent<global::Mxl.Web.Components.MxSubheader>(143);
-                                    __builder8.AddComponentParameter(144, "Style", (object?)("justify-content: flex-end;")!);
+                                    __builder8.AddComponentParameter(144, "Style", "justify-content: flex-end;");
                                     __builder8.AddAttribute(145, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                                         __builder9.AddContent(146, T("权限等级"));
                                         __builder9.AddMarkupContent(147, "：");
@@ -278,20 +278,20 @@ public class Info : ProComponentBase
                                 __builder7.CloseComponent();
                                 __builder7.AddMarkupContent(148, "\r\n                        ");
                                 __builder7.OpenComponent<global::Mxl.Web.Components.MxCol>(149);
-                                __builder7.AddComponentParameter(150, "Md", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((6)));
+                                __builder7.AddComponentParameter(150, "Md", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((6)));
                                 __builder7.AddAttribute(151, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
                                     __builder8.OpenComponent<global::Mxl.Web.Components.MxSubheader>(152);
-                                    __builder8.AddComponentParameter(153, "Style", (object?)("overflow:visible")!);
+                                    __builder8.AddComponentParameter(153, "Style", "overflow:visible");
                                     __builder8.AddAttribute(154, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                                         __builder9.OpenComponent<global::Mxl.Web.Components.MxInput<global::System.String>>(155);
-                                        __builder9.AddComponentParameter(156, "Label", (object?)("")!);
-                                        __builder9.AddComponentParameter(157, "Type", (object?)("string")!);
-                                        __builder9.AddComponentParameter(158, "Dense", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
-                                        __builder9.AddComponentParameter(159, "Outlined", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
-                                        __builder9.AddComponentParameter(160, "Disabled", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>(IsDisabled));
-                                        __builder9.AddComponentParameter(161, "Value", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(form_BasicInfo.PermissionLevel));
-                                        __builder9.AddComponentParameter(162, "ValueChanged", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.String>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.String>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => form_BasicInfo.PermissionLevel = __value, form_BasicInfo.PermissionLevel))));
-                                        __builder9.AddComponentParameter(163, "ValueExpression", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<global::System.String>>>(() => form_BasicInfo.PermissionLevel));
+                                        __builder9.AddComponentParameter(156, "Label", "");
+                                        __builder9.AddComponentParameter(157, "Type", "string");
+                                        __builder9.AddComponentParameter(158, "Dense", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
+                                        __builder9.AddComponentParameter(159, "Outlined", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
+                                        __builder9.AddComponentParameter(160, "Disabled", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>(IsDisabled));
+                                        __builder9.AddComponentParameter(161, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(form_BasicInfo.PermissionLevel));
+                                        __builder9.AddComponentParameter(162, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.String>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.String>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => form_BasicInfo.PermissionLevel = __value, form_BasicInfo.PermissionLevel))));
+                                        __builder9.AddComponentParameter(163, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<global::System.String>>>(() => form_BasicInfo.PermissionLevel));
                                         __builder9.CloseComponent();
                                     }
                                     ));
@@ -304,13 +304,13 @@ public class Info : ProComponentBase
                             __builder6.CloseComponent();
                             __builder6.AddMarkupContent(164, "\r\n                    ");
                             __builder6.OpenComponent<global::Mxl.Web.Components.MxRow>(165);
-                            __builder6.AddComponentParameter(166, "Align", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringEnum<global::BlazorComponent.AlignTypes>>((global::BlazorComponent.AlignTypes.Baseline)));
+                            __builder6.AddComponentParameter(166, "Align", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringEnum<global::BlazorComponent.AlignTypes>>((global::BlazorComponent.AlignTypes.Baseline)));
                             __builder6.AddAttribute(167, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
                                 __builder7.OpenComponent<global::Mxl.Web.Components.MxCol>(168);
-                                __builder7.AddComponentParameter(169, "Md", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((4)));
+                                __builder7.AddComponentParameter(169, "Md", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((4)));
                                 __builder7.AddAttribute(170, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
                                     __builder8.OpenComponent<global::Mxl.Web.Components.MxSubheader>(171);
-                                    __builder8.AddComponentParameter(172, "Style", (object?)("justify-content: flex-end;")!);
+                                    __builder8.AddComponentParameter(172, "Style", "justify-content: flex-end;");
                                     __builder8.AddAttribute(173, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                                         __builder9.AddContent(174, T("设备版本"));
                                         __builder9.AddMarkupContent(175, "：");
@@ -322,20 +322,20 @@ public class Info : ProComponentBase
                                 __builder7.CloseComponent();
                                 __builder7.AddMarkupContent(176, "\r\n                        ");
                                 __builder7.OpenComponent<global::Mxl.Web.Components.MxCol>(177);
-                                __builder7.AddComponentParameter(178, "Md", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((6)));
+                                __builder7.AddComponentParameter(178, "Md", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorComponent.StringNumber>((6)));
                                 __builder7.AddAttribute(179, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
                                     __builder8.OpenComponent<global::Mxl.Web.Components.MxSubheader>(180);
-                                    __builder8.AddComponentParameter(181, "Style", (object?)("overflow:visible")!);
+                                    __builder8.AddComponentParameter(181, "Style", "overflow:visible");
                                     __builder8.AddAttribute(182, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) => {
                                         __builder9.OpenComponent<global::Mxl.Web.Components.MxInput<global::System.String>>(183);
-                                        __builder9.AddComponentParameter(184, "Label", (object?)("")!);
-                                        __builder9.AddComponentParameter(185, "Type", (object?)("string")!);
-                                        __builder9.AddComponentParameter(186, "Dense", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
-                                        __builder9.AddComponentParameter(187, "Outlined", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
-                                        __builder9.AddComponentParameter(188, "Disabled", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>(IsDisabled));
-                                        __builder9.AddComponentParameter(189, "Value", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(form_BasicInfo.EquipmentType));
-                                        __builder9.AddComponentParameter(190, "ValueChanged", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.String>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.String>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => form_BasicInfo.EquipmentType = __value, form_BasicInfo.EquipmentType))));
-                                        __builder9.AddComponentParameter(191, "ValueExpression", (object?)global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<global::System.String>>>(() => form_BasicInfo.EquipmentType));
+                                        __builder9.AddComponentParameter(184, "Label", "");
+                                        __builder9.AddComponentParameter(185, "Type", "string");
+                                        __builder9.AddComponentParameter(186, "Dense", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
+                                        __builder9.AddComponentParameter(187, "Outlined", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>((true)));
+                                        __builder9.AddComponentParameter(188, "Disabled", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Boolean>(IsDisabled));
+                                        __builder9.AddComponentParameter(189, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String>(form_BasicInfo.EquipmentType));
+                                        __builder9.AddComponentParameter(190, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.String>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.String>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => form_BasicInfo.EquipmentType = __value, form_BasicInfo.EquipmentType))));
+                                        __builder9.AddComponentParameter(191, "ValueExpression", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<global::System.String>>>(() => form_BasicInfo.EquipmentType));
                                         __builder9.CloseComponent();
                                     }
                                     ));
