@@ -800,12 +800,12 @@ namespace WorkOrder
                   // Only the exact status "Proceed" gets its own icon. Every other status uses the
                   // plain work-order icon.
                   if (dgvWOs["Status", e.RowIndex].Value.ToString() == "Proceed")
-                    dgvWOs["IconType", e.RowIndex].Value = (Image)m_colIcons["Proceed"];
+                    dgvWOs["IconType", e.RowIndex].Value = m_colIcons["Proceed"];
                   else
-                    dgvWOs["IconType", e.RowIndex].Value = (Image)m_colIcons["WorkOrder"];
+                    dgvWOs["IconType", e.RowIndex].Value = m_colIcons["WorkOrder"];
                   break;
                 default:
-                  dgvWOs["IconType", e.RowIndex].Value = (Image)m_colIcons["Invoice"];
+                  dgvWOs["IconType", e.RowIndex].Value = m_colIcons["Invoice"];
                   break;
               }
             }
@@ -891,10 +891,10 @@ namespace WorkOrder
               switch (szInvoiceNo)
               {
                 case "Void":
-                  dgvInvoices["InvoiceIconType", e.RowIndex].Value = (Image)m_colIcons["Void"];
+                  dgvInvoices["InvoiceIconType", e.RowIndex].Value = m_colIcons["Void"];
                   break;
                 default:
-                  dgvInvoices["InvoiceIconType", e.RowIndex].Value = (Image)m_colIcons["Invoice"];
+                  dgvInvoices["InvoiceIconType", e.RowIndex].Value = m_colIcons["Invoice"];
                   break;
               }
             }
