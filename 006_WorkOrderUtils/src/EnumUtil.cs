@@ -8,15 +8,15 @@ public static class EnumUtil
     /// </summary>
     public static T GetNextEnum<T>(this T e) where T : struct
     {
-        var chos = Enum.GetValues(e.GetType()).Cast<T>();
+        var values = Enum.GetValues(e.GetType()).Cast<T>();
 
-        if (chos.Last().Equals(e))
+        if (values.Last().Equals(e))
         {
             return e;
         }
         else
         {
-            return chos.SkipWhile(l => !e.Equals(l)).Skip(1).First();
+            return values.SkipWhile(l => !e.Equals(l)).Skip(1).First();
         }
     }
 
@@ -26,15 +26,15 @@ public static class EnumUtil
     /// </summary>
     public static T GetNextEnum<T>(this T e, string startWithStr) where T : struct
     {
-        var chos = Enum.GetValues(e.GetType()).Cast<T>().Where(l => l.ToString().StartsWith(startWithStr));
+        var values = Enum.GetValues(e.GetType()).Cast<T>().Where(l => l.ToString().StartsWith(startWithStr));
 
-        if (chos.Last().Equals(e))
+        if (values.Last().Equals(e))
         {
             return e;
         }
         else
         {
-            return chos.SkipWhile(l => !e.Equals(l)).Skip(1).First();
+            return values.SkipWhile(l => !e.Equals(l)).Skip(1).First();
         }
     }
 }
