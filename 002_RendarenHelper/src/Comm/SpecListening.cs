@@ -584,11 +584,11 @@ namespace RendarenHelper.Comm
                 {
                     var crcCode = currentPageByte.Skip(currentPageByte.Length - 3).Take(2).ToArray();
                     var crcdata = currentPageByte.Take(currentPageByte.Length - 3).ToArray();
-                    var jsdCrcCode = CRCUtil.CalculateCRC16(DataConvertUtil.ByteToHexStr(crcdata).Replace(" ", ""), (short)crcdata.Length, 2);
+                    var computedCrcCode = CRCUtil.CalculateCRC16(DataConvertUtil.ByteToHexStr(crcdata).Replace(" ", ""), (short)crcdata.Length, 2);
 
 
 
-                    if (!DataConvertUtil.ByteToHexStr(crcCode).Replace(" ", "").Equals(jsdCrcCode))
+                    if (!DataConvertUtil.ByteToHexStr(crcCode).Replace(" ", "").Equals(computedCrcCode))
                     {
 
                         return false;
@@ -620,9 +620,9 @@ namespace RendarenHelper.Comm
                 {
                     var crcCode = currentPageByte.Skip(dataLength + 8).Take(2).ToArray();
                     var crcdata = currentPageByte.Take(dataLength + 8).ToArray();
-                    var jsdCrcCode = CRCUtil.CalculateCRC16_BigEndian(DataConvertUtil.ByteToHexStr(crcdata).Replace(" ", ""), (short)crcdata.Length, 2);
+                    var computedCrcCode = CRCUtil.CalculateCRC16_BigEndian(DataConvertUtil.ByteToHexStr(crcdata).Replace(" ", ""), (short)crcdata.Length, 2);
 
-                    if (!DataConvertUtil.ByteToHexStr(crcCode).Replace(" ", "").Equals(jsdCrcCode))
+                    if (!DataConvertUtil.ByteToHexStr(crcCode).Replace(" ", "").Equals(computedCrcCode))
                     {
 
                         return false;
