@@ -600,8 +600,6 @@ public class C3Rendaren : SpecListening, IRendaren
                 // is made 1-based next, so index == total marks the last package.
                 serial.packageIndex = byteData[16] + byteData[17] * 256;
                 serial.totalpackage = byteData[18] + byteData[19] * 256;
-                var tempone = byteData[16];
-                var temptwo = byteData[17];
                 serial.packageIndex += 1;
                 var len = byteData.Length;
                 // Payload starts at byte 20. The last 3 bytes are dropped, matching the 2-byte CRC
@@ -639,8 +637,6 @@ public class C3Rendaren : SpecListening, IRendaren
                 }
                 serial.packageIndex = byteData[16] + byteData[17] * 256;
                 serial.totalpackage = byteData[18] + byteData[19] * 256;
-                var tempone = byteData[16];
-                var temptwo = byteData[17];
                 serial.packageIndex += 1;
                 var len = byteData.Length;
                 var signalbytes = byteData.Skip(20).Take(len - 23).ToArray();
@@ -669,8 +665,6 @@ public class C3Rendaren : SpecListening, IRendaren
                 serial.IsFinish = true;
                 serial.packageIndex = byteData[16] + byteData[17] * 256;
                 serial.totalpackage = byteData[18] + byteData[19] * 256;
-                var tempone = byteData[16];
-                var temptwo = byteData[17];
                 serial.packageIndex += 1;
                 var len = byteData.Length;
                 var signalbytes = byteData.Skip(20).Take(len - 23).ToArray();
@@ -696,8 +690,6 @@ public class C3Rendaren : SpecListening, IRendaren
                 serial.IsFinish = true;
                 serial.packageIndex = byteData[16] + byteData[17] * 256;
                 serial.totalpackage = byteData[18] + byteData[19] * 256;
-                var tempone = byteData[16];
-                var temptwo = byteData[17];
                 serial.packageIndex += 1;
                 var len = byteData.Length;
                 var signalbytes = byteData.Skip(20).Take(len - 23).ToArray();
@@ -723,8 +715,6 @@ public class C3Rendaren : SpecListening, IRendaren
                 serial.IsFinish = true;
                 serial.packageIndex = byteData[16] + byteData[17] * 256;
                 serial.totalpackage = byteData[18] + byteData[19] * 256;
-                var tempone = byteData[16];
-                var temptwo = byteData[17];
                 serial.packageIndex += 1;
                 var len = byteData.Length;
                 var signalbytes = byteData.Skip(20).Take(len - 23).ToArray();
