@@ -32,7 +32,7 @@ namespace WorkOrder.Droid.Adapters
         private WorkOrderApiModel assignedToMeList;
         private List<WorkOrderList> list = new List<WorkOrderList>();
         private WorkOrderAssignedToMeFragment workOrderFragment;
-        private static WorkOrderAssignedToMeListAdapter current;
+        private static WorkOrderAssignedToMeListAdapter subscribedAdapter;
 
         public WorkOrderAssignedToMeListAdapter(WorkOrderActivity workOrderActivity, Activity activity, WorkOrderAssignedToMeFragment fragment, WorkOrderApiModel assignedToMeList)
         {
@@ -44,12 +44,12 @@ namespace WorkOrder.Droid.Adapters
             this.list = assignedToMeList.Data;
             // Static events: only the most recently created adapter stays subscribed; the previous
             // one is unsubscribed here.
-            if (current != null)
+            if (subscribedAdapter != null)
             {
-                WorkOrderActivity.UpdateBothWorkOrderListOnViewHandler -= current.WorkOrderActivity_UpdateWorkOrderList;
-                WorkOrderActivity.UpdateAssignedToMeWorkOrderOnPaginationHandler -= current.WorkOrderActivity_UpdateAssignedToMeWorkOrderOnPagination;
+                WorkOrderActivity.UpdateBothWorkOrderListOnViewHandler -= subscribedAdapter.WorkOrderActivity_UpdateWorkOrderList;
+                WorkOrderActivity.UpdateAssignedToMeWorkOrderOnPaginationHandler -= subscribedAdapter.WorkOrderActivity_UpdateAssignedToMeWorkOrderOnPagination;
             }
-            current = this;
+            subscribedAdapter = this;
             WorkOrderActivity.UpdateBothWorkOrderListOnViewHandler += WorkOrderActivity_UpdateWorkOrderList;
             WorkOrderActivity.UpdateAssignedToMeWorkOrderOnPaginationHandler += WorkOrderActivity_UpdateAssignedToMeWorkOrderOnPagination;
         }
