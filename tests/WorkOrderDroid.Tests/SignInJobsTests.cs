@@ -193,6 +193,39 @@ namespace DroidTests
             Assert.Equal("tom@harbor.test", Server.Store.Outbox.Single().To);
         }
 
+        /// <summary>Try again on the no-internet view, once online with the server stopped, shows the error view, on sign-in and on the forgotten password.</summary>
+        [Fact]
+        public async Task Try_again_on_no_internet_while_the_server_is_stopped_shows_something_went_wrong()
+        {
+            Start();
+            Device.Online = false;
+            SignIn("tom@harbor.test", "Tomtom#2024");
+            Device.Tap("forgotPasswordButton");
+            Device.Type("editTextEmailRecoveryScreen", "tom@harbor.test");
+            Device.Tap("forgotPasswordSubmitButton");
+            Assert.True(Shown("NoInternetIncludedLayout"));
+            Device.Online = true;
+            await Server.StopAsync();
+            try
+            {
+                Device.Tap("tryAgainButton");
+                Assert.True(Shown("somethingWentWrongIncludedLayout"));
+                Assert.False(Shown("NoInternetIncludedLayout"));
+
+                Device.Back();
+                Assert.True(Shown("NoInternetIncludedLayout"));
+                Device.Tap("tryAgainButton");
+                Assert.True(Shown("somethingWentWrongIncludedLayout"));
+                Assert.False(Shown("NoInternetIncludedLayout"));
+            }
+            finally
+            {
+                await Server.StartAsync();
+            }
+            Device.Tap("tryAgainButton");
+            Assert.IsType<WorkOrderActivity>(Device.CurrentActivity);
+        }
+
         [Fact]
         public void Back_on_the_work_order_screen_asks_before_leaving()
         {

@@ -105,10 +105,11 @@ namespace WorkOrder.Droid.Activities
                 IsBusy = false;
                 return;
             }
-            // Both overlays are hidden after the attempt, whatever its result.
-            await ForgotPasswordAsync();
+            // Both overlays are hidden before the attempt; if it fails, ForgotPasswordAsync shows
+            // the error overlay again.
             SomethingWentWrongIncludedLayout.Visibility = ViewStates.Gone;
             NoInternetConnectionIncludedLayout.Visibility = ViewStates.Gone;
+            await ForgotPasswordAsync();
         }
 
         protected override void OnPause()

@@ -105,8 +105,8 @@ namespace WorkOrder.Droid.Activities
         }
 
         /// <summary>
-        /// Offline taps only flash the spinner for 500 ms; once online, the login is retried and
-        /// both overlays are cleared.
+        /// Offline taps only flash the spinner for 500 ms; once online, both overlays are cleared
+        /// and the login is retried, and a failure sets the error overlay Visible again.
         /// </summary>
         private async void NoInternetTryAgainButton_Click(object sender, EventArgs e)
         {
@@ -118,9 +118,9 @@ namespace WorkOrder.Droid.Activities
                 return;
             }
             IsBusy = true;
-            await LoginAsync();
             SomethingWentWrongIncludedLayout.Visibility = ViewStates.Gone;
             NoInternetConnectionIncludedLayout.Visibility = ViewStates.Gone;
+            await LoginAsync();
         }
 
         protected override void OnPause()
