@@ -91,9 +91,9 @@ namespace WorkOrder.Droid.Activities
         private async void SomethingWentWrongTryAgainButton_Click(object sender, EventArgs e)
         {
            
-            // The error panel is hidden once the reload has finished.
-            await GetWorkOrderLog();
+            // The error panel is hidden before the reload; if the reload fails, it is shown again.
             SomethingWentWrongIncludedLayout.Visibility = ViewStates.Gone;
+            await GetWorkOrderLog();
 
         }
         private async void NoInternetTryAgainButton_Click(object sender, EventArgs e)
