@@ -93,12 +93,14 @@ namespace WorkOrder.Droid.Activities
                         ForgotPasswordSomethingWentWrongTryAgainEvent.Invoke(sender, e);
                         break;
                     case "WorkOrderLogsPage":
+                        WorkOrderLogsSomethingWentWrongTryAgainEvent.Invoke(sender, e);
                         break;
                     case "SendMailPage":
-                        break;
-                    // A null or unlisted PageKey raises the send-mail retry event.
-                    default:
                         SendMailSomethingWentWrongTryAgainEvent.Invoke(sender, e);
+                        break;
+                    // A null or unlisted PageKey raises the generic retry event.
+                    default:
+                        SomethingWentWrongTryAgainEvent.Invoke(sender, e);
                         break;
                 }
             }
