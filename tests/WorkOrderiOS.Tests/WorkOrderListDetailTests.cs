@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using iOSDevice;
 using UIKit;
+using WorkOrder.Constants;
+using WorkOrder.iOS.Views;
 using Xunit;
 using Server = WorkOrderApi;
 
@@ -244,6 +246,39 @@ namespace iOSTests
             {
                 RemoveTestWorkOrders();
             }
+        }
+
+        /// <summary>
+        /// The filter panel on show (the view that holds the filter's table).
+        /// </summary>
+        static FilterView FilterPanel() => Phone.Get(() =>
+        {
+            UIView view = Phone.Outlet<UITableView>("filterTableView");
+            while (!(view is FilterView))
+            {
+                view = view.Superview;
+            }
+            return (FilterView)view;
+        });
+
+        [Fact]
+        public void Restored_status_filters_check_their_own_rows()
+        {
+            SignIn("owner@harbor.test", "Owner#2024");
+            Phone.Action("AllWorkOrder_TouchedUp");
+            Phone.Action("FilterButton_TouchedUp");
+            var panel = FilterPanel();
+            Phone.Run(() => panel.UpdateValuesInView(
+                new List<AppConstants.WorkOrderStatus> { AppConstants.WorkOrderStatus.InProgress, AppConstants.WorkOrderStatus.Closed },
+                new List<AppConstants.WorkOrderPriority>(),
+                new List<int?>(),
+                new List<int?>(),
+                new List<int?>(),
+                new List<string>(),
+                new List<string>()));
+            Phone.Tap("applyFilterBtn");
+            // Applying the restored filter asks for the stored statuses.
+            Assert.Equal(Server.Store.WorkOrders.Count(w => !w.Deleted && (w.WorkOrderStatus == 2 || w.WorkOrderStatus == 4)), RowCount("WorkOrderTableView"));
         }
 
         [Fact]

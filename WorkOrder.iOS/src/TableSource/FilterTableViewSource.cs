@@ -202,18 +202,18 @@ namespace WorkOrder.iOS.TableSource
                                                 List<string> workOrderAssigneeIdFilter,
                                                 List<string> workOrderCreatedByIdFilter)
         {
-            // Status rows map by fixed position: InProgress 0, OnHold 1, Closed 2, NotStarted 3.
-            // Adding or reordering status rows must keep these indices in step.
+            // Status rows map by fixed position after the "All Status" row: InProgress 1, OnHold 2,
+            // Closed 3, NotStarted 4. Adding or reordering status rows must keep these indices in step.
             if (workOrderListStatusFilter.Count > 0)
             {
                 if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.InProgress))
-                    _filterList[1].workOrderFilterListModels[0].IsCheckMarkVisible = true;
-                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.OnHold))
                     _filterList[1].workOrderFilterListModels[1].IsCheckMarkVisible = true;
-                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.Closed))
+                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.OnHold))
                     _filterList[1].workOrderFilterListModels[2].IsCheckMarkVisible = true;
-                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.NotStarted))
+                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.Closed))
                     _filterList[1].workOrderFilterListModels[3].IsCheckMarkVisible = true;
+                if (workOrderListStatusFilter.Contains(AppConstants.WorkOrderStatus.NotStarted))
+                    _filterList[1].workOrderFilterListModels[4].IsCheckMarkVisible = true;
             }
             if (workOrderListPriorityFilter.Count > 0)
             {
