@@ -282,6 +282,26 @@ namespace iOSTests
         }
 
         [Fact]
+        public void Restored_priority_filters_check_their_own_rows()
+        {
+            SignIn("owner@harbor.test", "Owner#2024");
+            Phone.Action("AllWorkOrder_TouchedUp");
+            Phone.Action("FilterButton_TouchedUp");
+            var panel = FilterPanel();
+            Phone.Run(() => panel.UpdateValuesInView(
+                new List<AppConstants.WorkOrderStatus>(),
+                new List<AppConstants.WorkOrderPriority> { AppConstants.WorkOrderPriority.Low, AppConstants.WorkOrderPriority.High },
+                new List<int?>(),
+                new List<int?>(),
+                new List<int?>(),
+                new List<string>(),
+                new List<string>()));
+            Phone.Tap("applyFilterBtn");
+            // Applying the restored filter asks for the stored priorities.
+            Assert.Equal(Server.Store.WorkOrders.Count(w => !w.Deleted && (w.WorkOrderPriority == 1 || w.WorkOrderPriority == 3)), RowCount("WorkOrderTableView"));
+        }
+
+        [Fact]
         public void A_row_opens_the_work_order_fetched_by_its_id_with_its_sub_tasks()
         {
             SignIn("maria@harbor.test", "Maria#2024");

@@ -218,11 +218,11 @@ namespace WorkOrder.iOS.TableSource
             if (workOrderListPriorityFilter.Count > 0)
             {
                 if (workOrderListPriorityFilter.Contains(AppConstants.WorkOrderPriority.Low))
-                    _filterList[0].workOrderFilterListModels[0].IsCheckMarkVisible = true;
-                if (workOrderListPriorityFilter.Contains(AppConstants.WorkOrderPriority.Medium))
                     _filterList[0].workOrderFilterListModels[1].IsCheckMarkVisible = true;
-                if (workOrderListPriorityFilter.Contains(AppConstants.WorkOrderPriority.High))
+                if (workOrderListPriorityFilter.Contains(AppConstants.WorkOrderPriority.Medium))
                     _filterList[0].workOrderFilterListModels[2].IsCheckMarkVisible = true;
+                if (workOrderListPriorityFilter.Contains(AppConstants.WorkOrderPriority.High))
+                    _filterList[0].workOrderFilterListModels[3].IsCheckMarkVisible = true;
             }
 
             // Each section is skipped when either its rows or the stored filter are empty, which
