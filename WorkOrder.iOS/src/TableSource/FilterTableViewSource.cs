@@ -63,7 +63,7 @@ namespace WorkOrder.iOS.TableSource
             this.workOrderViewController = workOrderViewController;
             this.table = tableview;
             // Order matters: CreateStatusAndPriorityList creates _filterList with sections 0 and
-            // 1, and the other two methods append to it.
+            // 1, and the other three methods append to it.
             CreateStatusAndPriorityList();
             CreateCategoryAndFacilityFilterList();
             CreateAssigneeFilterList();
@@ -619,7 +619,7 @@ namespace WorkOrder.iOS.TableSource
 
         /// <summary>
         /// Appends the assignee section at index 4, inserts its "All" entry at the front, then
-        /// appends an empty section at index 5 and assigns an empty list to the Unit index.
+        /// appends a section at index 5 and gives the Unit index a list with its "All Units" entry.
         /// </summary>
         private void CreateAssigneeFilterList()
         {
