@@ -56,7 +56,7 @@ namespace WorkOrder.iOS
             SearchTextField.ReturnKeyType = UIReturnKeyType.Search;
             SearchTextField.ShouldReturn = (textField) =>
                                            {
-                                               NavigationController.ResignFirstResponder();
+                                               textField.ResignFirstResponder();
                
                                                return true;};
 
@@ -310,7 +310,7 @@ namespace WorkOrder.iOS
         [GeneratedCode("iOS Designer", "1.0")]
         private async void SearchBtn_TouchedUp(UIButton sender)
         {
-            NavigationController.ResignFirstResponder();
+            SearchTextField.ResignFirstResponder();
             searchBtnClick = true;
             if (Reachability.IsInternetConnectionAvailable())
             {

@@ -74,6 +74,20 @@ namespace iOSTests
         }
 
         [Fact]
+        public void The_return_key_and_the_search_button_close_the_search_keyboard()
+        {
+            OpenDirectory("owner@harbor.test", "Owner#2024");
+            Phone.Type("SearchTextField", "bright");
+            Phone.Return("SearchTextField");
+            Assert.False(Phone.Get(() => Phone.Outlet<UITextField>("SearchTextField").IsFirstResponder));
+
+            Phone.Type("SearchTextField", "bright");
+            Phone.Action("SearchBtn_TouchedUp");
+            Assert.False(Phone.Get(() => Phone.Outlet<UITextField>("SearchTextField").IsFirstResponder));
+            Assert.Equal(1, VendorCount);
+        }
+
+        [Fact]
         public void With_two_vendor_types_ticked_the_last_one_ticked_is_sent_and_reset_sends_every_type()
         {
             OpenDirectory("owner@harbor.test", "Owner#2024");
