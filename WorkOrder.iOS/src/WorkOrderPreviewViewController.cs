@@ -385,6 +385,7 @@ namespace WorkOrder.iOS
                 DisplayLoader();
                 Task.Run(async () =>
                 {
+                    uploadedImages.Clear();
                     foreach (var image in _addedImagesList)
                     {
                         await PostWorkOrderImages(image);

@@ -103,6 +103,30 @@ namespace iOSTests
         }
 
         [Fact]
+        public void Trying_again_after_the_server_refused_the_preview_sends_each_photo_once()
+        {
+            OpenAddScreen();
+            FillWorkOrder("Gate on the second try");
+            Phone.Action("PreviewButton_TouchedUp");
+            var categories = Server.Store.Categories.ToList();
+            Server.Store.Categories.Clear();
+            try
+            {
+                Phone.Action("CreateButton_TouchedUp");
+                Assert.Contains("Unknown category.", Phone.Alert.Message);
+                Phone.Answer("OK");
+                Assert.Equal("WorkOrderPreviewViewController", TopName);
+            }
+            finally
+            {
+                Server.Store.Categories.AddRange(categories);
+            }
+
+            Phone.Tap("Try Again");
+            AssertSavedAsFilled("Gate on the second try");
+        }
+
+        [Fact]
         public void A_work_order_with_photos_watchers_and_a_weekly_recurrence_is_created_straight_from_create()
         {
             OpenAddScreen();
