@@ -618,9 +618,9 @@ namespace WorkOrder.iOS.Views
             SetViewConstraints();
         }
         /// <summary>
-        /// The weekly and monthly views share recurringViewHeightConstraint. The ?? keeps whichever
-        /// constraint was assigned first, so switching modes later toggles that same constraint
-        /// rather than the other view's.
+        /// Each view's own height constraint goes on and off with it. recurringViewHeightConstraint
+        /// keeps whichever constraint was assigned first (the ??), which ResetForm and
+        /// SetRecurrenceViewHeight turn on.
         /// </summary>
         private void ShowWeeklyRecurringView(bool show)
         {
@@ -633,7 +633,7 @@ namespace WorkOrder.iOS.Views
             // Hiding the view and deactivating its height constraint go together, so a hidden
             // section takes no space.
             weeklyRecurrenceView.Hidden = !show;
-            recurringViewHeightConstraint?.SetActive(show);
+            weeklyRecurrenceViewHeightConstraint?.SetActive(show);
         }
         /// <summary>
         /// Showing monthly mode resets its fields: "repeat on" takes the first entry of monthsList
@@ -655,12 +655,12 @@ namespace WorkOrder.iOS.Views
             {
                 monthlyRecurrenceView.Hidden = true;
                 setMonthlyRecurrenceSwitch.On = false;
-                recurringViewHeightConstraint?.SetActive(false);
+                monthlyRecurrenceViewHeightConstraint?.SetActive(false);
                 monthlyRecurrenceView.Hidden = true;
             }
             // In the hide branch the constraint has already been deactivated. This line applies
             // the final state for both branches.
-            recurringViewHeightConstraint?.SetActive(show);
+            monthlyRecurrenceViewHeightConstraint?.SetActive(show);
         }
 
         /// <summary>
