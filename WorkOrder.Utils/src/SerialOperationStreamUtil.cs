@@ -205,8 +205,9 @@ public class SerialOperationStreamUtil
     }
 
     /// <summary>
-    /// Runs on the serial library's event thread. Each chunk read is passed on as one reply, so a
-    /// reply that arrives in several chunks reaches the callbacks in pieces.
+    /// Runs on the serial library's event thread. A reply may arrive in several chunks: the bytes
+    /// are kept until the frame they start with is whole, then what has come is passed on as one
+    /// reply.
     /// </summary>
     public void Sp_DataReceived(object sender, SerialDataReceivedEventArgs e)
     {
@@ -226,7 +227,23 @@ public class SerialOperationStreamUtil
             resultBytes.Enqueue(buffer[i]);
         }
 
-        var bytes1 = new byte[recCounter];
+        // An RDTP frame is 17 bytes longer than the length in its bytes 12-13 (little-endian), a
+        // BDTP frame is 128 bytes; bytes that start neither are passed on as they come.
+        var received = resultBytes.ToArray();
+        var magic = System.Text.Encoding.ASCII.GetString(received, 0, Math.Min(4, received.Length));
+        var frameLength = 0;
+        if (magic == "RDTP")
+            frameLength = received.Length < 14 ? 14 : received[12] + received[13] * 256 + 17;
+        else if (magic == "BDTP")
+            frameLength = 128;
+        else if ("RDTP".StartsWith(magic, StringComparison.Ordinal) || "BDTP".StartsWith(magic, StringComparison.Ordinal))
+            frameLength = 4;
+        if (received.Length < frameLength)
+        {
+            return;
+        }
+
+        var bytes1 = new byte[received.Length];
         for (int i = 0; i < bytes1.Length; i++)
         {
             bytes1[i] = resultBytes.Dequeue();

@@ -174,7 +174,7 @@ public class C3Radio : IDisposable
 
     private void Send(byte[] frame)
     {
-        // One write per frame: the program takes each chunk it receives as one whole frame.
+        // One write per frame.
         lock (writeLock)
         {
             output.Write(frame, 0, frame.Length);

@@ -91,6 +91,25 @@ public class DeviceFrameTests
     }
 
     [Fact]
+    public void Handshake_AckArrivingInPieces_IsTakenWhole()
+    {
+        var run = Task.Run(() => R.Handshake(dev.AppPort, PasswordUtil.GetPwd("1234", "", true)));
+        dev.NextFrame();
+        // A serial port may hand one reply over in several reads: here part of the magic, the rest
+        // of the header with the length, then the body.
+        string ack = PtyDevice.Rdtp(0x00, 0x01, "000000000000");
+        foreach (var piece in new[] { ack.Substring(0, 6), ack.Substring(6, 24), ack.Substring(30) })
+        {
+            dev.Send(piece);
+            Thread.Sleep(100);
+        }
+        var result = run.Result;
+        Assert.True(result.Success);
+        Assert.Equal("Success", result.Msg);
+        Assert.ThrowsAny<Exception>(() => dev.NextFrame(500)); // no second try after a success
+    }
+
+    [Fact]
     public void ConnectRead_AsksForBasicAndFixedInfo_AndParsesBoth()
     {
         var run = Task.Run(() => R.ReadPartModel(dev.AppPort, new List<SerialStepType> { SerialStepType.Read_C1_Basic, SerialStepType.Read_C4_Export }));
@@ -217,7 +236,7 @@ public class DeviceFrameTests
         var read = new ReadLog();
         Serilog.Log.Logger = new Serilog.LoggerConfiguration().WriteTo.Sink(read).CreateLogger();
         dev.Send(bad);
-        // The program takes each read as one frame: the good report is sent only once the bad one is read.
+        // The program passes on what has come as one frame: the good report is sent only once the bad one is read.
         Assert.True(SpinWait.SpinUntil(() => read.Has("接收数据" + DataConvertUtil.HexStrTobyte(bad).ByteToHexStr()), 8000), "the bad frame was not read");
         Serilog.Log.CloseAndFlush();
         Thread.Sleep(500);
