@@ -143,6 +143,8 @@ public class SerialOperationStreamUtil
                 try
                 {
                     serialStatus = SerialStatus.None;
+                    // A reply cut off by the last close is not taken as the start of the next one.
+                    resultBytes.Clear();
                     stream.Close();
                 }
                 catch (Exception)
