@@ -67,9 +67,9 @@ namespace WorkOrder.iOS
                 // valid, so saving is not blocked when the list is unavailable.
                 isTimezoneValid = true;
                 timezoneTextField.Text = ProfileModel.TimeZone;
-                // Null sender and args are passed; the handler reads timezonePicker.Model, so it
-                // relies on the picker taken from the text field's InputView in ViewDidAppear
-                // already having a DropdownPickerViewModel.
+                // Null sender and args are passed; the handler reads timezonePicker.Model, and
+                // leaves the label as it is when the text field has no picker yet (the list never
+                // came).
                 this.OnTimezoneTextDissmissedEventHandler(null, null);
             }
         }
@@ -122,7 +122,7 @@ namespace WorkOrder.iOS
 
         void OnTimezoneTextDissmissedEventHandler(object sender, EventArgs e)
         {
-            var selection = ((DropdownPickerViewModel)timezonePicker.Model).SelectedItem;
+            var selection = (timezonePicker?.Model as DropdownPickerViewModel)?.SelectedItem;
 
             if (selection != null)
             {

@@ -295,6 +295,20 @@ namespace iOSTests
         }
 
         [Fact]
+        public void Offline_the_profile_edit_shows_no_internet()
+        {
+            SignIn("maria@harbor.test", "Maria#2024");
+            Phone.SelectTab(ProfileTab);
+            Phone.Online = false;
+            Phone.Action("EditProfileBtn_TouchedUp");
+
+            Assert.Equal("ProfileEditViewController", TopName);
+            Assert.Contains(NoInternetText, Phone.Screen());
+        }
+
+        const string NoInternetText = "not connected to the internet";
+
+        [Fact]
         public void Log_out_forgets_the_user_and_goes_back_to_the_login_screen()
         {
             SignIn("maria@harbor.test", "Maria#2024");
