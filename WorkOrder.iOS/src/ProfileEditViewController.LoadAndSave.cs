@@ -42,6 +42,7 @@ namespace WorkOrder.iOS
             ContactTextField.Text = ProfileModel.Phone;
             SelectEmailNotificationCheckbox(ProfileModel.SendEmailNotification);
             SelectInAppNotificationCheckbox(ProfileModel.SendInAppNotification);
+            ScrollView.Hidden = false;
             HideProgress();
         }
 

@@ -180,14 +180,9 @@ namespace WorkOrder.iOS
 
         void AddNoInternetView()
         {
-            // Built only once; later calls just switch visibility. Building it removes every
-            // existing subview of View, so the form content below is no longer in the hierarchy
-            // afterwards.
+            // Built only once; later calls just switch visibility.
             if (this.noInternetView == null)
             {
-                foreach (var subview in View.Subviews)
-                    subview.RemoveFromSuperview();
-
                 noInternetView = new NoInternetView();
 
                 var viewWidth = UIScreen.MainScreen.Bounds.Width;

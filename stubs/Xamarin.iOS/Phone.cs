@@ -380,7 +380,8 @@ namespace iOSDevice
             var views = Roots(top).SelectMany(Tree).ToList();
             var barItems = BarItems(top).ToList();
             var direct = Loader.Outlets(top).FirstOrDefault(item => item.name == name).get?.Invoke();
-            if (direct != null)
+            // As on a phone, a view taken out of the screen's views (RemoveFromSuperview) is not on screen.
+            if (direct != null && (!(direct is UIView outletView) || views.Contains(outletView)))
             {
                 return direct;
             }

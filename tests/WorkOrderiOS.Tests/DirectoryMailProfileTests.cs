@@ -306,6 +306,33 @@ namespace iOSTests
             Assert.Contains(NoInternetText, Phone.Screen());
         }
 
+        [Fact]
+        public void Try_again_online_brings_back_the_profile_edit_form_which_saves()
+        {
+            var maria = Server.Store.Users.Single(user => user.Email == "maria@harbor.test");
+            SignIn("maria@harbor.test", "Maria#2024");
+            Phone.SelectTab(ProfileTab);
+            Phone.Online = false;
+            Phone.Action("EditProfileBtn_TouchedUp");
+            Phone.Online = true;
+            Phone.Tap("Try Again");
+
+            Assert.DoesNotContain(NoInternetText, Phone.Screen());
+            Assert.False(Phone.Outlet<UIScrollView>("ScrollView").Hidden);
+            Assert.Equal("Maria Lopez", Phone.Outlet<UITextField>("NameTextField").Text);
+            try
+            {
+                Phone.Type("NameTextField", "Mia Lopez");
+                Phone.Action("SaveBtn_TouchedUp");
+                Assert.Equal("ProfileViewController", TopName);
+                Assert.Equal("Mia", maria.FirstName);
+            }
+            finally
+            {
+                maria.FirstName = "Maria";
+            }
+        }
+
         const string NoInternetText = "not connected to the internet";
 
         [Fact]
