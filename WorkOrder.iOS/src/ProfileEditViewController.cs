@@ -244,12 +244,8 @@ namespace WorkOrder.iOS
         {
             if (this.somethingWentWrongView == null)
             {
-                // Same one-time build as the no-internet screen, and it also clears all subviews,
-                // including that screen if it exists; afterwards only the visibility flags below
-                // switch between the two.
-                foreach (var subview in View.Subviews)
-                    subview.RemoveFromSuperview();
-
+                // Same one-time build as the no-internet screen; afterwards only the visibility
+                // flags below switch between the two.
                 somethingWentWrongView = new SomethingWentWrongView();
 
                 var viewWidth = UIScreen.MainScreen.Bounds.Width;

@@ -333,6 +333,34 @@ namespace iOSTests
             }
         }
 
+        [Fact]
+        public async System.Threading.Tasks.Task After_the_error_view_a_lost_connection_shows_no_internet_on_the_profile_edit()
+        {
+            SignIn("maria@harbor.test", "Maria#2024");
+            Phone.SelectTab(ProfileTab);
+            Phone.Online = false;
+            Phone.Action("EditProfileBtn_TouchedUp");
+            await Server.StopAsync();
+            try
+            {
+                Phone.Online = true;
+                Phone.Tap("Try Again");
+                Assert.Contains(Messages.SomethingWentWrong, Phone.Screen());
+
+                Phone.Online = false;
+                Phone.Tap("Try Again");
+                Assert.Contains(NoInternetText, Phone.Screen());
+                Assert.DoesNotContain(Messages.SomethingWentWrong, Phone.Screen());
+            }
+            finally
+            {
+                await Server.StartAsync();
+            }
+            Phone.Online = true;
+            Phone.Tap("Try Again");
+            Assert.Equal("Maria Lopez", Phone.Outlet<UITextField>("NameTextField").Text);
+        }
+
         const string NoInternetText = "not connected to the internet";
 
         [Fact]
