@@ -101,10 +101,10 @@ namespace WorkOrder.iOS
         {
             preferredTimezonesList = timezonesList.Select(t => new DropdownModel { Id = t.StandardName, Name = t.DropdownText }).ToList();
             var id = GetPreferredTimezoneId();
-            // Throws if no item in the server list has the profile's TimezoneValue, because First
-            // has no default; the picker's initial selection below uses GetPreferredTimezoneId
+            // Left empty if no item in the server list has the profile's TimezoneValue, so one
+            // must be picked; the picker's initial selection below uses GetPreferredTimezoneId
             // instead, so the two can point at different items.
-            timezoneTextField.Text = preferredTimezonesList.First(t => t.Id == ProfileModel.TimeZone).Name;
+            timezoneTextField.Text = preferredTimezonesList.FirstOrDefault(t => t.Id == ProfileModel.TimeZone)?.Name;
             TypedValueModel<List<DropdownModel>> pickerModels = new TypedValueModel<List<DropdownModel>>(preferredTimezonesList);
 
             this.timezonePicker = new UIPickerView(new CGRect(0, 0, 0, 0));

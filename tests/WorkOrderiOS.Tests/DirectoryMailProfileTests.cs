@@ -295,6 +295,30 @@ namespace iOSTests
         }
 
         [Fact]
+        public void A_profile_whose_time_zone_the_list_lacks_opens_the_edit_and_saves_the_time_zone_picked()
+        {
+            var maria = Server.Store.Users.Single(user => user.Email == "maria@harbor.test");
+            maria.TimeZone = "Atlantis Standard Time";
+            try
+            {
+                SignIn("maria@harbor.test", "Maria#2024");
+                Phone.SelectTab(ProfileTab);
+                Phone.Action("EditProfileBtn_TouchedUp");
+                Assert.Equal("ProfileEditViewController", TopName);
+                Assert.True(string.IsNullOrEmpty(Phone.Outlet<UITextField>("timezoneTextField").Text));
+
+                Phone.Pick("timezoneTextField", 1);
+                Phone.Action("SaveBtn_TouchedUp");
+                Assert.Equal("ProfileViewController", TopName);
+                Assert.Equal("Eastern Standard Time", maria.TimeZone);
+            }
+            finally
+            {
+                maria.TimeZone = "India Standard Time";
+            }
+        }
+
+        [Fact]
         public void Offline_the_profile_edit_shows_no_internet()
         {
             SignIn("maria@harbor.test", "Maria#2024");
