@@ -144,6 +144,41 @@ namespace iOSTests
         }
 
         [Fact]
+        public void Offline_the_reset_screen_shows_no_internet_and_try_again_online_resets_the_password_there()
+        {
+            Phone.Type("emailAddressTextField", "tom@harbor.test");
+            Phone.Action("ForgotPasswordButton_TouchUpInside");
+            Phone.Type("emailAddressTextField", "tom@harbor.test");
+            Phone.Action("SubmitButton_TouchUpInside");
+            var link = Regex.Match(Server.Store.Outbox.Last().Body, "key=[^&\\s]+&secret=[^&\\s]+").Value;
+            Phone.Back();
+
+            var tom = Server.Store.Users.Single(u => u.Email == "tom@harbor.test");
+            try
+            {
+                Phone.OpenUrl("https://app.example/account/reset/?" + link);
+                Phone.Type("newPasswordTextField", "Fresh#2025");
+                Phone.Type("confirmPasswordTextField", "Fresh#2025");
+                Phone.Online = false;
+                Phone.Action("SubmitButton_TouchUpInside");
+                Assert.Contains(I18N_NoInternet, Phone.Screen());
+
+                Phone.Online = true;
+                Phone.Tap("Try Again");
+                Assert.Equal("ResetPasswordViewController", TopName);
+                Assert.Contains(WorkOrder.Resources.Strings.PasswordChangedLabel, Phone.Screen());
+
+                Phone.Tap("Sign In");
+                Assert.Equal("LoginViewController", TopName);
+                Assert.Equal("Fresh#2025", tom.Password);
+            }
+            finally
+            {
+                tom.Password = "Tomtom#2024";
+            }
+        }
+
+        [Fact]
         public void A_user_who_must_set_a_new_password_sets_it_after_signing_in_and_goes_home()
         {
             SignIn("new@harbor.test", "Temp#2024");

@@ -355,7 +355,6 @@ namespace WorkOrder.iOS.ViewControllers
 
         async void SomethingWentWrongTryAgainButtonClicked(object sender, EventArgs e)
         {
-            RemoveFromParentViewController();
             somethingWentWrongView.RemoveFromSuperview();
             var canCallApi = Reachability.IsInternetConnectionAvailable();
             if (canCallApi)
@@ -387,7 +386,6 @@ namespace WorkOrder.iOS.ViewControllers
 
         async void TryAgainButtonClicked(object sender, EventArgs e)
         {
-            RemoveFromParentViewController();
             noInternetView.RemoveFromSuperview();
             var canCallApi = Reachability.IsInternetConnectionAvailable();
             if (canCallApi)
