@@ -356,7 +356,7 @@ namespace WorkOrder.iOS
             this.backGroundView.Hidden = true;
 		}
 
-		async void MediaDialogViewImagePicked(object sender, UIImage originalImage)
+		void MediaDialogViewImagePicked(object sender, UIImage originalImage)
 		{
 			img = originalImage;
 			this.mediaDialogView.Hidden = true;
@@ -376,13 +376,9 @@ namespace WorkOrder.iOS
 
 			this.imageCropperView.Add(cropVC.View);
 
-			CropDoneButtonClick(sender, cropVC.Image);
-
-            string path = Settings.DownloadedFilePath ;
-            Directory.CreateDirectory(path);
-            profileImagePath = path + "/" + Guid.NewGuid().ToString() + ".jpeg";
-            await SaveImageAsync(img, profileImagePath);
-            await UploadProfileImageAsync();
+			var cropVCDelegate = new CropVCDelegate();
+			cropVCDelegate.CroppedToImage += CropDoneButtonClick;
+			cropVC.Delegate = cropVCDelegate;
 		}
 
         #region SaveImageFromPhotosToAppTemporaryLocation
@@ -405,13 +401,19 @@ namespace WorkOrder.iOS
         #endregion
 
 
-        void CropDoneButtonClick(object sender, UIImage e)
+        async void CropDoneButtonClick(object sender, UIImage e)
 		{
 			this.imageCropperView.Hidden = true;
 			this.container.BackgroundColor = AppColors.Secondary;
 			this.NavigationController.NavigationBar.TintColor = UIColor.White;
 			this.NavigationController.SetNavigationBarHidden(false, false);
 			this.MyprfileImage.Image = e;
+
+            string path = Settings.DownloadedFilePath ;
+            Directory.CreateDirectory(path);
+            profileImagePath = path + "/" + Guid.NewGuid().ToString() + ".jpeg";
+            await SaveImageAsync(e, profileImagePath);
+            await UploadProfileImageAsync();
 		}
 
 

@@ -1,6 +1,7 @@
 // Stands in for outside libraries the app names that no registry serves: App Center telemetry (nothing is sent),
 // SDWebImage (a web image becomes a blank image named by its URL) and the image cropper (TOCropViewController and the
-// cropper plug-in; a blank image has nothing to crop, so the image is given back at the crop's size).
+// cropper plug-in; a blank image has nothing to crop, so the image is given back at the crop's size, and the crop
+// screen's Done button gives it back whole, as a crop box left on the whole image does).
 using System;
 using System.Collections.Generic;
 using CoreGraphics;
@@ -85,6 +86,16 @@ namespace Xam.Plugins.ImageCropper.iOS
         public UIImage Image { get; }
         public CGRect Frame { get; set; }
         public TOCropViewControllerDelegate Delegate { get; set; }
+
+        /// <summary>The crop screen's toolbar: its Done button hands the image in the crop box to the delegate.</summary>
+        public override void ViewDidLoad()
+        {
+            base.ViewDidLoad();
+            var doneButton = new UIButton(new CGRect(0, 0, 80, 44));
+            doneButton.SetTitle("Done", UIControlState.Normal);
+            doneButton.TouchUpInside += (sender, e) => Delegate?.DidCropToImage(this, Image, new CGRect(0, 0, Image.Size.Width, Image.Size.Height), 0);
+            View.AddSubview(doneButton);
+        }
     }
 }
 

@@ -232,6 +232,8 @@ namespace iOSTests
                 Phone.Action("EditProfileImageBtnClick");
                 Phone.Action("GalleryButton_TouchedUp");
                 Phone.PickImage(image);
+                Assert.Null(owner.ProfileImage);
+                Phone.Tap("Done");
 
                 Assert.NotNull(owner.ProfileImage);
                 Assert.False(Phone.Outlet<UIImageView>("MyprfileImage").Hidden);
