@@ -320,8 +320,10 @@ namespace iOSTests
             }
         }
 
-        [Fact]
-        public void Offline_the_profile_edit_shows_no_internet()
+        /// <summary>
+        /// Signs Maria in and opens the profile edit offline, which shows no internet.
+        /// </summary>
+        static void OpenProfileEditOffline()
         {
             SignIn("maria@harbor.test", "Maria#2024");
             Phone.SelectTab(ProfileTab);
@@ -336,10 +338,7 @@ namespace iOSTests
         public void Try_again_online_brings_back_the_profile_edit_form_which_saves()
         {
             var maria = Server.Store.Users.Single(user => user.Email == "maria@harbor.test");
-            SignIn("maria@harbor.test", "Maria#2024");
-            Phone.SelectTab(ProfileTab);
-            Phone.Online = false;
-            Phone.Action("EditProfileBtn_TouchedUp");
+            OpenProfileEditOffline();
             Phone.Online = true;
             Phone.Tap("Try Again");
 
@@ -362,10 +361,7 @@ namespace iOSTests
         [Fact]
         public async System.Threading.Tasks.Task After_the_error_view_a_lost_connection_shows_no_internet_on_the_profile_edit()
         {
-            SignIn("maria@harbor.test", "Maria#2024");
-            Phone.SelectTab(ProfileTab);
-            Phone.Online = false;
-            Phone.Action("EditProfileBtn_TouchedUp");
+            OpenProfileEditOffline();
             await Server.StopAsync();
             try
             {

@@ -112,8 +112,11 @@ namespace iOSTests
             Assert.Equal("LoginViewController", TopName);
         }
 
-        [Fact]
-        public void The_mailed_reset_link_opens_the_reset_screen_and_the_new_password_signs_in()
+        /// <summary>
+        /// Has the server mail Tom a reset link from forgot password, goes back to sign in, and gives
+        /// the link's key and secret.
+        /// </summary>
+        string MailedResetLink()
         {
             Phone.Type("emailAddressTextField", "tom@harbor.test");
             Phone.Action("ForgotPasswordButton_TouchUpInside");
@@ -121,6 +124,13 @@ namespace iOSTests
             Phone.Action("SubmitButton_TouchUpInside");
             var link = Regex.Match(Server.Store.Outbox.Last().Body, "key=[^&\\s]+&secret=[^&\\s]+").Value;
             Phone.Back();
+            return link;
+        }
+
+        [Fact]
+        public void The_mailed_reset_link_opens_the_reset_screen_and_the_new_password_signs_in()
+        {
+            var link = MailedResetLink();
 
             Phone.OpenUrl("https://app.example/account/reset/?" + link);
             Assert.Equal("ResetPasswordViewController", TopName);
@@ -146,12 +156,7 @@ namespace iOSTests
         [Fact]
         public void Offline_the_reset_screen_shows_no_internet_and_try_again_online_resets_the_password_there()
         {
-            Phone.Type("emailAddressTextField", "tom@harbor.test");
-            Phone.Action("ForgotPasswordButton_TouchUpInside");
-            Phone.Type("emailAddressTextField", "tom@harbor.test");
-            Phone.Action("SubmitButton_TouchUpInside");
-            var link = Regex.Match(Server.Store.Outbox.Last().Body, "key=[^&\\s]+&secret=[^&\\s]+").Value;
-            Phone.Back();
+            var link = MailedResetLink();
 
             var tom = Server.Store.Users.Single(u => u.Email == "tom@harbor.test");
             try

@@ -249,34 +249,31 @@ namespace iOSTests
         }
 
         /// <summary>
-        /// The filter panel on show (the view that holds the filter's table).
+        /// Opens the filter panel of all work orders as the owner, restores the stored statuses and
+        /// priorities into it, and applies it.
         /// </summary>
-        static FilterView FilterPanel() => Phone.Get(() =>
-        {
-            UIView view = Phone.Outlet<UITableView>("filterTableView");
-            while (!(view is FilterView))
-            {
-                view = view.Superview;
-            }
-            return (FilterView)view;
-        });
-
-        [Fact]
-        public void Restored_status_filters_check_their_own_rows()
+        static void ApplyRestoredFilter(List<AppConstants.WorkOrderStatus> statuses, List<AppConstants.WorkOrderPriority> priorities)
         {
             SignIn("owner@harbor.test", "Owner#2024");
             Phone.Action("AllWorkOrder_TouchedUp");
             Phone.Action("FilterButton_TouchedUp");
-            var panel = FilterPanel();
-            Phone.Run(() => panel.UpdateValuesInView(
-                new List<AppConstants.WorkOrderStatus> { AppConstants.WorkOrderStatus.InProgress, AppConstants.WorkOrderStatus.Closed },
-                new List<AppConstants.WorkOrderPriority>(),
-                new List<int?>(),
-                new List<int?>(),
-                new List<int?>(),
-                new List<string>(),
-                new List<string>()));
+            Phone.Run(() =>
+            {
+                UIView view = Phone.Outlet<UITableView>("filterTableView");
+                while (!(view is FilterView))
+                {
+                    view = view.Superview;
+                }
+                ((FilterView)view).UpdateValuesInView(statuses, priorities, new List<int?>(), new List<int?>(), new List<int?>(), new List<string>(), new List<string>());
+            });
             Phone.Tap("applyFilterBtn");
+        }
+
+        [Fact]
+        public void Restored_status_filters_check_their_own_rows()
+        {
+            ApplyRestoredFilter(new List<AppConstants.WorkOrderStatus> { AppConstants.WorkOrderStatus.InProgress, AppConstants.WorkOrderStatus.Closed },
+                new List<AppConstants.WorkOrderPriority>());
             // Applying the restored filter asks for the stored statuses.
             Assert.Equal(Server.Store.WorkOrders.Count(w => !w.Deleted && (w.WorkOrderStatus == 2 || w.WorkOrderStatus == 4)), RowCount("WorkOrderTableView"));
         }
@@ -284,19 +281,8 @@ namespace iOSTests
         [Fact]
         public void Restored_priority_filters_check_their_own_rows()
         {
-            SignIn("owner@harbor.test", "Owner#2024");
-            Phone.Action("AllWorkOrder_TouchedUp");
-            Phone.Action("FilterButton_TouchedUp");
-            var panel = FilterPanel();
-            Phone.Run(() => panel.UpdateValuesInView(
-                new List<AppConstants.WorkOrderStatus>(),
-                new List<AppConstants.WorkOrderPriority> { AppConstants.WorkOrderPriority.Low, AppConstants.WorkOrderPriority.High },
-                new List<int?>(),
-                new List<int?>(),
-                new List<int?>(),
-                new List<string>(),
-                new List<string>()));
-            Phone.Tap("applyFilterBtn");
+            ApplyRestoredFilter(new List<AppConstants.WorkOrderStatus>(),
+                new List<AppConstants.WorkOrderPriority> { AppConstants.WorkOrderPriority.Low, AppConstants.WorkOrderPriority.High });
             // Applying the restored filter asks for the stored priorities.
             Assert.Equal(Server.Store.WorkOrders.Count(w => !w.Deleted && (w.WorkOrderPriority == 1 || w.WorkOrderPriority == 3)), RowCount("WorkOrderTableView"));
         }
