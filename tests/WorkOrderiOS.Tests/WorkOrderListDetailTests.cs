@@ -233,6 +233,10 @@ namespace iOSTests
                 Filter("Closed");
                 Assert.Equal(Server.Store.WorkOrders.Count(w => !w.Deleted && w.WorkOrderStatus == 4), RowCount("WorkOrderTableView"));
 
+                // A section's All row unchecks its rows: no priority is asked for.
+                Filter("High", "All Priorities");
+                Assert.Equal(Math.Min(all, 25), RowCount("WorkOrderTableView"));
+
                 Filter("High", "Closed", "Northgate Storage");
                 var rows = Phone.Rows("WorkOrderTableView");
                 Assert.Equal(Server.Store.WorkOrders.Count(w => !w.Deleted && w.WorkOrderPriority == 3 && w.WorkOrderStatus == 4 && w.FacilityId == 1), rows.Count);

@@ -323,11 +323,11 @@ namespace WorkOrder.iOS.TableSource
             var workOrderfilterList = workOrderViewController.filterList[indexPath.Section];
             var workOrderFilterViewSubModel = workOrderfilterList.workOrderFilterListModels;
             int selectedRow = indexPath.Row;
-            // Row 0 is the "All ..." entry. Tapping it unchecks only the element flagged by the
-            // last reset and then reloads that section.
+            // Row 0 is the "All ..." entry. Tapping it unchecks every row of its section and then
+            // reloads that section.
             if (selectedRow == 0) // This is a section header
             {
-                workOrderfilterList.workOrderFilterListModels.Where(x => x.IsCheckMarkVisible == false).ToList().
+                workOrderfilterList.workOrderFilterListModels.Where(x => x.IsCheckMarkVisible == true).ToList().
                                                                 ForEach(x => x.IsCheckMarkVisible = false);
                 workOrderfilterList.workOrderFilterListModels.Where(x => x.IsResettingElement == true).ToList().
                                                                 ForEach(x => x.IsCheckMarkVisible = false);
