@@ -253,10 +253,11 @@ namespace iOSTests
         }
 
         /// <summary>
-        /// Opens the filter panel of all work orders as the owner, restores the stored statuses and
-        /// priorities into it, and applies it.
+        /// Opens the filter panel of all work orders as the owner, restores the stored statuses,
+        /// priorities, facilities and units into it, and applies it.
         /// </summary>
-        static void ApplyRestoredFilter(List<AppConstants.WorkOrderStatus> statuses, List<AppConstants.WorkOrderPriority> priorities)
+        static void ApplyRestoredFilter(List<AppConstants.WorkOrderStatus> statuses, List<AppConstants.WorkOrderPriority> priorities,
+            List<int?> facilities = null, List<int?> units = null)
         {
             SignIn("owner@harbor.test", "Owner#2024");
             Phone.Action("AllWorkOrder_TouchedUp");
@@ -268,7 +269,7 @@ namespace iOSTests
                 {
                     view = view.Superview;
                 }
-                ((FilterView)view).UpdateValuesInView(statuses, priorities, new List<int?>(), new List<int?>(), new List<int?>(), new List<string>(), new List<string>());
+                ((FilterView)view).UpdateValuesInView(statuses, priorities, new List<int?>(), facilities ?? new List<int?>(), units ?? new List<int?>(), new List<string>(), new List<string>());
             });
             Phone.Tap("applyFilterBtn");
         }
@@ -289,6 +290,15 @@ namespace iOSTests
                 new List<AppConstants.WorkOrderPriority> { AppConstants.WorkOrderPriority.Low, AppConstants.WorkOrderPriority.High });
             // Applying the restored filter asks for the stored priorities.
             Assert.Equal(Server.Store.WorkOrders.Count(w => !w.Deleted && (w.WorkOrderPriority == 1 || w.WorkOrderPriority == 3)), RowCount("WorkOrderTableView"));
+        }
+
+        [Fact]
+        public void A_restored_unit_of_the_first_of_two_restored_facilities_stays_checked()
+        {
+            ApplyRestoredFilter(new List<AppConstants.WorkOrderStatus>(), new List<AppConstants.WorkOrderPriority>(),
+                new List<int?> { 1, 2 }, new List<int?> { 1 });
+            // Applying the restored filter asks for Northgate's unit A-101 too.
+            Assert.Equal(Server.Store.WorkOrders.Count(w => !w.Deleted && w.UnitId == 1), RowCount("WorkOrderTableView"));
         }
 
         [Fact]

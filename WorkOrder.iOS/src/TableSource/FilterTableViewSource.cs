@@ -262,12 +262,10 @@ namespace WorkOrder.iOS.TableSource
                                 });
                             }
                         }
-                        // The unit section is replaced for each matching facility, so with several
-                        // facilities checked only the last one's units remain. Checked units are
-                        // sorted to the top.
-                        _filterList[(int)EnumControllersType.Unit].workOrderFilterListModels = new List<WorkOrderFilterListModel>();
-                        _filterList[(int)EnumControllersType.Unit].workOrderFilterListModels =
-                            workOrderFilterAssigneesLists.OrderByDescending(x => x.IsCheckMarkVisible).ToList();
+                        // Each matching facility's units are added to the unit section, after its
+                        // "All Units" row. Checked units come first among them.
+                        _filterList[(int)EnumControllersType.Unit].workOrderFilterListModels.AddRange(
+                            workOrderFilterAssigneesLists.OrderByDescending(x => x.IsCheckMarkVisible));
                     }
                 }
             }
