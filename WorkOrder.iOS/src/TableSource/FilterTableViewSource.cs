@@ -473,11 +473,10 @@ namespace WorkOrder.iOS.TableSource
                                 Color = "#1D9F60",
                                 OnClick = (x) =>
                                 {
-                                    // The row index passed here is one less than the item's
-                                    // position in its list, because the list starts with the "All"
-                                    // entry.
+                                    // The row index passed here is the item's position in its
+                                    // list, which starts with the "All" entry.
                                     RowSelected(table,
-                                                             NSIndexPath.FromRowSection(0, (int)EnumControllersType.Priority));
+                                                             NSIndexPath.FromRowSection(1, (int)EnumControllersType.Priority));
                                 }
                             },
                             new WorkOrderFilterListModel
@@ -487,7 +486,7 @@ namespace WorkOrder.iOS.TableSource
                                 OnClick = (x) =>
                                 {
                                     RowSelected(table,
-                                                             NSIndexPath.FromRowSection(1, (int)EnumControllersType.Priority));
+                                                             NSIndexPath.FromRowSection(2, (int)EnumControllersType.Priority));
                                 }
                             },
                             new WorkOrderFilterListModel
@@ -497,7 +496,7 @@ namespace WorkOrder.iOS.TableSource
                                 OnClick = (x) =>
                                 {
                                     RowSelected(table,
-                                                             NSIndexPath.FromRowSection(2, (int)EnumControllersType.Priority));
+                                                             NSIndexPath.FromRowSection(3, (int)EnumControllersType.Priority));
                                 }
                             }
                         }
@@ -523,7 +522,7 @@ namespace WorkOrder.iOS.TableSource
                                 OnClick = (x) =>
                                 {
                                     RowSelected(table,
-                                                             NSIndexPath.FromRowSection(0, (int)EnumControllersType.Status));
+                                                             NSIndexPath.FromRowSection(1, (int)EnumControllersType.Status));
                                 }
                             },
                             new WorkOrderFilterListModel
@@ -533,7 +532,7 @@ namespace WorkOrder.iOS.TableSource
                                 OnClick = (x) =>
                                 {
                                     RowSelected(table,
-                                                             NSIndexPath.FromRowSection(1, (int)EnumControllersType.Status));
+                                                             NSIndexPath.FromRowSection(2, (int)EnumControllersType.Status));
                                 }
                             },
                             new WorkOrderFilterListModel
@@ -543,7 +542,7 @@ namespace WorkOrder.iOS.TableSource
                                 OnClick = (x) =>
                                 {
                                     RowSelected(table,
-                                                             NSIndexPath.FromRowSection(2, (int)EnumControllersType.Status));
+                                                             NSIndexPath.FromRowSection(3, (int)EnumControllersType.Status));
                                 }
                             },
                             new WorkOrderFilterListModel
@@ -553,7 +552,7 @@ namespace WorkOrder.iOS.TableSource
                                 OnClick = (x) =>
                                 {
                                     RowSelected(table,
-                                                             NSIndexPath.FromRowSection(3, (int)EnumControllersType.Status));
+                                                             NSIndexPath.FromRowSection(4, (int)EnumControllersType.Status));
                                 }
                             },
                             new WorkOrderFilterListModel
@@ -563,7 +562,7 @@ namespace WorkOrder.iOS.TableSource
                                 OnClick = (x) =>
                                 {
                                     RowSelected(table,
-                                                             NSIndexPath.FromRowSection(4, (int)EnumControllersType.Status));
+                                                             NSIndexPath.FromRowSection(5, (int)EnumControllersType.Status));
                                 }
                             }
                         }
