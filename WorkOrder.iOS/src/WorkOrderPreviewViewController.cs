@@ -246,7 +246,7 @@ namespace WorkOrder.iOS
                 }
                 else
                 {
-                    DisplayNoInternetView();
+                    InvokeOnMainThread(DisplayNoInternetView);
                 }
             }
 
@@ -254,16 +254,22 @@ namespace WorkOrder.iOS
 
             catch (WebException webEx)
             {
-                DisplaySomethingWentWrong();
-                DisplayAlert("Error", "Please try again later.");
+                InvokeOnMainThread(() =>
+                {
+                    DisplaySomethingWentWrong();
+                    DisplayAlert("Error", "Please try again later.");
+                });
                 Crashes.TrackError(webEx);
             }
             catch (Exception ex)
             {
-                LoaderView.Hidden = true;
-                SomethingWentWrongView.Hidden = true;
-                NoInternetView.Hidden = false;
-                DisplayAlert("Error", ex.Message);
+                InvokeOnMainThread(() =>
+                {
+                    LoaderView.Hidden = true;
+                    SomethingWentWrongView.Hidden = true;
+                    NoInternetView.Hidden = false;
+                    DisplayAlert("Error", ex.Message);
+                });
                 Crashes.TrackError(ex);
             }
 

@@ -86,17 +86,24 @@ namespace iOSDevice
             }
             catch (Exception error)
             {
-                lock (errors)
-                {
-                    errors.Add(error);
-                }
-                Console.Error.WriteLine("CRASH: " + error);
+                Crashed(error);
             }
             finally
             {
                 lastWork = DateTime.UtcNow;
                 Interlocked.Decrement(ref running);
             }
+        }
+
+        /// <summary>Counts the error as a crash of the app, whichever thread it came on, and returns it.</summary>
+        internal Exception Crashed(Exception error)
+        {
+            lock (errors)
+            {
+                errors.Add(error);
+            }
+            Console.Error.WriteLine("CRASH: " + error);
+            return error;
         }
 
         public void Post(Action work)

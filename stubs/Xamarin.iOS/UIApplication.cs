@@ -17,6 +17,17 @@ namespace UIKit
         public virtual UIWindow KeyWindow { get; internal set; }
         public virtual bool StatusBarHidden { get; set; }
 
+        /// <summary>As in Xamarin.iOS's debug builds: UIKit used off the UI thread throws (the device counts it as a crash).</summary>
+        public static bool CheckForIllegalCrossThreadCalls { get; set; } = true;
+
+        public static void EnsureUIThread()
+        {
+            if (CheckForIllegalCrossThreadCalls && MainLoop.Current.IsRunning && !MainLoop.Current.IsUIThread)
+            {
+                throw MainLoop.Current.Crashed(new UIKitThreadAccessException());
+            }
+        }
+
         /// <summary>Another app would open the URL: the device prints it and keeps it in Phone.OpenedUrls.</summary>
         public virtual bool OpenUrl(NSUrl url)
         {
@@ -64,6 +75,13 @@ namespace UIKit
         public static void Main(string[] args)
         {
             Main(args, null, "AppDelegate");
+        }
+    }
+
+    public class UIKitThreadAccessException : Exception
+    {
+        public UIKitThreadAccessException() : base("UIKit Consistency error: you are calling a UIKit method that can only be invoked from the UI thread.")
+        {
         }
     }
 

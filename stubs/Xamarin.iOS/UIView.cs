@@ -121,6 +121,7 @@ namespace UIKit
             get => hidden;
             set
             {
+                UIApplication.EnsureUIThread();
                 hidden = value;
                 if (value && Phone.FirstResponder is UIView editing && editing.IsDescendantOfView(this))
                 {

@@ -191,6 +191,7 @@ namespace UIKit
         /// <summary>Presented by the outermost container; one that already presents something presents nothing more.</summary>
         public virtual void PresentViewController(UIViewController viewControllerToPresent, bool animated, Action completionHandler)
         {
+            UIApplication.EnsureUIThread();
             var presenter = Root;
             if (presenter.presented != null)
             {
