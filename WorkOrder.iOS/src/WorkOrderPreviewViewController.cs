@@ -60,11 +60,14 @@ namespace WorkOrder.iOS
                 AddedImagesList = AddedImagesList ?? new List<UIImage>();
                 Initialize();
                 LoaderView.Initialize();
-                AddNoInternetView();
-                AddSomethingWentWrongView();
-                LoaderView.LoaderCancelBtn.TouchUpInside += LoaderCancelButtonClick;
-                SomethingWentWrongView.TryAgainButton.TouchUpInside += SomethingWentWrongTryAgainButtonClicked;
-                NoInternetView.TryAgainButton.TouchUpInside += TryAgainButtonClicked;
+                if (NoInternetView == null)
+                {
+                    AddNoInternetView();
+                    AddSomethingWentWrongView();
+                    LoaderView.LoaderCancelBtn.TouchUpInside += LoaderCancelButtonClick;
+                    SomethingWentWrongView.TryAgainButton.TouchUpInside += SomethingWentWrongTryAgainButtonClicked;
+                    NoInternetView.TryAgainButton.TouchUpInside += TryAgainButtonClicked;
+                }
                 PreiveCategoryHeading.Hidden = true;
                 PreviewCategoryImage.Hidden = true;
                 categoryImageHeightConstraint.Active = false;
@@ -146,24 +149,25 @@ namespace WorkOrder.iOS
                     atts.AddAttributes(new UIStringAttributes { ForegroundColor = UIColor.FromRGB(103, 89, 335) }, new NSRange(WorkOrderDetail.TrackingStatus.IndexOf("("), (WorkOrderDetail.TrackingStatus.LastIndexOf(" ")) - (WorkOrderDetail.TrackingStatus.IndexOf("("))));
                     atts.AddAttributes(new UIStringAttributes { ForegroundColor = UIColor.FromRGB(103, 89, 335) }, new NSRange(WorkOrderDetail.TrackingStatus.LastIndexOf(" ") + 1, WorkOrderDetail.TrackingStatus.Length - (WorkOrderDetail.TrackingStatus.LastIndexOf(" ") + 1)));
                     statusLabel.AttributedText = atts;
-                    foreach (var img in AddedImagesList)
-                    {
-                        UIImageView categoryImageview = new UIImageView
+                    if (PhotoStackView.ArrangedSubviews.Length == 0)
+                        foreach (var img in AddedImagesList)
                         {
-                            Image = img,
-                            Tag = AddedImagesList.IndexOf(img),
-                            ContentMode = UIViewContentMode.ScaleToFill
-                        };
+                            UIImageView categoryImageview = new UIImageView
+                            {
+                                Image = img,
+                                Tag = AddedImagesList.IndexOf(img),
+                                ContentMode = UIViewContentMode.ScaleToFill
+                            };
 
-                        categoryImageview.TranslatesAutoresizingMaskIntoConstraints = false;
-                        categoryImageview.UserInteractionEnabled = true;
-                        var imageHeight = categoryImageview.Image.Size.Height;
-                        var imagewidth = (int)categoryImageview.Image.Size.Width;
-                        var constant = (imageHeight / imagewidth) * 82;
-                        categoryImageview.HeightAnchor.ConstraintEqualTo(constant).Active = true;
-                        categoryImageview.WidthAnchor.ConstraintEqualTo(82).Active = true;
-                        PhotoStackView.AddArrangedSubview(categoryImageview);
-                    }
+                            categoryImageview.TranslatesAutoresizingMaskIntoConstraints = false;
+                            categoryImageview.UserInteractionEnabled = true;
+                            var imageHeight = categoryImageview.Image.Size.Height;
+                            var imagewidth = (int)categoryImageview.Image.Size.Width;
+                            var constant = (imageHeight / imagewidth) * 82;
+                            categoryImageview.HeightAnchor.ConstraintEqualTo(constant).Active = true;
+                            categoryImageview.WidthAnchor.ConstraintEqualTo(82).Active = true;
+                            PhotoStackView.AddArrangedSubview(categoryImageview);
+                        }
 
                     photoStackViewHeightConstraint.Constant = 82;
                     if (WorkOrderDetail.Email == null && WorkOrderDetail.Phone == null)
@@ -329,7 +333,7 @@ namespace WorkOrder.iOS
             {
                 NoInternetView.Hidden = true;
                 SomethingWentWrongView.Hidden = true;
-                LoaderView.Hidden = false;
+                LoaderView.Hidden = true;
                 WorkOrderDetail = _workOrderDetail;
                 AddedImagesList = _addedImagesList;
                 ViewDidLoad();

@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using iOSDevice;
 using UIKit;
+using WorkOrder.iOS;
+using WorkOrder.iOS.Views;
 using Xunit;
 
 namespace iOSTests
@@ -124,6 +126,27 @@ namespace iOSTests
 
             Phone.Tap("Try Again");
             AssertSavedAsFilled("Gate on the second try");
+        }
+
+        [Fact]
+        public void Trying_again_on_the_preview_once_the_network_is_back_shows_it_once_and_creates_it()
+        {
+            OpenAddScreen();
+            FillWorkOrder("Gate back online");
+            Phone.Action("PreviewButton_TouchedUp");
+            Phone.Online = false;
+            Phone.Action("CreateButton_TouchedUp");
+            Phone.Answer("OK");
+            Phone.Tap("Try Again");
+            Phone.Online = true;
+            // The no-internet view is in front: its Try Again is the one a finger reaches.
+            Phone.Run(() => ((NoInternetView)Phone.Top.View.Subviews.Last(view => !view.Hidden)).TryAgainButton.SendActionForControlEvents(UIControlEvent.TouchUpInside));
+
+            Assert.Equal(2, Phone.Get(() => Phone.Outlet<UIStackView>("PhotoStackView").ArrangedSubviews.Length));
+            Assert.Single(Phone.Get(() => Phone.Top.View.Subviews.OfType<NoInternetView>().ToList()));
+            Assert.True(Phone.Get(() => Phone.Top.View.Subviews.OfType<LoaderView>().Single().Hidden));
+            Phone.Action("CreateButton_TouchedUp");
+            AssertSavedAsFilled("Gate back online");
         }
 
         [Fact]
