@@ -176,6 +176,20 @@ namespace iOSTests
         }
 
         [Fact]
+        public void Picking_a_priority_after_a_refused_create_clears_its_required_message()
+        {
+            OpenAddScreen();
+            Phone.Type("titleTextField", "Priority picked late");
+            Phone.Type("descriptionTextField", "No priority at first.");
+            Phone.Pick("facilityTextField", 0);
+            Phone.Action("CreateButton_TouchUpInside");
+            Assert.Equal("Priority is required", Phone.Get(() => Phone.Outlet<UILabel>("priorityValidationErrorLabel").Text));
+
+            Phone.Pick("priorityTextField", 1);
+            Assert.Equal("", Phone.Get(() => Phone.Outlet<UILabel>("priorityValidationErrorLabel").Text));
+        }
+
+        [Fact]
         public void A_monthly_recurrence_with_a_terminate_date_is_sent_as_the_monthly_model()
         {
             OpenAddScreen();

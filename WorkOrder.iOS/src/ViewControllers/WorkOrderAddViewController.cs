@@ -837,7 +837,7 @@ namespace WorkOrder.iOS.ViewControllers
         {
             var pickerView = (sender as ThemePickerView);
             string value = pickerView.TextField.Text;
-            ValidityLogicForPicker(pickerView.TextField, value, Constants.CategoryField);
+            ValidityLogicForPicker(pickerView.TextField, value, Constants.PriorityField);
         }
 
         private void SetFacilityPickerSelection(string facilityId)
