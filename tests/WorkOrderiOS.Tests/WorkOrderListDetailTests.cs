@@ -423,6 +423,30 @@ namespace iOSTests
         }
 
         [Fact]
+        public void Offline_a_sub_tasks_toggle_and_delete_change_nothing_and_leave_no_loading_on_the_screen()
+        {
+            var workOrder = AddWorkOrders(1, "tom@harbor.test", i => $"{TestTitle} offline sub-task").Single();
+            workOrder.SubTasks.Add(new Server.SubTask { Id = Server.Store.NextId(), UnitId = 1, Task = "Check the seal" });
+            try
+            {
+                SignIn("maria@harbor.test", "Maria#2024");
+                Phone.Action("AllWorkOrder_TouchedUp");
+                OpenDetailOf(workOrder);
+                Phone.Online = false;
+                Phone.Rows("workOrderSubtaskTableView");
+                Phone.Action("SubTaskChangeStateCheckboxButton_TouchUpInside");
+                Assert.DoesNotContain(WorkOrder.Resources.Strings.Loading, Phone.Screen());
+                Phone.Action("DeleteButton_TouchUpInside");
+                Assert.DoesNotContain(WorkOrder.Resources.Strings.Loading, Phone.Screen());
+                Assert.Equal(1, workOrder.SubTasks.Single().State);
+            }
+            finally
+            {
+                RemoveTestWorkOrders();
+            }
+        }
+
+        [Fact]
         public void A_photo_picked_from_the_library_is_added_to_the_work_order()
         {
             var workOrder = AddWorkOrders(1, "tom@harbor.test", i => $"{TestTitle} photo").Single();

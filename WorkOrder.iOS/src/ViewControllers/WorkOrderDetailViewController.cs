@@ -396,7 +396,6 @@ namespace WorkOrder.iOS.ViewControllers
             #pragma warning disable CS4014, CS0618
             try
             {
-                ReusableMethods.ShowProgressBar();
                 WorkOrderSubTask workOrderSubTask;
                 // The busy flag makes overlapping taps on any subtask's state a no-op until the
                 // running change ends. Offline, the flag is cleared again before returning.
@@ -408,6 +407,7 @@ namespace WorkOrder.iOS.ViewControllers
                     changeWorkorderSubTaskStateInProgress = false;
                     return;
                 }                
+                ReusableMethods.ShowProgressBar();
                 // Awaits run inside the loop, so the busy flag set just above is what stops a
                 // second tap from starting another pass over the same list while this one is
                 // suspended.
@@ -505,6 +505,7 @@ namespace WorkOrder.iOS.ViewControllers
                 if (!AppDelegate.hasInternet)
                 {
                     deleteWorkorderSubTaskInProgress = false;
+                    loadingOverlay?.Hide();
                     return;
                 }
                 // This is reset to 0 before the search and set to 1 only when a matching subtask
