@@ -447,6 +447,26 @@ namespace iOSTests
         }
 
         [Fact]
+        public async System.Threading.Tasks.Task With_the_server_stopped_a_toggled_sub_task_shows_something_went_wrong_and_no_success()
+        {
+            SignIn("maria@harbor.test", "Maria#2024");
+            Phone.Action("AllWorkOrder_TouchedUp");
+            OpenDetailOf(Server.Store.WorkOrderById(1));
+            Phone.Rows("workOrderSubtaskTableView");
+            await Server.StopAsync();
+            try
+            {
+                Phone.Action("SubTaskChangeStateCheckboxButton_TouchUpInside");
+                Assert.Contains(Messages.SomethingWentWrong, Phone.Screen());
+                Assert.DoesNotContain("Subtask marked complete", Phone.Screen());
+            }
+            finally
+            {
+                await Server.StartAsync();
+            }
+        }
+
+        [Fact]
         public void A_photo_picked_from_the_library_is_added_to_the_work_order()
         {
             var workOrder = AddWorkOrders(1, "tom@harbor.test", i => $"{TestTitle} photo").Single();

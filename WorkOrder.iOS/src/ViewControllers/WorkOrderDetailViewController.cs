@@ -436,7 +436,7 @@ namespace WorkOrder.iOS.ViewControllers
                             AddSomethingWentWrongView();
                         }
                         UpdateAppLog(0, "normal_flow", "Change_SubTask_Before_showtoast", "");
-                        ReusableMethods.ShowToastMessage(subTaskState == SubTaskState.Closed ? "Subtask marked complete" : "Subtask marked incomplete", View);
+                        ReusableMethods.ShowToastMessage(changeStateResult.IsSuccess ? (subTaskState == SubTaskState.Closed ? "Subtask marked complete" : "Subtask marked incomplete") : Messages.SomethingWentWrong, View);
                         // A new table source is built over the reloaded list, because the old
                         // source still holds the list that was replaced.
                         subTaskTableSource = new SubTaskTableSource(WorkOrderSubTasks, this);
