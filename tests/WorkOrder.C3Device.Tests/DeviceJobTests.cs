@@ -224,6 +224,22 @@ public class DeviceJobTests : IClassFixture<DeviceLink>
     }
 
     [Fact]
+    public void Write_MoreDevicesThanTheDeviceListHolds_Fails()
+    {
+        // The device list holds 100 records; the devices page counts only the rows its search shows.
+        var devices = Enumerable.Range(200, 101).Select(i => new C3_DevicesCommGroup { Id = i, PTTID = i.ToString("D4"), EquipmentName = "Unit" + i, GroupID = "02" }).ToList();
+        Put("C3_DevCommGroupData", devices);
+        Put("C3_DevGroupData", Groups());
+        Within(60, () =>
+        {
+            Assert.True(R.Handshake(link.Port, PasswordUtil.GetPwd("", "", false)).Success);
+            R.Write(link.Port);
+        });
+        Assert.Equal("Fail", Last);
+        lock (progress) Assert.DoesNotContain("Success", progress);
+    }
+
+    [Fact]
     public void Read_FromTheToolbar_FillsTheBasicInfo()
     {
         SpecListening.C3_Table2.TryRemove("C3_BasicInfo", out _);

@@ -181,9 +181,17 @@ public class C3Rendaren : SpecListening, IRendaren
                 string type= Convert.ToString((int)item, 16).PadLeft(2, '0');
 
                 byte[] allbyte = GetAllInfor(item);
+                // No payload means the step's data could not be encoded, and the write fails.
+                if (allbyte == null)
+                {
+                    SendFailHandle();
+                    UpdateProgress?.Invoke("Fail", 0, 0);
+                    ClosePort();
+                    return;
+                }
                 // An empty payload means there is nothing to write for this step. The step is
                 // skipped without a progress update, but currentIndex has already advanced.
-                if (allbyte.Length == 0 || allbyte == null)
+                if (allbyte.Length == 0)
                 {
                     continue;
                 }
@@ -1128,7 +1136,7 @@ public class C3Rendaren : SpecListening, IRendaren
         catch (Exception ex)
         {
             LogsUtil.Info(ex.ToString());
-            return Array.Empty<byte>();
+            return null;
         }
     }
 
