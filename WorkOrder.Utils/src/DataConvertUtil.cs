@@ -144,9 +144,9 @@ public static class DataConvertUtil
         return string.IsNullOrEmpty(str)?"0": Convert.ToUInt64(str, 16).ToString();
     }
 
-    public static int Str10toStr16(int num)
+    public static string Str10toStr16(int num)
     {
-        return int.Parse(num.ToString(), System.Globalization.NumberStyles.AllowParentheses | System.Globalization.NumberStyles.AllowLeadingSign);
+        return num.ToString("X");
     }
 
 
