@@ -398,16 +398,25 @@ namespace iOSTests
             }
         }
 
+        /// <summary>
+        /// Adds a work order of Tom's with one open sub-task and opens its detail as Maria.
+        /// </summary>
+        Server.WorkOrder OpenDetailWithOneSubTask(string title)
+        {
+            var workOrder = AddWorkOrders(1, "tom@harbor.test", i => $"{TestTitle} {title}").Single();
+            workOrder.SubTasks.Add(new Server.SubTask { Id = Server.Store.NextId(), UnitId = 1, Task = "Check the seal" });
+            SignIn("maria@harbor.test", "Maria#2024");
+            Phone.Action("AllWorkOrder_TouchedUp");
+            OpenDetailOf(workOrder);
+            return workOrder;
+        }
+
         [Fact]
         public void A_toggled_sub_task_sends_the_state_it_was_not_in_each_time()
         {
-            var workOrder = AddWorkOrders(1, "tom@harbor.test", i => $"{TestTitle} toggle").Single();
-            workOrder.SubTasks.Add(new Server.SubTask { Id = Server.Store.NextId(), UnitId = 1, Task = "Check the seal" });
             try
             {
-                SignIn("maria@harbor.test", "Maria#2024");
-                Phone.Action("AllWorkOrder_TouchedUp");
-                OpenDetailOf(workOrder);
+                var workOrder = OpenDetailWithOneSubTask("toggle");
                 Phone.Rows("workOrderSubtaskTableView");
                 Phone.Action("SubTaskChangeStateCheckboxButton_TouchUpInside");
                 Assert.Equal(2, workOrder.SubTasks[0].State);
@@ -425,13 +434,9 @@ namespace iOSTests
         [Fact]
         public void Offline_a_sub_tasks_toggle_and_delete_change_nothing_and_leave_no_loading_on_the_screen()
         {
-            var workOrder = AddWorkOrders(1, "tom@harbor.test", i => $"{TestTitle} offline sub-task").Single();
-            workOrder.SubTasks.Add(new Server.SubTask { Id = Server.Store.NextId(), UnitId = 1, Task = "Check the seal" });
             try
             {
-                SignIn("maria@harbor.test", "Maria#2024");
-                Phone.Action("AllWorkOrder_TouchedUp");
-                OpenDetailOf(workOrder);
+                var workOrder = OpenDetailWithOneSubTask("offline sub-task");
                 Phone.Online = false;
                 Phone.Rows("workOrderSubtaskTableView");
                 Phone.Action("SubTaskChangeStateCheckboxButton_TouchUpInside");
